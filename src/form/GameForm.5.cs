@@ -1,0 +1,401 @@
+using java.lang;
+using java.util;
+using bririlin.common.cfg;
+using bririlin.unity.form;
+using bririlin.unity.ui;
+using main;
+
+namespace form {
+	public partial class GameForm : MyFormBase {
+		private void RanksEditUpdate(int frameCount)
+		{
+			apdat_.resCom_.seb[1].Frame();
+			if (state_ == 6 || state_ == 7) {
+				int num = ranksEdit_.Length;
+				if (state_ == 6) {
+					// In state 6 there is one extra row past the last formation line. It holds the
+					// three commands that ranksCmd_ picks between.
+					num++;
+				}
+				if (frameCount == 0) {
+					if (select_ > -1) {
+						// select_ packs a touched cell: row in bits 8-15, column in bits 0-7. For
+						// example, 0x0203 gives row 2, column 3.
+						ranksEditY_ = (select_ >> 8 & 255);
+						// A row past the formation lines means the command row was touched. The
+						// column byte is then a command index, not a cell.
+						if (ranksEditY_ < ranksEdit_.Length) {
+							ranksEditX_ = (select_ & 255);
+						}
+						else if (state_ == 7) {
+							ChangeState(6);
+							ranksEditDrag_ = null;
+							ranksCmd_ = (select_ & 255);
+						}
+						else {
+							ranksCmd_ = (select_ & 255);
+						}
+						select_ = -1;
+					}
+					if (canvas_.CheckKeyRepeat(131072)) {
+						// Adding num before the modulo keeps the result non-negative, so the
+						// cursor wraps. With num = 4, stepping back from 0 gives 3.
+						ranksEditY_ = (ranksEditY_ + 1 + num) % num;
+					}
+					if (canvas_.CheckKeyRepeat(524288)) {
+						ranksEditY_ = (ranksEditY_ - 1 + num) % num;
+					}
+					if (ranksEditY_ < ranksEdit_.Length) {
+						if (canvas_.CheckKeyRepeat(65536)) {
+							// This wraps within the current row's length. It assumes every row has
+							// at least one slot.
+							ranksEditX_ = (ranksEditX_ + 1 + ranksEdit_[ranksEditY_].Length) % ranksEdit_[ranksEditY_].Length;
+						}
+						if (canvas_.CheckKeyRepeat(262144)) {
+							ranksEditX_ = (ranksEditX_ - 1 + ranksEdit_[ranksEditY_].Length) % ranksEdit_[ranksEditY_].Length;
+						}
+					}
+					else {
+						if (canvas_.CheckKeyRepeat(65536)) {
+							// The commands 0..2 wrap the same way. Moving back from 0 gives 2.
+							ranksCmd_ = (ranksCmd_ - 1 + 3) % 3;
+						}
+						if (canvas_.CheckKeyRepeat(262144)) {
+							ranksCmd_ = (ranksCmd_ + 1 + 3) % 3;
+						}
+					}
+				}
+			}
+			else if (state_ == 8 && frameCount == 0) {
+				if (select_ > -1) {
+					ranksEnemyY_ = (select_ >> 8 & 255);
+					if (ranksEnemyY_ < ranksEnemy_.Length) {
+						ranksEnemyX_ = (select_ & 255);
+					}
+					select_ = -1;
+				}
+				if (canvas_.CheckKeyRepeat(131072)) {
+					ranksEnemyY_ = (ranksEnemyY_ + 1 + ranksEnemy_.Length) % ranksEnemy_.Length;
+				}
+				if (canvas_.CheckKeyRepeat(524288)) {
+					ranksEnemyY_ = (ranksEnemyY_ - 1 + ranksEnemy_.Length) % ranksEnemy_.Length;
+				}
+				if (canvas_.CheckKeyRepeat(65536)) {
+					ranksEnemyX_ = (ranksEnemyX_ - 1 + ranksEnemy_[ranksEnemyY_].Length) % ranksEnemy_[ranksEnemyY_].Length;
+				}
+				if (canvas_.CheckKeyRepeat(262144)) {
+					ranksEnemyX_ = (ranksEnemyX_ + 1 + ranksEnemy_[ranksEnemyY_].Length) % ranksEnemy_[ranksEnemyY_].Length;
+				}
+				ranksEnemyScroll_ = ranksEnemyX_;
+			}
+			// Input is handled only on the first sub-frame. At fast speed, one press still acts
+			// only once.
+			if (frameCount > 0) {
+				return;
+			}
+			if (canvas_.CheckKeyPulse(1048576)) {
+				if (state_ == 6) {
+					if (ranksEditY_ < ranksEdit_.Length) {
+						// Stored as {x, y}. The swap below reads [1] as the row and [0] as the
+						// column.
+						ranksEditDrag_ = new int[]
+						{
+							ranksEditX_,
+							ranksEditY_
+						};
+						ChangeState(7);
+					}
+					else if (ranksCmd_ == 1) {
+						SubForm subForm = new SubForm(21);
+						java.util.Vector vector = new java.util.Vector();
+						for (int i = 0; i < battleTeam_.member_.Size(); i++) {
+							int value = ((JInteger)battleTeam_.member_.ElementAt(i)).IntValue();
+							vector.AddElement(new JInteger(value));
+						}
+						subForm.list1_ = apdat_.IntegerVectorToIntAry(vector);
+						Push(subForm);
+					}
+					else if (ranksCmd_ == 0) {
+						SubForm subForm2 = new SubForm(50);
+						java.util.Vector vector2 = new java.util.Vector();
+						for (int j = 0; j < battleTeam_.member_.Size(); j++) {
+							int value2 = ((JInteger)battleTeam_.member_.ElementAt(j)).IntValue();
+							vector2.AddElement(new JInteger(value2));
+						}
+						subForm2.list1_ = apdat_.IntegerVectorToIntAry(vector2);
+						Push(subForm2);
+					}
+					else {
+						dialog_ = SubForm.MakeDialog("戦闘を開始します", "はい\tいいえ");
+						dialog_.dialogId_ = DLGID_RANKS_EDIT;
+						Push(dialog_);
+					}
+				}
+				else if (state_ == 7) {
+					// The cell under the cursor and the drag source trade places. Dropping on the
+					// same cell leaves the grid unchanged.
+					if (ranksEditDrag_ != null) {
+						game.Human human = ranksEdit_[ranksEditY_][ranksEditX_];
+						ranksEdit_[ranksEditY_][ranksEditX_] = ranksEdit_[ranksEditDrag_[1]][ranksEditDrag_[0]];
+						ranksEdit_[ranksEditDrag_[1]][ranksEditDrag_[0]] = human;
+						ranksEditDrag_ = null;
+					}
+					ChangeState(6);
+				}
+			}
+			else if (apdat_.IsPushSoftLabel(39)) {
+				apdat_.soldierForce_ = MakeAutoForcies(apdat_.soldiers_, 0, ranksLines_);
+				apdat_.enemyForce_ = MakeAutoForcies(apdat_.enemies_, 1, ranksLines_);
+				ranksEdit_ = JTool.MakeArray<game.Human[][]>(new int[]
+				{
+					ranksLines_,
+					4
+				});
+				for (int k = 0; k < apdat_.soldierForce_.Size(); k++) {
+					// Forces are read in reverse, so the last force fills row 0. There must be no
+					// more than ranksLines_ forces, with at most 4 humans each.
+					game.Force force = (game.Force)apdat_.soldierForce_.ElementAt(apdat_.soldierForce_.Size() - k - 1);
+					for (int l = 0; l < force.humans_.Size(); l++) {
+						game.Human human2 = (game.Human)force.humans_.ElementAt(l);
+						ranksEdit_[k][l] = human2;
+					}
+				}
+			}
+			else if (apdat_.IsPushSoftLabel(3)) {
+				ranksEditDrag_ = null;
+				ChangeState(6);
+			}
+			else if (apdat_.IsPushSoftLabel(38)) {
+				ranksEnemyScroll_ = 0;
+				ranksEnemyX_ = (ranksEnemyY_ = 0);
+				apdat_.enemyForce_ = MakeAutoForcies(apdat_.enemies_, ranksEdit_);
+				int m = 0;
+				for (int n = 0; n < apdat_.enemyForce_.Size(); n++) {
+					game.Force force2 = (game.Force)apdat_.enemyForce_.ElementAt(n);
+					// m is the largest force size. It sets the width of every enemy row, so
+					// shorter forces leave null slots.
+					if (m < force2.humans_.Size()) {
+						m = force2.humans_.Size();
+					}
+				}
+				ranksEnemy_ = JTool.MakeArray<game.Human[][]>(new int[]
+				{
+					ranksEdit_.Length,
+					m
+				});
+				for (int num3 = 0; num3 < apdat_.enemyForce_.Size(); num3++) {
+					game.Force force3 = (game.Force)apdat_.enemyForce_.ElementAt(num3);
+					for (int num2 = 0; num2 < force3.humans_.Size(); num2++) {
+						// Each force is placed on its own yi_ row. yi_ must be below
+						// ranksEdit_.Length.
+						ranksEnemy_[force3.yi_][num2] = (game.Human)force3.humans_.ElementAt(num2);
+					}
+				}
+				ChangeState(8);
+			}
+		}
+
+		public int[] GetFirstScript()
+		{
+			// Returns null when the queue is empty.
+			if (script_.Size() == 0) {
+				return null;
+			}
+			return (int[])script_.FirstElement();
+		}
+
+		public void ClearScript()
+		{
+			script_.RemoveAllElements();
+		}
+
+		public void AddCommandWait(int wait)
+		{
+			script_.AddElement(new int[]
+			{
+				1,
+				wait
+			});
+		}
+
+		public void AddCommandEvent(int evtId)
+		{
+			script_.AddElement(new int[]
+			{
+				0,
+				evtId
+			});
+		}
+
+		public void AddCommandScene(int on)
+		{
+			script_.AddElement(new int[]
+			{
+				2,
+				on
+			});
+		}
+
+		public void AddCommandCatchMapChip(int x, int y)
+		{
+			script_.AddElement(new int[]
+			{
+				3,
+				x,
+				y
+			});
+		}
+
+		public void AddCommandBattle(int battleField)
+		{
+			script_.AddElement(new int[]
+			{
+				4,
+				battleField
+			});
+		}
+
+		public void AddCommandBattle(int battleField, int exploreEvent)
+		{
+			script_.AddElement(new int[]
+			{
+				4,
+				battleField,
+				exploreEvent
+			});
+		}
+
+		public void AddCommandSpecial(int[] arg)
+		{
+			if (arg == null) {
+				arg = new int[0];
+			}
+			// A special command is the code 5 followed by the caller's values. A null argument
+			// becomes just {5}.
+			int[] array = new int[arg.Length + 1];
+			array[0] = 5;
+			if (arg.Length > 0) {
+				JSystem.Arraycopy(arg, 0, array, 1, arg.Length);
+			}
+			script_.AddElement(array);
+		}
+
+		public void Script()
+		{
+			// Each call runs at most one command and then stops. Scene switches are the exception:
+			// they take effect at once and move on to the next entry.
+			while (script_.Size() > 0) {
+				int[] firstScript = GetFirstScript();
+				int num = firstScript[0];
+				if (num == 1) {
+					Push(SubForm.MakeWait(firstScript[1]));
+					script_.RemoveElementAt(0);
+				}
+				else if (num == 0) {
+					// The event runs with the first saved string as its argument.
+					apdat_.ExecEvent(firstScript[1], apdat_.save_.strs[0]);
+					script_.RemoveElementAt(0);
+				}
+				else {
+					if (num == 2) {
+						sceneMode_ = (firstScript[1] == 1);
+						script_.RemoveElementAt(0);
+						continue;
+					}
+					if (num == 3) {
+						// The map chip grid is indexed [y][x], while the command stores x before
+						// y.
+						StartCatch(apdat_.map_.mapchips_[firstScript[2]][firstScript[1]]);
+						script_.RemoveElementAt(0);
+					}
+					else if (num == 4) {
+						BattleMode(firstScript[1], firstScript[2]);
+						script_.RemoveElementAt(0);
+					}
+					else if (num == 5) {
+						script_.RemoveElementAt(0);
+					}
+				}
+				break;
+			}
+		}
+
+		public override bool Update()
+		{
+			base.Update();
+			if (dialog_ != null && dialog_.dialogId_ == DLGID_TESTLIMIT) {
+				formMan_.RemoveAllForms();
+				string text = IApplication.GetCurrentApp().GetPackageName();
+				// Drops the last character of the package name before building the store link.
+				text = StringEx.SubstringJ(text, 0, StringEx.Length(text) - 1);
+				Canvas.OpenBrowser("market://details?id=" + text);
+				return true;
+			}
+			if (Config.DEBUG_CMD_DEV && !Config.PTW && canvas_.CheckKeyPulse(1)) {
+				return formMan_.Push(new DebugForm());
+			}
+			if (canvas_.CheckKeyPulse(4) && apdat_.sysSave_.ints[14] == 1) {
+				apdat_.save_.ints[32] = (apdat_.save_.ints[32] + 1) % 2;
+			}
+			// Speed is the number of _update calls this frame. Save flag 32 doubles it, but only
+			// in state 0. A touch skip forces a single step for this frame.
+			int num = 1;
+			if (apdat_.save_.ints[32] == 1) {
+				num = 2;
+			}
+			if (state_ != 0) {
+				num = 1;
+			}
+			// In state 3, a multiplier from save slot 36 can replace that value when the battle's
+			// explore flag and save flag 38 are set.
+			if (state_ == 3 && apdat_.exploreData_[battleExplore_].parent_.Check(8) && apdat_.save_.ints[38] == 1) {
+				num = apdat_.save_.ints[36];
+			}
+			if (Config.DEBUG_CMD && canvas_.CheckKeyState(16)) {
+				num = 20;
+				if (canvas_.CheckKeyState(32)) {
+					num *= 20;
+				}
+			}
+			errFunc_ = 1;
+			errLine_ = 0;
+			bool flag = touchSkip_;
+			touchSkip_ = false;
+			if (flag) {
+				num = 1;
+			}
+			if (apdat_.IsPushSoftLabel(8)) {
+				return Push(menu_);
+			}
+			if (apdat_.IsPushSoftLabel(7)) {
+				return Push(new SubForm(10));
+			}
+			// Each sub-frame gets its index, and only index 0 takes input.
+			for (int i = 0; i < num; i++) {
+				_update(i);
+			}
+			// Saves once, after every sub-frame has run.
+			if (autoSave_) {
+				apdat_.SaveGame(true);
+				autoSave_ = false;
+			}
+			errFunc_ = -1;
+			return true;
+		}
+
+		public void SetCursor(int x, int y)
+		{
+			game.Map map = apdat_.map_;
+			int num = map.viewX_ + map.viewW_;
+			int num2 = map.viewY_ + map.viewH_;
+			// The cursor is kept at least 6 units inside the right and bottom view edges. With
+			// viewX 0 and viewW 20, x stays within 0..14.
+			apdat_.save_.ints[14] = AppData.Clamp(x, map.viewX_, num - 6);
+			apdat_.save_.ints[15] = AppData.Clamp(y, map.viewY_, num2 - 6);
+			// The camera centres on the cursor but is clamped so the view never leaves the map
+			// view area.
+			camX_ = AppData.Clamp(apdat_.save_.ints[14] - GetGameWidth() / 2, map.viewX_, num - GetGameWidth());
+			camY_ = AppData.Clamp(apdat_.save_.ints[15] - GetGameHeight() / 2, map.viewY_, num2 - GetGameHeight());
+		}
+	}
+}

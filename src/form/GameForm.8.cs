@@ -1,0 +1,732 @@
+using System;
+using bririlin;
+using bririlin.unity;
+using bririlin.unity.graph;
+using bririlin.unity.ui;
+using bririlin.unity.util;
+using java.lang;
+using java.util;
+using json;
+using main;
+using game;
+using data;
+using surface;
+using bririlin.unity.form;
+using bririlin.unity.surface;
+
+namespace form
+{
+	public partial class GameForm : MyFormBase
+	{
+		public override bool Resume() { return base.Resume(); }
+		public override bool Finish() { base.Finish(); return true; }
+		public void _draw(Graphics g)
+		{
+			int[] pos = GetCurCellLocation();
+			// True when the cursor cell lies outside the map grid; later code indexes
+			// buildPermissions_ and mapchips_ with pos only when this is false, so it must be
+			// computed before any of those lookups.
+			bool posOver = !(0 <= pos[0] && pos[0] < apdat_.map_.GetWidthNum() && 0 <= pos[1] && pos[1] < apdat_.map_.GetHeightNum());
+			bool showPopup = !sceneMode_;
+			// Battle-type states draw their own screen and return early, so none of the map, info
+			// strip or popup drawing below runs for them; state 3 is listed here and in the next
+			// test but never reaches the second one.
+			if (state_ == 3 || state_ == 6 || state_ == 7 || state_ == 8 || state_ == 9)
+			{
+				BattleDraw(g);
+				return;
+			}
+			if (state_ == 0 || state_ == 3 || state_ == 1 || state_ == 2 || state_ == 4 || state_ == 5)
+			{
+				// Before the first touch on area 17, the touch rectangle is oversized and offset
+				// to cover the whole screen, so any first drag is caught; afterwards it is limited
+				// to the map view.
+				if (view_.CheckFirstTouch(17))
+				{
+					GameView.AddTouch(g, 17, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(40));
+				}
+				else
+				{
+					GameView.AddTouch(g, 17, 0, VIEW_Y, VIEW_W, VIEW_H, 0, TouchOption.Drag(1, 1));
+				}
+				if (state_ == 0)
+				{
+					GameView.AddTouch(g, 4, 0, -200, VIEW_W, 234, 22, TouchOption.Create(32));
+				}
+				if (apdat_.save_.ints[40] == 1)
+				{
+					bool back = canvas_.IsLinearFilterEnable();
+					canvas_.SetLinearFilterEnable(false);
+					// The linear filter is restored in finally so an exception while drawing these
+					// images cannot leave the canvas with filtering switched off for later frames.
+					try
+					{
+						// Both offsets are clamped to at most zero; the modulo then wraps the
+						// horizontal start into one tile width, and drawing stops at the first
+						// copy whose x passes the right edge of the view.
+						int oy = (offX - 510) / 6;
+						int ny = (offY - (AROUNDWND_WIDTH * 1) / 6) / 3;
+						oy = AppData.ClampMax(oy, 0);
+						ny = AppData.ClampMax(ny, 0);
+						for (int n = 0; n < 6; n++)
+						{
+							int x = 0 + oy % (AROUNDWND_WIDTH * 1) + BATTLE_OFS_X * n;
+							int y = VIEW_Y + ny;
+							if (x >= 0 + VIEW_W)
+							{
+								break;
+							}
+							g.DrawImage(apdat_.resGame_.img[GOBJTYPE_HUMAN_LAYER], x, y);
+							g.DrawImage(apdat_.resGame_.img[GOBJTYPE_SHADOW], x, y + AROUNDWND_WIDTH);
+						}
+					}
+					finally
+					{
+						canvas_.SetLinearFilterEnable(back);
+					}
+				}
+				// errLine_ is set as a progress marker between drawing steps, so its value shows
+				// how far drawing got if a step throws.
+				errLine_ = 4;
+				UpdateOffscreenTopBar(g);
+				errLine_ = 5;
+				// The offscreen map image is scaled from the full game size into the view
+				// rectangle; when it is null the map simply is not drawn this frame.
+				if (apdat_.offGameScreen_ != null)
+				{
+					g.DrawScaledImage(apdat_.offGameScreen_.Image, 0, VIEW_Y, VIEW_W, VIEW_H, 0, VIEW_Y, GetGameWidth(), GetGameHeight());
+				}
+				g.SetRenderMode(0, 255, 0);
+				g.SetClip(0, VIEW_Y, VIEW_W, VIEW_H);
+			}
+			errLine_ = 35;
+			if (state_ == 1 || state_ == 4 || state_ == 2)
+			{
+				if (view_.CheckFirstTouch(17))
+				{
+					if (!isBuildTrack_)
+					{
+						if (touchBuildDrag_)
+						{
+							// The drag hint stays fully opaque for 20 frames, then fades to zero
+							// over the next 20; once alpha reaches 0 nothing is drawn, but the
+							// frame counter keeps rising.
+							touchBuildDragFrame_++;
+							int inf_a = 255;
+							if (touchBuildDragFrame_ > 20)
+							{
+								inf_a = Graph.Easing(255, 0, 20, touchBuildDragFrame_ - 20, 0);
+							}
+							if (inf_a > 0)
+							{
+								g.SetRenderMode(1, inf_a);
+								int[] loc = GetCurCellLocation();
+								int[] ic = apdat_.GetIsometric(loc[0], loc[1]);
+								int isx = 0 + ((ic[0] + (AROUNDWND_WIDTH * 1) / 12) - camX_) * scale_ / 100;
+								int isy = VIEW_Y + ((ic[1] + GOBJTYPE_BULLET) - camY_) * scale_ / 100;
+								apdat_.resGame_.DrawSeb(g, isx + 60, isy - 30, 25, 0);
+								apdat_.resGame_.DrawSeb(g, isx + 60, isy + 30, 25, 1);
+								apdat_.resGame_.DrawSeb(g, isx - 60, isy + 30, 25, 2);
+								apdat_.resGame_.DrawSeb(g, isx - 60 - 2, isy - 30 - 7, 25, 3);
+								g.SetRenderMode();
+							}
+						}
+					}
+				}
+			}
+			if (state_ == 1 || state_ == 4 || state_ == 2)
+			{
+				if (view_.CheckFirstTouch(17))
+				{
+					if (!isBuildTrack_)
+					{
+						if (touchBuildDrag_)
+						{
+							int bdx = view_.lastTouchX;
+							int bdy = view_.lastTouchY;
+							int bw = VIEW_W - 0;
+							int bh = (VIEW_H - 0) - 22;
+
+							// Each edge arrow appears only while the drag point is within VIEW_Y
+							// of that edge of the view, hinting that the map will scroll in that
+							// direction; the bottom band excludes the 22-pixel info strip.
+							if (bdy < VIEW_Y * 2)
+							{
+								apdat_.DrawSebScale(g, 0, VIEW_Y, apdat_.resGame_.seb[23], 0, bw, -1);
+								apdat_.resGame_.DrawSeb(g, 0 + bw / 2, VIEW_Y, VIEW_Y, 0);
+							}
+							if (bdx > 0 + bw - VIEW_Y)
+							{
+								apdat_.DrawSebScale(g, 0 + bw, VIEW_Y, apdat_.resGame_.seb[23], 1, -1, bh);
+								apdat_.resGame_.DrawSeb(g, 0 + bw, VIEW_Y + bh / 2, VIEW_Y, 1);
+							}
+							if (bdy > VIEW_Y + bh - VIEW_Y)
+							{
+								apdat_.DrawSebScale(g, 0, VIEW_Y + bh, apdat_.resGame_.seb[23], 2, bw, -1);
+								apdat_.resGame_.DrawSeb(g, 0 + bw / 2, VIEW_Y + bh, VIEW_Y, 2);
+							}
+							if (bdx < VIEW_Y)
+							{
+								apdat_.DrawSebScale(g, 0, VIEW_Y, apdat_.resGame_.seb[23], 3, -1, bh);
+								apdat_.resGame_.DrawSeb(g, 0 + 0, VIEW_Y + bh / 2, VIEW_Y, 3);
+							}
+						}
+					}
+				}
+			}
+			g.ClearClip();
+			if (BitUtil.Check(apdat_.save_.ints[18], 32))
+			{
+				int x = view_.GetGameWidth() - AROUNDWND_WIDTH * 1 / 4;
+				apdat_.resCom_.DrawSeb(g, x, VIEW_Y * 13 / 12, 15, 6);
+				apdat_.DrawNumImage(g, 85, JString.ValueOf(apdat_.save_.ints[19]), x + AROUNDWND_WIDTH * 3 / 40, VIEW_Y * 31 / 24, 0);
+			}
+			// The strip width is at least one AROUNDWND_WIDTH plus both side soft-key margins.
+			// When the inner width is still below AROUNDWND_WIDTH, drawing is scaled by
+			// infWidth/240 and laid out at the full AROUNDWND_WIDTH, and seohbUndo records that
+			// the matrix and local coordinates must be undone later.
+			int width = AppData.ClampMin(view_.GetGameWidth(), AROUNDWND_WIDTH + view_.GetSideSoftWidth() * 2);
+			int infLeft = view_.GetSideSoftWidth();
+			int infWidth = width - infLeft * 2;
+			int infTop = infLeft;
+			int infBottom = VIEW_Y + VIEW_H;
+			float seohbScale = AppData.ClampMin(infWidth, AROUNDWND_WIDTH) / 240F;
+			bool seohbUndo = false;
+			if (infWidth < AROUNDWND_WIDTH)
+			{
+				g.PushMatrix(Matrix.ScaleTemporary(infWidth / 240F, infWidth / 240F, 0, 0));
+				g.BeginLocalCoordination(ref infLeft, ref infBottom);
+				infWidth = AROUNDWND_WIDTH;
+				seohbUndo = true;
+			}
+			int infRight = infLeft + infWidth;
+			if (state_ == 1)
+			{
+				string name = apdat_.chipModels_[buildNo_].name_;
+				int price = apdat_.chipModels_[buildNo_].price_;
+				int infTopY = view_.GetGameHeight();
+				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[84], 0, width - view_.GetSideSoftWidth() * 2, -1);
+				if (buildEffectWait_ > 0)
+				{
+					string text = StringUtil.Replace(LT("<0>を建築中です"), "<0>", name);
+					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+					g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+				}
+				else
+				{
+					// pos is used to index buildPermissions_ only after posOver rules out an
+					// off-map cell; the && short-circuits, so the order of these checks matters.
+					if (!posOver && buildPermissions_[pos[1]][pos[0]])
+					{
+						g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+						string text = LT("住所(<0>,<1>)");
+						text = StringUtil.Replace(text, "<0>", JString.ValueOf(pos[0]));
+						text = StringUtil.Replace(text, "<1>", JString.ValueOf(pos[1]));
+						g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+						// A price of -1 means no cost line is shown. The cost turns red when it
+						// exceeds the money held in save_.lngs[0], and blue otherwise.
+						if (price != -1)
+						{
+							string text_c = LT("費用 <0>");
+							text_c = StringUtil.Replace(text_c, "<0>", YEN("万", price));
+							if (price > apdat_.save_.lngs[0])
+							{
+								g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+							}
+							else
+							{
+								g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
+							}
+							g.DrawString(text_c, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+						}
+					}
+					else
+					{
+						string text = "そこには建てられません";
+						g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+						g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+					}
+				}
+			}
+			if (state_ == 2)
+			{
+				int price = -1;
+				int infTopY = view_.GetGameHeight();
+				g = apdat_.BeginTempRender(g);
+				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[84], 0, width - view_.GetSideSoftWidth() * 2, -1);
+				g = apdat_.EndTempRender(g, 22);
+				// buildRoadStartX_ == -1 means no start point has been picked yet: the prompt
+				// describes the single cell under the cursor. Otherwise it asks for the end point
+				// and prices the whole stretch.
+				if (buildRoadStartX_ == -1)
+				{
+					string name = null;
+					MapChip chip = null;
+					if (!posOver)
+					{
+						chip = apdat_.map_.mapchips_[pos[1]][pos[0]];
+					}
+					if (chip != null && chip.GetModel() != null && buildPermissions_[pos[1]][pos[0]])
+					{
+						name = chip.GetModel().name_;
+						price = chip.GetDestructCost();
+					}
+					if (name != null)
+					{
+						g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+						string text = LT("『<0>』を撤去");
+						text = StringUtil.Replace(text, "<0>", name);
+						g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+					}
+					// When demolition is not permitted, the first matching reason is shown: forest
+					// clearing not learned, the cell still under exploration, or, for flag-32
+					// models on block type 2 whose removal terms pass, land not connected. Other
+					// cases show no reason.
+					if (chip != null && !buildPermissions_[pos[1]][pos[0]])
+					{
+						if (chip.Check(8388608) && !apdat_.findItems_[92])
+						{
+							g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+							g.DrawString("『森林の伐採』を覚えていません", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+						}
+						else
+						{
+							if (chip.Check(1048576))
+							{
+								g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+								g.DrawString(LF("9,,+1"), "探索が完了すると撤去されます", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+							}
+							else
+							{
+								if (BitUtil.Check(chip.GetModel().flag_, 32))
+								{
+									ChipModel model = chip.GetModel();
+									if (apdat_.map_.GetBlockInfo(chip.xi_, chip.yi_) == 2)
+									{
+										if (model.removalTermScript_.Length == 0 || apdat_.CheckTermScript(model.removalTermScript_))
+										{
+											if (!apdat_.map_.findMapChips_[chip.yi_][chip.xi_])
+											{
+												g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+												g.DrawString("陸地がつながっていません", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+				else
+				{
+					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+					g.DrawString("どこまで撤去しますか？", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+					price = GetDestructRoadPrice(destructRoadModel_);
+				}
+				// Unlike the build prompt, the demolish cost is hidden for zero as well as -1.
+				if (price > 0)
+				{
+					string text_c = LT("費用 <0>");
+					text_c = StringUtil.Replace(text_c, "<0>", YEN("万", price));
+					if (price > apdat_.save_.lngs[0])
+					{
+						g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+					}
+					else
+					{
+						g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
+					}
+					g.DrawString(text_c, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+				}
+			}
+			if (state_ == 4)
+			{
+				string name = apdat_.chipModels_[buildNo_].name_;
+				int price = GetBuildRoadPrice(buildNo_);
+				int infTopY = view_.GetGameHeight();
+				g = apdat_.BeginTempRender(g);
+				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[84], 0, width - view_.GetSideSoftWidth() * 2, -1);
+				g = apdat_.EndTempRender(g, 22);
+				if (buildRoadStartX_ == -1)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+					string text = LT("どこから<0>を敷きますか？");
+					text = StringUtil.Replace(text, "<0>", name);
+					g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+				}
+				else
+				{
+					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+					g.DrawString("どこまで敷きますか？", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+					if (price != -1)
+					{
+						string text_c = LT("費用 <0>");
+						text_c = StringUtil.Replace(text_c, "<0>", YEN("万", price));
+						if (price > apdat_.save_.lngs[0])
+						{
+							g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+						}
+						else
+						{
+							g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
+						}
+						g.DrawString(text_c, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+					}
+				}
+			}
+			int tagh = VIEW_Y + VIEW_H;
+			errLine_ = 34;
+			if (apdat_.dispatchTeam_.Size() > 0)
+			{
+				if (state_ == 0)
+				{
+					int event_ = -1;
+					DispatchTeam team = (DispatchTeam)apdat_.dispatchTeam_.FirstElement();
+					// Event 0 and event 1 show the team moving one way and the other across the
+					// strip, and only while save_.ints[10] is 2. Event 2 is exploring. Only the
+					// first team in the list is shown.
+					if (team.type_ == 1 && team.mode_ == 2)
+					{
+						if (apdat_.save_.ints[10] == 2)
+						{
+							event_ = 0;
+						}
+					}
+					else
+					{
+						if (team.type_ == 1 && team.mode_ == 4)
+						{
+							if (apdat_.save_.ints[10] == 2)
+							{
+								event_ = 1;
+							}
+						}
+						else
+						{
+							if (team.mode_ == 3)
+							{
+								event_ = 2;
+							}
+						}
+					}
+					if (event_ != -1)
+					{
+						int bh = VIEW_Y * 1;
+						ExploreData explore = null;
+						// Resource 7 is the battlefield backdrop used unless an exploring team has
+						// explore data of its own.
+						int resource = 7;
+						if (event_ == 2)
+						{
+							explore = team.GetExploreData();
+							if (explore != null)
+							{
+								resource = explore.resource_;
+							}
+						}
+						int bottom = view_.GetGameHeight();
+						int o = bottom - bh;
+						apdat_.LoadBattleField(resource);
+						int right = width - view_.GetSideSoftWidth();
+						double ratio = (width - view_.GetSideSoftWidth() * 2) / (double)AROUNDWND_WIDTH;
+						g.SetClip(infLeft, o - 1, right - view_.GetSideSoftWidth(), bottom - ((o - 2)));
+						g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+						g.FillRect(infLeft, (bottom - VIEW_Y * 1) - 2, right - infLeft, VIEW_Y * 1 + 2);
+						int bx = infLeft;
+						// The backdrop tile is drawn leftward from infLeft until it passes x=0,
+						// then rightward until it reaches the right edge, so the clipped strip is
+						// fully covered.
+						for (int wo = bx; wo + (AROUNDWND_WIDTH * 1) > 0; wo -= (AROUNDWND_WIDTH * 1))
+						{
+							apdat_.resBattleField_.DrawSeb(g, wo, o, 1);
+						}
+						for (int wo = bx; wo < right; wo += (AROUNDWND_WIDTH * 1))
+						{
+							apdat_.resBattleField_.DrawSeb(g, wo, o, 1);
+						}
+						bx = infLeft;
+						if (event_ == 0 || event_ == 1)
+						{
+							if (event_ == 0)
+							{
+								// team.time_ is scaled over 21600 to a 287-pixel track, so the
+								// icon moves from the right end toward the left as time_ grows;
+								// event 1 moves it the opposite way. For example, time_ 10800
+								// gives an offset of 143.
+								apdat_.resGame_.DrawSeb(g, bx + (AROUNDWND_WIDTH * 1) - 287 * team.time_ / 21600, o + bh / 2, 16, 0);
+							}
+							if (event_ == 1)
+							{
+								apdat_.resGame_.DrawSeb(g, bx + 287 * team.time_ / 21600, o + bh / 2, 16, 1);
+							}
+						}
+						else
+						{
+							// Markers sit at AROUNDWND_WIDTH/16 plus 2.1 pixels per percent. The
+							// image is 1 for points already passed and 2 for points within two
+							// percent ahead. Events already executed, or with no research point,
+							// are skipped.
+							int prg = explore.GetExploreRatio(team.exploreProgress_);
+							for (int n = 0; n < explore.children_.Size(); n++)
+							{
+								ExploreData ex = (ExploreData)explore.children_.ElementAt(n);
+								if (ex.research_ == -1 || ex.executeCount_ > 0)
+								{
+									continue;
+								}
+								int bx2 = (AROUNDWND_WIDTH * 1) / 16 + ex.research_ * 210 / 100;
+								int inf_si = 0;
+								if (ex.research_ < prg)
+								{
+									inf_si = 1;
+								}
+								else
+								{
+									if (ex.research_ - 2 < prg)
+									{
+										inf_si = 2;
+									}
+								}
+								apdat_.resGame_.DrawSeb(g, bx + bx2, (bottom - 3) - 2, 18, inf_si);
+							}
+							for (int n = 0; n < team.exploreRandomEvent_.Size(); n++)
+							{
+								long randomEvent = ((JLong)team.exploreRandomEvent_.ElementAt(n)).LongValue();
+								// Random event positions are stored in progress units and
+								// converted to percent of GetExploreMax(); for example, 300 of
+								// 1200 gives 25, so the marker is drawn at AROUNDWND_WIDTH/16+52.
+								int rt = (int)(randomEvent * 100 / explore.GetExploreMax());
+								int bx3 = (AROUNDWND_WIDTH * 1) / 16 + rt * 210 / 100;
+								int si_ = 0;
+								if (rt < prg)
+								{
+									si_ = 1;
+								}
+								else
+								{
+									if (rt - 2 < prg)
+									{
+										si_ = 2;
+									}
+								}
+								apdat_.resGame_.DrawSeb(g, bx + bx3, (bottom - 3) - 2, 18, si_);
+							}
+							// The product is done in long, so large progress values cannot
+							// overflow int before the division.
+							int bx_ = (AROUNDWND_WIDTH * 1) / 16 + ((int)(210L * team.exploreProgress_ / explore.GetExploreMax()));
+							Character chara = apdat_.characters_[team.leader_];
+							int dr = 1;
+							if (team.exploreState_ == 2)
+							{
+								dr = 0;
+							}
+							apdat_.DrawHuman(g, bx + bx_, bottom - 3, chara.GetDefaultMotionSeb(dr), team.exploreWalkFrame_, 3, chara);
+							if (team.exploreState_ == 2)
+							{
+								bool is1 = false;
+								// During the first 20 wait frames the icon blinks, hidden for 4
+								// frames out of every 8; after that it stays visible.
+								if ((team.wait_ < 20))
+								{
+									if ((team.wait_ % 8) >= 4)
+									{
+										is1 = true;
+									}
+								}
+								if (!is1)
+								{
+									apdat_.resGame_.DrawSeb(g, bx + bx_ + 7, bottom - GOBJTYPE_BULLET, 17);
+								}
+							}
+							if (apdat_.save_.ints[31] == 1 && apdat_.save_.ints[40] == 1)
+							{
+								// Other members trail the leader, each GOBJTYPE_BULLET further
+								// left; the leader is skipped because it is already drawn.
+								bx_ -= GOBJTYPE_BULLET;
+								for (int j = 0; j < team.member_.Size(); j++)
+								{
+									int cid = ((JInteger)team.member_.ElementAt(j)).IntValue();
+									if (cid == team.leader_)
+									{
+										continue;
+									}
+									Character cr = apdat_.characters_[cid];
+									apdat_.DrawHuman(g, bx + bx_, bottom - 3, cr.GetDefaultMotionSeb(dr), team.exploreWalkFrame_, 3, cr);
+									bx_ -= GOBJTYPE_BULLET;
+								}
+							}
+							// The speed icon is 0 when faster than normal and 1 when slower; at
+							// exactly 100 the value -1 is passed.
+							int si1 = -1;
+							if (team.exploreSpeedRatio_ > 100)
+							{
+								si1 = 0;
+							}
+							else
+							{
+								if (team.exploreSpeedRatio_ < 100)
+								{
+									si1 = 1;
+								}
+							}
+							apdat_.resGame_.DrawSeb(g, bx + 1, (bottom - GOBJTYPE_CHARA), 20, si1);
+						}
+						g.ClearClip();
+						tagh = bottom - bh;
+					}
+				}
+			}
+			// The scale matrix and local coordinates pushed earlier are popped here, before the
+			// popup, so the popup is drawn unscaled.
+			if (seohbUndo)
+			{
+				g.EndLocalCoordination();
+				g.PopMatrix();
+			}
+			if (apdat_.IsTopForm(this) && showPopup)
+			{
+				if (state_ == 1 || state_ == 4 || state_ == 2)
+				{
+					tagh = view_.GetGameHeight() - 22;
+				}
+				g.SetClip(0, 25, VIEW_W, tagh - VIEW_Y);
+				apdat_.DrawPopupMessage(g, tagh);
+				g.ClearClip();
+			}
+			errLine_ = 36;
+		}
+		/// <summary>
+		/// The soft-key labels are set first, from the new state, because SetStateSoftLabel reads
+		/// only its argument; frame_ and dialog_ are reset before the new state takes effect.
+		/// </summary>
+		public void ChangeState(int state)
+		{
+			SetStateSoftLabel(state);
+			frame_ = 0;
+			dialog_ = null;
+			state_ = state;
+		}
+		public void SetStateSoftLabel(int state)
+		{
+			int[] lb = softLabels_[state];
+			if (lb != null)
+			{
+				int leftIndex = lb[0];
+				int rightIndex = lb[1];
+				// In state 3, the left label is swapped for 45 or 46 when the battle's parent
+				// exploration has flag 8 and save_.ints[38] is 1; save_.ints[36] picks which one.
+				if (state == 3)
+				{
+					if (apdat_.exploreData_[this.battleExplore_].parent_.Check(8) && apdat_.save_.ints[38] == 1)
+					{
+						if (apdat_.save_.ints[36] == 1)
+						{
+							leftIndex = 45;
+						}
+						else
+						{
+							leftIndex = 46;
+						}
+					}
+				}
+				SetSoftLabel(AppData.softLabels_[leftIndex], AppData.softLabels_[rightIndex], null, null);
+			}
+		}
+		public void DrawPlainInfo(Graphics g)
+		{
+			int infH = GOBJTYPE_CHARA;
+			int left = 0;
+			int top = 0;
+			g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
+			g.FillRect(0, AROUNDWND_WIDTH - infH, AROUNDWND_WIDTH, infH);
+			FormBase frm = formMan_.GetTopForm();
+		}
+		/// <summary>
+		/// Recursively collects the item and all its materials. Duplicates are not added again, but
+		/// their materials are still walked again, so a material cycle would recurse without end.
+		/// </summary>
+		public void GetPlantItem(ItemData item, Vector list)
+		{
+			if (list.IndexOf(item) == -1)
+			{
+				list.AddElement(item);
+			}
+			for (int i = 0; i < item.materials_.Length; i++)
+			{
+				ItemData matItem = apdat_.itemData_[item.materials_[i][0]];
+				GetPlantItem(matItem, list);
+			}
+		}
+		public bool ExecuteExploreEvent(ExploreData explore, DispatchTeam team)
+		{
+			string place = team.GetExploreData().GetPlaceName();
+			string arg1 = place + "\t" + apdat_.characters_[team.leader_].name_ + "\t" + apdat_.save_.strs[0];
+			explore.find_ = true;
+			apdat_.scriptArgExploreEvent_ = explore.id_;
+			apdat_.scriptArgIsExplore_ = 1;
+			// The scriptArg fields are set before any script runs, so scripts can read this event,
+			// and scriptArgIsExplore_ is reset to 0 on return.
+			if (!explore.Check(4))
+			{
+				apdat_.ExecEvent(112, arg1);
+			}
+			if (explore.startScript_.Length > 0)
+			{
+				apdat_.ExecuteScript(explore.startScript_, false, arg1, 0);
+			}
+			bool r = true;
+			bool isdialog = false;
+			// With no fail-term script, the event always counts as a success.
+			if (explore.failTermScript_.Length > 0)
+			{
+				r = !apdat_.CheckTermScript(explore.failTermScript_);
+			}
+			if (!r)
+			{
+				apdat_.ExecuteScript(explore.failExecScript_, false, arg1, 0);
+				// Flag 2 stops a result entry from being recorded; on the success path it also
+				// stops the execute count from going up.
+				if (!explore.Check(2))
+				{
+					team.AddResultEvent(explore.id_, 0);
+				}
+			}
+			else
+			{
+				// chara_ of -1 means no character joins. Otherwise the character is moved from
+				// state 0 to state 1 and a dialog is pushed. isdialog is true on every success
+				// path, even though only this branch pushes a dialog.
+				if (explore.chara_ == -1)
+				{
+					apdat_.ExecuteScript(explore.successScript_, false, arg1, 0);
+					if (!explore.Check(2))
+					{
+						explore.executeCount_++;
+						team.AddResultEvent(explore.id_, 1);
+					}
+				}
+				else
+				{
+					Character chara = apdat_.characters_[explore.chara_];
+					if (chara.state_ == 0)
+					{
+						chara.ChangeState(1);
+					}
+					string newarg1 = place + "\t" + chara.name_;
+					apdat_.ExecuteScript(explore.successScript_, false, newarg1, 0);
+					apdat_.ExecEvent(107, newarg1);
+					dialog_ = new SubForm(35);
+					dialog_.dialogId_ = 100;
+					dialog_.chara_ = chara;
+					dialog_.arg1_ = explore.id_;
+					dialog_.team_ = team;
+					dialog_.explore_ = explore;
+					Push(dialog_);
+				}
+				isdialog = true;
+			}
+			apdat_.scriptArgIsExplore_ = 0;
+			return isdialog;
+		}
+	}
+}

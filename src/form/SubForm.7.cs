@@ -1,0 +1,699 @@
+using System;
+using java.lang;
+using bririlin.unity.ui;
+using main;
+using cfg;
+using bririlin.unity.io;
+using java.util;
+using surface;
+using UnityEngine;
+using bririlin.unity.surface;
+using Message;
+using game;
+using Graphics = bririlin.unity.ui.Graphics;
+
+namespace form
+{
+	public partial class SubForm : MyFormBase
+	{
+		private void DrawScroll(Graphics g, int[] wnd, int num, int showMax, int expand, int selectValueType)
+		{
+			// The scroll touch area carries num, showMax and the value type.
+			GameView.AddTouch(g, 12, wnd[5] + 2, wnd[4] + 1, 3, wnd[6] - wnd[4] - 2 + expand, 262144, TouchOption.Create(new int[]
+			{
+				num,
+				showMax,
+				selectValueType
+			}));
+		}
+
+		private void AddMenu(int menuId, int state)
+		{
+			if (this.menus_ == null)
+			{
+				// Starting from an empty array lets the first append use the same path.
+				this.menus_ = new int[0][];
+			}
+			// Each call grows the array by one and copies the old rows.
+			int[][] array = new int[this.menus_.Length + 1][];
+			if (this.menus_.Length > 0)
+			{
+				JSystem.Arraycopy(this.menus_, 0, array, 0, this.menus_.Length);
+			}
+			array[array.Length - 1] = new int[]
+			{
+				menuId,
+				state
+			};
+			this.menus_ = array;
+		}
+
+		private void DrawMenu(Graphics g, int type)
+		{
+			int num = 3;
+			bool flag = IApplication.GetProperty("Platform").IndexOf("Android 3") != -1;
+			bool flag2 = IApplication.GetCurrentApp().IsSide();
+			// Rows are 25 px, or 20 px (80%) on Android 3 unless IsSide.
+			int num2 = (!flag || flag2) ? 100 : 80;
+			int num3 = 25 * num2 / 100;
+			// Four rows at 25 px give 4 * 25 + 3 = 103.
+			int num4 = num3 * this.menus_.Length + 3;
+			int[] array = new int[]
+			{
+				83,
+				75,
+				SubForm.TYPE_NEW_PLANET
+			};
+			int num5 = array[type];
+			int destX = 0;
+			int destY = 0;
+			// Shifts the box back inside the screen. Offsets are relative to the graphics origin.
+			// With origin 200, width 83 and screen 240, destX is -43.
+			if (g.GetOriginX() + num5 > view_.GetGameWidth())
+			{
+				destX = view_.GetGameWidth() - num5 - g.GetOriginX();
+			}
+			if (g.GetOriginY() + num4 > view_.GetGameHeight())
+			{
+				destY = view_.GetGameHeight() - num4 - g.GetOriginY();
+			}
+			g.SetColor(Graphics.GetColorOfRGB(27, 89, 49));
+			g.DrawRect(destX, destY, num5 * this.frame_ / num, num4 * this.frame_ / num);
+			g.SetColor(Graphics.GetColorOfRGB(60, 142, 92));
+			g.DrawRect(destX, destY, (num5 - 1) * this.frame_ / num, (num4 - 1) * this.frame_ / num);
+			g.SetColor(Graphics.GetColorOfRGB(132, 233, 82));
+			g.DrawRect(destX + 1, destY + 1, (num5 - 2) * this.frame_ / num, (num4 - 2) * this.frame_ / num);
+			g.SetColor(Graphics.GetColorOfRGB(0, 57, 98));
+			g.DrawRect(destX, destY, num5 * this.frame_ / num, num4 * this.frame_ / num);
+			g.SetColor(Graphics.GetColorOfRGB(0, 99, 171));
+			g.DrawRect(destX, destY, (num5 - 1) * this.frame_ / num, (num4 - 1) * this.frame_ / num);
+			g.SetColor(Graphics.GetColorOfRGB(SubForm.TYPE_NEW_PLANET, 97, 137));
+			g.DrawRect(destX + 1, destY + 1, (num5 - 2) * this.frame_ / num, (num4 - 2) * this.frame_ / num);
+			for (int i = 0; i < this.menus_.Length; i++)
+			{
+				int[] array2 = this.menus_[i];
+				// Per-mille reveal: 333, 666, then 1000 as frame_ goes 1 to 3.
+				int cutY = 1000 * this.frame_ / num;
+				// Each menu type owns two sprite frames: the even one for normal rows, the next
+				// one for the selected row.
+				int num6 = type * 2;
+				if (i == this.select_)
+				{
+					num6++;
+				}
+				short[] boundingRect = this.apdat_.resCom_.seb[27].GetBoundingRect(num6);
+				this.apdat_.DrawSebScale(g, destX + 1, destY + 2 + num3 * i, AppData.Clamp(cutY, 0, 1000) * (num5 - 2) / 1000, AppData.Clamp(cutY, 0, 1000) * num3 / 1000, this.apdat_.resCom_.seb[27], num6, -1, -1, AppData.Clamp(cutY, 0, 1000) * boundingRect[2] / 1000, AppData.Clamp(cutY, 0, 1000) * boundingRect[3] / 1000);
+				int num7 = destX + 10;
+				if (type == 0)
+				{
+					num7 += 10;
+				}
+				int num8 = destY + 5 + num3 * i;
+				int num9 = 0;
+				int num10 = num8 + 4;
+				if (this.type_ == 2)
+				{
+					// Menu ids not listed here keep icon frame 0.
+					int num11 = 0;
+					int num12 = array2[0];
+					if (num12 == 9)
+					{
+						num11 = 0;
+					}
+					if (num12 == 13)
+					{
+						num11 = 1;
+					}
+					if (num12 == 10)
+					{
+						num11 = 2;
+					}
+					if (num12 == 19)
+					{
+						num11 = 3;
+					}
+					if (num12 == 15)
+					{
+						num11 = 4;
+					}
+					if (num12 == 0)
+					{
+						num11 = 5;
+					}
+					if (num12 == 12)
+					{
+						num11 = 19;
+					}
+					this.apdat_.DrawSebScale(g, num7 - 16, num8 - ((i != this.select_) ? 0 : 1), this.apdat_.resCom_.seb[15], num11, 19 * num2 / 100, 19 * num2 / 100);
+					num9 = destX + num5 / 2 + 9;
+					GameView.AddTouch(g, 8, destX, destY + num3 * i + 3, num5, num3, 131072 | i);
+				}
+				else if (this.type_ == 16)
+				{
+					num9 = num7 - 4;
+					GameView.AddTouch(g, 9, destX, destY + num3 * i + 2, num5, num3, 131072 | i);
+				}
+				else if (this.type_ == 43)
+				{
+					num9 = num7 - 6;
+					GameView.AddTouch(g, 9, destX, destY + num3 * i + 2, num5, num3, 131072 | i);
+				}
+				else
+				{
+					num9 = num7;
+					GameView.AddTouch(g, 9, destX, destY + num3 * i + 2, num5, num3, 131072 | i);
+				}
+				if (i == this.select_)
+				{
+					num10--;
+				}
+				// Rows whose state is 0 take the lighter colour.
+				if (array2[1] == 0)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(104, 120, 131));
+				}
+				else
+				{
+					g.SetColor(Graphics.GetColorOfRGB(4, 30, 48));
+				}
+				if (this.type_ == 2)
+				{
+					g.DrawString(SubForm.MENU_STR[array2[0]], num9, (float)(num10 + ((num2 == 100) ? 0 : -2)), 2);
+				}
+				else if (this.type_ == 43)
+				{
+					g.DrawString(this.LF("10,+4,+1"), SubForm.MENU_STR[array2[0]], num9, (float)(num10 + ((num2 == 100) ? 0 : -2)));
+				}
+				else if (this.type_ == 16)
+				{
+					g.DrawString(this.LF(",-2"), SubForm.MENU_STR[array2[0]], num9, (float)(num10 + ((num2 == 100) ? 0 : -2)));
+				}
+				else
+				{
+					g.DrawString(this.LF(",-5"), SubForm.MENU_STR[array2[0]], num9, (float)(num10 + ((num2 == 100) ? 0 : -2)));
+				}
+				if (this.type_ == 2)
+				{
+					bool[] array3 = null;
+					int num13 = array2[0];
+					if (num13 == 9)
+					{
+						array3 = this.apdat_.newChipModels_;
+					}
+					if (num13 == 13)
+					{
+						array3 = this.apdat_.newPlanets_;
+					}
+					if (num13 == 15)
+					{
+						array3 = this.apdat_.newDevelops_;
+					}
+					// The badge shows if any flag in the matching list is set.
+					if (array3 != null)
+					{
+						bool flag3 = false;
+						for (int j = 0; j < array3.Length; j++)
+						{
+							if (array3[j])
+							{
+								flag3 = true;
+								break;
+							}
+						}
+						if (flag3)
+						{
+							this.apdat_.resCom_.DrawSeb(g, (float)(num7 - 19), (float)(num8 + 6), 99);
+						}
+					}
+				}
+				if (this.type_ == 4)
+				{
+					int num14 = -1;
+					int num15 = array2[0];
+					if (num15 == 17)
+					{
+						num14 = 3;
+					}
+					if (num15 == 18)
+					{
+						num14 = 4;
+					}
+					bool flag4 = false;
+					for (int k = 0; k < this.apdat_.newDevelops_.Length; k++)
+					{
+						if (this.apdat_.newDevelops_[k])
+						{
+							int num16 = this.apdat_.itemData_[k].category_;
+							// Ids 17 and 18 look at categories 3 and 4. Any other id counts
+							// categories 0 and 2.
+							if ((num14 == -1 && (num16 == 0 || num16 == 2)) || num14 == num16)
+							{
+								flag4 = true;
+								break;
+							}
+						}
+					}
+					if (flag4)
+					{
+						this.apdat_.resCom_.DrawSeb(g, (float)(num9 + 30 + (MyFormBase.Jp() ? 0 : 9)), (float)(num8 + 6), 99);
+					}
+				}
+				if (i == this.select_ && this.apdat_.IsTopForm(this))
+				{
+					int num17 = 0;
+					if (type == 2)
+					{
+						num17 = 3;
+					}
+					// The cursor sits right of boxes that start left of x 120 and left of the
+					// others. It shifts 2 px every 4 ticks.
+					if (destX < 120)
+					{
+						this.apdat_.resCom_.seb[0].Draw(g, (float)(destX + 1 + num5 + 1 + num17 + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + num3 * i + 8), this.apdat_.resCom_.img, -1);
+					}
+					else
+					{
+						this.apdat_.resCom_.seb[1].Draw(g, (float)(destX - 2 + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + num3 * i + 8), this.apdat_.resCom_.img, -1);
+					}
+				}
+			}
+		}
+
+		private int[] FrameMenu()
+		{
+			return this.FrameMenu(-1);
+		}
+
+		private int[] FrameMenu(int backResult)
+		{
+			int num = 3;
+			// frame_ rises to 3 and stays there. DrawMenu scales by frame_ / 3, so the menu grows
+			// open over three frames.
+			this.frame_++;
+			if (this.frame_ > num)
+			{
+				this.frame_ = num;
+			}
+			this.formMan_.DrawAllForms();
+			if (this.canvas_.CheckKeyRepeat(131072))
+			{
+				// Adding Length - 1 before % makes up wrap from 0 to the last row. menus_ must
+				// hold at least one row, or % by zero throws.
+				this.select_ = (this.select_ + this.menus_.Length - 1) % this.menus_.Length;
+			}
+			if (this.canvas_.CheckKeyRepeat(524288))
+			{
+				this.select_ = (this.select_ + 1) % this.menus_.Length;
+			}
+			// Menu types 2, 3, 4, 5 and 6 also confirm with key 262144. The chosen row is returned
+			// as {id, state}.
+			if (this.canvas_.CheckKeyPulse(1048576) || ((this.type_ == 2 || this.type_ == 6 || this.type_ == 4 || this.type_ == 5 || this.type_ == 3) && this.canvas_.CheckKeyPulse(262144)))
+			{
+				this.frame_ = num;
+				return this.menus_[this.select_];
+			}
+			// On back, result_ is set before Pop. Null is returned, so the caller sees no
+			// selection.
+			if (this.apdat_.IsPushSoftLabel(3) || ((this.type_ == 2 || this.type_ == 6 || this.type_ == 4 || this.type_ == 5 || this.type_ == 3) && this.canvas_.CheckKeyPulse(65536)))
+			{
+				this.result_ = backResult;
+				base.Pop();
+			}
+			return null;
+		}
+
+		private void SetEvent(int index)
+		{
+			int num = this.eventIds_[index];
+			// Only one event resource is held at a time. Every other one is disposed before the
+			// new one loads, and the frame and animation reset only when the event changes.
+			if (this.resEvents_[num] == null)
+			{
+				for (int i = 0; i < this.resEvents_.Length; i++)
+				{
+					if (this.resEvents_[i] != null)
+					{
+						this.resEvents_[i].Dispose();
+					}
+					this.resEvents_[i] = null;
+				}
+				this.resEvents_[num] = new ResourceManager("img" + num + ".inf", "seb" + num + ".inf");
+				this.resEvents_[num].Load(RecordStore.ReadRecord(1, 3), 3);
+				this.frame_ = 0;
+				if (this.eventAnim_ != null)
+				{
+					for (int j = 0; j < this.eventAnim_.Length; j++)
+					{
+						this.eventAnim_[j] = 0;
+					}
+				}
+				// Event 1 sets jingle 5, and events 0 and 2 to 7 set jingle 4. Other ids leave
+				// jingle_ unchanged.
+				if (num == 0)
+				{
+					this.jingle_ = 4;
+				}
+				if (num == 2)
+				{
+					this.jingle_ = 4;
+				}
+				if (num == 3)
+				{
+					this.jingle_ = 4;
+				}
+				if (num == 4)
+				{
+					this.jingle_ = 4;
+				}
+				if (num == 5)
+				{
+					this.jingle_ = 4;
+				}
+				if (num == 6)
+				{
+					this.jingle_ = 4;
+				}
+				if (num == 7)
+				{
+					this.jingle_ = 4;
+				}
+				if (num == 1)
+				{
+					this.jingle_ = 5;
+				}
+			}
+		}
+
+		public void DrawInputValue(Graphics g, int right, int top, int value, bool inputMode, bool active, int color, int fig)
+		{
+			g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
+			// 6 px per digit plus 2, so 3 digits give a 20 px box.
+			int num = 6 * fig + 2;
+			if (active)
+			{
+				if (!inputMode)
+				{
+					g.FillRect(right - num - 1, top - 1, (float)(num + 2), 14f);
+				}
+				else
+				{
+					g.SetColor(Graphics.GetColorOfRGB(175, 175, 255));
+					// The cursor cell moves left one digit per inputFig_; 0 is the rightmost
+					// digit.
+					g.FillRect(right - 6 - this.inputFig_ * 6 - 1, top, 6f, 12f);
+					if (this.apdat_.IsTopForm(this))
+					{
+						this.apdat_.resCom_.seb[22].DrawFrame(g, right - (num + 10) + 5, top + 4 - 1, this.apdat_.resCom_.img, 0, -1);
+						this.apdat_.resCom_.seb[22].DrawFrame(g, right + 1, top + 4 - 1, this.apdat_.resCom_.img, 1, -1);
+						this.apdat_.resCom_.seb[22].DrawFrame(g, right - 7 - this.inputFig_ * 6, top - 4 - 1, this.apdat_.resCom_.img, 2, -1);
+						this.apdat_.resCom_.seb[22].DrawFrame(g, right - 7 - this.inputFig_ * 6, top + 12 + 3 - 1, this.apdat_.resCom_.img, 3, -1);
+					}
+				}
+			}
+			g.SetColor(color);
+			g.DrawString(JString.ValueOf(value), (float)right, (float)top, 4);
+		}
+
+		public bool IsMenu()
+		{
+			return this.type_ == 2 || this.type_ == 6 || this.type_ == 16 || this.type_ == 3 || this.type_ == 4 || this.type_ == 43 || this.type_ == 5;
+		}
+
+		public static int GetBoxHeaderY(int boxTop)
+		{
+			return boxTop - 16;
+		}
+
+		public static int GetBoxFooterY(int boxBottom)
+		{
+			return boxBottom + 4;
+		}
+
+		public int[] DrawCommand(Graphics g, string str, int x, int y, bool active, bool cursor)
+		{
+			return this.DrawCommand(g, str, x, y, 0, active, 1, cursor);
+		}
+
+		public int[] DrawCommand(Graphics g, string str, int x, int y, int anchor, bool active, bool cursor)
+		{
+			return this.DrawCommand(g, str, x, y, anchor, active, 1, cursor);
+		}
+
+		public int[] DrawCommand(Graphics g, string str, int x, int y, int anchor, bool active, int margin, bool cursor)
+		{
+			return this.apdat_.DrawCommand(g, str, (float)x, (float)y, anchor, active, margin, cursor, this, this.loopCounter_);
+		}
+
+		private void DrawMeter(Graphics g, int x, int y, int value, int max)
+		{
+			this.DrawMeter(g, x, y, value, max, 40, false);
+		}
+
+		private void DrawMeter(Graphics g, int x, int y, int value, int max, int scaleNum)
+		{
+			this.DrawMeter(g, x, y, value, max, scaleNum, false);
+		}
+
+		private void DrawMeter(Graphics g, int x, int y, int value, int max, int scaleNum, bool rev)
+		{
+			value = AppData.Clamp(value, 0, max);
+			x -= 28;
+			y -= 2;
+			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+			g.FillRect(x + 28, y + 2, (float)(scaleNum * 2 + 3), 8f);
+			g.SetColor(Graphics.GetColorOfRGB(64, 64, 64));
+			g.FillRect((float)(x + 29), (float)(y + 3), (float)(scaleNum * 2 + 1), 6f);
+			int num = max / scaleNum;
+			int num2 = value;
+			int num3 = x + 30;
+			if (rev)
+			{
+				// When rev is set, segments fill from right to left.
+				num3 += (scaleNum - 1) * 2;
+			}
+			for (int i = 0; i < scaleNum; i++)
+			{
+				int num4 = 4;
+				g.SetColor(Graphics.GetColorOfRGB(32, 32, 32));
+				g.FillRect((float)num3, (float)(y + 4), 1f, (float)num4);
+				// Each segment is worth max / scaleNum, so max must be at least scaleNum or this
+				// divides by zero. With max 400, scaleNum 40 and value 25, the segments get 4, 4
+				// and 2 px, then nothing, since negative heights are skipped.
+				int num5 = AppData.ClampMax(num2 * num4 / num, num4);
+				if (num5 > 0)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(64, 255, 128));
+					g.FillRect((float)num3, (float)(y + 4 + num4 - num5), 1f, (float)num5);
+				}
+				num2 -= num;
+				if (rev)
+				{
+					num3 -= 2;
+				}
+				else
+				{
+					num3 += 2;
+				}
+			}
+		}
+
+		public bool OpenEquipWindow(int category, Human human)
+		{
+			// Only residents whose character passes Check(8) may change equipment.
+			if (!human.GetCharacter().Check(8))
+			{
+				return base.Push(this.MakeDialog("この住民の装備は\n変更出来ません"));
+			}
+			Vector vector = new Vector();
+			for (int i = 0; i < this.apdat_.itemData_.Length; i++)
+			{
+				// Only found items of the requested category are offered.
+				if (this.apdat_.itemData_[i].category_ == category && this.apdat_.findItems_[i])
+				{
+					vector.AddElement(new JInteger(i));
+				}
+			}
+			if (vector.Size() == 0)
+			{
+				return base.Push(this.MakeDialog("装備出来るものはありません"));
+			}
+			// Form type 26 is given the candidate item indices in list1_.
+			SubForm subForm = new SubForm(26);
+			subForm.arg1_ = category;
+			subForm.list1_ = this.apdat_.IntegerVectorToIntAry(vector);
+			subForm.human_ = human;
+			return base.Push(subForm);
+		}
+
+		public override int GetTouchValue(int type, int index)
+		{
+			// Touch values carry a kind in the high 16 bits and an index in the low 16. For
+			// example, 131072 | 2 masks to 131072, which answers with select_.
+			type = (int)(type & 0xFFFF0000L);
+			switch (type)
+			{
+			case 131072:
+				return this.select_;
+			case 262144:
+				return this.scrollValue_;
+			case 327680:
+				return this.buildCategory_;
+			default:
+				return base.GetTouchValue(type, index);
+			}
+		}
+
+		public override void SetTouchValue(int type, int value)
+		{
+			type = (int)(type & 0xFFFF0000L);
+			switch (type)
+			{
+			case 131072:
+				this.select_ = value;
+				break;
+			case 262144:
+				this.scrollValue_ = value;
+				break;
+			case 327680:
+				this.buildCategory_ = value;
+				break;
+			case 851968:
+				Main.QRCode = true;
+				GameDefines.canclickbutton = true;
+				// Saves the current orientation in nowScreen before forcing orientation 0.
+				if (app_.GetOrientation() != 0)
+				{
+					GameDefines.nowScreen = app_.GetOrientation();
+					app_.SetOrientation(0);
+				}
+				break;
+			case 917504:
+				{
+					// The click report runs on its own thread, so OpenURL does not wait for the
+					// request.
+					JThread ax = new JThread(new System.Threading.ThreadStart(this.OnClick));
+					ax.Start();
+					Application.OpenURL(GameDefines.ButtonsURL_SeltSite);
+					break;
+				}
+			default:
+				base.SetTouchValue(type, value);
+				break;
+			}
+		}
+
+		private void OnClick()
+		{
+			try
+			{
+				// isclick is sent as 0 on the first click ever and 1 on later ones. The key is
+				// written only the first time.
+				int num = 0;
+				if (PlayerPrefs.HasKey("isclick"))
+				{
+					num = 1;
+				}
+				else
+				{
+					PlayerPrefs.SetInt("isclick", num + 1);
+				}
+				string text = "&channel=" + ThirdPartyPlatform.ChannelId;
+				string text2 = "&pid=" + GameDefines.GAME_ID;
+				string text3 = "&roleid=" + Singleton<Globals>.Instance.MGameDataManager.MActorData.PlayerID;
+				string text4 = "&buttonid=" + 0;
+				string text5 = "&isclick=" + num;
+				Http.Connect(MyConfig.URL_SITECLICK + text2 + text + text3 + text4 + text5, (byte[])null, false);
+			}
+			catch (System.Exception arg)
+			{
+				Debug.LogWarning(new object[]
+				{
+					arg
+				});
+			}
+		}
+
+		public override bool OnTouchEvent(TouchEvent e)
+		{
+			TouchComponent component = e.component;
+			if (this.type_ == 17)
+			{
+				bool flag = true;
+				int num = 0;
+				switch (component.id)
+				{
+				case 3:
+					if ((component.value & 0xFFFF0000L) == 327680L)
+					{
+						if (e.type == 1 || e.type == 2)
+						{
+							// The tab's low 16 bits give its category, and num is the step from
+							// the current one.
+							num = (int)(component.value & 65535) - this.buildCategory_;
+						}
+						flag = false;
+					}
+					break;
+				case 18:
+					if (e.type == 5)
+					{
+						TouchEffect touchEffect = this.view_.AddEffect(0, component.paintX, component.paintY, (component.value == 16L) ? 2 : 3, component);
+						// Arrow value 16 steps left; any other value steps right.
+						if (component.value == 16L)
+						{
+							touchEffect.vx_ = -10f;
+							num = -1;
+						}
+						else
+						{
+							touchEffect.vx_ = 10f;
+							num = 1;
+						}
+						flag = false;
+					}
+					break;
+				}
+				if (num != 0)
+				{
+					int num2 = this.buildCategory_;
+					// Adding 3 keeps the left side non-negative, because C# % keeps the sign. An
+					// offset of -1 from category 0 gives (0 - 1 + 3) % 3 = 2. A tab offset of -2
+					// from category 2 gives 0.
+					this.buildCategory_ = (this.buildCategory_ + num + 3) % 3;
+					// Entries are shown two per row. Five entries give (5 + 1) / 2 - 1 = 2, and an
+					// empty list gives -1.
+					this.scrollMaximum_ = (this.buildList_[this.buildCategory_].Length + 1) / 2 - 1;
+					this.scrollValue_ = 0;
+					this.select_ = 0;
+					if (num2 != this.buildCategory_)
+					{
+						// The length test covers an empty category. An entry whose first value is
+						// -1 is never used to index chipModels_.
+						if (this.select_ < this.buildList_[this.buildCategory_].Length && this.buildList_[this.buildCategory_][this.select_][0] != -1 && this.apdat_.chipModels_[this.buildList_[this.buildCategory_][this.select_][1]].Check(4))
+						{
+							this.SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[SubForm.configData_[this.type_][1]], null, null);
+						}
+						else
+						{
+							this.SetSoftLabel(AppData.softLabels_[SubForm.configData_[this.type_][0]], AppData.softLabels_[SubForm.configData_[this.type_][1]], null, null);
+						}
+					}
+					// Highlights the tab of the new category, if it is on screen.
+					TouchComponent component2 = this.view_.GetComponent(3, 327680 | this.buildCategory_);
+					if (component2 != null)
+					{
+						this.view_.AddEffect(1, component2.paintX, component2.paintY, -1, component2);
+					}
+				}
+				// Returns false when this form handled the touch, otherwise true.
+				return flag;
+			}
+			return true;
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+	}
+}
