@@ -1,7 +1,8 @@
 using java.io;
 using bririlin.unity.form;
 using bririlin.unity.ui;
-using bririlin.unity.ui.dialog;
+using java.lang;
+using UnityEngine;
 using bririlin.unity.util;
 using main;
 

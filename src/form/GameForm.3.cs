@@ -3,10 +3,7 @@ using java.lang;
 
 using java.util;
 
-using MyDef;
 using main;
-using field;
-using status;
 using form;
 using game;
 using data;

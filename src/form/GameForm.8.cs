@@ -6,13 +6,10 @@ using bririlin.unity.ui;
 using bririlin.unity.util;
 using java.lang;
 using java.util;
-using json;
 using main;
 using game;
 using data;
-using surface;
 using bririlin.unity.form;
-using bririlin.unity.surface;
 
 namespace form
 {

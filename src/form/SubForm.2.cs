@@ -1,7 +1,6 @@
 using System;
 using data;
 using game;
-using game.chip;
 using java.lang;
 using java.util;
 using bririlin.common.cfg;
@@ -9,9 +8,7 @@ using bririlin.unity.form;
 using bririlin.unity.io;
 using bririlin.unity.ui;
 using bririlin.unity.util;
-using bririlin.unity.view;
 using main;
-using surface;
 
 namespace form
 {

@@ -1,7 +1,5 @@
 using bririlin.unity.ui;
 using bririlin.unity.graph;
-using bririlin.unity.surface;
-using surface;
 using game;
 using data;
 using main;

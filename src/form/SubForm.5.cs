@@ -4,10 +4,7 @@ using java.lang;
 using bririlin;
 using bririlin.unity.form;
 using bririlin.unity.ui;
-using bririlin.unity.kernel;
-using bririlin.unity.net;
 using bririlin.unity.util;
-using bririlin.unity.surface;
 using main;
 using data;
 using game;
@@ -196,7 +193,7 @@ public partial class SubForm : MyFormBase
 				}
 				// The touch id is 0x00020000 ORed with the row index, so the handler can recover
 				// the row from the low bits.
-				this.surface.GameView.AddTouch(g, 3, 0, eS-5, eQ[5] - 15, 20, 0x00020000|eT, TouchOption.Create(16));
+				GameView.AddTouch(g, 3, 0, eS-5, eQ[5] - 15, 20, 0x00020000|eT, TouchOption.Create(16));
 				if (this.select_ == eT) {
 					this.apdat_.resCom_.seb[0].Draw(g, eQ[5] - 5, eS + 8, this.apdat_.resCom_.img, -1);
 				}
@@ -395,7 +392,7 @@ public partial class SubForm : MyFormBase
 				}
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				int[] ql = this.apdat_.DrawCommand(g, qk, 120, qb, 2, this.select_==pf, 4, this.select_==pf, this, this.loopCounter_, LF("10,,+1"));
-				this.surface.GameView.AddTouch(g, 3, ql[0], ql[1]-10, ql[2], ql[3]+20, 0x00020000|pf);
+				GameView.AddTouch(g, 3, ql[0], ql[1]-10, ql[2], ql[3]+20, 0x00020000|pf);
 			} else {
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				qf = this.explore_.exploreProgress_;
@@ -417,7 +414,7 @@ public partial class SubForm : MyFormBase
 			qn=StringUtil.Replace(qn, "<0>", ""+this.list2_.Length);
 			qn=StringUtil.Replace(qn, "<1>", ""+this.explore_.GetHumanNum());
 			int[] qo = this.DrawCommand(g, qn, pj[5]-120, qb, 4, this.select_==pg, 1, this.select_==pg);
-			this.surface.GameView.AddTouch(g, 3, qo[0]-25, qo[1]-10, qo[2]+60, qo[3]+30, 0x00020000|pg);
+			GameView.AddTouch(g, 3, qo[0]-25, qo[1]-10, qo[2]+60, qo[3]+30, 0x00020000|pg);
 			int qp = pk + 4 + 8;
 			qb = pn - 5;
 			// A pad is drawn for every slot allowed by GetHumanNum. A member figure appears only
@@ -437,7 +434,7 @@ public partial class SubForm : MyFormBase
 			qb = this.GetBoxFooterY(pj[6]);
 			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 			qo = this.DrawCommand(g, "出発する", 120, qb, 2, this.select_==ph, 10, this.select_==ph);
-			this.surface.GameView.AddTouch(g, 3, qo[0]-30, qo[1]-10, qo[2]+60, qo[3]+25, 0x00020000|ph);
+			GameView.AddTouch(g, 3, qo[0]-30, qo[1]-10, qo[2]+60, qo[3]+25, 0x00020000|ph);
 		}
 		else if(this.type_== TYPE_EXPLORE_DESCENT)
 		{
@@ -476,7 +473,7 @@ public partial class SubForm : MyFormBase
 				g.DrawString(rb, qy+35+12, qz);
 				// The touch width runs 5 pixels further right than the highlight so the arrow at
 				// qx[5]-5 is also touchable.
-				this.surface.GameView.AddTouch(g, 11, qy, qz, (qx[5]-5-qy)+1, 14, 0x00020000|ra, TouchOption.Create(16));
+				GameView.AddTouch(g, 11, qy, qz, (qx[5]-5-qy)+1, 14, 0x00020000|ra, TouchOption.Create(16));
 				if (this.select_ == ra) {
 					this.apdat_.resCom_.seb[0].Draw(g, qx[5]-5, qz+6, this.apdat_.resCom_.img, -1);
 				}
@@ -603,7 +600,7 @@ public partial class SubForm : MyFormBase
 							g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 						}
 						int[] rp = this.DrawCommand(g, "スキルの変更", 120, ri, 2, true, 5, true);
-						this.surface.GameView.AddTouch(g, 2, rp[0], rp[1], rp[2], rp[3]);
+						GameView.AddTouch(g, 2, rp[0], rp[1], rp[2], rp[3]);
 					}
 				}
 			}
@@ -615,7 +612,7 @@ public partial class SubForm : MyFormBase
 				g.DrawString(StringUtil.Replace(MyFormBase.LT("1 / <0>冊"), "<0>", JString.ValueOf(this.apdat_.stock_[this.list1_[this.page_]])), 115, ri, 4);
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 				int[] rq = this.DrawCommand(g, "習得する", 125+(rg[5]-125)/2, ri, 2, true, 5, true);
-				this.surface.GameView.AddTouch(g, 2, rq[0], rq[1], rq[2], rq[3]);
+				GameView.AddTouch(g, 2, rq[0], rq[1], rq[2], rq[3]);
 			}
 		}
 		else if(this.type_==TYPE_NEW_RESIDENT||this.type_==TYPE_NEW_BUILD||this.type_==TYPE_NEW_PLANET)
@@ -692,7 +689,7 @@ public partial class SubForm : MyFormBase
 			if(this.frame_>=17){
 				this.apdat_.resCom_.seb[8].Draw(g, 203, rt+145, this.apdat_.resCom_.img, -1);
 			}
-			this.surface.GameView.AddTouch(2);
+			GameView.AddTouch(2);
 		}
 		else if(this.type_==TYPE_PAY)
 		{
@@ -731,7 +728,7 @@ public partial class SubForm : MyFormBase
 			if(this.frame_>=17){
 				this.apdat_.resCom_.seb[8].Draw(g, 203, sb+145, this.apdat_.resCom_.img, -1);
 			}
-			this.surface.GameView.AddTouch(2);
+			GameView.AddTouch(2);
 		}
 		else if(this.type_==TYPE_REPORT)
 		{
@@ -903,7 +900,7 @@ public partial class SubForm : MyFormBase
 			}
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 			g.DrawString(LF("10,,+1"), StringUtil.Replace(MyFormBase.LT("<0>種類"), "<0>", ""+tb), ss[5]-10, su, 4);
-			this.surface.GameView.AddTouch(2);
+			GameView.AddTouch(2);
 		}
 		else if(this.type_==TYPE_UPKEEP)
 		{

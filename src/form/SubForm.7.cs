@@ -5,10 +5,7 @@ using main;
 using cfg;
 using bririlin.unity.io;
 using java.util;
-using surface;
 using UnityEngine;
-using bririlin.unity.surface;
-using Message;
 using game;
 using Graphics = bririlin.unity.ui.Graphics;
 

@@ -10,7 +10,6 @@ using game;
 using data;
 
 using main;
-using model;
 
 
 namespace form

@@ -1,5 +1,3 @@
-using app_;
-using app_.surface;
 using data;
 using form;
 using java.lang;
@@ -8,7 +6,6 @@ using bririlin.common.cfg;
 using bririlin.unity.form;
 using bririlin.unity.graph;
 using bririlin.unity.io;
-using bririlin.unity.surface;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using main;

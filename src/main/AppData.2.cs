@@ -3,7 +3,6 @@ using java.lang;
 using java.util;
 using bririlin.unity.ui;
 using bririlin.unity.util;
-using surface;
 using System;
 using String = System.String;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 
 namespace main
 {
@@ -794,9 +792,9 @@ public partial class AppData
 	public const int BASE_BLOCK_X = 0;
 	public const int BASE_BLOCK_Y = 0;
 
-	public main.form.BootForm frmBoot_;
-	public main.form.TitleForm frmTitle_;
-	public main.form.GameForm frmGame_;
+	public form.BootForm frmBoot_;
+	public form.TitleForm frmTitle_;
+	public form.GameForm frmGame_;
 
 	// =============================================================
 	// ======              共通リソース管理コンポーネント   ======
