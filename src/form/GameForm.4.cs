@@ -57,7 +57,7 @@ namespace form
 				if (VIEW_W > AROUNDWND_WIDTH)
 				{
 					apdat_.resBattle_.DrawSeb(g, (float)(VIEW_W - AROUNDWND_WIDTH), (float)146, 2, 1);
-					apdat_.DrawSebScale(g, GOBJTYPE_SHADOW, 146, VIEW_W - 24, -1, apdat_.resBattle_.seb[2], 1, 0, GOBJTYPE_SHADOW, -1, 108, -1);
+					apdat_.DrawSebScale(g, GOBJTYPE_SHADOW, 146, VIEW_W - 24, -1, apdat_.resBattle_.seb[2], 1, GOBJTYPE_SHADOW, -1, 108, -1);
 				}
 				g.SetOrigin(ox, oy);
 				proc = 2;

@@ -749,8 +749,6 @@ namespace form
 
 		////////////////////////////////////////////////////////////////////////
 		#region number
-		private int buildRoadStartX_ = 0;
-		private int buildRoadStartY_ = 0;
 		#endregion
 	}
 }

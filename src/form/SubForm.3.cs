@@ -5,11 +5,9 @@ namespace form
     using bririlin.common.cfg;
     using bririlin.unity;
     using bririlin.unity.form;
-    using bririlin.unity.surface;
     using bririlin.unity.ui;
     using bririlin.unity.util;
     using main;
-    using surface;
 
     public partial class SubForm : MyFormBase
     {

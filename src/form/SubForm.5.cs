@@ -119,12 +119,12 @@ public partial class SubForm : MyFormBase
 			}
 			this.errLine_ = 5;
 			int eL=eB[7]+5;
-			int eM=this.GetBoxFooterY(eB[6]);
+			int eM=GetBoxFooterY(eB[6]);
 			// eN is the category of the current page and picks the footer hint. Categories not
 			// listed here draw no hint.
 			int eN=this.list2_[this.page_];
 			this.errLine_ = 6;
-			eM=this.GetBoxFooterY(eB[6]);
+			eM=GetBoxFooterY(eB[6]);
 			this.errLine_ = 7;
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			if(this.type_==TYPE_EXPLORE_MEMBER){
@@ -161,7 +161,7 @@ public partial class SubForm : MyFormBase
 			int[] eQ = this.DrawWindow(g, 218, 186, eP, 8, 24, 21, 80, 4);
 			this.DrawScroll(g, eQ, this.list1_.Length, 5, 0, 0x00020000);
 			int eR = eQ[7] + 10;
-			int eS = this.GetBoxHeaderY(eQ[4]);
+			int eS = GetBoxHeaderY(eQ[4]);
 			eP = "価格";
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString(eP, eQ[5] - 15, eQ[4] - 14, 4);
@@ -222,7 +222,7 @@ public partial class SubForm : MyFormBase
 				}
 			}
 			eR = eQ[7] + 5;
-			eS = this.GetBoxFooterY(eQ[6]);
+			eS = GetBoxFooterY(eQ[6]);
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			if (eV == null) {
 				g.DrawString("タッチで生産を停止します", 120, eS, 2);
@@ -431,7 +431,7 @@ public partial class SubForm : MyFormBase
 				}
 				qp += 16;
 			}
-			qb = this.GetBoxFooterY(pj[6]);
+			qb = GetBoxFooterY(pj[6]);
 			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 			qo = this.DrawCommand(g, "出発する", 120, qb, 2, this.select_==ph, 10, this.select_==ph);
 			GameView.AddTouch(g, 3, qo[0]-30, qo[1]-10, qo[2]+60, qo[3]+25, 0x00020000|ph);
@@ -441,7 +441,7 @@ public partial class SubForm : MyFormBase
 			int qw = 4;
 			int[] qx = this.DrawWindow(g, 218, 186, "探索開始地点の選択", 8, 24, 21, 80, qw);
 			int qy = qx[7]+10;
-			int qz = this.GetBoxHeaderY(qx[4]);
+			int qz = GetBoxHeaderY(qx[4]);
 			this.DrawScroll(g, qx, this.list1_.Length, 7, 0, 0x00020000);
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString("場所", qx[7]+35+(Jp()?0:20), qz, 4);qz=qx[4]+7;
@@ -479,7 +479,7 @@ public partial class SubForm : MyFormBase
 				}
 				qz += 16;
 			}
-			qz = this.GetBoxFooterY(qx[6]);
+			qz = GetBoxFooterY(qx[6]);
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString("探索の開始地点を選択してください", 120, qz, 2);
 		}
@@ -527,7 +527,7 @@ public partial class SubForm : MyFormBase
 			}
 			int[] rg = this.DrawWindow(g, 218, 136, rf, 8, 24, 21, 80, rd);
 			int rh=rg[7]+10;
-			int ri=this.GetBoxHeaderY(rg[4]);
+			int ri=GetBoxHeaderY(rg[4]);
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 			if(re!=null){
 				g.DrawString(re.name_, 120, ri, 2);
@@ -563,7 +563,7 @@ public partial class SubForm : MyFormBase
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				g.DrawString(StringUtil.Replace(MyFormBase.LT("<0> 秒"), "<0>", rj), rg[5]-10, ri, 4);
 			}
-			ri = this.GetBoxFooterY(rg[6]);
+			ri = GetBoxFooterY(rg[6]);
 			if(this.type_==TYPE_SKILL)
 			{
 				if(this.chara_!=null)
@@ -738,7 +738,7 @@ public partial class SubForm : MyFormBase
 			int[] sf = this.DrawWindow(g, 218, 202, LT("収支報告(") + MyFormBase.LT(se[this.page_]) + ") " + (page_+1) + "/" + 3, 8, 24, 21, 80, 4|1|2);
 			int sg=sf[7];
 			int sh=sf[4];
-			sh=this.GetBoxHeaderY(sf[4]);
+			sh=GetBoxHeaderY(sf[4]);
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString("収入", sg+54+24, sh);
 			g.DrawString("支出", sg+132+24, sh);
@@ -787,7 +787,7 @@ public partial class SubForm : MyFormBase
 				g.SetColor(Graphics.GetColorOfRGB(240, 240, 255));
 				g.DrawLine(sg+24, sm+12,sf[5]-6,sm+12, 1);
 			}
-			sh=this.GetBoxFooterY(sf[6]);
+			sh=GetBoxFooterY(sf[6]);
 			// The research figure is shown only when that save flag is set.
 			if(BitUtil.Check(this.apdat_.save_.ints[18], 35))
 			{
@@ -808,7 +808,7 @@ public partial class SubForm : MyFormBase
 			String sr = "惑星情報";
 			int[] ss = this.DrawWindow(g, 218, 154, sr, 8, 24, 21, 80, sq);
 			int st=ss[7]+10-2;
-			int su=this.GetBoxHeaderY(ss[4]);
+			int su=GetBoxHeaderY(ss[4]);
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 			g.DrawString(this.apdat_.save_.strs[0], 120, su, 2);
 			su=ss[4]+7;
@@ -907,7 +907,7 @@ public partial class SubForm : MyFormBase
 			int tf=4;
 			int[] tg = this.DrawWindow(g, 218, 186, "維持費の詳細", 8, 24, 21, 80, tf);
 			int th=tg[7]+10;
-			int ti=this.GetBoxHeaderY(tg[4]);
+			int ti=GetBoxHeaderY(tg[4]);
 			this.DrawScroll(g, tg, this.ary1_.Size(), 7, 0, 0x00020000);
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString("施設", tg[7]+10, ti);
@@ -933,7 +933,7 @@ public partial class SubForm : MyFormBase
 				ti+=16;
 			}
 			th=tg[7]+5;
-			ti=this.GetBoxFooterY(tg[6]);
+			ti=GetBoxFooterY(tg[6]);
 			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 			g.DrawString("合計", tg[7]+10, ti);
 			// The totals come from value1_ and value2_ as set by the caller, not from the visible

@@ -499,7 +499,7 @@ namespace form
 			// Only residents whose character passes Check(8) may change equipment.
 			if (!human.GetCharacter().Check(8))
 			{
-				return base.Push(this.MakeDialog("この住民の装備は\n変更出来ません"));
+				return base.Push(MakeDialog("この住民の装備は\n変更出来ません"));
 			}
 			Vector vector = new Vector();
 			for (int i = 0; i < this.apdat_.itemData_.Length; i++)
@@ -512,7 +512,7 @@ namespace form
 			}
 			if (vector.Size() == 0)
 			{
-				return base.Push(this.MakeDialog("装備出来るものはありません"));
+				return base.Push(MakeDialog("装備出来るものはありません"));
 			}
 			// Form type 26 is given the candidate item indices in list1_.
 			SubForm subForm = new SubForm(26);

@@ -871,7 +871,7 @@ namespace form
 						{
 							handCanShowSword = true;
 						}
-						apdat_.DrawHuman(g, array[3] + j * 12, array[4] + 2, character.GetDefaultMotionSeb(2), 0, 3, character, 0, -1, flipX: false, 0, handCanShowSword);
+						apdat_.DrawHuman(g, array[3] + j * 12, array[4] + 2, character.GetDefaultMotionSeb(2), 0, 3, character, 0, -1, false, 0, false);
 					}
 				}
 				else if (array[0] == 1)

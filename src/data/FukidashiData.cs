@@ -1,0 +1,7 @@
+namespace data
+{
+	// Balloon text entry; AppData only declares a table of these.
+	public class FukidashiData
+	{
+	}
+}
