@@ -1,0 +1,75 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using bririlin.unity.ui;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Tests that start the program share its singletons, so they run one at a time.
+	[CollectionDefinition("game", DisableParallelization = true)]
+	public class GameCollection { }
+
+	// Drives the program as the player does: Main.Start, then frames with keys and taps.
+	public static class Play
+	{
+		private static main.Main main_;
+
+		// A fresh start: new save folder, new singletons, then Main.Start (the boot form).
+		public static void Start()
+		{
+			Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+			foreach (Type t in typeof(main.Main).Assembly.GetTypes())
+			{
+				FieldInfo f = t.GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+				if (f != null && !f.IsInitOnly && !t.IsGenericTypeDefinition) f.SetValue(null, null);
+			}
+			((IList)typeof(bririlin.unity.graphics.Offscreen).GetField("live_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+			main_ = new main.Main();
+			main_.Start();
+		}
+
+		// Runs n frames; false once the program has ended.
+		public static bool Frames(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				if (!main_.Update()) return false;
+			}
+			return true;
+		}
+
+		// Runs frames until the top form is of type T (at most n frames).
+		public static T Until<T>(int n = 400) where T : class
+		{
+			for (int i = 0; i < n; i++)
+			{
+				if (form.FormManager.GetInstance().GetTopForm() is T f) return f;
+				if (!main_.Update()) break;
+			}
+			return form.FormManager.GetInstance().GetTopForm() as T;
+		}
+
+		public static bool Key(int bits)
+		{
+			Canvas.GetInstance().Press(bits);
+			return Frames(1);
+		}
+
+		public static bool Tap(int x, int y)
+		{
+			GameView.GetInstance().TouchDown(x, y);
+			GameView.GetInstance().TouchUp(x, y);
+			return Frames(1);
+		}
+
+		// The strings the last frame drew, one "x,y text" a line.
+		public static string Screen()
+		{
+			object fm = typeof(bririlin.unity.form.FormManagerBase).GetField("active_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			Graphics g = (Graphics)fm.GetType().GetField("screen_", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(fm);
+			return string.Join("\n", g.DrawnLines);
+		}
+	}
+}
