@@ -20,10 +20,9 @@ namespace Game.Tests
 		public static void Start()
 		{
 			Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
-			foreach (Type t in typeof(main.Main).Assembly.GetTypes())
+			foreach (Type t in new[] { typeof(main.AppData), typeof(form.FormManager), typeof(Canvas), typeof(GameView) })
 			{
-				FieldInfo f = t.GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-				if (f != null && !f.IsInitOnly && !t.IsGenericTypeDefinition) f.SetValue(null, null);
+				t.GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			}
 			((IList)typeof(bririlin.unity.graphics.Offscreen).GetField("live_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			main_ = new main.Main();

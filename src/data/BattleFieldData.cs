@@ -3,13 +3,14 @@ using java.lang;
 
 namespace data
 {
-	// btlflds.txt columns: name, tag, breed, flag
+	// btlflds.txt columns: name, tag, breed, flag, enemies (character ids, one Human each)
 	public class BattleFieldData : BaseData
 	{
 		public string name_;
 		public string tag_;
 		public int breed_;
 		public int breedCount_;
+		public int[] enemies_;
 
 		public BattleFieldData(int no, string src)
 		{
@@ -27,6 +28,7 @@ namespace data
 			tag_ = dat[n ++];
 			breed_ = JInteger.ParseInt(dat[n ++]);
 			flag_ = JInteger.ParseInt(dat[n ++]);
+			enemies_ = main.AppData.GetIntArray(dat[n ++]);
 		}
 	}
 }

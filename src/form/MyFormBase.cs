@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using bririlin.unity.form;
 using bririlin.unity.ui;
 using bririlin.unity.util;
@@ -26,12 +28,30 @@ namespace form
 			app_ = IApplication.GetCurrentApp();
 		}
 
+		// The second language's texts (res/lang.txt, "key \t text" a line), read at first use.
+		private static Dictionary<string, string> texts_;
+
 		/// <summary>
-		/// Text of the language in force. Until the language tables exist this is the key itself.
+		/// Text of the language in force: in Japanese the key itself, else the table's text (the key
+		/// where the table has none).
 		/// </summary>
 		public static string LT(string key)
 		{
-			return key;
+			if (Jp())
+			{
+				return key;
+			}
+			if (texts_ == null)
+			{
+				texts_ = new Dictionary<string, string>();
+				foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "res", "lang.txt")))
+				{
+					string[] a = line.Split('\t');
+					if (a.Length == 2) texts_[a[0]] = a[1];
+				}
+			}
+			string text;
+			return texts_.TryGetValue(key, out text) ? text : key;
 		}
 
 		/// <summary>

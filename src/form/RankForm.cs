@@ -1,4 +1,5 @@
 using System;
+using bririlin.unity.ui;
 using main;
 
 namespace form
@@ -27,6 +28,17 @@ namespace form
 				return Pop();
 			}
 			return true;
+		}
+
+		// The best score recorded at a clear, under the planet's name.
+		public override void Draw(Graphics g)
+		{
+			base.Draw(g);
+			AppData apdat = AppData.GetInstance();
+			apdat.DrawWindow(g, 198, 80, 0, "ハイスコア");
+			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+			g.DrawString(apdat.sysSave_.strs[0], 120f, 108f, 2);
+			g.DrawString(AppData.CommaSeparate(apdat.GetHighScore()), 120f, 124f, 2);
 		}
 	}
 }

@@ -675,8 +675,8 @@ namespace form
 						if(StringEx.Length(idxStr) > 0)
 						{
 							int val = JInteger.ParseInt(idxStr);
-							texts[t] = StringUtil.Replace(idxStr, "<999>");
-							texts[t] = StringUtil.Replace("<999>", MyFormBase.YEN("万円", val));
+							texts[t] = StringUtil.Replace(texts[t], idxStr, "<999>");
+							texts[t] = StringUtil.Replace(texts[t], "<999>", MyFormBase.YEN("万円", val));
 						}
 					}
 

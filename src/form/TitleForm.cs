@@ -910,8 +910,8 @@ namespace form
 			{
 				string[] menuLabels = new string[2]
 				{
-					"スタート",
-					Config.TRIAL_VERSION ? "正式版へ" : "ハイスコア"
+					LT("スタート"),
+					LT(Config.TRIAL_VERSION ? "正式版へ" : "ハイスコア")
 				};
 				if (state_ == 0)
 				{

@@ -270,9 +270,9 @@ namespace main
 
 			int[] brect = res.seb[sebId].GetBoundingRect();
 			// The +2 leaves one pixel of margin on each side for the one-pixel offsets below, so a
-			// bounding rect from 10 to 50 gives a buffer 42 wide.
-			int width = brect[2] - brect[0] + 2;
-			int height = brect[3] - brect[1] + 2;
+			// bounding rect {x, y, w, h} 40 wide gives a buffer 42 wide.
+			int width = brect[2] + 2;
+			int height = brect[3] + 2;
 			// for safety, check if the oultilne img is bigger than current one
 			if (imgOutline1_ != null)
 			{

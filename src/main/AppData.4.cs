@@ -76,10 +76,10 @@ public partial class AppData {
 	
 	public void DrawOutline(Graphics g, int x, int y, Seb seb, Image[] images, int frame, int lineWidth, int color) {
 		int[] bound = seb.GetBoundingRect();
-		// The buffer needs lineWidth spare on each side of the bounding rect. Bounds (-10, -20,
-		// 10, 0) with lineWidth 2 give 24 by 24.
-		int w = bound[2] - bound[0] + lineWidth * 2;
-		int h = bound[3] - bound[1] + lineWidth * 2;
+		// The buffer needs lineWidth spare on each side of the bounding rect {x, y, w, h}. Bounds
+		// (-10, -20, 20, 20) with lineWidth 2 give 24 by 24.
+		int w = bound[2] + lineWidth * 2;
+		int h = bound[3] + lineWidth * 2;
 		if( imgOutline1_ != null ) {
 			// The cached buffers only ever grow, and both are replaced together so they always
 			// share one size.
@@ -602,7 +602,7 @@ public partial class AppData {
 	public DispatchTeam SearchDispatchTeam(int type) {
 		for( int i = 0; i < dispatchTeam_.Size(); i++ ) {
 			DispatchTeam team = (DispatchTeam)dispatchTeam_.ElementAt(i);
-			if( team.type_ == 1 ) {
+			if( team.type_ == type ) {
 				return team;
 			}
 		}

@@ -1,11 +1,13 @@
 using System;
 using bririlin.unity.ui;
+using bririlin.unity.util;
 
 namespace system.form
 {
 	/// <summary>
 	/// The title's language button. DrawButton draws it and registers its touch area; a tap on it
-	/// runs the callback given with the last draw.
+	/// switches between Japanese and the second language (res/lang.txt) and runs the callback given
+	/// with the last draw.
 	/// </summary>
 	public class LanguageForm
 	{
@@ -15,11 +17,12 @@ namespace system.form
 
 		private static Action onChanged_;
 
+		// Shows the language a tap switches to.
 		public static void DrawButton(Graphics g, Action onChanged, int y)
 		{
 			onChanged_ = onChanged;
 			g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-			g.DrawString("Language", 232, y, 4);
+			g.DrawString(Language.Japanese() ? "English" : "日本語", 232, y, 4);
 			GameView.AddTouch(g, TOUCH_ID, 172, y - 4, 64, 20, TOUCH_VALUE);
 		}
 
@@ -32,6 +35,7 @@ namespace system.form
 			}
 			if (e.type == TouchEvent.TAP && onChanged_ != null)
 			{
+				Language.SetJapanese(!Language.Japanese());
 				onChanged_();
 			}
 			return false;

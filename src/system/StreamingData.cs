@@ -1,20 +1,25 @@
+using bririlin.unity.io;
+using java.lang;
+
 namespace system.form
 {
 	/// <summary>
-	/// Checks entered names against the banned words.
+	/// Checks entered names against the banned words of res/banwords.txt (words split by spaces
+	/// and line ends).
 	/// </summary>
 	public class StreamingData
 	{
 		private static StreamingData instance_;
 
-		// The banned words; none for now.
-		private string[] banWords_ = new string[0];
+		private string[] banWords_;
 
 		public static StreamingData GetInstance()
 		{
 			if (instance_ == null)
 			{
 				instance_ = new StreamingData();
+				byte[] data = Storage.Read(3, false, "banwords.txt");
+				instance_.banWords_ = data == null ? new string[0] : JString.New(data).Split(new char[] { ' ', '\t', '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 			}
 			return instance_;
 		}
@@ -23,7 +28,7 @@ namespace system.form
 		{
 			foreach (string w in banWords_)
 			{
-				if (w.Length > 0 && text.Contains(w))
+				if (text.Contains(w))
 				{
 					return true;
 				}

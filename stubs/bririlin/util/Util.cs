@@ -24,5 +24,6 @@ namespace bririlin.unity.util
 		private static bool japanese_ = true;
 
 		public static bool Japanese() { return japanese_; }
+		public static void SetJapanese(bool japanese) { japanese_ = japanese; }
 	}
 }

@@ -1,0 +1,143 @@
+using System.Reflection;
+using bririlin.unity.io;
+using bririlin.unity.ui;
+using form;
+using main;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("game")]
+	public class NewGameTests
+	{
+		// Boot, then the title: start, the first (empty) slot and a planet name.
+		private static AppData StartGame(string planet)
+		{
+			Play.Start();
+			Assert.NotNull(Play.Until<TitleForm>());
+			Play.Frames(30);
+			Play.Key(Canvas.SELECT);
+			Play.Frames(5);
+			Play.Key(Canvas.SELECT);
+			UnityEngine.Player.PendingText(planet);
+			Assert.NotNull(Play.Until<GameForm>());
+			Play.Frames(3);
+			return AppData.GetInstance();
+		}
+
+		[Fact]
+		public void NewGameStartsOnTheBase()
+		{
+			AppData ap = StartGame("Terra");
+			Assert.Equal("Terra", ap.save_.strs[AppData.SAVES_NAME]);
+			Assert.Equal(-1, ap.save_.ints[AppData.SAVEI_DEVELOP_ITEM]);
+			Assert.Equal(0, AppData.currentSaveSlot_);
+			Assert.Equal(3, ap.characters_[1].state_);
+			Assert.Equal(1, ap.humans_.Size());
+			Assert.True(ap.CheckAlreadyEvent(AppData.EVENT_NEWGAME));
+			Assert.Contains("1年", Play.Screen());
+		}
+
+		[Fact]
+		public void SaveThenLoadGivesTheSameRecord()
+		{
+			AppData ap = StartGame("Terra");
+			ap.AddMoney(1234);
+			ap.save_.ints[AppData.SAVEI_WEEK] = 2;
+			ap.AddReport(AppData.REPORTTYPE_OUT, AppData.REPORT_BUILDING, 300);
+			ap.SaveGame();
+			byte[] saved = RecordStore.ReadRecord(AppData.RS_SYSTEM, AppData.RSSYS_SAVE1);
+			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
+			ap.SubMoney(999);
+			ap.humans_.RemoveAllElements();
+			ap.LoadGame(0, false);
+			Assert.Equal(money, ap.save_.lngs[AppData.SAVEL_MONEY]);
+			Assert.Equal(1, ap.humans_.Size());
+			Assert.Equal(300, ap.recordReports_[AppData.REPORTTERM_YEAR][AppData.REPORTTYPE_OUT][AppData.REPORT_BUILDING]);
+			Assert.Equal(2, ap.sysSave_.ints[AppData.SYSSAVEI_SAVE1_DATE]);
+			Assert.Equal("" + money, ap.sysSave_.strs[AppData.SYSSAVES_SAVE1_MONEY]);
+			ap.SaveGame();
+			Assert.Equal(saved, RecordStore.ReadRecord(AppData.RS_SYSTEM, AppData.RSSYS_SAVE1));
+		}
+
+		[Fact]
+		public void MoneyMayGoNegativeAndReportsCountEveryTerm()
+		{
+			AppData ap = StartGame("Terra");
+			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
+			ap.SubMoney(money + 100);
+			Assert.Equal(-100, ap.save_.lngs[AppData.SAVEL_MONEY]);
+			ap.scriptArgIsExplore_ = 1;
+			ap.ExecuteScript(new[] { new[] { 0, -50 } }, false, null);
+			for (int term = 0; term < AppData.REPORTTERM_END; term++)
+			{
+				Assert.Equal(50, ap.recordReports_[term][AppData.REPORTTYPE_OUT][AppData.REPORT_EXPLORE]);
+			}
+			Assert.Equal(-150, ap.save_.lngs[AppData.SAVEL_MONEY]);
+		}
+
+		[Fact]
+		public void CellCentreMapsBackToItsCell()
+		{
+			AppData ap = AppData.GetInstance();
+			for (int yi = 0; yi < 12; yi++)
+			{
+				for (int xi = 0; xi < 12; xi++)
+				{
+					int[] c = ap.GetCellCenter(xi, yi);
+					foreach (int[] d in new[] { new[] { 0, 0 }, new[] { -18, 0 }, new[] { 18, 0 }, new[] { 0, -8 }, new[] { 0, 8 } })
+					{
+						int[] cell = ap.GetCellLocation(c[0] + d[0], c[1] + d[1]);
+						Assert.Equal(new[] { xi, yi }, cell);
+					}
+				}
+			}
+		}
+
+		[Fact]
+		public void ScriptPaysAndStartsAnEvent()
+		{
+			AppData ap = StartGame("Terra");
+			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
+			Assert.False(ap.CheckAlreadyEvent(AppData.EVENT_LEAD_PLANT));
+			ap.ExecuteScript(new[] { new[] { 0, 500 }, new[] { 1, AppData.EVENT_LEAD_PLANT } }, true, null);
+			Assert.Equal(money + 500, ap.save_.lngs[AppData.SAVEL_MONEY]);
+			Assert.Equal(500, ap.recordReports_[AppData.REPORTTERM_WEEK][AppData.REPORTTYPE_IN][AppData.REPORT_ETC]);
+			Assert.True(ap.CheckAlreadyEvent(AppData.EVENT_LEAD_PLANT));
+		}
+
+		[Fact]
+		public void ChipScriptResumesAfterItsDelay()
+		{
+			AppData ap = StartGame("Terra");
+			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
+			ap.chipModels_[0].findScript_ = new[] { new[] { 5, 1 }, new[] { 0, 100 } };
+			ap.ExecuteScript(ap.chipModels_[0].findScript_, false, null);
+			game.DelayEvent de = (game.DelayEvent)ap.delayEvents_.LastElement();
+			Assert.Same(ap.chipModels_[0].findScript_, ap.GetDelayScript(de.delayId_));
+			ap.ExecuteScript(ap.GetDelayScript(de.delayId_), false, de.arg_, de.line_);
+			Assert.Equal(money + 100, ap.save_.lngs[AppData.SAVEL_MONEY]);
+		}
+
+		[Fact]
+		public void ZSortDrawsByDepthThenInsertion()
+		{
+			Play.Start();
+			GameForm gf = AppData.GetInstance().frmGame_;
+			gf.ClearZSortObjects();
+			int[] depths = { 50, 10, 50, 30 };
+			for (int i = 0; i < depths.Length; i++)
+			{
+				gf.InsertGameObject(3, i, depths[i], 0, 0, 0, 0);
+			}
+			gf.Zsort(0);
+			int[][] list = ((int[][][])typeof(GameForm).GetField("gameObjects_", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gf))[0];
+			int[] ids = new int[depths.Length];
+			for (int i = 0; i < ids.Length; i++)
+			{
+				ids[i] = list[i][1];	// GOBJP_ID
+			}
+			Assert.Equal(new[] { 1, 3, 0, 2 }, ids);
+		}
+	}
+}
