@@ -794,8 +794,8 @@ public partial class GameForm : MyFormBase {
 
 	/// <summary>
 	/// Moves the dispatched teams on by the seconds ProgressTime has just advanced. Mode 1: the
-	/// members walk to the start (state 13, or 10 aboard the rocket; after a day the stragglers
-	/// go as they are). Mode 2: a planet team flies there for 6 hours. Mode 3: the team explores
+	/// members walk to the start (state 13, or 10 aboard the rocket; after 6 hours those with no
+	/// way there go as they are). Mode 2: a planet team flies there for 6 hours. Mode 3: the team explores
 	/// at its explore power a second (speed ratio in percent); the first research point not run
 	/// yet, or the next random mark, stops it and its event runs 40 steps later
 	/// (ExecuteExploreEvent; a battle event queues BattleMode). The end of the place sends it
@@ -815,13 +815,13 @@ public partial class GameForm : MyFormBase {
 					Human h = apdat_.SearchHuman(((JInteger)team.member_.ElementAt(j)).IntValue());
 					if (h != null && h.state_ != (planet ? 10 : 13)) {
 						ready = false;
-						if (team.time_ >= 86400) {
+						if (team.time_ >= 21600) {
 							h.ClearScript();
 							h.ChangeState(planet ? 10 : 13);
 						}
 					}
 				}
-				if (ready || team.time_ >= 86400) {
+				if (ready || team.time_ >= 21600) {
 					team.mode_ = planet ? DispatchTeam.MODE_GO : DispatchTeam.MODE_EXEC;
 					team.time_ = 0;
 					apdat_.save_.ints[10] = planet ? AppData.ROCKETMODE_EXEC : AppData.ROCKETMODE_NONE;
@@ -840,7 +840,8 @@ public partial class GameForm : MyFormBase {
 					}
 					continue;
 				}
-				team.exploreWalkFrame_++;
+				Human leader = apdat_.SearchHuman(team.leader_);
+				team.exploreWalkFrame_ = (team.exploreWalkFrame_ + 1) % leader.GetResource().seb[leader.GetCharacter().GetDefaultMotionSeb(1)].GetMaxFrame();
 				long max = explore.GetExploreMax();
 				long at = team.exploreProgress_ + (long)seconds * team.GetExplorePower() * team.exploreSpeedRatio_ / 100;
 				ExploreData due = null;
@@ -870,6 +871,7 @@ public partial class GameForm : MyFormBase {
 					team.occurdRandomEvent_.AddElement(new JInteger(due.id_));
 					team.exploreArg_ = new int[]{due.id_};
 					team.exploreState_ = DispatchTeam.ESTATE_EVENT;
+					team.exploreWalkFrame_ = 0;
 					team.wait_ = 0;
 				} else if (team.exploreProgress_ >= max) {
 					team.ReturnHome();
