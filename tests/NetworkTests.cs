@@ -81,8 +81,10 @@ namespace Game.Tests
 		{
 			Serve(false);
 			main.AppData apdat = BootDueToRegister();
+			// the dialog with the connection error; SELECT is read after its first ten frames
 			Assert.NotNull(Play.Until<form.SubForm>());
-			Assert.Contains(Http.GetErrorText().Split('\n')[0], Play.Screen());
+			Play.Frames(11);
+			Assert.Contains(new Uri(base_).Authority, Play.Screen());
 			Assert.True(apdat.LoadSystem());
 			Assert.Equal(0, apdat.sysSave_.ints[5]);
 			Play.Key(bririlin.unity.ui.Canvas.SELECT);

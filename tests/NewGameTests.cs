@@ -99,10 +99,12 @@ namespace Game.Tests
 		{
 			AppData ap = StartGame("Terra");
 			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
+			long[] etc = ap.recordReports_[AppData.REPORTTERM_WEEK][AppData.REPORTTYPE_IN];
+			long income = etc[AppData.REPORT_ETC];
 			Assert.False(ap.CheckAlreadyEvent(AppData.EVENT_LEAD_PLANT));
 			ap.ExecuteScript(new[] { new[] { 0, 500 }, new[] { 1, AppData.EVENT_LEAD_PLANT } }, true, null);
 			Assert.Equal(money + 500, ap.save_.lngs[AppData.SAVEL_MONEY]);
-			Assert.Equal(500, ap.recordReports_[AppData.REPORTTERM_WEEK][AppData.REPORTTYPE_IN][AppData.REPORT_ETC]);
+			Assert.Equal(income + 500, etc[AppData.REPORT_ETC]);
 			Assert.True(ap.CheckAlreadyEvent(AppData.EVENT_LEAD_PLANT));
 		}
 

@@ -400,8 +400,10 @@ public partial class GameForm : MyFormBase {
 	}
 
 	/// <summary>
-	/// A cleared cell whose chip is flat ground (flag 2) that the player did not build (no flag
-	/// 64), or a road; not the same model, not under construction.
+	/// A cleared cell, not under construction and not of the same model. A model that leaves a
+	/// terrain behind (destructAfter_: a mine its rocks, a bridge its sea) goes only on that
+	/// terrain; any other on flat ground (flag 2) that the player did not build (no flag 64), or
+	/// on a road.
 	/// </summary>
 	public bool IsBuildPossible2(int buildNo, int x, int y) {
 		game.Map map = apdat_.map_;
@@ -409,9 +411,15 @@ public partial class GameForm : MyFormBase {
 			return false;
 		}
 		MapChip chip = map.mapchips_[y][x];
+		ChipModel model = apdat_.chipModels_[buildNo];
 		ChipModel under = chip.GetModel();
-		return under != null && under.id_ != buildNo && !chip.IsConstructing()
-			&& under.Check(2) && (!under.Check(64) || under.Check(16384));
+		if (under == null || under.id_ == model.id_ || chip.IsConstructing()) {
+			return false;
+		}
+		if (model.destructAfter_ != -1) {
+			return under.id_ == model.destructAfter_;
+		}
+		return under.Check(2) && (!under.Check(64) || under.Check(16384));
 	}
 
 	/// <summary>
@@ -482,6 +490,7 @@ public partial class GameForm : MyFormBase {
 	/// friendship every step. A new week, month and year each start their report afresh; a new
 	/// month pays the upkeep and the research facilities' fees (flag 2048: data_[0] research
 	/// points in hundredths, carried in cultureDecimal_, for data_[1] a month) and is saved.
+	/// The dispatched teams move on by the same seconds.
 	/// </summary>
 	public void ProgressTime(int seconds, int frameCount) {
 		for (int i = 0; i < apdat_.humans_.Size(); i++) {
@@ -493,7 +502,7 @@ public partial class GameForm : MyFormBase {
 			int rank = planet.GetFriendshipRank();
 			planet.decimalFriendship_ += h.hotel_.GetSightseeing();
 			if (planet.decimalFriendship_ >= planet.GetFriendshipDecimalMax() * 100) {
-				planet.decimalFriendship_ = 0;
+				planet.decimalFriendship_ -= planet.GetFriendshipDecimalMax() * 100;
 				planet.friendship_ = AppData.ClampMax(planet.friendship_ + 1, planet.GetFriendshipMax());
 				apdat_.AddEffectFriensship(h.hotel_.drawX_ + 20, h.hotel_.drawY_, 1, 0);
 				if (planet.GetFriendshipRank() > rank) {
@@ -504,6 +513,7 @@ public partial class GameForm : MyFormBase {
 		}
 		int[] t = apdat_.save_.ints;
 		t[AppData.SAVEI_TIME] += seconds;
+		UpdateDispatchTeams(seconds);
 		if (t[AppData.SAVEI_TIME] < 86400) {
 			return;
 		}
@@ -658,14 +668,15 @@ public partial class GameForm : MyFormBase {
 	}
 
 	/// <summary>
-	/// The fighters' hp go back to the residents. A win counts the event, captures the beaten
-	/// enemies the capture armour allows, clears the field's breeding and runs the event's win
-	/// script; a loss or an escape sends the team home. A won floor of the infinite pit asks for
-	/// the next floor (the answer restores humans_), any other win asks to explore on.
+	/// The fighters' hp go back to the residents; a win with no hp lost is perfect. A win
+	/// counts the event, captures the beaten enemies the capture armour allows, clears the
+	/// field's breeding and runs the event's win script; a loss or an escape sends the team
+	/// home. A won floor of the infinite pit asks for the next floor (the answer restores
+	/// humans_), any other win asks to explore on.
 	/// </summary>
 	public void BattleEnd() {
 		bool win = !escape_ && apdat_.enemyForce_.Size() == 0;
-		bool perfect = true;
+		int hp = 0;
 		ExploreData explore = apdat_.exploreData_[battleExplore_];
 		for (int i = 0; i < apdat_.humans_.Size(); i++) {
 			Human h = (Human)apdat_.humans_.ElementAt(i);
@@ -674,7 +685,7 @@ public partial class GameForm : MyFormBase {
 				if (resident != null) {
 					resident.hp_ = AppData.ClampMin(h.hp_, 0);
 				}
-				perfect &= h.hp_ > 0;
+				hp += h.hp_;
 				continue;
 			}
 			int capture = h.GetCharacter().capture_;
@@ -697,7 +708,7 @@ public partial class GameForm : MyFormBase {
 			explore.executeCount_++;
 			battleTeam_.AddResultEvent(explore.id_, 1);
 			battleField_.breedCount_ = 0;
-			apdat_.ExecEvent(perfect ? AppData.EVENT_BATTLE_PERFECT_WIN : AppData.EVENT_BATTLE_WIN, arg);
+			apdat_.ExecEvent(hp == battleMaxHP_[0] ? AppData.EVENT_BATTLE_PERFECT_WIN : AppData.EVENT_BATTLE_WIN, arg);
 			apdat_.ExecuteScript(explore.battleWinScript_, true, arg, 0);
 		} else {
 			battleTeam_.AddResultEvent(explore.id_, 0);
@@ -794,10 +805,10 @@ public partial class GameForm : MyFormBase {
 
 	/// <summary>
 	/// Moves the dispatched teams on by the seconds ProgressTime has just advanced. Mode 1: the
-	/// members walk to the start (state 13, or 10 aboard the rocket; after 6 hours those with no
-	/// way there go as they are). Mode 2: a planet team flies there for 6 hours. Mode 3: the team explores
-	/// at its explore power a second (speed ratio in percent); the first research point not run
-	/// yet, or the next random mark, stops it and its event runs 40 steps later
+	/// members walk to the start (state 13, or 10 aboard the rocket; after 6 hours those with
+	/// no way there go as they are). Mode 2: a planet team flies there for 6 hours. Mode 3: the
+	/// team explores at its explore power a second (speed ratio in percent); the first research
+	/// point not run yet, or the next random mark, stops it and its event runs 40 steps later
 	/// (ExecuteExploreEvent; a battle event queues BattleMode). The end of the place sends it
 	/// home, and a stay of PR_STAY_TIME asks whether to explore on. Mode 4: back home (a planet
 	/// team flies back first), the return script runs and the captured characters settle.
