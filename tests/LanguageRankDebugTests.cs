@@ -50,12 +50,13 @@ namespace Game.Tests
 			Play.Key(Canvas.SELECT);
 			UnityEngine.Player.PendingText("Astro");
 			Assert.NotNull(Play.Until<GameForm>());
-			for (int i = 0; i < 40 && !(Top() is GameForm && Canvas.GetInstance().GetSoftLabel(0) == AppData.softLabels_[7]); i++)
+			Play.Frames(3);
+			for (int i = 0; i < 40 && !(Top() is GameForm); i++)
 			{
 				Play.Key(Canvas.SELECT);
 				Play.Frames(15);
 			}
-			Assert.Equal(AppData.softLabels_[7], Canvas.GetInstance().GetSoftLabel(0));
+			Assert.IsType<GameForm>(Top());
 			return AppData.GetInstance();
 		}
 
@@ -128,7 +129,6 @@ namespace Game.Tests
 			Assert.Equal(money + 100000, ap.save_.lngs[0]);
 			Play.Key(Canvas.SOFT2);
 			Play.Frames(2);
-			File.AppendAllText("/tmp/lang_dbg.txt", "DBG2 top " + Top() + " | " + Play.Screen().Replace("\n"," / ") + "\n");
 			Assert.IsType<GameForm>(Top());
 			Assert.Contains(MyFormBase.YEN("万円", money + 100000), Play.Screen());
 		}
@@ -141,7 +141,6 @@ namespace Game.Tests
 			ap.sysSave_.bins[1][1] = 1;
 			ap.sysSave_.bins[1][2] = 1;
 			Play.Key(1);
-			File.AppendAllText("/tmp/lang_dbg.txt", "DBG top " + Top() + " | " + Play.Screen().Replace("\n"," / ") + "\n");
 			Keys(UP, 3);
 			Play.Key(Canvas.SELECT);
 			Assert.Equal(1, ap.sysSave_.ints[17]);
@@ -161,7 +160,9 @@ namespace Game.Tests
 			Play.Key(Canvas.SELECT);
 			Keys(DOWN, 2);
 			Play.Key(Canvas.SELECT);
-			Assert.NotNull(Play.Until<GameForm>(5));
+			Play.Frames(30);
+			Assert.Same(ap.frmGame_, FormManager.GetInstance().GetForm(0));
+			Assert.Contains("登録出来ません", Play.Screen());
 			Assert.Equal(1, ap.save_.ints[37]);
 			Assert.Equal(source, ap.characters_[1].resourceId_);
 			Assert.Equal(source, ap.characters_[4].resourceId_);

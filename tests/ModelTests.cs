@@ -17,11 +17,6 @@ namespace Game.Tests
 		// A new play: the map from the shipped blocks.txt, as NewGame builds it.
 		private static AppData NewMap()
 		{
-			// The model classes keep the AppData they met first; Play.Start makes a new one.
-			foreach (Type t in new[] { typeof(MapChip), typeof(Human), typeof(Map), typeof(data.Character), typeof(data.ItemData), typeof(data.ExploreData) })
-			{
-				t.GetField("apdat_", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
-			}
 			Play.Start();
 			Assert.NotNull(Play.Until<TitleForm>());
 			AppData ap = AppData.GetInstance();

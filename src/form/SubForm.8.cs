@@ -186,6 +186,7 @@ namespace form
 					}
 					else if (type_ == TYPE_YET_CANVAS)
 					{
+						// Not residents yet: nothing to open.
 					}
 					else if (column == RESIDENTLIST_WEAPON || column == RESIDENTLIST_ARMOR)
 					{
