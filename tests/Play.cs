@@ -24,12 +24,12 @@ namespace Game.Tests
 			{
 				t.GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			}
-			// Model and data classes keep the AppData they first saw.
+			// Model and data classes keep the AppData (and chip models) they first saw.
 			foreach (Type t in typeof(main.Main).Assembly.GetTypes())
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				{
-					if (f.FieldType == typeof(main.AppData) && !f.IsInitOnly && !t.IsGenericTypeDefinition) f.SetValue(null, null);
+					if ((f.FieldType == typeof(main.AppData) || f.FieldType == typeof(data.ChipModel[])) && !f.IsInitOnly && !t.IsGenericTypeDefinition) f.SetValue(null, null);
 				}
 			}
 			((IList)typeof(bririlin.unity.graphics.Offscreen).GetField("live_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();

@@ -320,9 +320,9 @@ public partial class GameForm : MyFormBase {
 
 	// Building, demolishing, roads and time: issue 8.
 	/// <summary>
-	/// State 1 places buildNo at the cursor, state 4 lays it as a road (flag 16384; model 46 is
-	/// a road placed singly, as demolition treats it). buildPermissions_ marks every cell it may
-	/// go on; the road start is cleared.
+	/// State 1 places buildNo at the cursor, state 4 lays it as a road (flag 16384; model 46,
+	/// the bridge, goes cell by cell, as demolition treats it). buildPermissions_ marks every
+	/// cell it may go on; the road start is cleared.
 	/// </summary>
 	public bool BuildMode(int buildNo) {
 		ChipModel model = apdat_.chipModels_[buildNo];
