@@ -16,15 +16,6 @@ namespace Game.Tests
 		// A new game past its opening talks and events, on the map in state 0.
 		private static void NewGame()
 		{
-			// Chips and humans keep the AppData they first met in statics; a new game needs the new one.
-			foreach (System.Type t in new[] { typeof(game.MapChip), typeof(game.Human) })
-			{
-				foreach (string f in new[] { "apdat_", "chipModels_" })
-				{
-					System.Reflection.FieldInfo fi = t.GetField(f, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-					if (fi != null) fi.SetValue(null, null);
-				}
-			}
 			Play.Start();
 			Assert.NotNull(Play.Until<TitleForm>());
 			Play.Frames(30);

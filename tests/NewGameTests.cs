@@ -25,6 +25,17 @@ namespace Game.Tests
 			return AppData.GetInstance();
 		}
 
+		// Closes the opening talks and events until the map is the top form.
+		private static void Calm(AppData ap)
+		{
+			for (int i = 0; i < 40 && FormManager.GetInstance().GetTopForm() != ap.frmGame_; i++)
+			{
+				Play.Key(Canvas.SELECT);
+				Play.Frames(15);
+			}
+			Assert.Same(ap.frmGame_, FormManager.GetInstance().GetTopForm());
+		}
+
 		[Fact]
 		public void NewGameStartsOnTheBase()
 		{
@@ -119,6 +130,38 @@ namespace Game.Tests
 			Assert.Same(ap.chipModels_[0].findScript_, ap.GetDelayScript(de.delayId_));
 			ap.ExecuteScript(ap.GetDelayScript(de.delayId_), false, de.arg_, de.line_);
 			Assert.Equal(money + 100, ap.save_.lngs[AppData.SAVEL_MONEY]);
+		}
+
+		[Fact]
+		public void DevelopedRecipeAddsItsBuildingOnce()
+		{
+			AppData ap = StartGame("Terra");
+			Calm(ap);
+			Assert.True(ap.researchItems_[23]);
+			ap.SetFindItem(23, false);
+			Play.Frames(2);
+			Assert.True(ap.findChipModels_[17]);
+			Assert.Equal(1, ap.haveChipModels_[17]);
+			Assert.False(ap.researchItems_[23]);
+			Assert.Equal(SubForm.TYPE_NEW_BUILD, ((SubForm)FormManager.GetInstance().GetTopForm()).type_);
+		}
+
+		[Fact]
+		public void MapTapActsOnTheCellAndDragMovesTheCamera()
+		{
+			AppData ap = StartGame("Terra");
+			Calm(ap);
+			GameForm gf = ap.frmGame_;
+			int camX = gf.camX_;
+			GameView.GetInstance().TouchDown(120, 132);
+			GameView.GetInstance().TouchMove(100, 132);
+			GameView.GetInstance().TouchUp(100, 132);
+			Assert.Equal(camX + 20, gf.camX_);
+			Play.Frames(10);
+			int[] cell = gf.GetCurCellLocation();
+			Play.Tap(120 - (gf.camX_ - camX), 132);
+			Assert.Equal(cell, gf.GetCurCellLocation());
+			Assert.Equal(SubForm.TYPE_BUILD_INFO, ((SubForm)FormManager.GetInstance().GetTopForm()).type_);
 		}
 
 		[Fact]
