@@ -152,16 +152,18 @@ namespace Game.Tests
 			AppData ap = StartGame("Terra");
 			Calm(ap);
 			GameForm gf = ap.frmGame_;
-			int camX = gf.camX_;
+			int camY = gf.camY_;
 			GameView.GetInstance().TouchDown(120, 132);
-			GameView.GetInstance().TouchMove(100, 132);
-			GameView.GetInstance().TouchUp(100, 132);
-			Assert.Equal(camX + 20, gf.camX_);
+			GameView.GetInstance().TouchMove(120, 142);
+			GameView.GetInstance().TouchUp(120, 142);
+			Assert.Equal(camY - 10, gf.camY_);
 			Play.Frames(10);
-			int[] cell = gf.GetCurCellLocation();
-			Play.Tap(120 - (gf.camX_ - camX), 132);
-			Assert.Equal(cell, gf.GetCurCellLocation());
-			Assert.Equal(SubForm.TYPE_BUILD_INFO, ((SubForm)FormManager.GetInstance().GetTopForm()).type_);
+			int[] c = ap.GetCellCenter(2, 0);
+			Play.Tap(c[0] - gf.camX_, c[1] - gf.camY_ + GameForm.VIEW_Y);
+			Assert.Equal(new[] { 2, 0 }, gf.GetCurCellLocation());
+			SubForm info = (SubForm)FormManager.GetInstance().GetTopForm();
+			Assert.Equal(SubForm.TYPE_BUILD_INFO, info.type_);
+			Assert.Same(ap.map_.mapchips_[0][2], info.mapchip_);
 		}
 
 		[Fact]

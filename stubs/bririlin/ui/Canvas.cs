@@ -21,7 +21,8 @@ namespace bririlin.unity.ui
 
 		private int repeatInterval_ = 10, doubleInterval_ = 4;
 
-		private string[] softLabels_ = { string.Empty, string.Empty };
+		// set by the forms; shown from the end of the frame (or UpdateSoftLabel) on
+		private string[] softLabels_ = { string.Empty, string.Empty }, shown_ = { string.Empty, string.Empty };
 
 		private bool linearFilter_;
 
@@ -76,6 +77,7 @@ namespace bririlin.unity.ui
 		{
 			Release(once_);
 			once_ = 0;
+			UpdateSoftLabel();
 		}
 
 		public bool CheckKeyPulse(int mask)
@@ -126,15 +128,15 @@ namespace bririlin.unity.ui
 			softLabels_[1] = right;
 		}
 
-		// Labels show as soon as they are set.
 		public void UpdateSoftLabel()
 		{
+			shown_ = (string[])softLabels_.Clone();
 		}
 
-		// 0 left, 1 right.
+		// The label shown, 0 left, 1 right: a soft key pressed this frame was pressed under it.
 		public string GetSoftLabel(int i)
 		{
-			return softLabels_[i];
+			return shown_[i];
 		}
 
 		public void SetLinearFilterEnable(bool enable)
