@@ -46,7 +46,8 @@ namespace Game.Tests
 			Assert.Equal(3, ap.characters_[1].state_);
 			Assert.Equal(1, ap.humans_.Size());
 			Assert.True(ap.CheckAlreadyEvent(AppData.EVENT_NEWGAME));
-			Assert.Contains("1年", Play.Screen());
+			Assert.Contains(" 1年1 月1週", Play.Screen());
+			Assert.Contains(MyFormBase.YEN("万円", ap.save_.lngs[AppData.SAVEL_MONEY]), Play.Screen());
 		}
 
 		[Fact]

@@ -683,7 +683,7 @@ public partial class GameForm : MyFormBase {
 			if (h.type_ == 0) {
 				Human resident = apdat_.SearchHuman(h.characterIndex_, backup_);
 				if (resident != null) {
-					resident.hp_ = AppData.ClampMin(h.hp_, 0);
+					resident.hp_ = h.hp_;
 				}
 				hp += h.hp_;
 				continue;
@@ -693,8 +693,9 @@ public partial class GameForm : MyFormBase {
 				continue;
 			}
 			for (int j = 0; j < apdat_.humans_.Size(); j++) {
-				Character c = ((Human)apdat_.humans_.ElementAt(j)).GetCharacter();
-				if (((Human)apdat_.humans_.ElementAt(j)).type_ == 0 && !c.captured_ && c.armor_ != -1 && apdat_.itemData_[c.armor_].data_[3] > 0) {
+				Human s = (Human)apdat_.humans_.ElementAt(j);
+				Character c = s.GetCharacter();
+				if (s.type_ == 0 && !c.captured_ && c.armor_ != -1 && apdat_.itemData_[c.armor_].data_[3] > 0) {
 					c.captured_ = true;
 					battleTeam_.captures_.AddElement(new JInteger(capture));
 					break;

@@ -18,8 +18,7 @@ namespace system.form
 			if (instance_ == null)
 			{
 				instance_ = new StreamingData();
-				byte[] data = Storage.Read(3, false, "banwords.txt");
-				instance_.banWords_ = data == null ? new string[0] : JString.New(data).Split(new char[] { ' ', '\t', '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
+				instance_.banWords_ = JString.New(Storage.Read(3, false, "banwords.txt")).Split(new char[] { ' ', '\t', '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 			}
 			return instance_;
 		}
