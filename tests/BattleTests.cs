@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using bririlin.unity.ui;
 using form;
 using game;
@@ -11,25 +10,10 @@ namespace Game.Tests
 	[Collection("game")]
 	public class BattleTests
 	{
-		// A new game. Human, Map and the data classes keep the AppData they first met in statics,
-		// so those are cleared first.
+		// A new game, its opening talks read.
 		private static AppData StartGame()
 		{
-			foreach (Type t in typeof(AppData).Assembly.GetTypes())
-			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				{
-					if (f.FieldType == typeof(AppData) && !f.IsInitOnly) f.SetValue(null, null);
-				}
-			}
-			Play.Start();
-			Play.Until<TitleForm>();
-			Play.Frames(30);
-			Play.Key(Canvas.SELECT);
-			Play.Frames(5);
-			Play.Key(Canvas.SELECT);
-			UnityEngine.Player.PendingText("Terra");
-			Play.Until<GameForm>();
+			Play.NewGame();
 			Close();
 			return AppData.GetInstance();
 		}

@@ -16,15 +16,7 @@ namespace Game.Tests
 		// A new game past its opening talks and events, on the map in state 0.
 		private static void NewGame()
 		{
-			Play.Start();
-			Assert.NotNull(Play.Until<TitleForm>());
-			Play.Frames(30);
-			Play.Key(Canvas.SELECT);
-			Play.Frames(5);
-			Play.Key(Canvas.SELECT);
-			UnityEngine.Player.PendingText("Terra");
-			Assert.NotNull(Play.Until<GameForm>());
-			ap_ = AppData.GetInstance();
+			ap_ = Play.NewGame();
 			gf_ = ap_.frmGame_;
 			for (int i = 0, calm = 0; i < 60 && calm < 3; i++)
 			{

@@ -44,12 +44,7 @@ namespace Game.Tests
 		// A new game from the title, through its opening messages to the game's main screen.
 		private static AppData Game()
 		{
-			Title();
-			Play.Key(Canvas.SELECT);
-			Play.Frames(5);
-			Play.Key(Canvas.SELECT);
-			UnityEngine.Player.PendingText("Astro");
-			Assert.NotNull(Play.Until<GameForm>());
+			Play.NewGame("Astro");
 			Play.Frames(3);
 			for (int i = 0; i < 40 && !(Top() is GameForm); i++)
 			{

@@ -1,4 +1,3 @@
-using System.Reflection;
 using bririlin.unity.ui;
 using data;
 using form;
@@ -22,20 +21,7 @@ namespace Game.Tests
 		// A new game, on the map once the opening talks are read.
 		private static AppData StartGame()
 		{
-			// The model classes keep the AppData of the game that made them first; Play.Start
-			// renews only the instance_ fields.
-			foreach (System.Type t in typeof(AppData).Assembly.GetTypes())
-			{
-				t.GetField("apdat_", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)?.SetValue(null, null);
-			}
-			Play.Start();
-			Play.Until<TitleForm>();
-			Play.Frames(30);
-			Play.Key(Canvas.SELECT);
-			Play.Frames(5);
-			Play.Key(Canvas.SELECT);
-			UnityEngine.Player.PendingText("Terra");
-			Play.Until<GameForm>();
+			Play.NewGame();
 			Play.Frames(20);
 			for (int i = 0; i < 60 && !(Top() == null && Canvas.GetInstance().GetSoftLabel(1) == "メニュー"); i++)
 			{

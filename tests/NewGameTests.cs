@@ -13,16 +13,9 @@ namespace Game.Tests
 		// Boot, then the title: start, the first (empty) slot and a planet name.
 		private static AppData StartGame(string planet)
 		{
-			Play.Start();
-			Assert.NotNull(Play.Until<TitleForm>());
-			Play.Frames(30);
-			Play.Key(Canvas.SELECT);
-			Play.Frames(5);
-			Play.Key(Canvas.SELECT);
-			UnityEngine.Player.PendingText(planet);
-			Assert.NotNull(Play.Until<GameForm>());
+			AppData ap = Play.NewGame(planet);
 			Play.Frames(3);
-			return AppData.GetInstance();
+			return ap;
 		}
 
 		// Closes the opening talks and events until the map is the top form.

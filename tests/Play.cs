@@ -37,6 +37,21 @@ namespace Game.Tests
 			main_.Start();
 		}
 
+		// A new game as a player starts one: start, the first slot and the planet's name; returns
+		// once the game form is on the stack (its opening talks still open).
+		public static main.AppData NewGame(string planet = "Terra")
+		{
+			Start();
+			Assert.NotNull(Until<form.TitleForm>());
+			Frames(30);
+			Key(Canvas.SELECT);
+			Frames(5);
+			Key(Canvas.SELECT);
+			UnityEngine.Player.PendingText(planet);
+			Assert.NotNull(Until<form.GameForm>());
+			return main.AppData.GetInstance();
+		}
+
 		// Runs n frames; false once the program has ended.
 		public static bool Frames(int n)
 		{
