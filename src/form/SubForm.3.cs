@@ -337,7 +337,7 @@ namespace form
                         frame2_ % apdat_.resNBody_.seb[apdat_.characters_[last - 2].GetDefaultMotionSeb(8)].GetMaxFrame(), 3, apdat_.characters_[last - 2]);
 
                     apdat_.DrawHuman(g, 90, 155, apdat_.characters_[last - 1].GetDefaultMotionSeb(2),
-                        frame2_ % apdat_.characters_[last - 1].GetDefaultMotionSeb(2), 3, apdat_.characters_[last - 1]);
+                        frame2_ % apdat_.resNBody_.seb[apdat_.characters_[last - 1].GetDefaultMotionSeb(2)].GetMaxFrame(), 3, apdat_.characters_[last - 1]);
 
                     g.DrawString(LT("アストロ探検隊") + (Config.TRIAL_VERSION ? " Lite" : string.Empty), 120, 162, 2);
                     g.DrawString("(C)サンプル工房", 120, 178, 2);
