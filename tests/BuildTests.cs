@@ -75,8 +75,7 @@ namespace Game.Tests
 			ap_.eventNum_[133] = ap_.eventNum_[134] = 1;	// no emergency funds this time
 			ap_.save_.lngs[AppData.SAVEL_MONEY] = 10;
 			Cursor(0, 0);
-			string shot = Select();
-			Assert.True(shot.Contains("資金が足りません"), shot);
+			Assert.Contains("資金が足りません", Select());
 			CloseDialog();
 			Assert.Equal(10, ap_.save_.lngs[AppData.SAVEL_MONEY]);
 			Assert.Equal(1, Model(0, 0));

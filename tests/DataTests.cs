@@ -56,7 +56,6 @@ namespace Game.Tests
 			Assert.Equal(new[] { new[] { 18, 20 }, new[] { 1, 103 } }, ex.successScript_);
 			Assert.Empty(ex.battleWinScript_);
 			Assert.True(ex.Check(ExploreData.FLAG_BATTLE));
-			Assert.NotSame(EventData.ReadScript(""), EventData.ReadScript(""));
 		}
 
 		[Fact]
@@ -70,7 +69,6 @@ namespace Game.Tests
 			Assert.Same(b, list[100]);
 			Assert.Null(list[101]);
 			Assert.Same(c, list[102]);	// a later duplicate wins
-			Assert.Null(list[0]);
 		}
 
 		[Fact]

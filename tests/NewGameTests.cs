@@ -10,17 +10,10 @@ namespace Game.Tests
 	[Collection("game")]
 	public class NewGameTests
 	{
-		// Boot, then the title: start, the first (empty) slot and a planet name.
-		private static AppData StartGame(string planet)
-		{
-			AppData ap = Play.NewGame(planet);
-			Play.Frames(3);
-			return ap;
-		}
-
 		// Closes the opening talks and events until the map is the top form.
 		private static void Calm(AppData ap)
 		{
+			Play.Frames(3);
 			for (int i = 0; i < 40 && FormManager.GetInstance().GetTopForm() != ap.frmGame_; i++)
 			{
 				Play.Key(Canvas.SELECT);
@@ -32,7 +25,8 @@ namespace Game.Tests
 		[Fact]
 		public void NewGameStartsOnTheBase()
 		{
-			AppData ap = StartGame("Terra");
+			AppData ap = Play.NewGame();
+			Play.Frames(3);
 			Assert.Equal("Terra", ap.save_.strs[AppData.SAVES_NAME]);
 			Assert.Equal(-1, ap.save_.ints[AppData.SAVEI_DEVELOP_ITEM]);
 			Assert.Equal(0, AppData.currentSaveSlot_);
@@ -46,7 +40,7 @@ namespace Game.Tests
 		[Fact]
 		public void SaveThenLoadGivesTheSameRecord()
 		{
-			AppData ap = StartGame("Terra");
+			AppData ap = Play.NewGame();
 			ap.AddMoney(1234);
 			ap.save_.ints[AppData.SAVEI_WEEK] = 2;
 			ap.AddReport(AppData.REPORTTYPE_OUT, AppData.REPORT_BUILDING, 300);
@@ -68,7 +62,7 @@ namespace Game.Tests
 		[Fact]
 		public void MoneyMayGoNegativeAndReportsCountEveryTerm()
 		{
-			AppData ap = StartGame("Terra");
+			AppData ap = Play.NewGame();
 			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
 			ap.SubMoney(money + 100);
 			Assert.Equal(-100, ap.save_.lngs[AppData.SAVEL_MONEY]);
@@ -102,7 +96,7 @@ namespace Game.Tests
 		[Fact]
 		public void ScriptPaysAndStartsAnEvent()
 		{
-			AppData ap = StartGame("Terra");
+			AppData ap = Play.NewGame();
 			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
 			long[] etc = ap.recordReports_[AppData.REPORTTERM_WEEK][AppData.REPORTTYPE_IN];
 			long income = etc[AppData.REPORT_ETC];
@@ -116,7 +110,7 @@ namespace Game.Tests
 		[Fact]
 		public void ChipScriptResumesAfterItsDelay()
 		{
-			AppData ap = StartGame("Terra");
+			AppData ap = Play.NewGame();
 			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
 			ap.chipModels_[0].findScript_ = new[] { new[] { 5, 1 }, new[] { 0, 100 } };
 			ap.ExecuteScript(ap.chipModels_[0].findScript_, false, null);
@@ -129,7 +123,7 @@ namespace Game.Tests
 		[Fact]
 		public void DevelopedRecipeAddsItsBuildingOnce()
 		{
-			AppData ap = StartGame("Terra");
+			AppData ap = Play.NewGame();
 			Calm(ap);
 			Assert.True(ap.researchItems_[23]);
 			ap.SetFindItem(23, false);
@@ -143,7 +137,7 @@ namespace Game.Tests
 		[Fact]
 		public void MapTapActsOnTheCellAndDragMovesTheCamera()
 		{
-			AppData ap = StartGame("Terra");
+			AppData ap = Play.NewGame();
 			Calm(ap);
 			GameForm gf = ap.frmGame_;
 			int camY = gf.camY_;

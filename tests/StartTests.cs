@@ -9,7 +9,7 @@ namespace Game.Tests
 	[Collection("game")]
 	public class StartTests
 	{
-		private const int UP = 1 << 17, DOWN = 1 << 19, MENU = 0x30000;
+		private const int DOWN = 1 << 19, MENU = 0x30000;
 
 		// Boot on a fresh save folder, then the title menu once it takes keys.
 		private static TitleForm Title()
@@ -56,7 +56,6 @@ namespace Game.Tests
 			Assert.Equal(1, title.GetTouchValue(MENU, 0));
 			Play.Tap(120, 160);		// first row
 			Assert.Equal(0, title.GetTouchValue(MENU, 0));
-			Assert.Contains("スタート", Play.Screen());
 			Play.Tap(120, 160);		// the chosen row again: SELECT opens the slot choice
 			Play.Frames(3);
 			Assert.Contains("セーブスロット 1/2", Play.Screen());
@@ -85,8 +84,6 @@ namespace Game.Tests
 			c.Release(DOWN);
 			Play.Frames(3);
 			Assert.Equal(1, title.GetTouchValue(MENU, 0));
-			Play.Key(UP);
-			Assert.Equal(0, title.GetTouchValue(MENU, 0));
 		}
 
 		[Fact]

@@ -10,11 +10,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message)
-		{
-			Console.Error.WriteLine(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Console.Error.WriteLine("[warning] " + (message is object[] a ? string.Join(" ", a) : message));

@@ -16,17 +16,14 @@ namespace bririlin.unity.form
 
 		internal Graphics screen_;
 
-		private int fps_;
-
 		protected FormManagerBase()
 		{
 			active_ = this;
 		}
 
-		// The player runs frames as fast as it can; the rate is only kept.
+		// The player runs frames as fast as it can.
 		protected void SetTargetFps(int fps)
 		{
-			fps_ = fps;
 		}
 
 		public virtual void Resume()

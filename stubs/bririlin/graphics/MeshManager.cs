@@ -4,8 +4,6 @@ namespace bririlin.unity.graphics
 {
 	public class MeshManager
 	{
-		private int depth_;
-
-		public void SetDepth(int depth, bool relative) { depth_ = depth; }
+		public void SetDepth(int depth, bool relative) { }
 	}
 }

@@ -17,8 +17,6 @@ namespace bririlin.unity.graphics
 		private Image image_;
 		private readonly Graphics g_ = new Graphics();
 		private bool empty_ = true;
-		private int staticX_, staticY_, staticZ_;
-		private float staticSx_, staticSy_;
 
 		public static Offscreen CreateOffscreen(RenderMethod render, RenderMethod staticRender, GetLayoutMethod layout, int depth)
 		{
@@ -59,7 +57,7 @@ namespace bririlin.unity.graphics
 		public bool IsEmpty { get { return empty_; } }
 
 		public void Clear(int r, int g, int b, int a) { }
-		public void SetStaticsTransform(int x, int y, int z, float sx, float sy) { staticX_ = x; staticY_ = y; staticZ_ = z; staticSx_ = sx; staticSy_ = sy; }
+		public void SetStaticsTransform(int x, int y, int z, float sx, float sy) { }
 		public void RenderStatics() { staticRender_(image_.GetGraphics(), this); }
 		public void Dispose() { live_.Remove(this); }
 	}

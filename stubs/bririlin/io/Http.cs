@@ -9,7 +9,6 @@ namespace bririlin.unity.io
 	public static class Http
 	{
 		private static readonly HttpClient client_ = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		private static readonly object lock_ = new object();
 		private static int errorCode_;
 		private static string errorText_;
 
@@ -39,16 +38,14 @@ namespace bririlin.unity.io
 				code = -1;
 				text = e.Message;
 			}
-			lock (lock_) {
-				errorCode_ = code;
-				errorText_ = text;
-			}
+			errorCode_ = code;
+			errorText_ = text;
 			return body;
 		}
 
-		public static int GetErrorCode() { lock (lock_) return errorCode_; }
+		public static int GetErrorCode() { return errorCode_; }
 
 		// Null when the last call succeeded.
-		public static string GetErrorText() { lock (lock_) return errorText_; }
+		public static string GetErrorText() { return errorText_; }
 	}
 }

@@ -19,7 +19,7 @@ namespace bririlin.unity.ui
 
 		private int[] heldFrames_ = new int[32];
 
-		private int repeatInterval_ = 10, doubleInterval_ = 4;
+		private int repeatInterval_ = 10;
 
 		// set by the forms; shown from the end of the frame (or UpdateSoftLabel) on
 		private string[] softLabels_ = { string.Empty, string.Empty }, shown_ = { string.Empty, string.Empty };
@@ -119,7 +119,6 @@ namespace bririlin.unity.ui
 
 		public void SetKeyDoubleInterval(int frames)
 		{
-			doubleInterval_ = frames;
 		}
 
 		public void SetSoftLabel(string left, string right, object o1, object o2)

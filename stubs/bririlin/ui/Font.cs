@@ -6,10 +6,7 @@ namespace bririlin.unity.ui
 	{
 		public const int DEFAULT_SIZE = 12;
 
-		private int size_;
-
-		public Font() : this(DEFAULT_SIZE) { }
-		public Font(int size) { size_ = size; }
+		private int size_ = DEFAULT_SIZE;
 
 		public int GetSize() { return size_; }
 		public void SetSize(int size) { size_ = size; }

@@ -15,8 +15,6 @@ namespace bririlin.unity.ui
 		public const int MODE_DEFAULT = 0;
 		public const int MODE_FADE = 1;
 
-		private static bool autoTextLayout_;
-
 		// Each entry is "x,y text", x and y on the screen.
 		public List<string> DrawnLines = new List<string>();
 
@@ -29,8 +27,6 @@ namespace bririlin.unity.ui
 		private readonly Font font_ = new Font();
 		private readonly List<Matrix> matrices_ = new List<Matrix>();
 		private readonly MeshManager mesh_ = new MeshManager();
-
-		public Graphics() { }
 
 		// A new frame: no strings, default state; the live offscreens are rendered first.
 		public void BeginFrame()
@@ -52,7 +48,7 @@ namespace bririlin.unity.ui
 		}
 
 		public static int GetColorOfRGB(int r, int g, int b) { return ((r & 255) << 16) | ((g & 255) << 8) | (b & 255); }
-		public static void SetAutoTextLayout(bool autoLayout) { autoTextLayout_ = autoLayout; }
+		public static void SetAutoTextLayout(bool autoLayout) { }
 
 		// The top-left corner of a w x h box placed at x, y with the anchor (bits 2, 4, 32, 64).
 		public static float[] GetAnchorPositionF(float x, float y, float w, float h, int anchor)
@@ -83,7 +79,7 @@ namespace bririlin.unity.ui
 		public void SetRenderMode() { SetRenderMode(0, 255, 0); }
 		public void SetFlipMode(int mode) { flipMode_ = mode; }
 
-		public Font GetFont(TextFormat lf = null) { return Applies(lf) && lf.GetFont() != -1 ? new Font(lf.GetFont()) : font_; }
+		public Font GetFont(TextFormat lf = null) { return font_; }
 
 		public void PushMatrix(Matrix m) { matrices_.Add(m); }
 		public void PopMatrix() { matrices_.RemoveAt(matrices_.Count - 1); }
@@ -115,7 +111,7 @@ namespace bririlin.unity.ui
 		public void DrawString(string s, float x, float y, int anchor) { DrawString(null, s, x, y, anchor); }
 		public void DrawString(TextFormat lf, string s, float x, float y) { DrawString(lf, s, x, y, 0); }
 		public void DrawString(long value, float x, float y, int anchor) { DrawString(null, value.ToString(), x, y, anchor); }
-		public void DrawString(string s, int x, int y, TextAlign align) { DrawString(null, s, x, y, align == TextAlign.Right ? 4 : align == TextAlign.Center ? 2 : 0); }
+		public void DrawString(string s, int x, int y, TextAlign align) { DrawString(null, s, x, y, align == TextAlign.Right ? 4 : 0); }
 		public void DrawStringBold(string s, float x, float y, int outlineColor, int anchor) { DrawString(null, s, x, y, anchor); }
 
 		public void DrawString(TextFormat lf, string s, float x, float y, int anchor)

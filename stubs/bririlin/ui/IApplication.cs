@@ -15,7 +15,7 @@ namespace bririlin.unity.ui
 
 		public static string GetProperty(string key)
 		{
-			return key == "Platform" ? "Unity" : string.Empty;
+			return "Unity";
 		}
 
 		public bool IsSide()

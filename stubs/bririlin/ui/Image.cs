@@ -8,8 +8,6 @@ namespace bririlin.unity.ui
 		public enum Filter { Default, Point }
 
 		private readonly int w_, h_;
-		private int transparentColor_;
-		private bool transparent_;
 
 		public Image(int w, int h) { w_ = w; h_ = h; }
 
@@ -21,7 +19,7 @@ namespace bririlin.unity.ui
 		public int GetWidth() { return w_; }
 		public int GetHeight() { return h_; }
 		public void Dispose() { }
-		public void SetTransparentColor(int color) { transparentColor_ = color; }
-		public void SetTransparentEnabled(bool enabled) { transparent_ = enabled; }
+		public void SetTransparentColor(int color) { }
+		public void SetTransparentEnabled(bool enabled) { }
 	}
 }

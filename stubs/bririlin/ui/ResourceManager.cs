@@ -1,11 +1,8 @@
 // Stand-in for the maker's framework (bririlin.unity.ui): one resource pack (images, sprite
-// sheets, sounds). A pack is a zip archive of UTF-8 text files, line n describing element n:
-//   img.inf  an image (blank): "w,h"
-//   seb.inf  a Seb: frames separated by "/"; a frame is its bounding rectangle "x,y,w,h", then
-//            optionally ":" and its sprites separated by ";", each
-//            "image,srcX,srcY,w,h,offsetX,offsetY[,flipH,flipV]"; an empty line is one empty frame
-//   snd.inf  a sound: its name; an empty line leaves no sound at that index
-// The ctor names these files (null = the default name, "" = none); a missing part is empty.
+// sheets, sounds), a zip of UTF-8 text files, line n describing element n: img.inf "w,h" (a blank
+// image); seb.inf a Seb, frames split by "/", each its bounding rectangle "x,y,w,h", then optionally
+// ":" and sprites split by ";" ("image,srcX,srcY,w,h,offsetX,offsetY[,flipH,flipV]"); snd.inf a
+// sound's name (empty: none). The ctor names the files (null: default, "": none); missing: empty.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,11 +33,8 @@ namespace bririlin.unity.ui
 		public void Load(byte[] data, int flags)
 		{
 			JarInflater inf = new JarInflater(data);
-			try {
-				Load(inf, flags);
-			} finally {
-				inf.Close();
-			}
+			Load(inf, flags);
+			inf.Close();
 		}
 
 		public void Load(JarInflater inf, int flags)

@@ -6,9 +6,6 @@ namespace bririlin.unity.ui
 {
 	public class Seb
 	{
-		private static bool clip_;
-		private static int clipX_, clipY_, clipW_, clipH_;
-
 		// Sprite rows: [1] image, [2] [3] source x, y, [4] [5] w, h, [6] [7] offset x, y, [8] [9] flips.
 		private readonly int[][][] frames_;
 		private readonly short[][] rects_;
@@ -53,8 +50,8 @@ namespace bririlin.unity.ui
 			return v;
 		}
 
-		public static void SetClip(int x, int y, int w, int h) { clip_ = true; clipX_ = x; clipY_ = y; clipW_ = w; clipH_ = h; }
-		public static void ClearClip() { clip_ = false; }
+		public static void SetClip(int x, int y, int w, int h) { }
+		public static void ClearClip() { }
 
 		public void Frame() { frame_ = (frame_ + 1) % frames_.Length; }
 		public int GetMaxFrame() { return frames_.Length; }

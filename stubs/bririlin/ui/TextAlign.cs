@@ -3,8 +3,6 @@ namespace bririlin.unity.ui
 {
 	public enum TextAlign
 	{
-		Left,
-		Center,
 		Right
 	}
 }

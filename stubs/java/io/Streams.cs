@@ -18,9 +18,6 @@ namespace java.io
 		// Up to len bytes into b at off; the count read, or -1 at the end.
 		public int Read(byte[] b, int off, int len)
 		{
-			if (len == 0) {
-				return 0;
-			}
 			if (pos_ >= buf_.Length) {
 				return -1;
 			}
@@ -41,6 +38,5 @@ namespace java.io
 		public void Write(int b) { buf_.WriteByte((byte)b); }
 		public void Write(byte[] b, int off, int len) { buf_.Write(b, off, len); }
 		public byte[] ToByteArray() { return buf_.ToArray(); }
-		public void Close() { }
 	}
 }
