@@ -2,7 +2,6 @@ using System;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using java.lang;
-using main;
 
 namespace data
 {

@@ -81,10 +81,7 @@ public partial class GameForm : MyFormBase {
 				break;
 			case GOBJTYPE_MAPCHIP:
 			case GOBJTYPE_RAIL:
-				// A chip sheet index of 100 or more is on the season sheet; -1 is no sprite.
-				if (seb < 0) {
-					continue;
-				}
+				// A chip sheet index of 100 or more is on the season sheet.
 				res = seb >= 100 ? apdat_.resChipSeason_ : apdat_.resChip_;
 				seb %= 100;
 				break;
@@ -201,10 +198,8 @@ public partial class GameForm : MyFormBase {
 	}
 
 	/// <summary>
-	/// The map (area 17) in states 0, 1, 2 and 4: a drag of more than 4 pixels moves the camera,
-	/// and in the build states the cursor, and leaves its last step as flick momentum
-	/// (MoveCursor); a tap moves the cursor to the touched point and presses the select key
-	/// there. buildDownX_/Y_ hold the last touch point.
+	/// The map (area 17) in states 0, 1, 2 and 4: a drag of more than 4 pixels moves the camera
+	/// (in the build states the cursor) with flick momentum; a tap presses select at the point.
 	/// </summary>
 	public override bool OnTouchEvent(TouchEvent e) {
 		if (e.component.id == 17 && (state_ == 0 || state_ == 1 || state_ == 2 || state_ == 4)) {
@@ -243,10 +238,8 @@ public partial class GameForm : MyFormBase {
 			}
 			return false;
 		}
-		// The formation grid (area 27, states 6 and 7): a tap selects the cell under it and a
-		// tap on the selected cell presses the select key; a drag from a fighter (its cell kept
-		// in dragX_/dragY_) enters state 7 with the cursor under the touch, and letting go on a
-		// cell presses select there, which swaps the two.
+		// The formation grid (area 27, states 6 and 7): a tap selects a cell, a second tap presses
+		// select; a drag from a fighter enters state 7 and letting go on a cell swaps the two.
 		if (e.component.id == 27 && (state_ == 6 || state_ == 7)) {
 			int cell = -1;
 			for (int y = 0; y < ranksEdit_.Length; y++) {
@@ -318,7 +311,6 @@ public partial class GameForm : MyFormBase {
 		}
 	}
 
-	// Building, demolishing, roads and time: issue 8.
 	/// <summary>
 	/// State 1 places buildNo at the cursor, state 4 lays it as a road (flag 16384; model 46,
 	/// the bridge, goes cell by cell, as demolition treats it). buildPermissions_ marks every
@@ -485,12 +477,9 @@ public partial class GameForm : MyFormBase {
 	}
 
 	/// <summary>
-	/// The clock: save int 3 counts the seconds of a week (86400, the top bar's 7 day marks),
-	/// then weeks 0-3, months 0-11 and years. Tourists staying at a hotel raise their planet's
-	/// friendship every step. A new week, month and year each start their report afresh; a new
-	/// month pays the upkeep and the research facilities' fees (flag 2048: data_[0] research
-	/// points in hundredths, carried in cultureDecimal_, for data_[1] a month) and is saved.
-	/// The dispatched teams move on by the same seconds.
+	/// The clock: save int 3 counts the seconds of a week (86400), then weeks 0-3, months 0-11
+	/// and years. Hotel guests raise their planet's friendship; a new month pays the upkeep and
+	/// the research facilities' fees (flag 2048: data_[0] points in hundredths, data_[1] money).
 	/// </summary>
 	public void ProgressTime(int seconds, int frameCount) {
 		for (int i = 0; i < apdat_.humans_.Size(); i++) {
@@ -564,7 +553,6 @@ public partial class GameForm : MyFormBase {
 		}
 	}
 
-	// Battle: issue 10.
 	public void BattleMode(int battleField, int exploreEvent) {
 		BattleMode(battleField, exploreEvent, false);
 	}
@@ -668,11 +656,9 @@ public partial class GameForm : MyFormBase {
 	}
 
 	/// <summary>
-	/// The fighters' hp go back to the residents; a win with no hp lost is perfect. A win
-	/// counts the event, captures the beaten enemies the capture armour allows, clears the
-	/// field's breeding and runs the event's win script; a loss or an escape sends the team
-	/// home. A won floor of the infinite pit asks for the next floor (the answer restores
-	/// humans_), any other win asks to explore on.
+	/// The fighters' hp go back to the residents; a win with no hp lost is perfect. A win captures
+	/// what the capture armour allows and runs the win script; a loss or an escape sends the team
+	/// home. A won floor of the infinite pit asks for the next floor, any other win to explore on.
 	/// </summary>
 	public void BattleEnd() {
 		bool win = !escape_ && apdat_.enemyForce_.Size() == 0;
@@ -805,14 +791,9 @@ public partial class GameForm : MyFormBase {
 	}
 
 	/// <summary>
-	/// Moves the dispatched teams on by the seconds ProgressTime has just advanced. Mode 1: the
-	/// members walk to the start (state 13, or 10 aboard the rocket; after 6 hours those with
-	/// no way there go as they are). Mode 2: a planet team flies there for 6 hours. Mode 3: the
-	/// team explores at its explore power a second (speed ratio in percent); the first research
-	/// point not run yet, or the next random mark, stops it and its event runs 40 steps later
-	/// (ExecuteExploreEvent; a battle event queues BattleMode). The end of the place sends it
-	/// home, and a stay of PR_STAY_TIME asks whether to explore on. Mode 4: back home (a planet
-	/// team flies back first), the return script runs and the captured characters settle.
+	/// Moves the dispatched teams on by the seconds ProgressTime advanced: 1 the members gather
+	/// (6 hours at most), 2 a planet team flies (6 hours), 3 the team explores until a research
+	/// point or random mark (its event 40 steps later), 4 it comes home and the return script runs.
 	/// </summary>
 	public void UpdateDispatchTeams(int seconds) {
 		for (int i = apdat_.dispatchTeam_.Size() - 1; i >= 0; i--) {

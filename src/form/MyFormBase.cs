@@ -47,7 +47,7 @@ namespace form
 				foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "res", "lang.txt")))
 				{
 					string[] a = line.Split('\t');
-					if (a.Length == 2) texts_[a[0]] = a[1];
+					texts_[a[0]] = a[1];
 				}
 			}
 			string text;

@@ -1,4 +1,3 @@
-using System;
 using bririlin.unity.ui;
 using main;
 

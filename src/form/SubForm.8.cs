@@ -1,4 +1,3 @@
-using System;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using java.lang;
@@ -12,8 +11,8 @@ namespace form
 		/// <summary>
 		/// Draws the framed window, centred in the 240x240 layout like AppData.DrawWindow, and
 		/// returns its rectangle and that of the inner box (WNDRET_*). The box lies padX inside the
-		/// sides, headH below the title bar and footH above the bottom. dim is not drawn by the
-		/// renderer stand-in. The arrows register the page touches (values 16 left, 18 right).
+		/// sides, headH below the title bar and footH above the bottom. The arrows register the
+		/// page touches (values 16 left, 18 right).
 		/// </summary>
 		public int[] DrawWindow(Graphics g, int w, int h, string title, int padX, int headH, int footH, int dim, int flags)
 		{

@@ -92,9 +92,7 @@ namespace game
 			characterIndex_ = characterIndex;
 			state_ = 1;
 			// save int 13 (SAVEI_HUMAN_COUNT) numbers the humans of a play.
-			if (apdat_.save_ != null) {
-				id_ = apdat_.save_.ints [AppData.SAVEI_HUMAN_COUNT]++;
-			}
+			id_ = apdat_.save_.ints [AppData.SAVEI_HUMAN_COUNT]++;
 			hp_ = GetCharacter ().GetHP ();
 		}
 
@@ -809,18 +807,14 @@ namespace game
 			queueY_ = StreamUtil.ReadInt (stream);
 			queueOrder_ = StreamUtil.ReadInt (stream);
 			commands_ = apdat_.DeserializeScripts (stream);
-			route_ = null;
 		}
 
 		//読み込んだ座標から自宅・職場・ホテルを結び付けます（Map.Deserializeから）
 		public void Link (Map map)
 		{
-			if (link_ == null) {
-				return;
-			}
 			MapChip[] chips = new MapChip[3];
 			for (int i = 0; i < chips.Length; ++i) {
-				if (link_ [i * 2] != -1 && map.CheckRange (link_ [i * 2], link_ [i * 2 + 1])) {
+				if (link_ [i * 2] != -1) {
 					chips [i] = map.mapchips_ [link_ [i * 2 + 1]] [link_ [i * 2]];
 				}
 			}

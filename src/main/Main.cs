@@ -1,4 +1,3 @@
-using System;
 using bririlin.unity.ui;
 using form;
 
@@ -12,9 +11,6 @@ namespace main
 	{
 		// Set by the main menu's QR-code button.
 		public static bool QRCode;
-
-		private static SoundData jingle_;
-		private static int jingleFrames_;
 
 		public void Start()
 		{
@@ -31,13 +27,9 @@ namespace main
 			return FormManager.GetInstance().Frame();
 		}
 
-		/// <summary>
-		/// Registers the jingle about to play and how many frames it lasts.
-		/// </summary>
+		// The jingle about to play; the player has no music to hold back for it.
 		public static void SetJingle(SoundData jingle, int frames)
 		{
-			jingle_ = jingle;
-			jingleFrames_ = frames;
 		}
 	}
 }

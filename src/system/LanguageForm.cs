@@ -33,7 +33,7 @@ namespace system.form
 			{
 				return true;
 			}
-			if (e.type == TouchEvent.TAP && onChanged_ != null)
+			if (e.type == TouchEvent.TAP)
 			{
 				Language.SetJapanese(!Language.Japanese());
 				onChanged_();
