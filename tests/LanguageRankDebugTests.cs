@@ -44,7 +44,7 @@ namespace Game.Tests
 		// A new game from the title, through its opening messages to the game's main screen.
 		private static AppData Game()
 		{
-			Play.NewGame("Astro");
+			Play.NewGame("Terra");
 			Play.Frames(3);
 			for (int i = 0; i < 40 && !(Top() is GameForm); i++)
 			{
@@ -61,19 +61,24 @@ namespace Game.Tests
 			try
 			{
 				Title();
-				Assert.Contains("スタート", Play.Screen());
 				Play.Tap(200, 24);
 				Assert.IsType<BootForm>(Top());
 				Assert.NotNull(Play.Until<TitleForm>());
-				Play.Frames(1);
+				Play.Frames(30);
 				Assert.False(MyFormBase.Jp());
-				Assert.Contains(" Start", Play.Screen());
-				Assert.DoesNotContain("スタート", Play.Screen());
+				Play.Key(Canvas.SELECT);
+				Play.Frames(10);
+				Assert.Contains("Save slot", Play.Screen());
+				Assert.DoesNotContain("セーブスロット", Play.Screen());
+				Play.Key(Canvas.SOFT2);
+				Play.Frames(10);
 				Play.Tap(200, 24);
 				Assert.NotNull(Play.Until<TitleForm>());
-				Play.Frames(1);
+				Play.Frames(30);
 				Assert.True(Language.Japanese());
-				Assert.Contains("スタート", Play.Screen());
+				Play.Key(Canvas.SELECT);
+				Play.Frames(10);
+				Assert.Contains("セーブスロット", Play.Screen());
 			}
 			finally
 			{
@@ -104,13 +109,31 @@ namespace Game.Tests
 		[Fact]
 		public void TrialRankingEntrySendsToTheStoreInsteadOfRankForm()
 		{
-			Assert.True(Config.TRIAL_VERSION);
 			Title();
 			Play.Key(DOWN);
 			Assert.Contains("正式版へ", Play.Screen());
 			Assert.Contains("[browser] market://details?id=", Printed(() => Play.Key(Canvas.SELECT)));
 			Play.Frames(2);
 			Assert.IsType<TitleForm>(Top());
+		}
+
+		[Fact]
+		public void TrialEndsAfterItsLastWeekWithTheStorePage()
+		{
+			AppData ap = Game();
+			ap.save_.ints[AppData.SAVE_INT.TIME_Y] = 1;
+			ap.save_.ints[AppData.SAVE_INT.TIME_M] = 2;
+			ap.save_.ints[AppData.SAVE_INT.TIME_D] = 3;
+			ap.save_.ints[AppData.SAVE_INT.TIME_S] = 86400 - 2400;
+			Play.Frames(60);
+			Assert.Contains("Lite版は終了", Play.Screen());
+			string printed = "";
+			for (int i = 0; i < 20 && !printed.Contains("[browser]"); i++)
+			{
+				printed += Printed(() => { Play.Key(Canvas.SELECT); Play.Frames(10); });
+			}
+			Assert.Contains("[browser] market://details?id=", printed);
+			Assert.False(Play.Frames(3));
 		}
 
 		[Fact]

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using bririlin.unity.io;
 using bririlin.unity.util;
@@ -15,21 +13,18 @@ namespace Game.Tests
 	public class NetworkTests : IDisposable
 	{
 		private readonly string uploads_ = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		private readonly string oldServer_ = Environment.GetEnvironmentVariable("GAME_SERVER");
 		private server.Server server_;
 		private string base_;
 
-		// GAME_SERVER at a free port, with the stand-in listening there or nothing.
+		// The game server at a free port, with the stand-in listening there or nothing.
 		private void Serve(bool running)
 		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
+			int port = Play.FreePort();
 			base_ = "http://127.0.0.1:" + port + "/";
+			Play.Server = base_;
 			Environment.SetEnvironmentVariable("GAME_SERVER", base_);
 			if (running) {
-				server_ = new server.Server(port, uploads_, uploads_);
+				server_ = new server.Server(port, uploads_);
 				server_.Start();
 			}
 		}
@@ -49,7 +44,7 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			server_?.Stop();
-			Environment.SetEnvironmentVariable("GAME_SERVER", oldServer_);
+			Play.Server = null;
 			GameDefines.siteArr = new string[] { "0", "0", "" };
 		}
 

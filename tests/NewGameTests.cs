@@ -108,19 +108,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ChipScriptResumesAfterItsDelay()
-		{
-			AppData ap = Play.NewGame();
-			long money = ap.save_.lngs[AppData.SAVEL_MONEY];
-			ap.chipModels_[0].findScript_ = new[] { new[] { 5, 1 }, new[] { 0, 100 } };
-			ap.ExecuteScript(ap.chipModels_[0].findScript_, false, null);
-			game.DelayEvent de = (game.DelayEvent)ap.delayEvents_.LastElement();
-			Assert.Same(ap.chipModels_[0].findScript_, ap.GetDelayScript(de.delayId_));
-			ap.ExecuteScript(ap.GetDelayScript(de.delayId_), false, de.arg_, de.line_);
-			Assert.Equal(money + 100, ap.save_.lngs[AppData.SAVEL_MONEY]);
-		}
-
-		[Fact]
 		public void DevelopedRecipeAddsItsBuildingOnce()
 		{
 			AppData ap = Play.NewGame();

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using bririlin.unity.ui;
 using Xunit;
@@ -16,10 +18,23 @@ namespace Game.Tests
 	{
 		private static main.Main main_;
 
+		// The game server's address for the next starts; by default a loopback port nothing listens on.
+		public static string Server;
+
+		public static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
 		// A fresh start: new save folder, new singletons, then Main.Start (the boot form).
 		public static void Start()
 		{
 			Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+			Environment.SetEnvironmentVariable("GAME_SERVER", Server ?? "http://127.0.0.1:" + FreePort() + "/");
 			foreach (Type t in new[] { typeof(main.AppData), typeof(form.FormManager), typeof(Canvas), typeof(GameView) })
 			{
 				t.GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

@@ -9,11 +9,21 @@ namespace cfg
 		public static int traceLine_;
 		public static int traceLoadLine_;
 		public static int traceState_;
-		public static string URL_GETSELFSITE => GameDefines.SERVER + "getselfsite?";
-		public static string URL_SITECLICK => GameDefines.SERVER + "siteclick?";
+		public static string URL_GETSELFSITE {
+			get { return GameDefines.SERVER + "getselfsite?"; }
+		}
+		public static string URL_SITECLICK {
+			get { return GameDefines.SERVER + "siteclick?"; }
+		}
 		// AppData.Cgi* (mode=AppData.CGI_*), PhpDlFile, SendSaveData
-		public static string URL_CGI => GameDefines.SERVER + "cgi?";
-		public static string URL_DLFILE => GameDefines.SERVER + "dlfile?";
-		public static string URL_SENDSAVE => GameDefines.SERVER + "sendsave";
+		public static string URL_CGI {
+			get { return GameDefines.SERVER + "cgi?"; }
+		}
+		public static string URL_DLFILE {
+			get { return GameDefines.SERVER + "dlfile?"; }
+		}
+		public static string URL_SENDSAVE {
+			get { return GameDefines.SERVER + "sendsave"; }
+		}
 	}
 }

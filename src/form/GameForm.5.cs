@@ -251,8 +251,7 @@ namespace form {
 			script_.AddElement(new int[]
 			{
 				4,
-				battleField,
-				apdat_.scriptArgExploreEvent_
+				battleField
 			});
 		}
 

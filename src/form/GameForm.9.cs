@@ -20,8 +20,12 @@ public partial class GameForm : MyFormBase {
 	}
 
 	// Depth first; objects of equal depth keep their insertion order (kept in GOBJP_LAYER).
-	private static readonly IComparer<int[]> zOrder_ = Comparer<int[]>.Create((a, b) =>
-		a[GOBJP_DEPTH] != b[GOBJP_DEPTH] ? a[GOBJP_DEPTH].CompareTo(b[GOBJP_DEPTH]) : a[GOBJP_LAYER].CompareTo(b[GOBJP_LAYER]));
+	private static int CompareZOrder(int[] a, int[] b) {
+		if (a[GOBJP_DEPTH] != b[GOBJP_DEPTH]) {
+			return a[GOBJP_DEPTH].CompareTo(b[GOBJP_DEPTH]);
+		}
+		return a[GOBJP_LAYER].CompareTo(b[GOBJP_LAYER]);
+	}
 
 	public void ClearZSortObjects() {
 		gameObjectSize_[ZLIST_NORMAL] = 0;
@@ -52,7 +56,7 @@ public partial class GameForm : MyFormBase {
 	}
 
 	public void Zsort(int list) {
-		Array.Sort(gameObjects_[list], 0, gameObjectSize_[list], zOrder_);
+		Array.Sort(gameObjects_[list], 0, gameObjectSize_[list], Comparer<int[]>.Create(CompareZOrder));
 	}
 
 	public void DrawZSortObjects(Graphics g) {
@@ -758,8 +762,11 @@ public partial class GameForm : MyFormBase {
 	public Vector MakeAutoForcies(Vector enemies, Human[][] ranks) {
 		Vector rows = new Vector();
 		for (int y = 0; y < ranks.Length; y++) {
-			if (Array.Exists(ranks[y], h => h != null)) {
-				rows.AddElement(new JInteger(y));
+			for (int x = 0; x < ranks[y].Length; x++) {
+				if (ranks[y][x] != null) {
+					rows.AddElement(new JInteger(y));
+					break;
+				}
 			}
 		}
 		if (rows.Size() == 0) {

@@ -871,7 +871,7 @@ namespace form
 						{
 							handCanShowSword = true;
 						}
-						apdat_.DrawHuman(g, array[3] + j * 12, array[4] + 2, character.GetDefaultMotionSeb(2), 0, 3, character, 0, -1, false, 0, false);
+						apdat_.DrawHuman(g, array[3] + j * 12, array[4] + 2, character.GetDefaultMotionSeb(2), 0, 3, character, 0, -1, false, 0, handCanShowSword);
 					}
 				}
 				else if (array[0] == 1)
@@ -910,8 +910,8 @@ namespace form
 			{
 				string[] menuLabels = new string[2]
 				{
-					LT("スタート"),
-					LT(Config.TRIAL_VERSION ? "正式版へ" : "ハイスコア")
+					"スタート",
+					Config.TRIAL_VERSION ? "正式版へ" : "ハイスコア"
 				};
 				if (state_ == 0)
 				{

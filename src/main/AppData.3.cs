@@ -731,17 +731,6 @@ namespace main
 				{
 					return 4000 + i;
 				}
-				else if(script == exploreData_[i].startScript_)
-				{
-					return 7000 + i;
-				}
-			}
-			for(int i = 0; i < chipModels_.Length; i++)
-			{
-				if(chipModels_[i] != null && script == chipModels_[i].findScript_)
-				{
-					return 8000 + i;
-				}
 			}
 			for(int i = 0; i < planetData_.Length; i++)
 			{
@@ -797,14 +786,6 @@ namespace main
 			else if(delayId < 7000)
 			{
 				return itemData_[index].execsScript_;
-			}
-			else if(delayId < 8000)
-			{
-				return exploreData_[index].startScript_;
-			}
-			else if(delayId < 9000)
-			{
-				return chipModels_[index].findScript_;
 			}
 			return null;
 		}

@@ -602,7 +602,7 @@ public partial class AppData {
 	public DispatchTeam SearchDispatchTeam(int type) {
 		for( int i = 0; i < dispatchTeam_.Size(); i++ ) {
 			DispatchTeam team = (DispatchTeam)dispatchTeam_.ElementAt(i);
-			if( team.type_ == type ) {
+			if( team.type_ == 1 ) {
 				return team;
 			}
 		}

@@ -1,5 +1,5 @@
-// Stand-in for the game's server (HttpListener on loopback): registration and scores (cgi), the
-// self-site links and click report, data files and the save-data upload, as the game's callers parse them.
+// Stand-in for the game's server (HttpListener on loopback): registration (cgi), the self-site
+// links and click report, and the save-data upload, as the game's callers parse them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,26 +12,25 @@ namespace server
 	public class Server
 	{
 		private readonly HttpListener listener_ = new HttpListener();
-		private readonly string base_, uploads_, files_;
+		private readonly string base_, uploads_;
 		private int users_, saves_;
 
 		// One line a request: "regist id=-1 score=0", "click ...", "save FILE" ...
 		public readonly List<string> Log = new List<string>();
 
-		// Usage: Server [PORT (8642)] [UPLOAD_FOLDER (uploads)] [FILES_FOLDER (files)]
+		// Usage: Server [PORT (8642)] [UPLOAD_FOLDER (uploads)]
 		public static void Main(string[] args)
 		{
-			Server s = new Server(args.Length > 0 ? int.Parse(args[0]) : 8642, args.Length > 1 ? args[1] : "uploads", args.Length > 2 ? args[2] : "files");
+			Server s = new Server(args.Length > 0 ? int.Parse(args[0]) : 8642, args.Length > 1 ? args[1] : "uploads");
 			s.Start();
 			Console.WriteLine("game server stand-in on " + s.base_ + " (uploads in " + Path.GetFullPath(s.uploads_) + ")");
 			Thread.Sleep(Timeout.Infinite);
 		}
 
-		public Server(int port, string uploads, string files)
+		public Server(int port, string uploads)
 		{
 			base_ = "http://127.0.0.1:" + port + "/";
 			uploads_ = uploads;
-			files_ = files;
 			listener_.Prefixes.Add(base_);
 		}
 
@@ -72,10 +71,6 @@ namespace server
 				// AppData.CgiRegist: accepted, line 1 the new user id (BootForm keeps the lines, reads none)
 				reply = "OK\n" + Interlocked.Increment(ref users_) + "\n";
 				Add("regist id=" + q["id"] + " score=" + q["score"]);
-			} else if (path == "cgi" && q["mode"] == "3") {
-				// AppData.CgiGetScore: line 1 one score per id asked, comma separated
-				reply = "OK\n" + string.Join(",", Array.ConvertAll((q["ids"] ?? "").Split(','), id => "0")) + "\n";
-				Add("score ids=" + q["ids"]);
 			} else if (path == "getselfsite") {
 				// BootForm.getSelfSite: records id~flag~url joined by '@'; the last one with flag 1 gives the button
 				reply = "1~0~" + base_ + "selfsite/1@2~1~" + base_ + "selfsite/2";
@@ -92,16 +87,6 @@ namespace server
 				}
 				reply = "OK";
 				Add("save " + file);
-			} else if (path == "dlfile" && File.Exists(Path.Combine(files_, Path.GetFileName(q["file"] ?? "")))) {
-				// AppData.PhpDlFile: one data file
-				byte[] b = File.ReadAllBytes(Path.Combine(files_, Path.GetFileName(q["file"])));
-				c.Response.OutputStream.Write(b, 0, b.Length);
-				Add("dlfile " + q["file"]);
-				return;
-			} else if (path == "site" || path == "official" || path.StartsWith("selfsite")) {
-				// the pages the game opens in the browser
-				reply = "<html><body>" + path + "</body></html>";
-				Add("page " + path);
 			} else {
 				c.Response.StatusCode = 404;
 				Add("404 " + req.Url.PathAndQuery);
