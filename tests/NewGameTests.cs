@@ -38,6 +38,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CancelledPlanetNameKeepsTheSlotChoice()
+		{
+			Play.Start();
+			Assert.NotNull(Play.Until<TitleForm>());
+			Play.Frames(30);
+			Play.Key(Canvas.SELECT);
+			Play.Frames(5);
+			Play.Key(Canvas.SELECT);
+			UnityEngine.Player.PendingText(null);
+			Play.Frames(5);
+			Assert.IsType<TitleForm>(FormManager.GetInstance().GetTopForm());
+			Assert.Contains("セーブスロット 1/2", Play.Screen());
+		}
+
+		[Fact]
 		public void SaveThenLoadGivesTheSameRecord()
 		{
 			AppData ap = Play.NewGame();
@@ -139,6 +154,27 @@ namespace Game.Tests
 			SubForm info = (SubForm)FormManager.GetInstance().GetTopForm();
 			Assert.Equal(SubForm.TYPE_BUILD_INFO, info.type_);
 			Assert.Same(ap.map_.mapchips_[0][2], info.mapchip_);
+		}
+
+		[Fact]
+		public void TapOnAnExploringResidentOpensItsInfo()
+		{
+			AppData ap = Play.NewGame();
+			Calm(ap);
+			GameForm gf = ap.frmGame_;
+			ap.StartMapChipExplorer(7, 1, new[] { 1 }, 0L);
+			Calm(ap);
+			game.Human h = ap.SearchHuman(1);
+			for (int i = 0; i < 200 && !h.Visible(); i++)
+			{
+				Play.Frames(1);
+			}
+			gf.SetCameraPosition((int)h.x_ - 120, (int)h.y_ - 100);
+			Play.Tap((int)h.x_ - gf.camX_, (int)(h.y_ - 10 - h.h_) - gf.camY_ + GameForm.VIEW_Y);
+			Play.Frames(1);
+			SubForm info = (SubForm)FormManager.GetInstance().GetTopForm();
+			Assert.Equal(SubForm.TYPE_RESIDENT_INFO, info.type_);
+			Assert.Same(h, info.human_);
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using bririlin.unity.math;
 using bririlin.unity.ui;
 using java.util;
 using java.lang;
@@ -236,6 +237,16 @@ public partial class GameForm : MyFormBase {
 			} else if (e.type == TouchEvent.TAP && !touchDragCamera_) {
 				SetCursor(camX_ + x * 100 / scale_, camY_ + (y - VIEW_Y) * 100 / scale_);
 				focus_ = null;
+				// A tap on an exploring resident selects it, as moving the cursor onto it does.
+				int cx = apdat_.save_.ints[AppData.SAVE_INT.CURSOR_X];
+				int cy = apdat_.save_.ints[AppData.SAVE_INT.CURSOR_Y];
+				for (int i = 0; i < apdat_.humans_.Size() && focus_ == null; i++) {
+					Human human = (Human)apdat_.humans_.ElementAt(i);
+					if (human.Visible() && human.GetCharacter().state_ == AppData.EXPLORER_STATE.EXPLORING &&
+						BririlinMath.CheckHitPointRect(cx, cy, (int)human.x_ - 12, (int)(human.y_ - 22 - human.h_), 24, 30)) {
+						focus_ = human;
+					}
+				}
 				trackingFocus_ = false;
 				cursorHideWait_ = 40;
 				canvas_.Press(KeyCode.EXEC);

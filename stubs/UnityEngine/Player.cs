@@ -25,6 +25,12 @@ namespace UnityEngine
 				string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				if (a.Length == 0) continue;
 				bool running = true;
+				// The device's input panel covers the game while it is open.
+				if (PendingText != null && (a[0] == "tap" || a[0] == "drag" || a[0] == "key" || a[0] == "hold"))
+				{
+					Console.Error.WriteLine("input panel open, ignored: " + line);
+					continue;
+				}
 				switch (a[0])
 				{
 				case "tap":
@@ -50,7 +56,9 @@ namespace UnityEngine
 				case "text":
 					Action<string> answer = PendingText;
 					PendingText = null;
-					if (answer != null) answer(line.Trim().Substring(4).Trim());
+					string words = line.Trim().Substring(4).Trim();
+					// No words cancel the panel.
+					if (answer != null) answer(words.Length == 0 ? null : words);
 					running = Step(1);
 					break;
 				case "wait":
