@@ -73,7 +73,14 @@ namespace Game.Tests
 			AppData ap = StartGame();
 			GameForm gf = Formation(ap, 0);
 			Fight(gf);
-			for (int i = 0; i < 3000 && gf.state_ == GameForm.STATE_BATTLE; i++) Play.Frames(1);
+			string log = "";
+			for (int i = 0; i < 3000 && gf.state_ == GameForm.STATE_BATTLE; i++)
+			{
+				Play.Frames(1);
+				log += Play.Screen();
+			}
+			Assert.Contains("アキラの攻撃強化!", log);
+			Assert.Contains("は倒れた", log);
 			Assert.Equal(GameForm.STATE_MAIN, gf.state_);
 			Assert.Same(gf.backup_, ap.humans_);
 			Assert.InRange(ap.SearchHuman(1).hp_, 1, ap.characters_[1].GetHP() - 1);

@@ -592,8 +592,8 @@ namespace game
 		}
 
 		// Every hit goes through a bullet (model 0) aimed at the enemy lane. The first attack
-		// also uses the character's skill: an even skill type strengthens attack, an odd one
-		// defence, for the skill's time_.
+		// also uses the character's skill (logged): an even skill type strengthens attack, an odd
+		// one defence, for the skill's time_.
 		private void Attack (int fdir)
 		{
 			Character c = GetCharacter ();
@@ -603,6 +603,7 @@ namespace game
 				skillUsed_ = true;
 				useSkill_ = c.GetSkill ();
 				useSkillTime_ = 0;
+				apdat_.battleLog_.AddElement (c.name_ + "の" + skill.name_ + "!");
 				if (skill.type_ % 2 == 0) {
 					enchantOffence_ = skill.time_;
 				} else {
@@ -636,7 +637,7 @@ namespace game
 		}
 
 		// Defence (with its enchantment, at most 90%) takes its share; at least 1 is lost. A
-		// fighter at 0 hp leaves its side's list and escapes.
+		// fighter at 0 hp is logged, leaves its side's list and escapes.
 		public void Damage (int damage, Human attacker)
 		{
 			int def = Math.Min (GetCharacter ().GetDefense () + GetEnchantDefenceRatio (), 90);
@@ -645,6 +646,7 @@ namespace game
 			apdat_.AddEffectDamage ((int)x_, (int)y_ - 20, d);
 			if (hp_ <= 0 && !escape_) {
 				hp_ = 0;
+				apdat_.battleLog_.AddElement (GetCharacter ().name_ + "は倒れた");
 				if (type_ == 1) {
 					apdat_.enemies_.RemoveElement (this);
 					apdat_.killCount_++;
