@@ -94,6 +94,40 @@ namespace Game.Tests
 			Assert.Equal(3, ap.characters_[1].state_);
 		}
 
+		// 捕獲スーツ (capture 1, developable from the start) on アキラ against the wild field's small enemies.
+		[Fact]
+		public void CaptureArmourCatchesOneSmallEnemyThatJoinsOnReturn()
+		{
+			AppData ap = StartGame();
+			ap.characters_[1].armor_ = 42;
+			GameForm gf = Formation(ap, 6);
+			Assert.True(ap.makeEquips_[42]);
+			Fight(gf);
+			for (int i = 0; i < 3000 && gf.state_ == GameForm.STATE_BATTLE; i++) Play.Frames(1);
+			DispatchTeam team = ap.SearchDispatchTeamMember(1);
+			Assert.Equal(1, team.captures_.Size());
+			int caught = ((java.lang.JInteger)team.captures_.ElementAt(0)).IntValue();
+			Close();
+			Answer(false);
+			for (int i = 0; i < 3000 && ap.dispatchTeam_.Size() > 0; i++) Play.Frames(1);
+			Assert.True(ap.characters_[caught].CheckResident());
+			Assert.NotNull(ap.SearchHuman(caught));
+		}
+
+		[Fact]
+		public void SmallOnlyCaptureArmourLeavesBigEnemies()
+		{
+			AppData ap = StartGame();
+			ap.characters_[1].armor_ = 42;
+			ap.characters_[18].size_ = 1;
+			ap.characters_[21].size_ = 1;
+			GameForm gf = Formation(ap, 6);
+			Fight(gf);
+			for (int i = 0; i < 3000 && gf.state_ == GameForm.STATE_BATTLE; i++) Play.Frames(1);
+			Assert.True(ap.CheckAlreadyEvent(AppData.EVENT_BATTLE_WIN));
+			Assert.Equal(0, ap.SearchDispatchTeamMember(1).captures_.Size());
+		}
+
 		[Fact]
 		public void LostBattleSendsTheTeamHome()
 		{

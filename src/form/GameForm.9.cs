@@ -696,7 +696,9 @@ public partial class GameForm : MyFormBase {
 			for (int j = 0; j < apdat_.humans_.Size(); j++) {
 				Human s = (Human)apdat_.humans_.ElementAt(j);
 				Character c = s.GetCharacter();
-				if (s.type_ == 0 && !c.captured_ && c.armor_ != -1 && apdat_.itemData_[c.armor_].data_[3] > 0) {
+				// Capture armour 1 catches small enemies only, 2 any; once a wearer per exploration.
+				int armour = c.armor_ == -1 ? 0 : apdat_.itemData_[c.armor_].data_[3];
+				if (s.type_ == 0 && !c.captured_ && (armour == 2 || armour == 1 && h.GetCharacter().size_ == 0)) {
 					c.captured_ = true;
 					battleTeam_.captures_.AddElement(new JInteger(capture));
 					break;
