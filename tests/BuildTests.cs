@@ -158,5 +158,28 @@ namespace Game.Tests
 			Assert.Equal(240, t[AppData.SAVEI_TIME]);
 			Assert.Equal(upkeep, month[AppData.REPORTTYPE_OUT][AppData.REPORT_MAINTENANCE]);
 		}
+
+		// ミント星 opened for tourists: one lands at the space port, walks the road to the hotel and
+		// checks in, which counts as a visitor in the report.
+		[Fact]
+		public void TouristCheckingInCountsInTheReport()
+		{
+			NewGame();
+			game.MapChip hotel = ap_.map_.Build(16, 9, 0, true);
+			for (int x = 9; x <= 11; x++)
+			{
+				ap_.map_.Build(6, x, 1, true);
+			}
+			ap_.map_.Build(15, 11, 2, true);
+			ap_.ExecuteScript(new[] { new[] { 14, 1, 2 } }, false, null);
+			for (int i = 0; i < 3000 && ap_.save_.ints[AppData.SAVEI_CUSTOMERS] == 0; i++)
+			{
+				if (!Play.Frames(1)) break;
+				if (form.FormManager.GetInstance().GetTopForm() != gf_) Play.Key(Canvas.SELECT);
+			}
+			Assert.Equal(1, ap_.save_.ints[AppData.SAVEI_CUSTOMERS]);
+			Assert.Equal(1, ap_.chipVisitorsTotal_[hotel.GetModelId()]);
+			Assert.Equal(1, ap_.recordReports_[AppData.REPORTTERM_YEAR][AppData.REPORTTYPE_IN][AppData.REPORT_TOURIST]);
+		}
 	}
 }

@@ -107,10 +107,11 @@ namespace game
 			if (state == 8) {
 				homeStayFrame_ = 0;
 			}
-			// A tourist checking in counts as a visitor of the hotel.
+			// A tourist checking in counts as a visitor of the hotel and in the report.
 			if (type_ == 5 && state == 6 && hotel_ != null) {
 				apdat_.chipVisitorsTotal_ [hotel_.GetModelId ()]++;
 				apdat_.save_.ints [AppData.SAVEI_CUSTOMERS]++;
+				apdat_.AddReport (AppData.REPORTTYPE_IN, AppData.REPORT_TOURIST, 1);
 			}
 		}
 
