@@ -136,6 +136,22 @@ namespace Game.Tests
 			Assert.False(Play.Frames(3));
 		}
 
+		// The full build's high-score screen: the boot takes the deepest pit floor from the saves.
+		[Fact]
+		public void RankingShowsThePitRecordTheBootTookFromTheSaves()
+		{
+			AppData ap = Game();
+			ap.save_.ints[34] = 5;
+			ap.SaveGame();
+			FormManager.GetInstance().ChangeCurrentForm(new BootForm(), false);
+			Assert.NotNull(Play.Until<TitleForm>());
+			Assert.Equal(5, ap.sysSave_.ints[15]);
+			FormManager.GetInstance().Push(new RankForm());
+			Play.Frames(2);
+			Assert.Contains("132 Terra", Play.Screen());
+			Assert.Contains("148 5階", Play.Screen());
+		}
+
 		[Fact]
 		public void DebugMoneyRowChangesTheMoneyShown()
 		{

@@ -29,15 +29,18 @@ namespace form
 			return true;
 		}
 
-		// The best score recorded at a clear, under the planet's name.
+		// The best score recorded at a clear, under the planet's name; below it the deepest floor
+		// of the infinite pit that the boot took from the save slots, under its planet's name.
 		public override void Draw(Graphics g)
 		{
 			base.Draw(g);
 			AppData apdat = AppData.GetInstance();
-			apdat.DrawWindow(g, 198, 80, 0, "ハイスコア");
+			apdat.DrawWindow(g, 198, 112, 0, "ハイスコア");
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-			g.DrawString(apdat.sysSave_.strs[0], 120f, 108f, 2);
-			g.DrawString(AppData.CommaSeparate(apdat.GetHighScore()), 120f, 124f, 2);
+			g.DrawString(apdat.sysSave_.strs[0], 120f, 92f, 2);
+			g.DrawString(AppData.CommaSeparate(apdat.GetHighScore()), 120f, 108f, 2);
+			g.DrawString(apdat.sysSave_.strs[16], 120f, 132f, 2);
+			g.DrawString(apdat.sysSave_.ints[15] + "階", 120f, 148f, 2);
 		}
 	}
 }
