@@ -23,9 +23,11 @@ namespace bririlin.unity.ui
 			return false;
 		}
 
+		// The Lite build's package: the full version's (game.colony) plus one letter, which the
+		// store link drops to name the full version.
 		public string GetPackageName()
 		{
-			return "game.colony.lite";
+			return "game.colonyl";
 		}
 
 		public int GetOrientation()
