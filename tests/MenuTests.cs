@@ -123,6 +123,27 @@ namespace Game.Tests
 			Assert.Equal(1, ap.stock_[knife]);
 		}
 
+		// 南の森's 種の発見 gives a 攻撃の書; the resident's skill page changes the skill with it.
+		[Fact]
+		public void SkillBookFoundExploringTeachesItsSkill()
+		{
+			AppData ap = StartGame();
+			ap.ExecuteScript(ap.exploreData_[22].successScript_, false, null);
+			Assert.Equal(1, ap.stock_[50]);
+			Character c = ap.characters_[Open(2, 0).list1_[0]];
+			Play.Key(Canvas.SELECT);
+			Play.Key(DOWN);
+			Play.Key(DOWN);
+			Play.Key(Canvas.SELECT);
+			Assert.Equal(SubForm.TYPE_SKILL, Top().type_);
+			Play.Key(Canvas.SELECT);
+			Assert.Equal(SubForm.TYPE_SKILL_CHANGE, Top().type_);
+			Play.Key(Canvas.SELECT);
+			Answer();
+			Assert.Equal(0, ap.stock_[50]);
+			Assert.Equal(ap.itemData_[50].data_[0], c.learningSkill_);
+		}
+
 		[Fact]
 		public void LevelUpChargesItsCostAndShowsTheTraining()
 		{
