@@ -921,6 +921,7 @@ namespace form {
 						if (this.apdat_.sysSave_.ints[6 + i] == -1) continue;
 						store = RecordStore.OpenRecordStore(0);
 						byte[] tmps = RecordStore.ReadRecord(0, 1 + i);
+						store.CloseRecordStore();
 						bririlin.unity.util.Property data = new bririlin.unity.util.Property(AppData.defSaveP_,AppData.defSaveI_,AppData.defSaveL_,AppData.defSaveS_,AppData.defSaveB_);
 						data.Load(tmps);
 						if (data.ints[37] == 0) {

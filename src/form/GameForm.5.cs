@@ -251,7 +251,8 @@ namespace form {
 			script_.AddElement(new int[]
 			{
 				4,
-				battleField
+				battleField,
+				apdat_.scriptArgExploreEvent_
 			});
 		}
 

@@ -93,7 +93,7 @@ namespace form
 									bool flag = true;
 									for (int j = 0; j < team.exploreRandomEvent_.Size(); j++) {
 										long rmlSub = ((JLong)team.exploreRandomEvent_.ElementAt(j)).LongValue();
-										if (rmlSub == rml) {
+										if (rmlSub * 100 / p.GetExploreMax() == rml) {
 											flag = false;
 										}
 									}
@@ -104,9 +104,10 @@ namespace form
 											flag = false;
 										}
 									}
-									// The event is appended whether or not flag was cleared; flag
-									// is not read afterwards.
-									team.exploreRandomEvent_.AddElement(new JLong(prev));
+									// A percentage already taken is skipped.
+									if (flag) {
+										team.exploreRandomEvent_.AddElement(new JLong(prev));
+									}
 								}
 							}
 							// Clearing the occurred list lets the newly queued events fire in the
@@ -505,9 +506,8 @@ namespace form
 							focus = human;
 							break;
 						}
-						// The hit found in this search is applied only when a focus already
-						// exists; a null result can clear it.
-						if (focus_ != null) {
+						// A hit found in this search takes the focus.
+						if (focus != null) {
 							focus_ = focus;
 							focusWait_ = 6;
 						}
@@ -610,14 +610,15 @@ namespace form
 						bool flag = false;
 						int[] cenv = GetCurCellLocation();
 						// A second press after choosing a road start removes every chip along the
-						// path that matches the chosen road model. The cost is checked against
-						// money, but none is subtracted here.
+						// path that matches the chosen road model, for the path's cost.
 						if (buildRoadStartX_ != -1) {
 							int price = GetDestructRoadPrice(destructRoadModel_);
 							if (price > 0 && price > apdat_.save_.lngs[0]) {
 								flag = true;
 							} else {
 								BuildBefore();
+								apdat_.SubMoney(price);
+								apdat_.AddReport(AppData.RECORD_TYPE.BUILD, AppData.BUILD_RECORD_TYPE.MAIN, price);
 								Vector road = GetBuildRoadList();
 								for (int i = 0; i < road.Size(); i++) {
 									int[] car = (int[])road.ElementAt(i);

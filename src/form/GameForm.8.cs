@@ -457,12 +457,12 @@ namespace form
 								apdat_.resGame_.DrawSeb(g, bx + 287 * team.time_ / 21600, o + bh / 2, 16, 1);
 							}
 						}
-						else
+						else if (explore != null)
 						{
 							// Markers sit at AROUNDWND_WIDTH/16 plus 2.1 pixels per percent. The
 							// image is 1 for points already passed and 2 for points within two
 							// percent ahead. Events already executed, or with no research point,
-							// are skipped.
+							// are skipped. A team with no explore data shows only the backdrop.
 							int prg = explore.GetExploreRatio(team.exploreProgress_);
 							for (int n = 0; n < explore.children_.Size(); n++)
 							{

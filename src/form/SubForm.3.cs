@@ -705,7 +705,7 @@ namespace form
                 if (mapchip_.Check(262272)) {
                     frame = buildFrame_ / 100;
                 }
-                apdat_.resChip_.seb[model.seb_ % 100].DrawFrame(g, yda, hhh + TYPE_CANVASS_RESIDENT, apdat_.resChip_.img, frame, -1);
+                mapchip_.GetResource().seb[model.seb_ % 100].DrawFrame(g, yda, hhh + TYPE_CANVASS_RESIDENT, mapchip_.GetResource().img, frame, -1);
                 TextLayout.Draw(g, mapchip_.GetModel().explain_, frameDemii[7] + 8, frameDemii[6] - 5 - 28, frameDemii[5] - frameDemii[7] - 16, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
 
                 hhh = frameDemii[6] + 4;

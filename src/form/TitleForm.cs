@@ -309,10 +309,11 @@ namespace form
 					array[8] = ((JInteger)vector.ElementAt(AppData.Random(vector.Size()))).IntValue();
 					do
 					{
-						// The second crew member is redrawn until it differs from the first.
+						// The second crew member is redrawn until it differs from the first, when
+						// there is more than one to draw from.
 						array[9] = ((JInteger)vector.ElementAt(AppData.Random(vector.Size()))).IntValue();
 					}
-					while (array[8] == array[9]);
+					while (array[8] == array[9] && vector.Size() > 1);
 					objects_.AddElement(array);
 				}
 				// The respawn delays here and for tourists and enemies are a random base times 3

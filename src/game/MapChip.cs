@@ -80,9 +80,9 @@ namespace game
 			moveRangeCacheX_ = AppData.ClampMin (xi_ - 7, 0);
 			moveRangeCacheY_ = AppData.ClampMin (yi_ - 7, 0);
 			// The window is clamped at the map's right edge, so near the border the width shrinks
-			// below 14. Example: xi_ = 3 gives X = 0, and with a wide map W = 14.
-			moveRangeCacheW_ = AppData.ClampMax (moveRangeCacheX_ + 7 * 2, apdat_.map_.GetWidthNum ()) - moveRangeCacheX_;
-			moveRangeCacheH_ = AppData.ClampMax (moveRangeCacheY_ + 7 * 2, apdat_.map_.GetHeightNum ()) - moveRangeCacheY_;
+			// below 15. Example: xi_ = 3 gives X = 0, and with a wide map W = 15.
+			moveRangeCacheW_ = AppData.ClampMax (moveRangeCacheX_ + 7 * 2 + 1, apdat_.map_.GetWidthNum ()) - moveRangeCacheX_;
+			moveRangeCacheH_ = AppData.ClampMax (moveRangeCacheY_ + 7 * 2 + 1, apdat_.map_.GetHeightNum ()) - moveRangeCacheY_;
 			moveRangeCache_ = new int[moveRangeCacheH_];
 			for (int y = 0; y < moveRangeCacheH_; ++y) {
 				for (int x = 0; x < moveRangeCacheW_; ++x) {

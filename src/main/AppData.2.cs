@@ -588,6 +588,7 @@ namespace main
 				// local coordinates are popped only when pushed here.
 				g.PushMatrix(Matrix.ScaleTemporary(baseW / (float)FRAME_TIME, baseW / (float)FRAME_TIME, 0, 0));
 				g.BeginLocalCoordination(ref originX, ref bottom);
+				y = bottom;
 				baseW = FRAME_TIME;
 				isExd = true;
 			}

@@ -223,7 +223,7 @@ namespace main
 							}
 
 							// add character
-							if(settleX_ == -1)
+							if(xi == -1)
 							{
 								if(map_.modelTable_[12].Size() > 0)
 								{
@@ -234,7 +234,7 @@ namespace main
 								}
 								else
 								{
-									for(int y = 0; y < map_.GetWidthNum(); y++)
+									for(int y = 0; y < map_.GetWidthNum() && xi == -1; y++)
 									for(int x = 0; x < map_.GetHeightNum(); x++)
 									{
 										if(!map_.findMapChips_[x][y])

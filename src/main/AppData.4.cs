@@ -179,7 +179,7 @@ public partial class AppData {
 		// Assumes model 12 has at least one chip. The draw position is stored scaled by
 		// BATTLE_SPIRIT_MAX.
 		save_.ints[4] = rocket.drawX_ * BATTLE_SPIRIT_MAX;
-		save_.ints[5] = rocket.drawY_ * BATTLE_SPIRIT_MAX + 9999;
+		save_.ints[5] = rocket.drawY_ * BATTLE_SPIRIT_MAX;
 		save_.ints[6] = 0;
 		save_.ints[7] = 0;
 		save_.ints[10] = 1;
@@ -602,7 +602,7 @@ public partial class AppData {
 	public DispatchTeam SearchDispatchTeam(int type) {
 		for( int i = 0; i < dispatchTeam_.Size(); i++ ) {
 			DispatchTeam team = (DispatchTeam)dispatchTeam_.ElementAt(i);
-			if( team.type_ == 1 ) {
+			if( team.type_ == type ) {
 				return team;
 			}
 		}
@@ -684,7 +684,7 @@ public partial class AppData {
 					bool canRegist = true;
 					for( int j = 0; j < team.exploreRandomEvent_.Size(); j++ ) {
 						long r = ((JLong)team.exploreRandomEvent_.ElementAt(j)).LongValue();
-						if( r == ratio ) {
+						if( r * 100 / exploreData.GetExploreMax() == ratio ) {
 							canRegist = false;
 						}
 					}
