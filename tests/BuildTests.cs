@@ -127,6 +127,18 @@ namespace Game.Tests
 				Assert.Equal(6, Model(c[0], c[1]));
 			}
 			Assert.Equal(-1, gf_.GetBuildRoadPrice(6));
+			// Removing it: a drag from one road cell to another, for each removed chip's cost.
+			ap_.chipModels_[6].removal_ = 3;
+			Assert.True(gf_.DestructMode());
+			Cursor(0, 0);
+			Select();
+			Cursor(2, 1);
+			Select();
+			Assert.Equal(money - 4 - 12, ap_.save_.lngs[AppData.SAVEL_MONEY]);
+			foreach (int[] c in cells)
+			{
+				Assert.NotEqual(6, Model(c[0], c[1]));
+			}
 		}
 
 		[Fact]
