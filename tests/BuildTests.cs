@@ -127,7 +127,7 @@ namespace Game.Tests
 				Assert.Equal(6, Model(c[0], c[1]));
 			}
 			Assert.Equal(-1, gf_.GetBuildRoadPrice(6));
-			// Removing it: a drag from one road cell to another, for each removed chip's cost.
+			// Removing it: a start and an end road cell, for each removed chip's cost.
 			ap_.chipModels_[6].removal_ = 3;
 			Assert.True(gf_.DestructMode());
 			Cursor(0, 0);
