@@ -927,7 +927,7 @@ public partial class GameForm : MyFormBase {
 	}
 
 	/// <summary>
-	/// Asks whether the team explores on for its members' explore cost again (GameForm.6 takes
+	/// Asks whether the team explores on for its members' explore cost again (_update takes
 	/// the answer); without the money the team comes home.
 	/// </summary>
 	private void AskExploreContinue(DispatchTeam team) {
