@@ -100,9 +100,9 @@ namespace main
 				g.SetFlipMode(1);
 			}
 
-			// A resourceId_ in [100, WINDOW10_HEIGHT) marks a vehicle. Vehicle layers keep their
+			// A resourceId_ in [100, 200) marks a vehicle. Vehicle layers keep their
 			// image index unchanged.
-			bool vehicle = (100 <= chara.resourceId_) && (chara.resourceId_ < WINDOW10_HEIGHT);
+			bool vehicle = (100 <= chara.resourceId_) && (chara.resourceId_ < 200);
 			ResourceManager res = resNBody_;
 			if (vehicle)
 			{
@@ -253,7 +253,7 @@ namespace main
 
 		public void DrawHumanOutline(Graphics g, int x, int y, int sebId, int frame, int type, data.Character chara, int outlineColor, bool reverse)
 		{
-			bool vehicle = (100 <= chara.resourceId_) && (chara.resourceId_ < WINDOW10_HEIGHT);
+			bool vehicle = (100 <= chara.resourceId_) && (chara.resourceId_ < 200);
 			ResourceManager res = resNBody_;
 			if (vehicle)
 			{
@@ -345,7 +345,7 @@ namespace main
 			}
 
 			int[] brect;
-			if ((100 <= chara.resourceId_) && (chara.resourceId_ < WINDOW10_HEIGHT))
+			if ((100 <= chara.resourceId_) && (chara.resourceId_ < 200))
 			{
 				brect = resVehicle_.seb[defaultSeb].GetBoundingRect();
 			}
@@ -367,7 +367,7 @@ namespace main
 			}
 
 			int[] brect;
-			if ((100 <= chara.resourceId_) && (chara.resourceId_ < WINDOW10_HEIGHT))
+			if ((100 <= chara.resourceId_) && (chara.resourceId_ < 200))
 			{
 				brect = resVehicle_.seb[defaultSeb].GetBoundingRect();
 			}
@@ -439,11 +439,11 @@ namespace main
 			// thumb starts 25 down and is 25 tall.
 			if (maximum < largeChange - 1)
 				maximum = largeChange - 1;
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_SMOKE, RESCOM_SEB_NUM15, 205));
+			g.SetColor(Graphics.GetColorOfRGB(78, 85, 205));
 			g.FillRect(x + 1, y, 1, h - 2);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect(x, y, w, 1);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect(x, (y - 1) + h - 2, w, 1);
 			if (maximum < 0)
 				maximum = 0;
@@ -454,9 +454,9 @@ namespace main
 				drawH = y + h - drawY;
 			if (drawH <= 0)
 				return;
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect(x, drawY, w, drawH);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_SMOKE, RESCOM_SEB_NUM15, 205));
+			g.SetColor(Graphics.GetColorOfRGB(78, 85, 205));
 			// The four corner pixels in track colour round off the thumb.
 			g.FillRect(x, drawY, 1, 1);
 			g.FillRect(x + w - 1, drawY, 1, 1);
@@ -468,13 +468,13 @@ namespace main
 		{
 			if (maximum < largeChange - 1)
 				maximum = largeChange - 1;
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_LEVEL, EVENT_PLANET_LEVELUP2, 255));
+			g.SetColor(Graphics.GetColorOfRGB(97, 169, 255));
 			g.FillRect(x, y - 1, w + 2, h + 2);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_SMOKE, RESCOM_SEB_NUM15, 205));
+			g.SetColor(Graphics.GetColorOfRGB(78, 85, 205));
 			g.FillRect(x + 1, y, 1, h - 2);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect(x, y, w, 1);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect(x, (y - 1) + h - 2, w, 1);
 			if (maximum < 0)
 				maximum = 0;
@@ -484,9 +484,9 @@ namespace main
 				drawH = y + h - drawY;
 			if (drawH <= 0)
 				return;
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect(x, drawY, w, drawH);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_SMOKE, RESCOM_SEB_NUM15, 205));
+			g.SetColor(Graphics.GetColorOfRGB(78, 85, 205));
 			g.FillRect(x, drawY, 1, 1);
 			g.FillRect(x + w - 1, drawY, 1, 1);
 			g.FillRect(x, drawY + drawH - 1, 1, 1);
@@ -497,11 +497,11 @@ namespace main
 		{
 			if (maximum < largeChange - 1)
 				maximum = largeChange - 1;
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_SMOKE, RESCOM_SEB_NUM15, 205));
+			g.SetColor(Graphics.GetColorOfRGB(78, 85, 205));
 			g.FillRect(x, y + 1, w - 2, 1);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect(x, y, 1, h);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect((x - 1) + w - 2, y, 1, h);
 			if (maximum < 0)
 				maximum = 0;
@@ -513,9 +513,9 @@ namespace main
 				drawW = x + w - drawX;
 			if (drawW <= 0)
 				return;
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_MINI_BAR, 23, 216));
+			g.SetColor(Graphics.GetColorOfRGB(53, 23, 216));
 			g.FillRect(drawX, y, drawW, h);
-			g.SetColor(Graphics.GetColorOfRGB(RESCOM_SEB_SMOKE, RESCOM_SEB_NUM15, 205));
+			g.SetColor(Graphics.GetColorOfRGB(78, 85, 205));
 			g.FillRect(drawX, y, 1, 1);
 			g.FillRect(drawX, y + h - 1, 1, 1);
 			g.FillRect((drawX + drawW) - 1, y, 1, 1);
@@ -582,14 +582,14 @@ namespace main
 			int baseW = gw.GetGameWidth();
 			bool isExd = false;
 
-			if (baseW < FRAME_TIME)
+			if (baseW < 240)
 			{
-				// Narrow screens draw at FRAME_TIME width and are scaled down. The matrix and
+				// Narrow screens draw at width 240 and are scaled down. The matrix and
 				// local coordinates are popped only when pushed here.
-				g.PushMatrix(Matrix.ScaleTemporary(baseW / (float)FRAME_TIME, baseW / (float)FRAME_TIME, 0, 0));
+				g.PushMatrix(Matrix.ScaleTemporary(baseW / 240f, baseW / 240f, 0, 0));
 				g.BeginLocalCoordination(ref originX, ref bottom);
 				y = bottom;
-				baseW = FRAME_TIME;
+				baseW = 240;
 				isExd = true;
 			}
 
@@ -637,7 +637,7 @@ namespace main
 			}
 
 			int ssw = gw.GetSideSoftWidth();
-			int maxX = ClampMin(gw.GetGameWidth(), FRAME_TIME + ssw);
+			int maxX = ClampMin(gw.GetGameWidth(), 240 + ssw);
 			int maxY = (bottom - y) + 30;
 
 			if (GamePad.GetInstance().GetMode() == 2)
@@ -645,7 +645,7 @@ namespace main
 				originX += ssw;
 			}
 			int drawRight = maxX - ssw;
-			double zoomRatio = (double)(maxX - ssw * 2) / (double)FRAME_TIME;
+			double zoomRatio = (double)(maxX - ssw * 2) / 240;
 
 			int yy = 0;
 			if (!Language.Japanese())
@@ -781,9 +781,9 @@ namespace main
 				char c = StringEx.CharAt(value, i);
 				if (c != ' ')
 				{
-					// Each character picks a frame by its offset from RESCOM_SEB_ASSISTANT_HAPPY.
+					// Each character picks a frame by its offset from '0'.
 					// Spaces draw nothing but still take a cell.
-					resCom_.seb[seb].DrawFrame(g, x, y, resCom_.img, c - RESCOM_SEB_ASSISTANT_HAPPY, -1);
+					resCom_.seb[seb].DrawFrame(g, x, y, resCom_.img, c - '0', -1);
 				}
 				x += w + padding;
 			}
