@@ -132,7 +132,7 @@ namespace data
 		{
 			// Inverse of GetExploreRatio; e.g. ratio 50 at difficulty 0 gives 345,600 * 50 / 100 =
 			// 172,800.
-			return AppData.Clamp((long)(ratio * GetExploreMax() / 100), 0L, GetExploreMax());
+			return AppData.Clamp(ratio * GetExploreMax() / 100, 0L, GetExploreMax());
 		}
 		
 		public string GetPlaceName()
@@ -152,8 +152,8 @@ namespace data
 		public int GetHumanNum()
 		{
 			if (humanNum_ == 0) {
-				// A zero count falls back to the saved value.
-				return apdat_.save_.ints[12];
+				// A zero count falls back to the rocket's capacity.
+				return apdat_.save_.ints[AppData.SAVEI_ROCKET_CAPACITY];
 			}
 		
 			return humanNum_;
