@@ -667,9 +667,9 @@ namespace main
 				{
 					continue;
 				}
-				DrawSebScale(g, originX, y, 10, -1, resCom_.seb[20], id, 0, -1, 10, -1);
-				DrawSebScale(g, drawRight - 40, y, 40, -1, resCom_.seb[20], id, 200, -1, 40, -1);
-				DrawSebScale(g, originX + 10, y, (drawRight - originX) - 50, -1, resCom_.seb[20], id, 10, -1, 190, -1);
+				DrawSebScale(g, originX, y, 10, -1, resCom_.seb[RESCOM_SEB_NOTICE], id, 0, -1, 10, -1);
+				DrawSebScale(g, drawRight - 40, y, 40, -1, resCom_.seb[RESCOM_SEB_NOTICE], id, 200, -1, 40, -1);
+				DrawSebScale(g, originX + 10, y, (drawRight - originX) - 50, -1, resCom_.seb[RESCOM_SEB_NOTICE], id, 10, -1, 190, -1);
 
 				String lfAnchor = "10,,+1";
 				if (tl.GetText().IndexOf("<co=") != -1)
@@ -797,7 +797,7 @@ namespace main
 				return null;
 
 			if (arg == null)
-				arg = save_.strs[0];
+				arg = save_.strs[SAVES_NAME];
 
 			data.EventData e = eventData_[id];
 			// The count is raised before the script runs, so CheckAlreadyEvent is already true
