@@ -128,46 +128,46 @@ namespace main
 			// The first weapon layer takes its frame from column 2 of sprite row 0, and every
 			// later one from column 3. A partial draw that does not start at layer 0 begins with
 			// column 3.
-			int lastWeaponLayer = 2;
+			int weaponFrameCol = 2;
 			if (startLayer == 0)
 			{
-				lastWeaponLayer = 2;
+				weaponFrameCol = 2;
 			}
 			else
 			{
-				lastWeaponLayer = 3;
+				weaponFrameCol = 3;
 			}
 			for (int i = 0; i < layerLength; i++)
 			{
 				int[] s = seb[startLayer + i];
 				Image[] img = res.img;
-				int j = s[2];
-				int y2 = s[3];
-				int m = s[1];
-				if (m < 0)
+				int srcX = s[2];
+				int srcY = s[3];
+				int imgIndex = s[1];
+				if (imgIndex < 0)
 					continue;
 
 				if (vehicle)
 				{
 					// nothing to do
 				}
-				else if (m == 0)
+				else if (imgIndex == 0)
 				{ // Head
 					// The head image comes from resHead_ and is replaced by the armour's data_[2]
 					// unless that is -1.
-					m = chara.resourceId_;
+					imgIndex = chara.resourceId_;
 					if (chara.armor_ != -1)
 					{
 						if (itemData_[chara.armor_].data_[2] != -1)
 						{
-							m = itemData_[chara.armor_].data_[2];
+							imgIndex = itemData_[chara.armor_].data_[2];
 						}
 					}
 					img = resHead_.img;
 				}
 				else if (res == resBBody_)
 				{
-					if (m == 1)
+					if (imgIndex == 1)
 					{ // BThrs
 						if (chara.weapon_ == -1)
 						{
@@ -177,47 +177,47 @@ namespace main
 
 						if (reverse)
 						{
-							DrawSebReverse(g, x - s[6], y + s[7], resWeapon_.seb[itemData_[chara.weapon_].data_[0]], seb[0][lastWeaponLayer], resWeapon_.img);
+							DrawSebReverse(g, x - s[6], y + s[7], resWeapon_.seb[itemData_[chara.weapon_].data_[0]], seb[0][weaponFrameCol], resWeapon_.img);
 						}
 						else
 						{
-							resWeapon_.DrawSeb(g, x + s[6], y + s[7], itemData_[chara.weapon_].data_[0], seb[0][lastWeaponLayer]);
+							resWeapon_.DrawSeb(g, x + s[6], y + s[7], itemData_[chara.weapon_].data_[0], seb[0][weaponFrameCol]);
 						}
-						lastWeaponLayer = 3;
+						weaponFrameCol = 3;
 						continue;
 					}
-					else if (m >= 3)
+					else if (imgIndex >= 3)
 					{ // BBody
 						if (chara.armor_ != -1)
 						{
 							// Body image index is 3 plus the armour's data_[0], or 3 plus
 							// defaultBody_ when unarmoured. The NBody set uses an offset of 1
 							// instead.
-							m = 3 + itemData_[chara.armor_].data_[0];
+							imgIndex = 3 + itemData_[chara.armor_].data_[0];
 						}
 						else
 						{
-							m = 3 + chara.defaultBody_;
+							imgIndex = 3 + chara.defaultBody_;
 						}
 					}
 				}
 				else
 				{ // NBody
-					if (m >= 1)
+					if (imgIndex >= 1)
 					{ // NBody and NWings
 						if (chara.armor_ != -1)
 						{
-							m = 1 + itemData_[chara.armor_].data_[0];
+							imgIndex = 1 + itemData_[chara.armor_].data_[0];
 						}
 						else
 						{
-							m = 1 + chara.defaultBody_;
+							imgIndex = 1 + chara.defaultBody_;
 						}
 					}
 				}
 				if (outline)
 				{
-					DrawOutline(g, x + s[6], y + s[7], img[m], j, y2, s[4], s[5], 1, outlineColor);
+					DrawOutline(g, x + s[6], y + s[7], img[imgIndex], srcX, srcY, s[4], s[5], 1, outlineColor);
 				}
 				else
 				{
@@ -225,7 +225,7 @@ namespace main
 					{
 						// Mirrors the placement around x: a sprite at offset 5 and width 20 covers
 						// x-25 to x-5. Per-sprite flip flags are ignored in this mode.
-						g.DrawImage(img[m], x - s[6] - s[4], y + s[7], j, y2, s[4], s[5]);
+						g.DrawImage(img[imgIndex], x - s[6] - s[4], y + s[7], srcX, srcY, s[4], s[5]);
 					}
 					else
 					{
@@ -236,7 +236,7 @@ namespace main
 						{
 							g.SetFlipMode(flipMode);
 						}
-						g.DrawImage(img[m], x + s[6], y + s[7], j, y2, s[4], s[5]);
+						g.DrawImage(img[imgIndex], x + s[6], y + s[7], srcX, srcY, s[4], s[5]);
 						if (flipMode != 0)
 						{
 							g.SetFlipMode(0);
@@ -580,7 +580,7 @@ namespace main
 			int y = bottom;
 			int originX = 0;
 			int baseW = gw.GetGameWidth();
-			bool isExd = false;
+			bool isScaled = false;
 
 			if (baseW < 240)
 			{
@@ -590,7 +590,7 @@ namespace main
 				g.BeginLocalCoordination(ref originX, ref bottom);
 				y = bottom;
 				baseW = 240;
-				isExd = true;
+				isScaled = true;
 			}
 
 			// The first pass sums heights to find the top edge. The second pass draws from the
@@ -687,7 +687,7 @@ namespace main
 
 				y += ys[i];
 			}
-			if (isExd)
+			if (isScaled)
 			{
 				g.EndLocalCoordination();
 				g.PopMatrix();
