@@ -758,11 +758,11 @@ namespace main
 
 			// Anchor bits: 2 centres and 4 right-aligns horizontally, 32 centres and 64
 			// bottom-aligns vertically. The default 17 sets neither, so x, y is the top-left.
-			if ((anchor & 2) != 0)
+			if ((anchor & Graphics.HCENTER) != 0)
 			{
 				x -= (imageWidth / 2);
 			}
-			else if ((anchor & 4) != 0)
+			else if ((anchor & Graphics.RIGHT) != 0)
 			{
 				x -= imageWidth;
 			}
