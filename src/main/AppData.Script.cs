@@ -289,7 +289,7 @@ namespace main
 					findChipModels_[command[1]] = true;
 					haveChipModels_[command[1]]++;
 
-					if(chipModels_[command[1]].Check(FLAG_EXPL_VSCROLL))
+					if(chipModels_[command[1]].Check(2048))
 					{
 						// The first statue event and event 184 are mutually exclusive. Whichever
 						// fires first blocks the other.
@@ -392,7 +392,7 @@ namespace main
 					//set_speed
 					if(command[1] > 0)
 					{
-						dispatchTeam.exploreSpeedRatio_ = WINDOW10_HEIGHT;
+						dispatchTeam.exploreSpeedRatio_ = 200;
 						ExecEvent(EVENT_EXPLORE_SPEED_UP, null);
 					}
 					else
@@ -899,7 +899,7 @@ namespace main
 					{
 						char c = java.lang.StringEx.CharAt(valueStr, j);
 						resCom_.seb[12].DrawFrame(g, x - camX, y - camY,
-						                                        resCom_.img, c - RESCOM_SEB_ASSISTANT_HAPPY, -1);
+						                                        resCom_.img, c - '0', -1);
 						x += 7;
 					}
 
@@ -965,7 +965,7 @@ namespace main
 					{
 						char c = java.lang.StringEx.CharAt(valueStr, j);
 						resCom_.seb[RESCOM_SEB_NUM16].DrawFrame(g, x - camX, y - camY,
-						                                        resCom_.img, c - RESCOM_SEB_ASSISTANT_HAPPY, -1);
+						                                        resCom_.img, c - '0', -1);
 						x += 7;
 					}
 					resCom_.seb[RESCOM_SEB_NUM16].DrawFrame(g, x - camX, y - camY, resCom_.img, 10, -1);
@@ -1012,7 +1012,7 @@ namespace main
 
 					if(effect[3] == 9)
 					{
-						alpha = RESCOM_SEB_VISITOR;
+						alpha = 64;
 					}
 
 					if(alpha != 255)
