@@ -37,22 +37,22 @@ namespace main
 					{
 						if(command[1] < 0)
 						{
-							AddReport(1, 1, -command[1]);
+							AddReport(REPORTTYPE_OUT, REPORT_EXPLORE, -command[1]);
 						}
 						else
 						{
-							AddReport(0, 1, command[1]);
+							AddReport(REPORTTYPE_IN, REPORT_EXPLORE, command[1]);
 						}
 					}
 					else
 					{
 						if(command[1] < 0)
 						{
-							AddReport(1, 6, -command[1]);
+							AddReport(REPORTTYPE_OUT, REPORT_ETC, -command[1]);
 						}
 						else
 						{
-							AddReport(0, 6, command[1]);
+							AddReport(REPORTTYPE_IN, REPORT_ETC, command[1]);
 						}
 					}
 					if(command[1] < 0)
@@ -149,9 +149,9 @@ namespace main
 					}
 
 					if(planetData_[command[1]].state_ == 0 &&
-					   map_.modelTable_[12].Size() > 0)
+					   map_.modelTable_[CHIP_BASE].Size() > 0)
 					{
-						lastForm = new form.SubForm(42);
+						lastForm = new form.SubForm(form.SubForm.TYPE_NEW_PLANET);
 						lastForm.planet_ = planetData_[command[1]];
 						Push(lastForm);
 					}
@@ -164,7 +164,7 @@ namespace main
 						data.PlanetData planet = planetData_[command[1]];
 						int[] pos = GetCellCenter(planet.rescueX_, planet.rescueY_);
 
-						game.Human man = new game.Human(5, planet.vehicle_);
+						game.Human man = new game.Human(HUMAN_TYPE.TOURIST, planet.vehicle_);
 						man.ChangeState(1);
 						man.x_ = pos[0];
 						man.y_ = pos[1] - 10;
@@ -225,10 +225,10 @@ namespace main
 							// add character
 							if(xi == -1)
 							{
-								if(map_.modelTable_[12].Size() > 0)
+								if(map_.modelTable_[CHIP_BASE].Size() > 0)
 								{
 									game.MapChip mc =
-										(game.MapChip)map_.modelTable_[12].FirstElement();
+										(game.MapChip)map_.modelTable_[CHIP_BASE].FirstElement();
 									xi = mc.xi_;
 									yi = mc.yi_;
 								}
@@ -261,22 +261,22 @@ namespace main
 						hm1.fukidashiNo_ = FUKIDASHI.AKIYA;
 					}
 
-					lastForm = new form.SubForm(40);
+					lastForm = new form.SubForm(form.SubForm.TYPE_NEW_RESIDENT);
 					lastForm.chara_ = c1;
 					Push(lastForm);
 					break;
 
 				case 16:
 					//add techniqueLevel
-					save_.ints[18] |= 8;
+					save_.ints[SAVEI_FLAG] |= FLAG_TECHNIQUE;
 					techniqueLevel_[command[1]] = command[2];
 					ExecEvent(EVENT_TEC_GET,
 					          techniqueData_[command[1]].name_ + "\t" + command[2]);
 
 					// The follow-up event runs once.
-					if(!CheckAlreadyEvent(160))
+					if(!CheckAlreadyEvent(EVENT_FIRST_TECHNIQUE))
 					{
-						ExecEvent(160, null);
+						ExecEvent(EVENT_FIRST_TECHNIQUE, null);
 					}
 					break;
 
@@ -291,19 +291,19 @@ namespace main
 
 					if(chipModels_[command[1]].Check(2048))
 					{
-						// The first statue event and event 184 are mutually exclusive. Whichever
+						// The first statue and first stall events are mutually exclusive. Whichever
 						// fires first blocks the other.
-						if(!CheckAlreadyEvent(EVENT_FIRST_JIZOU) && !CheckAlreadyEvent(184))
+						if(!CheckAlreadyEvent(EVENT_FIRST_JIZOU) && !CheckAlreadyEvent(EVENT_FIRST_YATAI))
 						{
 							//地蔵：
-							if(command[1] == 138)
+							if(command[1] == CHIP_JIZOU)
 							{
 								ExecEvent(EVENT_FIRST_JIZOU, null);
 							}
 							//たからもち：
-							else if(command[1] == 143)
+							else if(command[1] == CHIP_YATAI)
 							{
-								ExecEvent(184, null);
+								ExecEvent(EVENT_FIRST_YATAI, null);
 							}
 						}
 					}
@@ -311,7 +311,7 @@ namespace main
 					// The popup shows unless a third value is given that is not 1.
 					if(command.Length <= 2 || command[2] == 1)
 					{
-						lastForm = new form.SubForm(41);
+						lastForm = new form.SubForm(form.SubForm.TYPE_NEW_BUILD);
 						lastForm.chipModel_ = chipModels_[command[1]];
 						Push(lastForm);
 					}
@@ -342,17 +342,17 @@ namespace main
 
 				case 21:
 					//set_setting
-					save_.ints[18] |= command[1];
-					if(bririlin.unity.util.BitUtil.Check(command[1], 1))
+					save_.ints[SAVEI_FLAG] |= command[1];
+					if(bririlin.unity.util.BitUtil.Check(command[1], FLAG_BLOCK_EXPLORE))
 					{
 						map_.UpdateFindBlock();
-						save_.ints[28] = 1;
+						save_.ints[SAVEI_MAIN_BGM_GRADE] = 1;
 					}
 					break;
 
 				case 22:
 					//unset_setting
-					save_.ints[18] = bririlin.unity.util.BitUtil.Off(save_.ints[18], command[1]);
+					save_.ints[SAVEI_FLAG] = bririlin.unity.util.BitUtil.Off(save_.ints[SAVEI_FLAG], command[1]);
 					break;
 
 				case 23:
@@ -366,13 +366,13 @@ namespace main
 
 				case 24:
 					//add_rocketweight
-					save_.ints[11] += command[1];
+					save_.ints[SAVEI_ROCKET_RANGE] += command[1];
 					int updatedPlanet = 0;
 					for(int j = 0; j < planetData_.Length; j++)
 					{
 						// Only planets whose distance equals the new total exactly, and that are
 						// still in state 0, open up. The count is passed to the event text.
-						if(planetData_[j].distance_ == save_.ints[11] &&
+						if(planetData_[j].distance_ == save_.ints[SAVEI_ROCKET_RANGE] &&
 						   planetData_[j].state_ == 0)
 						{
 							planetData_[j].state_ = 1;
@@ -384,8 +384,8 @@ namespace main
 
 				case 25:
 					//add_exploreweight
-					save_.ints[12] += command[1];
-					ExecEvent(143, java.lang.JString.ValueOf(save_.ints[12]));
+					save_.ints[SAVEI_ROCKET_CAPACITY] += command[1];
+					ExecEvent(EVENT_ROCKET_CAPACITY_UP, java.lang.JString.ValueOf(save_.ints[SAVEI_ROCKET_CAPACITY]));
 					break;
 
 				case 26:
@@ -398,7 +398,7 @@ namespace main
 					else
 					{
 						dispatchTeam.exploreSpeedRatio_ = 50;
-						ExecEvent(149, null);
+						ExecEvent(EVENT_EXPLORE_SPEED_DOWN, null);
 					}
 					break;
 
@@ -439,13 +439,13 @@ namespace main
 						data.Character c = characters_[((java.lang.JInteger)dispatchTeam.member_.ElementAt(j)).IntValue()];
 						c.explorePower_ += command[1];
 					}
-					ExecEvent(147, java.lang.JString.ValueOf(command[1]));
+					ExecEvent(EVENT_EXPLORE_UP, java.lang.JString.ValueOf(command[1]));
 					break;
 
 				case 31:
 					//set_planet_level
-					save_.ints[30]++;
-					ExecEvent(EVENT_PLANET_LEVELUP, java.lang.JString.ValueOf(save_.ints[30]));
+					save_.ints[SAVEI_PLANET_LEVEL]++;
+					ExecEvent(EVENT_PLANET_LEVELUP, java.lang.JString.ValueOf(save_.ints[SAVEI_PLANET_LEVEL]));
 					break;
 
 				case 32:
@@ -570,7 +570,7 @@ namespace main
 			switch(check)
 			{
 				case 0: // level
-					checkNum = save_.lngs[0];
+					checkNum = save_.lngs[SAVEL_MONEY];
 					break;
 
 				case 1: // event
@@ -593,7 +593,7 @@ namespace main
 
 				case 5: // hour
 					// For example, a stored value of 7200 gives hour 3.
-					checkNum = save_.ints[3] / 3600 + 1;
+					checkNum = save_.ints[SAVEI_TIME] / 3600 + 1;
 					break;
 
 				case 6: // item
@@ -654,11 +654,11 @@ namespace main
 					break;
 
 				case 23:
-					checkNum = save_.ints[19];
+					checkNum = save_.ints[SAVEI_CULTURE_POINT];
 					break;
 
 				case 24: // rocket range
-					checkNum = save_.ints[11];
+					checkNum = save_.ints[SAVEI_ROCKET_RANGE];
 					break;
 
 				case 25:
@@ -800,31 +800,31 @@ namespace main
 		public void AddEffectSurplus(int x, int y, int value)
 		{
 			effect_.AddElement(new int[]{
-				0, x, y, value, 0});
+				EFF_SURPLUS, x, y, value, 0});
 		}
 
 		public void AddEffectDeficit(int x, int y, int value)
 		{
 			effect_.AddElement(new int[]{
-				1, x, y, -value, 0});
+				EFF_DEFICIT, x, y, -value, 0});
 		}
 
 		public void AddEffectDamage(int x, int y, int damage)
 		{
 			effect_.AddElement(new int[]{
-				2, x, y, 0, damage});
+				EFF_DAMAGE, x, y, 0, damage});
 		}
 
 		public void AddEffectAnimation(int humanId, int x, int y, int seb)
 		{
 			effect_.AddElement(new int[]{
-				3, x, y, seb, 0, humanId});
+				EFF_ANIMATION, x, y, seb, 0, humanId});
 		}
 
 		public void AddEffectBattleAnimation(int humanId, int x, int y, int seb, int z)
 		{
 			effect_.AddElement(new int[]{
-				5, x, y, seb, 0, humanId, z});
+				EFF_BATTLE_ANIMATION, x, y, seb, 0, humanId, z});
 		}
 
 		public void AddEffectCharaPop(int chara, int type, int x, int y, int vx, int vy)
@@ -832,7 +832,7 @@ namespace main
 			// Position and velocity are scaled by 4096 into fixed point. UpdateEffect integrates
 			// them, and DrawEffect divides them back.
 			effect_.AddElement(new int[]{
-				4, chara, type, x * 4096, y * 4096, vx * 4096, vy * 4096});
+				EFF_CHARA_POP, chara, type, x * 4096, y * 4096, vx * 4096, vy * 4096});
 		}
 
 		public void AddEffectFriensship(int x, int y, int value, int wait)
@@ -840,19 +840,19 @@ namespace main
 			// A negative start age delays the effect by wait frames. DrawEffect skips it until the
 			// age reaches 0.
 			effect_.AddElement(new int[]{
-				6, x, y, -wait, value});
+				EFF_FRIENDSHIP_UP, x, y, -wait, value});
 		}
 
 		public void AddEffectCulture(int x, int y, int value, int wait)
 		{
 			effect_.AddElement(new int[]{
-				7, x, y, -wait, value});
+				EFF_CULTURE, x, y, -wait, value});
 		}
 
 		public void AddEffectBattleSebPop(int seb, int frame, int x, int y, int vx, int vy)
 		{
 			effect_.AddElement(new int[]{
-				8, seb, frame, x * 4096, y * 4096, vx * 4096, vy * 4096});
+				EFF_POP_BATTLE_SEB, seb, frame, x * 4096, y * 4096, vx * 4096, vy * 4096});
 		}
 
 		public void DrawEffect(bririlin.unity.ui.Graphics g, int camX, int camY)
@@ -860,12 +860,12 @@ namespace main
 			for(int i = 0; i < effect_.Size(); i++)
 			{
 				int[] effect = (int[])effect_.ElementAt(i);
-				if(effect[0] == 0)
+				if(effect[0] == EFF_SURPLUS)
 				{
 					// Point mode shows a tenth of the value. Otherwise, non-Japanese text shows
 					// ten times the value. The third-language case below always shows it
 					// unchanged.
-					bool isPoint = sysSave_.ints[19] == 1;
+					bool isPoint = sysSave_.ints[SYSSAVEI_CURRENCY] == 1;
 					string valueStr;
 					if(!isPoint)
 					{
@@ -898,48 +898,48 @@ namespace main
 					for(int j = 0; j < java.lang.StringEx.Length(valueStr); j++)
 					{
 						char c = java.lang.StringEx.CharAt(valueStr, j);
-						resCom_.seb[12].DrawFrame(g, x - camX, y - camY,
+						resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY,
 						                                        resCom_.img, c - '0', -1);
 						x += 7;
 					}
 
 					if(IsLanguageThird()) //スペイン語とか
 					{
-						resCom_.seb[12].DrawFrame(g, x - camX, y - camY, resCom_.img, 14, -1);
+						resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY, resCom_.img, 14, -1);
 					}
 					else if(bririlin.unity.util.Language.Japanese())
 					{
 						if(!isPoint)
 						{
-							resCom_.seb[12].DrawFrame(g, x - camX, y - camY, resCom_.img, 10, -1);
+							resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY, resCom_.img, 10, -1);
 						}
 						else
 						{
-							resCom_.seb[12].DrawFrame(g, x - camX, y - camY, resCom_.img, 11, -1);
+							resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY, resCom_.img, 11, -1);
 							x = effect[1] - java.lang.StringEx.Length(valueStr) * 7 / 2 - 6 - 7;
-							resCom_.seb[12].DrawFrame(g, x - camX, y - camY, resCom_.img, 13, -1);
+							resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY, resCom_.img, 13, -1);
 						}
 					}
 					else
 					{
 						if(!isPoint)
 						{
-							resCom_.seb[12].DrawFrame(g, x - camX, y - camY, resCom_.img, 11, -1);
+							resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY, resCom_.img, 11, -1);
 							x = effect[1] - java.lang.StringEx.Length(valueStr) * 7 / 2 - 6 - 7;
-							resCom_.seb[12].DrawFrame(g, x - camX, y - camY, resCom_.img, 12, -1);
+							resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY, resCom_.img, 12, -1);
 						}
 						else
 						{
-							resCom_.seb[12].DrawFrame(g, x - camX, y - camY, resCom_.img, 11, -1);
+							resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY, resCom_.img, 11, -1);
 							x = effect[1] - java.lang.StringEx.Length(valueStr) * 7 / 2 - 6 - 7;
-							resCom_.seb[12].DrawFrame(g, x - camX, y - camY, resCom_.img, 13, -1);
+							resCom_.seb[RESCOM_SEB_NUM2].DrawFrame(g, x - camX, y - camY, resCom_.img, 13, -1);
 						}
 					}
 				}
 
-				else if(effect[0] == 1)
+				else if(effect[0] == EFF_DEFICIT)
 				{
-					bool isPoint = sysSave_.ints[19] == 1;
+					bool isPoint = sysSave_.ints[SYSSAVEI_CURRENCY] == 1;
 					string valueStr;
 					if(!isPoint)
 					{
@@ -999,7 +999,7 @@ namespace main
 						}
 					}
 				}
-				else if(effect[0] == 2)
+				else if(effect[0] == EFF_DAMAGE)
 				{
 					int x = effect[1] - camX;
 					int y = effect[2] - camY - effect[3];
@@ -1017,17 +1017,17 @@ namespace main
 
 					if(alpha != 255)
 					{
-						g.SetRenderMode(1, alpha, 255 - alpha);
+						g.SetRenderMode(bririlin.unity.ui.Graphics.MODE_FADE, alpha, 255 - alpha);
 					}
 
-					DrawNumImage(g, 39, java.lang.JString.ValueOf(effect[4]), x + 5, y, 0, 4);
+					DrawNumImage(g, RESCOM_SEB_NUM12, java.lang.JString.ValueOf(effect[4]), x + 5, y, 0, bririlin.unity.ui.Graphics.RIGHT);
 
 					if(alpha != 255)
 					{
-						g.SetRenderMode(0, 255, 0);
+						g.SetRenderMode(bririlin.unity.ui.Graphics.MODE_DEFAULT, 255, 0);
 					}
 				}
-				else if(effect[0] == 3)
+				else if(effect[0] == EFF_ANIMATION)
 				{
 					int x = effect[1] - camX;
 					int y = effect[2] - camY;
@@ -1051,13 +1051,13 @@ namespace main
 						if(!exists) continue;
 					}
 
-					if(effect[0] == 3)
+					if(effect[0] == EFF_ANIMATION)
 					{
 						resCom_.seb[effect[3]].DrawFrame(
 							g, x, y, resCom_.img, effect[4], -1);
 					}
 				}
-				else if(effect[0] == 4)
+				else if(effect[0] == EFF_CHARA_POP)
 				{
 					data.Character chara = characters_[effect[1]];
 					int seb = chara.GetDefaultMotionSeb(11);
@@ -1067,7 +1067,7 @@ namespace main
 					}
 					DrawHuman(g, effect[3] / 4096, effect[4] / 4096, seb, 0, effect[2], chara);
 				}
-				else if(effect[0] == 6)
+				else if(effect[0] == EFF_FRIENDSHIP_UP)
 				{
 					if(effect[3] >= 0)
 					{
@@ -1076,7 +1076,7 @@ namespace main
 						resCom_.seb[RESCOM_SEB_FRIENDSHIP_UP].DrawFrame(g, x - 6, y, resCom_.img, 0, -1);
 					}
 				}
-				else if(effect[0] == 7)
+				else if(effect[0] == EFF_CULTURE)
 				{
 					if(effect[3] >= 0)
 					{
@@ -1085,10 +1085,10 @@ namespace main
 						        100) / 10 -
 						        camY;
 						resCom_.DrawSeb(
-							g, x - 6, y, 15, 6);
+							g, x - 6, y, RESCOM_SEB_ICON, ICON_CULTURE);
 					}
 				}
-				else if(effect[0] == 8)
+				else if(effect[0] == EFF_POP_BATTLE_SEB)
 				{
 					resBattle_.DrawSeb(g, effect[3], effect[4], effect[1], effect[2]);
 				}
@@ -1101,7 +1101,7 @@ namespace main
 			for(int i = effect_.Size() - 1; i >= 0; i--)
 			{
 				int[] effect = (int[])effect_.ElementAt(i);
-				if(effect[0] == 0)
+				if(effect[0] == EFF_SURPLUS)
 				{
 					// Uses post-increment, so the entry survives until its age has exceeded 20.
 					// That makes 22 updates from age 0.
@@ -1110,14 +1110,14 @@ namespace main
 						effect_.RemoveElementAt(i);
 					}
 				}
-				else if(effect[0] == 1)
+				else if(effect[0] == EFF_DEFICIT)
 				{
 					if(effect[4]++ > 20)
 					{
 						effect_.RemoveElementAt(i);
 					}
 				}
-				else if(effect[0] == 2)
+				else if(effect[0] == EFF_DAMAGE)
 				{
 					// Age 0 to 9. The number rises one pixel per frame, and the last two frames
 					// are translucent.
@@ -1126,21 +1126,21 @@ namespace main
 						effect_.RemoveElementAt(i);
 					}
 				}
-				else if(effect[0] == 3)
+				else if(effect[0] == EFF_ANIMATION)
 				{
 					if(effect[4]++ >= resCom_.seb[effect[3]].GetMaxFrame())
 					{
 						effect_.RemoveElementAt(i);
 					}
 				}
-				else if(effect[0] == 5)
+				else if(effect[0] == EFF_BATTLE_ANIMATION)
 				{
 					if(effect[4]++ >= resBattle_.seb[effect[3]].GetMaxFrame())
 					{
 						effect_.RemoveElementAt(i);
 					}
 				}
-				else if(effect[0] == 4)
+				else if(effect[0] == EFF_CHARA_POP)
 				{
 					effect[3] += effect[5];
 					effect[4] += effect[6];
@@ -1152,21 +1152,21 @@ namespace main
 						effect_.RemoveElementAt(i);
 					}
 				}
-				else if(effect[0] == 6)
+				else if(effect[0] == EFF_FRIENDSHIP_UP)
 				{
 					if(effect[3]++ > 20)
 					{
 						effect_.RemoveElementAt(i);
 					}
 				}
-				else if(effect[0] == 7)
+				else if(effect[0] == EFF_CULTURE)
 				{
 					if(effect[3]++ > 20)
 					{
 						effect_.RemoveElementAt(i);
 					}
 				}
-				else if(effect[0] == 8)
+				else if(effect[0] == EFF_POP_BATTLE_SEB)
 				{
 					effect[3] += effect[5];
 					effect[4] += effect[6];
