@@ -105,9 +105,9 @@ namespace main
 				case 6:
 					//item get
 					SetFindItem(command[1], true);
-					data.ItemData di1 = itemData_[command[1]];
-					if(di1.category_ == 3 ||
-					   di1.category_ == 4)
+					data.ItemData item = itemData_[command[1]];
+					if(item.category_ == 3 ||
+					   item.category_ == 4)
 					{
 						SetMakeEquip(command[1], popup);
 						newDevelops_[command[1]] = true;
@@ -186,32 +186,32 @@ namespace main
 
 				case 15:
 					//addChara
-					data.Character c1 = characters_[command[1]];
-					game.Human hm1 = SearchHuman(command[1]);
+					data.Character chara = characters_[command[1]];
+					game.Human human = SearchHuman(command[1]);
 
 					// During an explore event with a team, the character joins the team at the
 					// leader's position. Otherwise they settle on the map.
 					if(scriptArgExploreEvent_ != -1 && dispatchTeam != null)
 					{
 						//add team
-						dispatchTeam.member_.AddElement(new java.lang.JInteger(c1.id_));
+						dispatchTeam.member_.AddElement(new java.lang.JInteger(chara.id_));
 						game.Human leader = SearchHuman(dispatchTeam.leader_);
-						if(hm1 == null)
+						if(human == null)
 						{
 							// change to human
-							hm1 = new game.Human(3, command[1]);
-							hm1.x_ = leader.x_;
-							hm1.y_ = leader.y_;
-							humans_.AddElement(hm1);
+							human = new game.Human(3, command[1]);
+							human.x_ = leader.x_;
+							human.y_ = leader.y_;
+							humans_.AddElement(human);
 						}
 
-						c1.ChangeState(4);
-						hm1.ChangeState(13);
+						chara.ChangeState(4);
+						human.ChangeState(13);
 					}
 					else
 					{
-						c1.ChangeState(3);
-						if(hm1 == null)
+						chara.ChangeState(3);
+						if(human == null)
 						{
 							int xi = settleX_;
 							int yi = settleY_;
@@ -234,35 +234,35 @@ namespace main
 								}
 								else
 								{
-									for(int y = 0; y < map_.GetWidthNum() && xi == -1; y++)
-									for(int x = 0; x < map_.GetHeightNum(); x++)
+									for(int col = 0; col < map_.GetWidthNum() && xi == -1; col++)
+									for(int row = 0; row < map_.GetHeightNum(); row++)
 									{
-										if(!map_.findMapChips_[x][y])
+										if(!map_.findMapChips_[row][col])
 										{
 											continue;
 										}
-										xi = y;
-										yi = x;
+										xi = col;
+										yi = row;
 										break;
 									}
 								}
 							}
 
-							hm1 = new game.Human(3, command[1]);
-							hm1.x_ = GetIsometricX(xi, yi) + 20;
-							hm1.y_ = GetIsometricY(xi, yi) + 10;
-							humans_.AddElement(hm1);
+							human = new game.Human(3, command[1]);
+							human.x_ = GetIsometricX(xi, yi) + 20;
+							human.y_ = GetIsometricY(xi, yi) + 10;
+							humans_.AddElement(human);
 						}
 
-						hm1.ChangeState(1);
-						hm1.Campout();
+						human.ChangeState(1);
+						human.Campout();
 
-						hm1.fukidashiNo_ = FUKIDASHI.YOISYO;
-						hm1.fukidashiNo_ = FUKIDASHI.AKIYA;
+						human.fukidashiNo_ = FUKIDASHI.YOISYO;
+						human.fukidashiNo_ = FUKIDASHI.AKIYA;
 					}
 
 					lastForm = new form.SubForm(form.SubForm.TYPE_NEW_RESIDENT);
-					lastForm.chara_ = c1;
+					lastForm.chara_ = chara;
 					Push(lastForm);
 					break;
 
@@ -506,26 +506,26 @@ namespace main
 
 				case 33:
 					//add_money_damage {damage, message}
-					int culture33 = command[1] + (int)(command[1] / 5f * (command[1] / 5f) * dispatchTeam.GetFightingPower() / 100 * (100 + Random(10)) / 100);
-					culture33 = (culture33 / 10) * 10;
-					if(culture33 <= 0)
+					int money = command[1] + (int)(command[1] / 5f * (command[1] / 5f) * dispatchTeam.GetFightingPower() / 100 * (100 + Random(10)) / 100);
+					money = (money / 10) * 10;
+					if(money <= 0)
 					{
-						culture33 = 10;
+						money = 10;
 					}
 
-					lastForm = form.SubForm.MakeTalkForm(command[2], arg + "\t" + CommaSeparate(culture33));
+					lastForm = form.SubForm.MakeTalkForm(command[2], arg + "\t" + CommaSeparate(money));
 					Push(lastForm);
 
-					AddMoney(culture33);
+					AddMoney(money);
 					break;
 
 				case 34:
 					//add_culture_damage {damage, message}
-					int culture34 = command[1] + (int)(command[1] * 0.8f * (command[1] * 0.8f) * dispatchTeam.GetFightingPower() / 100 * (100 + Random(10)) / 100);
-					lastForm = form.SubForm.MakeTalkForm(command[2], arg + "\t" + culture34);
+					int culture = command[1] + (int)(command[1] * 0.8f * (command[1] * 0.8f) * dispatchTeam.GetFightingPower() / 100 * (100 + Random(10)) / 100);
+					lastForm = form.SubForm.MakeTalkForm(command[2], arg + "\t" + culture);
 					Push(lastForm);
 
-					AddCulture(culture34);
+					AddCulture(culture);
 					break;
 
 				case 35:
@@ -540,17 +540,17 @@ namespace main
 		/// </summary>
 		public bool CheckTermScript(int[][] terms)
 		{
-			bool isEx = true;
+			bool passed = true;
 			for(int i = 0; i < terms.Length; i++)
 			{
-				isEx = CheckTermScript(terms[i]);
-				if(!isEx)
+				passed = CheckTermScript(terms[i]);
+				if(!passed)
 				{
 					break;
 				}
 			}
 
-			return isEx;
+			return passed;
 		}
 
 		/// <summary>
@@ -563,18 +563,18 @@ namespace main
 			checkNum = 0;
 
 			int[] val = terms;
-			int check = val[1];
+			int kind = val[1];
 			int pos = 2; //term内での位置
 
-			bool isEx = true;
-			switch(check)
+			bool passed = true;
+			switch(kind)
 			{
 				case 0: // level
 					checkNum = save_.lngs[SAVEL_MONEY];
 					break;
 
 				case 1: // event
-					isEx = CheckAlreadyEvent(val[pos++]);
+					passed = CheckAlreadyEvent(val[pos++]);
 					break;
 
 				case 2: // day
@@ -597,16 +597,16 @@ namespace main
 					break;
 
 				case 6: // item
-					isEx = findItems_[val[pos++]];
+					passed = findItems_[val[pos++]];
 					break;
 
 				case 7:
 					break;
 
 				case 8: // all items
-					for(int i8 = 0; i8 < findItems_.Length; i8++)
+					for(int i = 0; i < findItems_.Length; i++)
 					{
-						if(findItems_[i8])
+						if(findItems_[i])
 						{
 							checkNum++;
 						}
@@ -614,7 +614,7 @@ namespace main
 					break;
 
 				case 10: // blueprint
-					isEx = findChipModels_[val[pos++]];
+					passed = findChipModels_[val[pos++]];
 					break;
 
 				case 11: // place
@@ -622,9 +622,9 @@ namespace main
 					break;
 
 				case 12: // all blueprints
-					for(int i11 = 0; i11 < findChipModels_.Length; i11++)
+					for(int i = 0; i < findChipModels_.Length; i++)
 					{
-						if(findChipModels_[i11])
+						if(findChipModels_[i])
 						{
 							checkNum++;
 						}
@@ -636,7 +636,7 @@ namespace main
 					break;
 
 				case 16:
-					isEx = false;
+					passed = false;
 					break;
 
 				case 17: // technique
@@ -667,18 +667,18 @@ namespace main
 
 			// The range test runs only if values remain after the key. Kinds that set no checkNum
 			// compare against 0, so any positive min fails.
-			if(isEx && pos < val.Length)
+			if(passed && pos < val.Length)
 			{
-				isEx = val[pos] <= checkNum && (val.Length <= pos + 1 || checkNum <= val[pos + 1]);
+				passed = val[pos] <= checkNum && (val.Length <= pos + 1 || checkNum <= val[pos + 1]);
 			}
 
 			// Negation runs last, so it inverts the flag tests and the range test alike.
 			if(val[0] == 1)
 			{
-				isEx = !isEx;
+				passed = !passed;
 			}
 
-			return isEx;
+			return passed;
 		}
 
 		public int GetPopulation()
