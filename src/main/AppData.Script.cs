@@ -560,7 +560,6 @@ namespace main
 		public bool CheckTermScript(int[] terms)
 		{
 			long checkNum = 0;
-			checkNum = 0;
 
 			int[] val = terms;
 			int kind = val[1];
@@ -1206,8 +1205,7 @@ namespace main
 			java.util.Vector humans = new java.util.Vector();
 			for(int i = 0; i < num; i++)
 			{
-				game.Human hm = new game.Human();
-				humans.AddElement(hm);
+				humans.AddElement(new game.Human());
 			}
 
 			for(int i = 0; i < humans.Size(); i++)
@@ -1346,8 +1344,7 @@ namespace main
 					resSound_.sound[BGM[i]].Stop();
 				}
 			}
-			bririlin.unity.ui.SoundPlayer sp = bririlin.unity.ui.SoundPlayer.GetInstance();
-			sp.Play(resSound_.sound[bgm]);
+			bririlin.unity.ui.SoundPlayer.GetInstance().Play(resSound_.sound[bgm]);
 		}
 
 		public void PlaySe(int se)
