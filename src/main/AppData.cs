@@ -1090,10 +1090,7 @@ public partial class AppData
 	int[] getCellLocation_tmp;            //座標セットの引数なのでnewしない
 	int[] transormTopView_tmp;
 	int[] transormIsometricView_tmp;
-	/// <summary>
-	/// This starts at 0, which is SENDSTATE_WAIT.
-	/// </summary>
-	int sendState_ = 0;
+	int sendState_ = SENDSTATE_WAIT;
 
 	// 送信状態
 	const int SENDSTATE_WAIT = 0;
