@@ -177,9 +177,9 @@ public partial class AppData {
 		MapChip rocket = (MapChip)map_.modelTable_[12].FirstElement();
 		rocket.SetFrame(1);
 		// Assumes model 12 has at least one chip. The draw position is stored scaled by
-		// BATTLE_SPIRIT_MAX.
-		save_.ints[4] = rocket.drawX_ * BATTLE_SPIRIT_MAX;
-		save_.ints[5] = rocket.drawY_ * BATTLE_SPIRIT_MAX;
+		// 10000.
+		save_.ints[4] = rocket.drawX_ * 10000;
+		save_.ints[5] = rocket.drawY_ * 10000;
 		save_.ints[6] = 0;
 		save_.ints[7] = 0;
 		save_.ints[10] = 1;
@@ -189,8 +189,8 @@ public partial class AppData {
 	public void ReturnRocket() {
 		MapChip rocket = (MapChip)map_.modelTable_[12].FirstElement();
 		rocket.SetFrame(1);
-		save_.ints[4] = rocket.drawX_ * BATTLE_SPIRIT_MAX;
-		save_.ints[5] = rocket.drawY_ * BATTLE_SPIRIT_MAX;
+		save_.ints[4] = rocket.drawX_ * 10000;
+		save_.ints[5] = rocket.drawY_ * 10000;
 		save_.ints[6] = 5000000;
 		save_.ints[7] = -100000;
 		save_.ints[8] = 20;
@@ -331,7 +331,7 @@ public partial class AppData {
 		g.SetColor( Graphics.GetColorOfRGB(0, 0, 0) );
 		g.FillRect(x, y + 2, scaleNum * 2 + 3, height - 4);
 		if( height > 8 ) {
-			g.SetColor( Graphics.GetColorOfRGB(RESCOM_SEB_VISITOR, RESCOM_SEB_VISITOR, RESCOM_SEB_VISITOR) );
+			g.SetColor( Graphics.GetColorOfRGB(64, 64, 64) );
 			g.FillRect(x + 1, y + 3, scaleNum * 2 + 1, height - 6);
 		} else {
 			// Without the inner frame the area grows by two pixels, so meterHeight becomes height
@@ -359,7 +359,7 @@ public partial class AppData {
 			// part is 20, meterHeight is 4, and the segments fill 4, 4, 2, 0, 0.
 			int meterValue = ClampMax( num * meterHeight / part, meterHeight );
 			if( meterValue > 0 ) {
-				g.SetColor( Graphics.GetColorOfRGB(RESCOM_SEB_VISITOR, 255, 128) );
+				g.SetColor( Graphics.GetColorOfRGB(64, 255, 128) );
 				g.FillRect(x + 2 + i * 2, y + 4 + (meterHeight - meterValue), 1, meterValue);
 			}
 			num -= part;
@@ -483,9 +483,9 @@ public partial class AppData {
 		int strong = 0,  finalValue = 0,  targetIndex = -1;
 		for( int i = 0; i < num.Length; i++ ) {
 			Force f = (Force)forceList.ElementAt(i);
-			// Example: num 3, 4 humans and rows 2 apart score 3 * FATIGUE_RELAX + 40 + 8. Only
+			// Example: num 3, 4 humans and rows 2 apart score 3 * 1000 + 40 + 8. Only
 			// scores above 0 can be chosen.
-			int value = num[i] * FATIGUE_RELAX + f.humans_.Size() * 10 + (10 - JMath.Abs(f.yi_ - force.yi_));
+			int value = num[i] * 1000 + f.humans_.Size() * 10 + (10 - JMath.Abs(f.yi_ - force.yi_));
 			if( strong < value ) {
 				strong = value;
 				finalValue = num[i];
@@ -906,7 +906,7 @@ public partial class AppData {
 		float[] pos = Graphics.GetAnchorPositionF(x, y, fontWidth, fontHeight, anchor);
 		int color = g.GetColor();
 		if( active ) {
-			g.SetColor( Graphics.GetColorOfRGB(EVENT_PLANET_LEVELUP8, EVENT_PLANET_LEVELUP8, 255) );
+			g.SetColor( Graphics.GetColorOfRGB(175, 175, 255) );
 			g.FillRect(pos[0] - margin, pos[1] - 1, fontWidth + margin * 2, fontHeight + 2);
 		}
 		g.SetColor( color );
@@ -951,7 +951,7 @@ public partial class AppData {
 		float[] pos = Graphics.GetAnchorPositionF(x, y, fontWidth, fontHeight, anchor);
 		int color = g.GetColor();
 		if( active ) {
-			g.SetColor( Graphics.GetColorOfRGB(EVENT_PLANET_LEVELUP8, EVENT_PLANET_LEVELUP8, 255) );
+			g.SetColor( Graphics.GetColorOfRGB(175, 175, 255) );
 			g.FillRect(pos[0] - margin + (int)fontExtraX, pos[1] - 1 + (int)fontExtraY, fontWidth + margin * 2, fontHeight + 2);
 		}
 		g.SetColor( color );
@@ -976,7 +976,7 @@ public partial class AppData {
 		float[] pos = Graphics.GetAnchorPositionF(x, y, fontWidth, fontHeight, anchor);
 		int color = g.GetColor();
 		if( active ) {
-			g.SetColor( Graphics.GetColorOfRGB(EVENT_PLANET_LEVELUP8, EVENT_PLANET_LEVELUP8, 255) );
+			g.SetColor( Graphics.GetColorOfRGB(175, 175, 255) );
 			// The highlight spans w centered on x, whatever the anchor.
 			g.FillRect(x - w / 2, pos[1] - 1, w, fontHeight + 2);
 		}
