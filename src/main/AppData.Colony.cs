@@ -67,11 +67,11 @@ public partial class AppData {
 	/// 現在進行中の研究の完成度を求めます。
 	/// </summary>
 	public int GetResearchRatio() {
-		if( save_.ints[20] == -1 ) {
+		if( save_.ints[SAVEI_DEVELOP_ITEM] == -1 ) {
 			return 0;
 		}
 		// Integer percent, truncated: 30 of a develop time of 120 gives 25.
-		return save_.ints[21] * 100 / itemData_[ save_.ints[20] ].GetDevelopTime();
+		return save_.ints[SAVEI_DEVELOP_TIME] * 100 / itemData_[ save_.ints[SAVEI_DEVELOP_ITEM] ].GetDevelopTime();
 	}
 	
 	public void DrawOutline(Graphics g, int x, int y, Seb seb, Image[] images, int frame, int lineWidth, int color) {
@@ -174,27 +174,27 @@ public partial class AppData {
 	}
 	
 	public void StartRocket() {
-		MapChip rocket = (MapChip)map_.modelTable_[12].FirstElement();
+		MapChip rocket = (MapChip)map_.modelTable_[CHIP_BASE].FirstElement();
 		rocket.SetFrame(1);
-		// Assumes model 12 has at least one chip. The draw position is stored scaled by
+		// Assumes CHIP_BASE has at least one chip. The draw position is stored scaled by
 		// 10000.
-		save_.ints[4] = rocket.drawX_ * 10000;
-		save_.ints[5] = rocket.drawY_ * 10000;
-		save_.ints[6] = 0;
-		save_.ints[7] = 0;
-		save_.ints[10] = 1;
-		save_.ints[9] = 0;
+		save_.ints[SAVEI_ROCKET_X] = rocket.drawX_ * 10000;
+		save_.ints[SAVEI_ROCKET_Y] = rocket.drawY_ * 10000;
+		save_.ints[SAVEI_ROCKET_HEIGHT] = 0;
+		save_.ints[SAVEI_ROCKET_VH] = 0;
+		save_.ints[SAVEI_ROCKET_MODE] = 1;
+		save_.ints[SAVEI_ROCKET_FRAME] = 0;
 	}
 	
 	public void ReturnRocket() {
-		MapChip rocket = (MapChip)map_.modelTable_[12].FirstElement();
+		MapChip rocket = (MapChip)map_.modelTable_[CHIP_BASE].FirstElement();
 		rocket.SetFrame(1);
-		save_.ints[4] = rocket.drawX_ * 10000;
-		save_.ints[5] = rocket.drawY_ * 10000;
-		save_.ints[6] = 5000000;
-		save_.ints[7] = -100000;
-		save_.ints[8] = 20;
-		save_.ints[10] = 3;
+		save_.ints[SAVEI_ROCKET_X] = rocket.drawX_ * 10000;
+		save_.ints[SAVEI_ROCKET_Y] = rocket.drawY_ * 10000;
+		save_.ints[SAVEI_ROCKET_HEIGHT] = 5000000;
+		save_.ints[SAVEI_ROCKET_VH] = -100000;
+		save_.ints[SAVEI_ROCKET_WAIT] = 20;
+		save_.ints[SAVEI_ROCKET_MODE] = 3;
 	}
 	
 	/// <summary>
@@ -215,34 +215,34 @@ public partial class AppData {
 
 		// 新しいデータ配列を作る
 		BaseData[] dataList = null;
-		if( id == 1 ) {
+		if( id == DATA_CATEGORY ) {
 			dataList = new CategoryData[maxId];
 		}
-		if( id == 2 ) {
+		if( id == DATA_CHARA ) {
 			dataList = new Character[maxId];
 		}
-		if( id == 3 ) {
+		if( id == DATA_CHIP ) {
 			dataList = new ChipModel[maxId];
 		}
-		if( id == 4 ) {
+		if( id == DATA_EVENT ) {
 			dataList = new EventData[maxId];
 		}
-		if( id == 5 ) {
+		if( id == DATA_ITEM ) {
 			dataList = new ItemData[maxId];
 		}
-		if( id == 7 ) {
+		if( id == DATA_TECHNIQUE ) {
 			dataList = new TechniqueData[maxId];
 		}
-		if( id == 8 ) {
+		if( id == DATA_COLONY ) {
 			dataList = new PlanetData[maxId];
 		}
-		if( id == 10 ) {
+		if( id == DATA_BTLCMD ) {
 			dataList = new SkillData[maxId];
 		}
-		if( id == 11 ) {
+		if( id == DATA_BTLFLD ) {
 			dataList = new BattleFieldData[maxId];
 		}
-		if( id == 13 ) {
+		if( id == DATA_BULLET ) {
 			dataList = new BulletData[maxId];
 		}
 		
@@ -640,7 +640,7 @@ public partial class AppData {
 	}
 	
 	void StartExploreGroupAfter(DispatchTeam team, long startPoint) {
-		team.mode_ = 1;
+		team.mode_ = DispatchTeam.MODE_READY;
 		{
 			int max = 0;
 			int cost = 0;
@@ -671,7 +671,7 @@ public partial class AppData {
 			
 			// 探索の途中に起こるイベントを設定する。
 			team.exploreRandomEvent_ = new Vector();
-			if( !exploreData.Check(8) ) {
+			if( !exploreData.Check(ExploreData.FLAG_INFINITY) ) {
 				long tempProgress = team.exploreProgress_;
 				// At most four checkpoints, each one power * wait further ahead. A checkpoint at
 				// or past the explore max ends the search.
@@ -702,10 +702,10 @@ public partial class AppData {
 			}
 
 			SubMoney(cost);
-			AddReport(1, 1, cost);
+			AddReport(REPORTTYPE_OUT, REPORT_EXPLORE, cost);
 		}
 
-		save_.ints[27] = team.leader_;
+		save_.ints[SAVEI_RIDE_TALK_CHARA] = team.leader_;
 		
 		if( CheckAlreadyEvent(EVENT_EXPLORE_START_ONLY) ) {
 			ExecEvent(EVENT_START_STUDY_GROUP, team.GetExploreData().GetPlaceName() );
@@ -716,13 +716,13 @@ public partial class AppData {
 		// The ExploreData type must be 0, 1 or 2 to pick a member array. The array is cleared,
 		// then indexed by character index.
 		int[] member = null;
-		if( team.GetExploreData().type_ == 1 ) {
+		if( team.GetExploreData().type_ == ExploreData.TYPE_BLOCK ) {
 			member = exploreBlockMember_;
 		}
-		if( team.GetExploreData().type_ == 2 ) {
+		if( team.GetExploreData().type_ == ExploreData.TYPE_MAPCHIP ) {
 			member = exploreMapChipMember_;
 		}
-		if( team.GetExploreData().type_ == 0 ) {
+		if( team.GetExploreData().type_ == ExploreData.TYPE_PLANET ) {
 			member = explorePlanetMember_;
 		}
 		for( int i = 0; i < member.Length; i++ ) {
@@ -739,11 +739,11 @@ public partial class AppData {
 	/// </summary>
 	public void StartPlanetExplorer(PlanetData colony, int[] list, long startPoint) {
 		DispatchTeam team = new DispatchTeam();
-		team.type_ = 1;
+		team.type_ = DispatchTeam.TYPE_PLANET;
 		team.toId_ = colony.id_;
 		newPlanets_[colony.id_] = false;
 		
-		MapChip mapChip = (MapChip)map_.modelTable_[12].FirstElement();
+		MapChip mapChip = (MapChip)map_.modelTable_[CHIP_BASE].FirstElement();
 		for( int i = 0; i < list.Length; i++ ) {
 			Character character = (Character)characters_[ list[i] ];
 			character.ChangeState( 4 );
@@ -772,7 +772,7 @@ public partial class AppData {
 	/// </summary>
 	public void StartBlockExplorer(int xi, int yi, int[] list, long startPoint) {
 		DispatchTeam team = new DispatchTeam();
-		team.type_ = 0;
+		team.type_ = DispatchTeam.TYPE_BLOCK;
 		// xi sits above the low 8 bits, so (3, 5) gives 773. yi must stay below 256 for the pair
 		// to be recoverable.
 		team.toId_ = (xi << 8) | yi;
@@ -808,7 +808,7 @@ public partial class AppData {
 	/// </summary>
 	public void StartMapChipExplorer(int xi, int yi, int[] list, long startPoint) {
 		DispatchTeam team = new DispatchTeam();
-		team.type_ = 2;
+		team.type_ = DispatchTeam.TYPE_MAPCHIP;
 		// mapchips_ is indexed row first.
 		team.toId_ = map_.mapchips_[yi][xi].GetModelId();
 		team.toX_ = xi;
@@ -914,7 +914,7 @@ public partial class AppData {
 		g.DrawString( str, pos[0], pos[1] );
 
 		if( cursor && IsTopForm(form) ) {
-			resCom_.DrawSeb(g, pos[0] + fontWidth + margin + 7, pos[1] + 6, 0, frame % resCom_.seb[0].GetMaxFrame() );
+			resCom_.DrawSeb(g, pos[0] + fontWidth + margin + 7, pos[1] + 6, RESCOM_SEB_FINGER_L, frame % resCom_.seb[RESCOM_SEB_FINGER_L].GetMaxFrame() );
 		}
 		
 		// drawCommand_tmp is shared, so the next DrawCommand call overwrites the returned
@@ -959,7 +959,7 @@ public partial class AppData {
 		g.DrawString( lf, str, pos[0], pos[1] );
 
 		if( cursor && IsTopForm(form) ) {
-			resCom_.DrawSeb(g, pos[0] + fontWidth + margin + 7 + (int)fontExtraX, pos[1] + 6 + (int)fontExtraY, 0, frame % resCom_.seb[0].GetMaxFrame() );
+			resCom_.DrawSeb(g, pos[0] + fontWidth + margin + 7 + (int)fontExtraX, pos[1] + 6 + (int)fontExtraY, RESCOM_SEB_FINGER_L, frame % resCom_.seb[RESCOM_SEB_FINGER_L].GetMaxFrame() );
 		}
 
 		drawCommand_tmp[0] = (int)(pos[0] - margin);
@@ -985,7 +985,7 @@ public partial class AppData {
 		g.DrawString( str, pos[0], pos[1] );
 
 		if( cursor && IsTopForm(form) ) {
-			resCom_.DrawSeb(g, x + w / 2 + 7, pos[1] + 6, 0, frame % resCom_.seb[0].GetMaxFrame() );
+			resCom_.DrawSeb(g, x + w / 2 + 7, pos[1] + 6, RESCOM_SEB_FINGER_L, frame % resCom_.seb[RESCOM_SEB_FINGER_L].GetMaxFrame() );
 		}
 
 		drawCommand_tmp[0] = (int)(x - w / 2);
