@@ -16,19 +16,19 @@ public partial class AppData {
 	/// </summary>
 	/// <returns>0:上 1:右 2:下 3:左</returns>
 	public int GetPreferenceDirection(int x, int y) {
-		int[] i = GetCellLocation(x, y);
-		int xi = i[0];
-		int yi = i[1];
+		int[] cell = GetCellLocation(x, y);
+		int xi = cell[0];
+		int yi = cell[1];
 
 		// Stays -1 when the horizontal and vertical offsets are equal, including at the exact cell
 		// center.
 		int dir = -1;
 
-		i = GetCellCenter(xi, yi);
+		cell = GetCellCenter(xi, yi);
 		// Offsets are taken in top-view space from the center of the cell holding (x, y). dx 5, dy
 		// -3 gives 1; dx -2, dy -7 gives 0.
-		int dx = TransormTopViewX(x, y) - TransormTopViewX(i[0], i[1]);
-		int dy = TransormTopViewY(x, y) - TransormTopViewY(i[0], i[1]);
+		int dx = TransormTopViewX(x, y) - TransormTopViewX(cell[0], cell[1]);
+		int dy = TransormTopViewY(x, y) - TransormTopViewY(cell[0], cell[1]);
 		int adx = JMath.Abs(dx);
 		int ady = JMath.Abs(dy);
 		if( adx > ady ) {
@@ -277,8 +277,8 @@ public partial class AppData {
 			if( (type != -1 && human.type_ != type) || (state != -1 && human.state_ != state) ) {
 				continue;
 			}
-			int[] i2 = GetCellLocation( (int)human.x_, (int)human.y_ );	
-			if( i2[0] == xi && i2[1] == yi ) {
+			int[] cell = GetCellLocation( (int)human.x_, (int)human.y_ );	
+			if( cell[0] == xi && cell[1] == yi ) {
 				return human;
 			}
 		}
@@ -367,7 +367,7 @@ public partial class AppData {
 	}
 	
 	public Vector[] Arrange(Vector humans, int lines) {
-		Vector llist = new Vector();
+		Vector groups = new Vector();
 		
 		for( int i = 0; i < humans.Size(); i++ ) {
 			Group group = new Group();
@@ -378,7 +378,7 @@ public partial class AppData {
 			// GetDefense must stay below 100, or this divides by zero or turns negative.
 			group.defense_ = recruit.GetHP() * 100 / (100 - recruit.GetDefense());
 			group.damage_ = group.offense_ * group.defense_;
-			llist.AddElement( group );
+			groups.AddElement( group );
 		}
 
 		// Repeatedly pairs the strongest solo melee human (range 1) with the strongest solo ranged
@@ -388,8 +388,8 @@ public partial class AppData {
 			int largestDefenseIndex = -1,  largestDefense = -1;
 			int largestOffenseIndex = -1,  largestOffense = -1;
 			// Scanning downward with strict comparisons keeps the highest index among ties.
-			for( int i = llist.Size() - 1; i >= 0; i-- ) {
-				Group group = (Group)llist.ElementAt(i);
+			for( int i = groups.Size() - 1; i >= 0; i-- ) {
+				Group group = (Group)groups.ElementAt(i);
 				if( group.humans_.Size() != 1 ) {
 					continue;
 				}
@@ -411,45 +411,45 @@ public partial class AppData {
 			if( largestDefenseIndex == -1 || largestOffenseIndex == -1 ) {
 				break;
 			}
-			Group defenseGroup = (Group)llist.ElementAt(largestDefenseIndex);
-			Group baseGroup = (Group)llist.ElementAt(largestOffenseIndex);
+			Group defenseGroup = (Group)groups.ElementAt(largestDefenseIndex);
+			Group baseGroup = (Group)groups.ElementAt(largestOffenseIndex);
 			baseGroup.humans_.AddElement( defenseGroup.humans_.FirstElement() );
 			baseGroup.defense_ += defenseGroup.defense_;
 			baseGroup.offense_ += defenseGroup.offense_;
 			baseGroup.damage_ = baseGroup.defense_ * baseGroup.offense_;
-			llist.RemoveElement(defenseGroup);
+			groups.RemoveElement(defenseGroup);
 		}
 		
 		// Descending bubble sort on damage_; equal groups keep their order.
-		for( int i = 0; i < llist.Size() - 1; i++ ) {
-			for( int j = llist.Size() - 1; j > i; j-- ) {
-				Group l1 = (Group)llist.ElementAt(j);
-				Group l2 = (Group)llist.ElementAt(j-1);
+		for( int i = 0; i < groups.Size() - 1; i++ ) {
+			for( int j = groups.Size() - 1; j > i; j-- ) {
+				Group l1 = (Group)groups.ElementAt(j);
+				Group l2 = (Group)groups.ElementAt(j-1);
 				if( l1.damage_ > l2.damage_ ) {
-					llist.SetElementAt(l2, j);
-					llist.SetElementAt(l1, j-1);
+					groups.SetElementAt(l2, j);
+					groups.SetElementAt(l1, j-1);
 				}
 			}
 		}
 		
 		// lines must be at least 1 when humans is non-empty, or the dealing loop below never
-		// empties llist.
+		// empties groups.
 		Vector[] arranged = new Vector[ lines ];
 		for( int i = 0; i < arranged.Length; i++ ) {
 			arranged[i] = new Vector();
 		}
 		int index = 0;
-		while( llist.Size() > 0 ) {
+		while( groups.Size() > 0 ) {
 			for( int i = 0; i < arranged.Length; i++ ) {
 				if( arranged[i].Size() != index ) {
 					continue;
 				}
-				Group group = (Group)llist.FirstElement();
+				Group group = (Group)groups.FirstElement();
 				for( int j = 0; j < group.humans_.Size(); j++ ) {
 					arranged[i].AddElement( group.humans_.ElementAt(j) );
 				}
-				llist.RemoveElementAt( 0 );
-				if( llist.Size() == 0 ) {
+				groups.RemoveElementAt( 0 );
+				if( groups.Size() == 0 ) {
 					break;
 				}
 			}
@@ -745,7 +745,7 @@ public partial class AppData {
 		
 		MapChip mapChip = (MapChip)map_.modelTable_[CHIP_BASE].FirstElement();
 		for( int i = 0; i < list.Length; i++ ) {
-			Character character = (Character)characters_[ list[i] ];
+			Character character = characters_[ list[i] ];
 			character.ChangeState( 4 );
 			team.member_.AddElement( new JInteger(character.id_) );
 			Human human = SearchHuman( character.id_ );
@@ -780,7 +780,7 @@ public partial class AppData {
 		team.toY_ = yi;
 		
 		for( int i = 0; i < list.Length; i++ ) {
-			Character character = (Character)characters_[ list[i] ];
+			Character character = characters_[ list[i] ];
 			character.ChangeState( 4 );
 			team.member_.AddElement( new JInteger(character.id_) );
 			Human human = SearchHuman( character.id_ );
@@ -815,7 +815,7 @@ public partial class AppData {
 		team.toY_ = yi;
 		
 		for( int i = 0; i < list.Length; i++ ) {
-			Character character = (Character)characters_[ list[i] ];
+			Character character = characters_[ list[i] ];
 			character.ChangeState( 4 );
 			team.member_.AddElement( new JInteger(character.id_) );
 			Human human = SearchHuman( character.id_ );
@@ -865,12 +865,12 @@ public partial class AppData {
 	/// </summary>
 	public MapChip GetSpacePort(int xi, int yi) {
 		int[][][] routeMap = map_.GetRouteMap( xi, yi );
-		MapChip[] n = map_.GetMapChips( 2097152 );
-		n = AdjustLinkedMapChip(n, routeMap, false);
-		int[] num = new int[ n.Length ];
-		for( int i = 0; i < n.Length; i++ ) {
+		MapChip[] ports = map_.GetMapChips( 2097152 );
+		ports = AdjustLinkedMapChip(ports, routeMap, false);
+		int[] num = new int[ ports.Length ];
+		for( int i = 0; i < ports.Length; i++ ) {
 			num[i] = int.MaxValue;
-			MapChip s = n[i];
+			MapChip s = ports[i];
 			int queueNum = GetQueueNum(s.xi_, s.yi_, 5);
 			int[] xyMin = GetNearNeighborNode( routeMap, s.xi_, s.yi_ );
 			num[i] = 0;
@@ -882,11 +882,11 @@ public partial class AppData {
 		}
 		
 		MapChip port = null;
-		int number = int.MaxValue;
+		int minNum = int.MaxValue;
 		for( int i = 0; i < num.Length; i++ ) {
-			if( num[i] < number ) {
-				number = num[i];
-				port = n[i];
+			if( num[i] < minNum ) {
+				minNum = num[i];
+				port = ports[i];
 			}
 		}
 		
