@@ -251,16 +251,16 @@ namespace game
 		{
 			AppData appData = AppData.GetInstance();
 			if( list.Length == 0 ) return 0;
-			int flag = 0;
+			int count = 0;
 			int total = 0;
 			for( int i=0;i<list.Length;i++ )
 			{
 				if( !select[i] ) continue;
 				int index = list[i];
 				total += appData.characters_[index].GetExplorePower();
-				flag += 1;
+				count += 1;
 			}
-			return GetExplorePower( total, flag );
+			return GetExplorePower( total, count );
 		}
 		
 		/// <summary>
@@ -305,16 +305,16 @@ namespace game
 		{
 			AppData appData = AppData.GetInstance();
 			if( list.Length == 0 ) return 0;
-			int flag = 0;
+			int count = 0;
 			int total = 0;
 			for( int i=0;i<list.Length;i++ )
 			{
 				if( !select[i] ) continue;
 				int index = list[i];
 				total += appData.characters_[index].GetFightingPower();
-				flag += 1;
+				count += 1;
 			}
-			return GetFightingPower( total, flag );
+			return GetFightingPower( total, count );
 		}
 		
 		/// <summary>
@@ -372,11 +372,11 @@ namespace game
 			return 12 * 3600 + AppData.Random( 16 * 3600 );
 		}
 		
-		public void AddResultEvent( int var_event, int result )
+		public void AddResultEvent( int eventId, int result )
 		{
 			// The third value counts totalTime_ in 7-day units starting at 1. Example: 86400 gives
 			// 7 + 1 = 8, and 0 gives 1.
-			result_.AddElement( new int[]{ var_event, result, (totalTime_ * 7 / 86400 + 1) } );
+			result_.AddElement( new int[]{ eventId, result, (totalTime_ * 7 / 86400 + 1) } );
 		}
 
 		public void AddResultEvent( int[] ary )
