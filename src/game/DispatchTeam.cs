@@ -202,17 +202,17 @@ namespace game
 			int searchId = -1;
 			if( type_ == DispatchTeam.TYPE_BLOCK )
 			{
-				searchType = 1;
+				searchType = ExploreData.TYPE_BLOCK;
 				searchId = toId_;
 			}
 			else if( type_ == DispatchTeam.TYPE_PLANET )
 			{
-				searchType = 0;
+				searchType = ExploreData.TYPE_PLANET;
 				searchId = toId_;
 			}
 			else if( type_ == DispatchTeam.TYPE_MAPCHIP )
 			{
-				searchType = 2;
+				searchType = ExploreData.TYPE_MAPCHIP;
 				searchId = toId_;
 			}
 			AppData data = AppData.GetInstance();
