@@ -115,15 +115,13 @@ namespace game
 			StreamUtil.WriteInt(os, occurdRandomEvent_.Size());
 			for (int i = 0; i < occurdRandomEvent_.Size(); i++)
 			{
-				int d = ((JInteger)occurdRandomEvent_.ElementAt(i)).IntValue();
-				StreamUtil.WriteInt(os, d);
+				StreamUtil.WriteInt(os, ((JInteger)occurdRandomEvent_.ElementAt(i)).IntValue());
 			}
 			StreamUtil.WriteLong(os, exploreProgress_);
 			StreamUtil.WriteInt(os, exploreRandomEvent_.Size());
 			for (int i = 0; i < exploreRandomEvent_.Size(); i++)
 			{
-				long d = ((JLong)exploreRandomEvent_.ElementAt(i)).LongValue();
-				StreamUtil.WriteLong(os, d);
+				StreamUtil.WriteLong(os, ((JLong)exploreRandomEvent_.ElementAt(i)).LongValue());
 			}
 		}
 		
@@ -215,8 +213,7 @@ namespace game
 				searchType = ExploreData.TYPE_MAPCHIP;
 				searchId = toId_;
 			}
-			AppData data = AppData.GetInstance();
-			return data.SearchExploreData( searchType, searchId );
+			return AppData.GetInstance().SearchExploreData( searchType, searchId );
 		}
 		
 		public int GetExplorePower()
