@@ -713,7 +713,7 @@ namespace game
 		private bool IsVehicle ()
 		{
 			int r = GetCharacter ().resourceId_;
-			return 100 <= r && r < AppData.WINDOW10_HEIGHT;
+			return 100 <= r && r < 200;
 		}
 
 		// The same sheet DrawHuman picks.
