@@ -270,7 +270,7 @@ namespace game
 							// stock 10 at price 30 gives 300, and 150 is paid.
 							moneyBase = moneyBase * 50 / 100;
 							apdat_.AddMoney( moneyBase );
-							apdat_.AddReport( 0 , 0 , moneyBase );
+							apdat_.AddReport( AppData.REPORTTYPE_IN , AppData.REPORT_COMMODITY , moneyBase );
 
 							apdat_.AddEffectSurplus( drawX_ + 20, drawY_ - 20, moneyBase );
 							SetFrame( 2 );
@@ -399,8 +399,8 @@ namespace game
 
 			MergeAround ();
 
-			if (model.Check(262144) && !apdat_.CheckAlreadyEvent( 138 )) {
-				apdat_.ExecEvent( 138 , null );
+			if (model.Check(262144) && !apdat_.CheckAlreadyEvent( AppData.EVENT_FIRST_PLANT_BUILD )) {
+				apdat_.ExecEvent( AppData.EVENT_FIRST_PLANT_BUILD , null );
 				for( int i = 0 ; i < apdat_.itemData_.Length ; ++i ){
 					if( apdat_.itemData_[ i ].GetCategoryData().Check( 1 ) ){
 						plantItem_ = i;
