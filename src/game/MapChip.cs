@@ -274,7 +274,7 @@ namespace game
 
 							apdat_.AddEffectSurplus( drawX_ + 20, drawY_ - 20, moneyBase );
 							SetFrame( 2 );
-							int[] container = new int[]{(int)drawX_ * 10000 , (int)drawY_   * 10000 + 9999 ,0 ,300000 };
+							int[] container = new int[]{drawX_ * 10000 , drawY_   * 10000 + 9999 ,0 ,300000 };
 							apdat_.containers_.AddElement( container );
 
 							if( !apdat_.CheckAlreadyEvent( 130 ) ){
@@ -287,7 +287,7 @@ namespace game
 						// After LIVING_WAIT the animation moves one frame every two ticks from
 						// frame 2. Past frame 7, about 12 ticks later, it returns to frame 0 and
 						// the cycle starts over.
-						int showFrame = 2 + AppData.ClampMin ((int)(worktime_ - LIVING_WAIT) , 0) / 2;
+						int showFrame = 2 + AppData.ClampMin (worktime_ - LIVING_WAIT , 0) / 2;
 						if (showFrame > 7) {
 							SetFrame (0);
 							worktime_ = 0;
@@ -332,7 +332,7 @@ namespace game
 			}
 			// This is a reference compare, so setting the same model with the same frame is a
 			// no-op and keeps the worktime, balloon and plant item.
-			if (((object)newModel == (object)model_) && (frame == frame_)) {
+			if ((newModel == model_) && (frame == frame_)) {
 				// モデルが変わらないときは何もしない
 				return;
 			}
@@ -551,7 +551,7 @@ namespace game
 		{
 			Map map = apdat_.map_;
 			//周りの物体もjointMapChip_に変わる処理
-			int[][] offsets = new int[][] {new int[] {0, (-1)}, new int[] {1, 0}, new int[] {0, 1}, new int[] {(-1), 0}};
+			int[][] offsets = new int[][] {new int[] {0, -1}, new int[] {1, 0}, new int[] {0, 1}, new int[] {-1, 0}};
 			for (int i = 0; i < offsets.Length; ++i) {
 				int xi = xi_ + offsets [i] [0];
 				int yi = yi_ + offsets [i] [1];
@@ -613,17 +613,17 @@ namespace game
 			}
 			StreamUtil.WriteShort (os, id);
 			StreamUtil.WriteByte (os, (sbyte)frame_);
-			StreamUtil.WriteInt (os, (int)buildWait_);
-			StreamUtil.WriteInt (os, (int)buildMaxWait_);
+			StreamUtil.WriteInt (os, buildWait_);
+			StreamUtil.WriteInt (os, buildMaxWait_);
 			// Resident and under-stack counts are written as one signed byte, and frames as sbyte,
 			// so Deserialize has to read the same widths in the same order.
 			StreamUtil.WriteByte (os, (sbyte)humans_.Size ());
 			for (int i = 0; i < humans_.Size (); ++i) {
 				StreamUtil.WriteShort (os, (short)apdat_.humans_.IndexOf (humans_.ElementAt (i)));
 			}
-			StreamUtil.WriteInt (os, (int)worktime_);
-			StreamUtil.WriteInt (os, (int)plantItem_);
-			StreamUtil.WriteInt (os, (int)cultureDecimal_);
+			StreamUtil.WriteInt (os, worktime_);
+			StreamUtil.WriteInt (os, plantItem_);
+			StreamUtil.WriteInt (os, cultureDecimal_);
 			// An all-zero stock is dropped before writing, so an empty array and a null array save
 			// the same way.
 			OptimizeStock ();
