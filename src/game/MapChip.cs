@@ -104,8 +104,7 @@ namespace game
 			// The cache is built lazily from a depth-7 search. BuildEnd clears every tile's cache,
 			// so a build or demolish anywhere forces a rebuild here.
 			if (moveRangeCache_ == null) {
-				int[][][] nodeMap = apdat_.map_.GetRouteMapDFS (xi_, yi_, 7);
-				SetCache (nodeMap);
+				SetCache (apdat_.map_.GetRouteMapDFS (xi_, yi_, 7));
 			}
 			// Anything outside the cached window counts as unreachable, even if a longer route
 			// exists.
@@ -120,8 +119,7 @@ namespace game
 
 		public bool CheckNeighborPass(int x, int y) {
 			for (int i = 0; i < AppData.DIRECT1.Length; ++i) {
-				bool pass = CheckPass (x + AppData.DIRECT1 [i] [0], y + AppData.DIRECT1 [i] [1]);
-				if (pass) {
+				if (CheckPass (x + AppData.DIRECT1 [i] [0], y + AppData.DIRECT1 [i] [1])) {
 					return true;
 				}
 			}
@@ -274,8 +272,7 @@ namespace game
 
 							apdat_.AddEffectSurplus( drawX_ + 20, drawY_ - 20, moneyBase );
 							SetFrame( 2 );
-							int[] container = new int[]{drawX_ * 10000 , drawY_   * 10000 + 9999 ,0 ,300000 };
-							apdat_.containers_.AddElement( container );
+							apdat_.containers_.AddElement( new int[]{drawX_ * 10000 , drawY_   * 10000 + 9999 ,0 ,300000 } );
 
 							if( !apdat_.CheckAlreadyEvent( 130 ) ){
 								apdat_.ExecEvent( 130 , AppData.CommaSeparate( moneyBase ) );
