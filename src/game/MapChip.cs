@@ -485,8 +485,8 @@ namespace game
 				}
 			}
 
-			if (Check (32768) && model.data_ [0] > 0 && ! apdat_.CheckAlreadyEvent (162) && humans_.Size () > 0) {
-				apdat_.ExecEvent (162, ((Human)humans_.FirstElement ()).GetCharacter ().name_);
+			if (Check (32768) && model.data_ [0] > 0 && ! apdat_.CheckAlreadyEvent (AppData.EVENT_FIRST_REBUILDING) && humans_.Size () > 0) {
+				apdat_.ExecEvent (AppData.EVENT_FIRST_REBUILDING, ((Human)humans_.FirstElement ()).GetCharacter ().name_);
 			}
 
 			apdat_.frmGame_.ResetOffscreen ();
