@@ -640,8 +640,8 @@ namespace form
 							int idx = JInteger.ParseInt(idxStr);
 							// Commas are stripped before parsing, so an arg of "12,000" is read as
 							// 12000 and passed to YEN with "万円".
-							string nanStr = StringUtil.Replace(args[idx], ",", string.Empty);
-							args[idx] = MyFormBase.YEN("万円", JInteger.ParseInt(nanStr));
+							string numStr = StringUtil.Replace(args[idx], ",", string.Empty);
+							args[idx] = MyFormBase.YEN("万円", JInteger.ParseInt(numStr));
 						}
 					}
 
@@ -732,15 +732,15 @@ namespace form
 		/// Builds an event sequence from "id&amp;text" entries separated by tabs. Every entry needs
 		/// an '&amp;', or pairs[1] is out of range.
 		/// </summary>
-		public static SubForm MakeEvent(string var_event, string arg)
+		public static SubForm MakeEvent(string events, string arg)
 		{
 			if(arg != null)
 			{
 				// The arg is passed through LT before it is substituted into the event text.
-				var_event = StringUtil.Replace(var_event, MyFormBase.LT(arg));
+				events = StringUtil.Replace(events, MyFormBase.LT(arg));
 			}
 
-			string[] keys = StringUtil.Split(var_event, "\t");
+			string[] keys = StringUtil.Split(events, "\t");
 			SubForm ret = new SubForm();
 			ret.eventIds_ = new int[keys.Length];
 			ret.eventTexts_ = new string[keys.Length];
