@@ -509,8 +509,7 @@ namespace form
 
 		public static SubForm MakeDialog(string text)
 		{
-			SubForm ret = MakeDialog(text, string.Empty);
-			return ret;
+			return MakeDialog(text, string.Empty);
 		}
 
 		/// <summary>
