@@ -319,7 +319,7 @@ namespace form
 		private const int TRAININGMODE_FINISH = 2;
 
 		/// <summary>
-		/// Lines per news page. MakeNews divides by the same 6.
+		/// Lines per news page. MakeNews rounds its page count up to whole pages of it.
 		/// </summary>
 		private const int NEWS_LINES = 6;
 
@@ -349,7 +349,7 @@ namespace form
 		/// </summary>
 		private static readonly int[] POINT_PAGE =
 		{
-			NEWS_LINES,
+			6,
 			12
 		};
 
@@ -557,11 +557,11 @@ namespace form
 			}
 			string[] ary = StringUtil.Split(text, "\t");
 			int charaId = JInteger.ParseInt(ary[0]);
-			// A character id of -1 falls back to the one stored in save_.ints[27]. If that is also
-			// -1, character 0 is used.
+			// A character id of -1 falls back to the one stored in save_.ints[SAVEI_RIDE_TALK_CHARA].
+			// If that is also -1, character 0 is used.
 			if(charaId == -1)
 			{
-				charaId = apdat.save_.ints[27];
+				charaId = apdat.save_.ints[AppData.SAVEI_RIDE_TALK_CHARA];
 			}
 			if(charaId == -1)
 			{
@@ -782,7 +782,7 @@ namespace form
 			// Each line takes 18 pixels. The +6 adds back the spacing missing after the last line,
 			// and the +5 then /6 rounds up to whole pages of NEWS_LINES. For example, a height of
 			// 138 gives 144/18 = 8 lines, and (8+5)/6 = 2 pages.
-			ret.pagesNum_ = ((ret.textLay_.GetHeight() + 6) / 18 + 5) / 6;
+			ret.pagesNum_ = ((ret.textLay_.GetHeight() + 6) / 18 + 5) / NEWS_LINES;
 			return ret;
 		}
 	}
