@@ -43,33 +43,33 @@ namespace form
                 i1 = 19;
             }
             SetSoftLabel(AppData.softLabels_[i1], AppData.softLabels_[i2], null, null);
-            if (type_ == 2)
+            if (type_ == TYPE_MAIN_MENU)
             {
                 menus_ = null;
-                AddMenu(9, 1);
-                // The entry for menu 13 only appears once at least one chip of model 12 is placed
-                // on the map.
+                AddMenu(MENU_BUILD, MENUSTATE_ENABLE);
+                // The planet entry only appears once at least one chip of model 12 is placed on the
+                // map.
                 if (apdat_.map_.modelTable_[12].Size() > 0)
                 {
-                    AddMenu(13, 1);
+                    AddMenu(MENU_PLANET, MENUSTATE_ENABLE);
                 }
-                AddMenu(10, 1);
-                // Menu 19 is shown only when bit 8 of save int 18 is set.
-                if (BitUtil.Check(apdat_.save_.ints[18], 8))
+                AddMenu(MENU_RESIDENT, MENUSTATE_ENABLE);
+                // The technique entry is shown only when its flag is set.
+                if (BitUtil.Check(apdat_.save_.ints[AppData.SAVEI_FLAG], AppData.FLAG_TECHNIQUE))
                 {
-                    AddMenu(19, 1);
+                    AddMenu(MENU_TECHNIQUE, MENUSTATE_ENABLE);
                 }
-                AddMenu(15, 1);
-                AddMenu(12, 1);
-                AddMenu(0, 1);
+                AddMenu(MENU_DEVELOP, MENUSTATE_ENABLE);
+                AddMenu(MENU_INFO, MENUSTATE_ENABLE);
+                AddMenu(MENU_SYSTEM, MENUSTATE_ENABLE);
             }
-            else if (type_ == 3)
+            else if (type_ == TYPE_RESIDENT_MENU)
             {
-                AddMenu(20, 1);
-                AddMenu(30, 1);
-                AddMenu(21, 1);
+                AddMenu(MENU_STATUS, MENUSTATE_ENABLE);
+                AddMenu(MENU_LEVELUP, MENUSTATE_ENABLE);
+                AddMenu(MENU_SKILL, MENUSTATE_ENABLE);
             }
-            else if (type_ == 4)
+            else if (type_ == TYPE_DEVELOP_MENU)
             {
                 Vector[] vs = new Vector[3];
                 for (int i = 0; i < vs.Length; i++)
@@ -105,35 +105,35 @@ namespace form
                 {
                     ary1_.AddElement(apdat_.IntegerVectorToIntAry(vs[i]));
                 }
-                // Menus 16, 17 and 18 map one to one onto groups 0 to 2 of ary1_. A menu whose
-                // group is empty is added disabled rather than left out.
-                int[] typs = new int[] { 16, 17, 18 };
+                // The research, weapon and armor menus map one to one onto groups 0 to 2 of ary1_.
+                // A menu whose group is empty is added disabled rather than left out.
+                int[] typs = new int[] { MENU_DEV_RESEARCH, MENU_DEV_WEAPON, MENU_DEV_ARMOR };
                 for (int i = 0; i < typs.Length; i++)
                 {
-                    int enable = 1;
+                    int enable = MENUSTATE_ENABLE;
                     if (((int[])ary1_.ElementAt(i)).Length == 0)
                     {
-                        enable = 0;
+                        enable = MENUSTATE_DISABLE;
                     }
                     AddMenu(typs[i], enable);
                 }
             }
-            else if (type_ == 6)/* コンビニ */
+            else if (type_ == TYPE_SYSTEM_MENU)/* コンビニ */
             {
-                AddMenu(1, 1);
-                AddMenu(2, 1);
-                AddMenu(3, 1);
-                AddMenu(4, 1);
-                AddMenu(5, 1);
+                AddMenu(MENU_SAVE, MENUSTATE_ENABLE);
+                AddMenu(MENU_CONFIG, MENUSTATE_ENABLE);
+                AddMenu(MENU_TUTORIAL, MENUSTATE_ENABLE);
+                AddMenu(MENU_RANKING, MENUSTATE_ENABLE);
+                AddMenu(MENU_EXIT, MENUSTATE_ENABLE);
             }
             else if (type_ == TYPE_SORT_MENU)
             {
-                AddMenu(23, 1);
-                AddMenu(24, 1);
-                AddMenu(25, 1);
-                AddMenu(26, 1);
-                AddMenu(27, 1);
-                AddMenu(22, 1);
+                AddMenu(MENU_SORT_LEVEL, MENUSTATE_ENABLE);
+                AddMenu(MENU_SORT_LIFE, MENUSTATE_ENABLE);
+                AddMenu(MENU_SORT_FIGHTING, MENUSTATE_ENABLE);
+                AddMenu(MENU_SORT_WORKING, MENUSTATE_ENABLE);
+                AddMenu(MENU_SORT_EXPLORE, MENUSTATE_ENABLE);
+                AddMenu(MENU_SORT_SKILL, MENUSTATE_ENABLE);
                 x_ = 0;
                 // The sort menu sits against the bottom edge. Each entry takes 25 px plus a 3 px
                 // margin, so 6 entries need 153 px, and on a 240 px high view y becomes 87.
@@ -141,12 +141,12 @@ namespace form
                 // Holds six sort slots for this menu.
                 list2_ = new int[6];
             }
-            else if (type_ == 5)/* 通信 */
+            else if (type_ == TYPE_INFO_MENU)/* 通信 */
             {
-                AddMenu(28, 1);
-                AddMenu(29, 1);
+                AddMenu(MENU_PLANET_INFO, MENUSTATE_ENABLE);
+                AddMenu(MENU_REPORT, MENUSTATE_ENABLE);
             }
-            else if (type_ == 9)/* マニュアル */
+            else if (type_ == TYPE_MANUAL)/* マニュアル */
             {
                 textLay_ = new TextLayout();
                 if (Jp())
@@ -165,21 +165,21 @@ namespace form
                 textLay_.SetText(apdat_.manualTexts_[page_]);
                 textLay_.Flush();
             }
-            else if (type_ == 10)/* セーブ */
+            else if (type_ == TYPE_SAVE)/* セーブ */
             {
                 InitDialog("ゲームセーブ中", string.Empty);
             }
-            else if (type_ == 11)/* バトル確認 */
+            else if (type_ == TYPE_NEWS)/* バトル確認 */
             {
             }
-            else if (type_ == 13)/* エンディング */
+            else if (type_ == TYPE_CLEARPOINT)/* エンディング */
             {
                 long[] longs = new long[12];
                 edItems_ = new string[12];
                 edPoints_ = new long[12];
                 edEffectPoints_ = new long[12];
-                longs[0] = apdat_.save_.lngs[0];
-                longs[1] = apdat_.save_.ints[19];
+                longs[0] = apdat_.save_.lngs[AppData.SAVEL_MONEY];
+                longs[1] = apdat_.save_.ints[AppData.SAVEI_CULTURE_POINT];
                 for (int i = 0; i < apdat_.planetData_.Length; i++)
                 {
                     if (apdat_.planetData_[i].state_ == 2)
@@ -220,7 +220,7 @@ namespace form
                         longs[9]++;
                     }
                 }
-                longs[10] = apdat_.save_.ints[29];
+                longs[10] = apdat_.save_.ints[AppData.SAVEI_CUSTOMERS];
                 for (int i = 0; i < longs.Length; i++)
                 {
                     // Points are the raw count times a fixed per-row weight from POINT_MUL. Rows 5
@@ -268,18 +268,18 @@ namespace form
                     }
                 }
             }
-            else if (type_ == 7)
+            else if (type_ == TYPE_EVENT)
             {
                 resEvents_ = new ResourceManager[8];
                 SetEvent(0);
             }
-            else if (type_ == 16)
+            else if (type_ == TYPE_SAVE_MENU)
             {
-                AddMenu(6, 1);
-                AddMenu(7, 1);
-                AddMenu(8, 1);
+                AddMenu(MENU_CONTINUE, MENUSTATE_ENABLE);
+                AddMenu(MENU_NEWGAME, MENUSTATE_ENABLE);
+                AddMenu(MENU_DELETE, MENUSTATE_ENABLE);
             }
-            else if (type_ == 29)
+            else if (type_ == TYPE_GET_ITEMS)
             {
                 resEvents_ = new ResourceManager[1];
                 resEvents_[0] = new ResourceManager(null, null, null, null, null, null, null);
@@ -289,7 +289,7 @@ namespace form
                 resEvents_[0].Load(RecordStore.ReadRecord(1, 3), 3);
                 eventAnim_ = new int[1];
             }
-            if (type_ == 17)
+            if (type_ == TYPE_BUILD)
             {
                 Vector[] vs = new Vector[3];
                 for (int i = 0; i < vs.Length; i++)
@@ -342,22 +342,22 @@ namespace form
                 buildList_[0][0] = buildList_[0][1];
                 buildList_[0][1] = new int[]{ -1 };
                 buildCategory_ = 0;
-                // Event 101 fires only the first time this catalogue opens.
-                if (!apdat_.CheckAlreadyEvent(101))
+                // The build explanation event fires only the first time this catalogue opens.
+                if (!apdat_.CheckAlreadyEvent(AppData.EVENT_EXPL_BUILD))
                 {
-                    apdat_.ExecEvent(101, null);
+                    apdat_.ExecEvent(AppData.EVENT_EXPL_BUILD, null);
                 }
             }
-            else if (type_ == 19)
+            else if (type_ == TYPE_BUILD_INFO)
             {
                 // The build frame is scaled by 100. The worker counter restarts at 0.
                 buildFrame_ = mapchip_.GetModel().frame_ * 100;
                 workerFrame_ = 0;
             }
-            else if (type_ == 18)
+            else if (type_ == TYPE_LAB)
             {
             }
-            else if (type_ == 21)
+            else if (type_ == TYPE_RESIDENTS_LIST)
             {
                 // A resident list set by the caller before Init is kept as it is. It is only
                 // rebuilt when list1_ is null.
@@ -390,11 +390,11 @@ namespace form
                 }
                 list2_ = new int[] { 6, 0, 2, 3, 4 };
             }
-            else if (type_ == 23)
+            else if (type_ == TYPE_BATTLE_COMMAND)
             {
                 list1_ = apdat_.IntegerVectorToIntAry(v);
             }
-            else if (type_ == 30)
+            else if (type_ == TYPE_PLANET)
             {
                 for (int i = 0; i < apdat_.planetData_.Length; i++)
                 {
@@ -408,7 +408,7 @@ namespace form
                 list3_ = new int[apdat_.newPlanets_.Length];
                 select_ = 0;
             }
-            else if (type_ == 25 || type_ == TYPE_RESIDENT_LVUP)
+            else if (type_ == TYPE_RESIDENT_INFO || type_ == TYPE_RESIDENT_LVUP)
             {
                 int id = -1;
                 if (human_ != null)
@@ -444,7 +444,7 @@ namespace form
                     }
                 }
             }
-            else if (type_ == 26)
+            else if (type_ == TYPE_EQUIP)
             {
                 Character c = human_.GetCharacter();
                 int sel = c.weapon_;
@@ -473,12 +473,12 @@ namespace form
                     }
                 }
             }
-            else if (type_ == 27)
+            else if (type_ == TYPE_TRAINING)
             {
                 resTraining_ = new ResourceManager(null, null, null, null, null, null, null);
                 resTraining_.Load(RecordStore.ReadRecord(1, 10), 3);
             }
-            else if (type_ == 20)
+            else if (type_ == TYPE_INVENTORY)
             {
                 Vector[] vs = new Vector[2];
                 for (int i = 0; i < vs.Length; i++)
@@ -611,7 +611,7 @@ namespace form
                 // Runs for every chip kind. A chip matching none of the flags gets an empty list.
                 list1_ = apdat_.IntegerVectorToIntAry(v);
             }
-            else if (type_ == 22)
+            else if (type_ == TYPE_TECHNIQUE)
             {
                 for (int i = 0; i < apdat_.techniqueLevel_.Length; i++)
                 {
@@ -710,7 +710,7 @@ namespace form
                     }
                 }
             }
-            else if (type_ == 23)
+            else if (type_ == TYPE_BATTLE_COMMAND)
             {
                 list1_ = apdat_.IntegerVectorToIntAry(v);
             }
@@ -745,7 +745,7 @@ namespace form
                 }
                 list1_ = apdat_.IntegerVectorToIntAry(v);
             }
-            else if (type_ == 28)
+            else if (type_ == TYPE_DEVELOP_LIST)
             {
                 // One slot per entry of ary1_, which must already be set by the caller.
                 list1_ = new int[ary1_.Size()];
