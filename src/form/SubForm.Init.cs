@@ -107,15 +107,15 @@ namespace form
                 }
                 // The research, weapon and armor menus map one to one onto groups 0 to 2 of ary1_.
                 // A menu whose group is empty is added disabled rather than left out.
-                int[] typs = new int[] { MENU_DEV_RESEARCH, MENU_DEV_WEAPON, MENU_DEV_ARMOR };
-                for (int i = 0; i < typs.Length; i++)
+                int[] menuIds = new int[] { MENU_DEV_RESEARCH, MENU_DEV_WEAPON, MENU_DEV_ARMOR };
+                for (int i = 0; i < menuIds.Length; i++)
                 {
                     int enable = MENUSTATE_ENABLE;
                     if (((int[])ary1_.ElementAt(i)).Length == 0)
                     {
                         enable = MENUSTATE_DISABLE;
                     }
-                    AddMenu(typs[i], enable);
+                    AddMenu(menuIds[i], enable);
                 }
             }
             else if (type_ == TYPE_SYSTEM_MENU)/* コンビニ */
@@ -850,8 +850,7 @@ namespace form
             // 120 and y gains 40.
             if (view_.GetGameWidth() > 240 || view_.GetGameHeight() > 240)
             {
-                FormBase fb = formMan_.GetForm(0);
-                int id = fb.GetId();
+                int id = formMan_.GetForm(0).GetId();
                 if (id == 2 && IsMenu() && type_ != TYPE_SORT_MENU)
                 {
                 }
@@ -866,10 +865,10 @@ namespace form
                 }
             }
             // True when the platform property contains "Android 3".
-            bool rb4 = IApplication.GetProperty("Platform").IndexOf("Android 3") == -1 ? false : true;
+            bool android3 = IApplication.GetProperty("Platform").IndexOf("Android 3") != -1;
             bool side = IApplication.GetCurrentApp().IsSide();
             // Panels whose offset is 3 are raised by 3 px in side mode, except on that platform.
-            if (!rb4 && side && configData_[type_][2] == 3)
+            if (!android3 && side && configData_[type_][2] == 3)
             {
                 y -= 3;
             }
