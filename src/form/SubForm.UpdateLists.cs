@@ -94,23 +94,23 @@ namespace form
 		public void DrawResidentList(Graphics g, int[] win)
 		{
 			int kind = list2_[page_];
-			int sx = win[7] + 10;
-			int sy = GetBoxHeaderY(win[4]);
+			int sx = win[WNDRET_BOX_LEFT] + 10;
+			int sy = GetBoxHeaderY(win[WNDRET_BOX_TOP]);
 			DrawScroll(g, win, list1_.Length, SHOW_RESIDENTS_H, 0, 131072);
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString("名前", sx + 10, sy);
 			string[] heads = { "レベル", "勧誘", "攻撃/防御", "武器", "防具", "探索力", "費用" };
-			g.DrawString(heads[kind], win[5] - 10, sy, 4);
-			sy = win[4] + 7;
+			g.DrawString(heads[kind], win[WNDRET_BOX_RIGHT] - 10, sy, 4);
+			sy = win[WNDRET_BOX_TOP] + 7;
 			for (int i = scrollValue_; i < scrollValue_ + SHOW_RESIDENTS_H && i < list1_.Length; i++)
 			{
 				data.Character c = apdat_.characters_[list1_[i]];
 				if (select_ == i)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
-					g.FillRect(sx - 1, sy - 1, win[5] - 10 - sx + 1, 14);
+					g.FillRect(sx - 1, sy - 1, win[WNDRET_BOX_RIGHT] - 10 - sx + 1, 14);
 				}
-				GameView.AddTouch(g, 11, sx - 1, sy - 1, win[5] - 10 - sx + 1, 14, 131072 | i, TouchOption.Create(16));
+				GameView.AddTouch(g, 11, sx - 1, sy - 1, win[WNDRET_BOX_RIGHT] - 10 - sx + 1, 14, 131072 | i, TouchOption.Create(16));
 				if (selectList_ != null && selectList_[i])
 				{
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 255));
@@ -129,7 +129,7 @@ namespace form
 				}
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				g.DrawString(c.name_, sx + 10, sy);
-				g.DrawString(v, win[5] - 10, sy, 4);
+				g.DrawString(v, win[WNDRET_BOX_RIGHT] - 10, sy, 4);
 				if (select_ == i)
 				{
 					apdat_.resCom_.seb[1].Draw(g, sx - 10, sy + 6, apdat_.resCom_.img, -1);
@@ -144,7 +144,7 @@ namespace form
 		/// </summary>
 		public bool Update2()
 		{
-			if (type_ == 21 || type_ == TYPE_RESIDENTS_LVUP || type_ == TYPE_ALREADY_CANVASS ||
+			if (type_ == TYPE_RESIDENTS_LIST || type_ == TYPE_RESIDENTS_LVUP || type_ == TYPE_ALREADY_CANVASS ||
 				type_ == TYPE_YET_CANVAS || type_ == TYPE_EXPLORE_MEMBER)//住民の一覧
 			{
 				if (canvas_.CheckKeyRepeat(65536))
@@ -156,7 +156,7 @@ namespace form
 					page_ = (page_ + 1) % list2_.Length;
 				}
 				ScrollControl(list1_.Length, SHOW_RESIDENTS_H);
-				if (apdat_.IsPushSoftLabel(41))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_SORT))
 				{
 					// The sort menu sorts list1_ and the marks of this form in place.
 					SubForm sort = new SubForm(TYPE_SORT_MENU);
@@ -194,23 +194,23 @@ namespace form
 					else if (column != RESIDENTLIST_CANVASS)
 					{
 						// The details page through the same list, starting at this row.
-						SubForm info = new SubForm(type_ == TYPE_RESIDENTS_LVUP ? TYPE_RESIDENT_LVUP : 25);
+						SubForm info = new SubForm(type_ == TYPE_RESIDENTS_LVUP ? TYPE_RESIDENT_LVUP : TYPE_RESIDENT_INFO);
 						info.list1_ = list1_;
 						info.page_ = select_;
 						return Push(info);
 					}
 				}
-				if (type_ == TYPE_EXPLORE_MEMBER && apdat_.IsPushSoftLabel(1))
+				if (type_ == TYPE_EXPLORE_MEMBER && apdat_.IsPushSoftLabel(AppData.SOFT_KETTEI))
 				{
 					result_ = 0;
 					return Pop();
 				}
-				else if (apdat_.IsPushSoftLabel(3))
+				else if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					return Pop();
 				}
 			}
-			else if (type_ == 25 || type_ == TYPE_RESIDENT_LVUP || type_ == TYPE_CANVASS_RESIDENT)//住民の情報
+			else if (type_ == TYPE_RESIDENT_INFO || type_ == TYPE_RESIDENT_LVUP || type_ == TYPE_CANVASS_RESIDENT)//住民の情報
 			{
 				data.Character chara = apdat_.characters_[list1_[page_]];
 				if (dialog_ != null)
@@ -266,20 +266,20 @@ namespace form
 				}
 				if (canvas_.CheckKeyPulse(1048576))
 				{
-					if (type_ == 25 && select_ == 2)
+					if (type_ == TYPE_RESIDENT_INFO && select_ == 2)
 					{
 						SubForm skill = new SubForm(TYPE_SKILL);
 						skill.chara_ = chara;
 						return Push(skill);
 					}
-					else if (type_ == 25)
+					else if (type_ == TYPE_RESIDENT_INFO)
 					{
 						// Rows 0 and 1 are the weapon and the armor, item categories 3 and 4.
 						return OpenEquipWindow(select_ + 3, apdat_.SearchHuman(chara.id_));
 					}
 					else if (type_ == TYPE_RESIDENT_LVUP && !chara.CheckMaxLevel())
 					{
-						if (apdat_.save_.lngs[0] < chara.GetLevelUpCost())
+						if (apdat_.save_.lngs[AppData.SAVEL_MONEY] < chara.GetLevelUpCost())
 						{
 							return Push(MakeDialog("資金が足りません"));
 						}
@@ -291,7 +291,7 @@ namespace form
 					}
 					else if (type_ == TYPE_CANVASS_RESIDENT)
 					{
-						if (apdat_.save_.ints[19] < chara.inviteCulturePoint_)
+						if (apdat_.save_.ints[AppData.SAVEI_CULTURE_POINT] < chara.inviteCulturePoint_)
 						{
 							return Push(MakeDialog("研究ポイントが足りません"));
 						}
@@ -302,18 +302,18 @@ namespace form
 						return Push(dialog_);
 					}
 				}
-				else if (apdat_.IsPushSoftLabel(3))
+				else if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					return Pop();
 				}
 			}
-			else if (type_ == 26 || type_ == TYPE_PLANT_CHANGE || type_ == TYPE_EXPLORE_DESCENT)//装備・生産品・開始地点の選択
+			else if (type_ == TYPE_EQUIP || type_ == TYPE_PLANT_CHANGE || type_ == TYPE_EXPLORE_DESCENT)//装備・生産品・開始地点の選択
 			{
 				ScrollControl(list1_.Length, type_ == TYPE_EXPLORE_DESCENT ? SHOW_EXPLORE_DESCENT_LIST_H : SHOW_EQUIP_ITEM_H);
 				if (canvas_.CheckKeyPulse(1048576) && list1_.Length > 0)
 				{
 					int item = list1_[select_];
-					if (type_ == 26)
+					if (type_ == TYPE_EQUIP)
 					{
 						// A worn item goes back to the stock and a newly worn one leaves it, so
 						// touching the worn item takes it off.
@@ -352,7 +352,7 @@ namespace form
 					result_ = 0;
 					return Pop();
 				}
-				else if (apdat_.IsPushSoftLabel(3))
+				else if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					return Pop();
 				}
@@ -373,10 +373,10 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 20 || type_ == 28)//所持品・開発
+			else if (type_ == TYPE_INVENTORY || type_ == TYPE_DEVELOP_LIST)//所持品・開発
 			{
 				int[] items = (int[])ary1_.ElementAt(page_);
-				bool close = apdat_.IsPushSoftLabel(3);
+				bool close = apdat_.IsPushSoftLabel(AppData.SOFT_MODORU);
 				if (dialog_ != null)
 				{
 					if (dialog_.result_ == 0)
@@ -384,8 +384,8 @@ namespace form
 						data.ItemData item = apdat_.itemData_[items[select_]];
 						apdat_.SubMoney(item.GetDevelopCost());
 						apdat_.AddReport(1, 5, item.GetDevelopCost());
-						apdat_.save_.ints[20] = item.id_;
-						apdat_.save_.ints[21] = 0;
+						apdat_.save_.ints[AppData.SAVEI_DEVELOP_ITEM] = item.id_;
+						apdat_.save_.ints[AppData.SAVEI_DEVELOP_TIME] = 0;
 						close = true;
 					}
 					dialog_ = null;
@@ -405,11 +405,11 @@ namespace form
 					scrollValue_ = 0;
 					return true;
 				}
-				ScrollControl(items.Length, type_ == 20 ? SHOW_INVENT_ITEM_H : SHOW_DEVELOP_ITEM_H);
-				if (type_ == 28 && canvas_.CheckKeyPulse(1048576) && select_ < items.Length)
+				ScrollControl(items.Length, type_ == TYPE_INVENTORY ? SHOW_INVENT_ITEM_H : SHOW_DEVELOP_ITEM_H);
+				if (type_ == TYPE_DEVELOP_LIST && canvas_.CheckKeyPulse(1048576) && select_ < items.Length)
 				{
 					data.ItemData item = apdat_.itemData_[items[select_]];
-					if (apdat_.save_.lngs[0] < item.GetDevelopCost())
+					if (apdat_.save_.lngs[AppData.SAVEL_MONEY] < item.GetDevelopCost())
 					{
 						return Push(MakeDialog("資金が足りません"));
 					}
@@ -419,7 +419,7 @@ namespace form
 				if (close)
 				{
 					// The rows shown lose their new marks when the list closes.
-					for (int i = 0; type_ == 28 && i < list3_.Length; i++)
+					for (int i = 0; type_ == TYPE_DEVELOP_LIST && i < list3_.Length; i++)
 					{
 						if (list3_[i] == 1)
 						{
@@ -477,7 +477,7 @@ namespace form
 				{
 					select_ = (select_ + 1) % (3 - first);
 				}
-				if (apdat_.IsPushSoftLabel(43))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_INIT))
 				{
 					list2_ = new int[0];
 				}
@@ -547,7 +547,7 @@ namespace form
 					result_ = 0;
 					return Pop();
 				}
-				else if (apdat_.IsPushSoftLabel(3))
+				else if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					return Pop();
 				}
@@ -575,7 +575,7 @@ namespace form
 				{
 					scrollValue_ = AppData.Clamp(scrollValue_ + 1, 0, AppData.ClampMin(ary1_.Size() - SHOW_UPKEEP_H, 0));
 				}
-				if (apdat_.IsPushSoftLabel(3))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					return Pop();
 				}
