@@ -132,7 +132,7 @@ namespace form
 				g.DrawString(v, win[WNDRET_BOX_RIGHT] - 10, sy, 4);
 				if (select_ == i)
 				{
-					apdat_.resCom_.seb[1].Draw(g, sx - 10, sy + 6, apdat_.resCom_.img, -1);
+					apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_R].Draw(g, sx - 10, sy + 6, apdat_.resCom_.img, -1);
 				}
 				sy += 16;
 			}
