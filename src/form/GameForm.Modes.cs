@@ -112,7 +112,7 @@ public partial class GameForm : MyFormBase {
 				// The bar is 20 pixels wide at full HP, on the gauge frame the map uses.
 				Human h = (Human)apdat_.humans_.ElementAt(o[GOBJP_ID]);
 				int max = h.GetCharacter().GetHP();
-				apdat_.resGame_.DrawSeb(g, x - 12, y + 2, 22);
+				apdat_.resGame_.DrawSeb(g, x - 12, y + 2, AppData.RESGAME_SEB_BAR);
 				g.SetColor(Graphics.GetColorOfRGB(27, 255, 115));
 				g.FillRect(x - 10, y + 4, max > 0 ? AppData.Clamp(h.hp_, 0, max) * 20 / max : 0, 2);
 				continue;
@@ -130,7 +130,7 @@ public partial class GameForm : MyFormBase {
 	}
 
 	public int[] GetCurCellLocation() {
-		int[] c = apdat_.GetCellLocation(apdat_.save_.ints[14], apdat_.save_.ints[15]);
+		int[] c = apdat_.GetCellLocation(apdat_.save_.ints[AppData.SAVEI_CURSOR_X], apdat_.save_.ints[AppData.SAVEI_CURSOR_Y]);
 		getCurCellLocation_tmp[0] = c[0];
 		getCurCellLocation_tmp[1] = c[1];
 		return getCurCellLocation_tmp;
@@ -196,8 +196,8 @@ public partial class GameForm : MyFormBase {
 	public void StartCatch(MapChip target) {
 		catchHuman_ = null;
 		catchMapChip_ = target;
-		catchStartCursorX_ = apdat_.save_.ints[14];
-		catchStartCursorY_ = apdat_.save_.ints[15];
+		catchStartCursorX_ = apdat_.save_.ints[AppData.SAVEI_CURSOR_X];
+		catchStartCursorY_ = apdat_.save_.ints[AppData.SAVEI_CURSOR_Y];
 		catchFrame_ = 0;
 		ChangeState(STATE_CATCH);
 	}
@@ -227,7 +227,7 @@ public partial class GameForm : MyFormBase {
 					buildDownX_ = x;
 					buildDownY_ = y;
 					if (build) {
-						SetCursor(apdat_.save_.ints[14] - dx, apdat_.save_.ints[15] - dy);
+						SetCursor(apdat_.save_.ints[AppData.SAVEI_CURSOR_X] - dx, apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] - dy);
 						touchCameraSpeed_.Set(-dx, 0f, -dy);
 					} else {
 						SetCameraPosition(camX_ + dx, camY_ + dy);
@@ -238,8 +238,8 @@ public partial class GameForm : MyFormBase {
 				SetCursor(camX_ + x * 100 / scale_, camY_ + (y - VIEW_Y) * 100 / scale_);
 				focus_ = null;
 				// A tap on an exploring resident selects it, as moving the cursor onto it does.
-				int cx = apdat_.save_.ints[AppData.SAVE_INT.CURSOR_X];
-				int cy = apdat_.save_.ints[AppData.SAVE_INT.CURSOR_Y];
+				int cx = apdat_.save_.ints[AppData.SAVEI_CURSOR_X];
+				int cy = apdat_.save_.ints[AppData.SAVEI_CURSOR_Y];
 				for (int i = 0; i < apdat_.humans_.Size() && focus_ == null; i++) {
 					Human human = (Human)apdat_.humans_.ElementAt(i);
 					if (human.Visible() && human.GetCharacter().state_ == AppData.EXPLORER_STATE.EXPLORING &&
@@ -352,7 +352,7 @@ public partial class GameForm : MyFormBase {
 	/// <summary>
 	/// State 2: a chip may go when its model has flag 32 and its removal terms pass, on a
 	/// cleared block and joined land; exploring targets (flag 1048576) never, forests (flag
-	/// 8388608) only once 『森林の伐採』 (item 92) is known. The reasons are drawn in _draw.
+	/// 8388608) only once 『森林の伐採』 (ITEM_FOREST_CUT) is known. The reasons are drawn in _draw.
 	/// </summary>
 	public bool DestructMode() {
 		buildRoadStartX_ = -1;
@@ -366,7 +366,7 @@ public partial class GameForm : MyFormBase {
 				ChipModel model = chip.GetModel();
 				buildPermissions_[y][x] = model != null && map.GetBlockInfo(x, y) == 2 && model.Check(32)
 					&& (model.removalTermScript_.Length == 0 || apdat_.CheckTermScript(model.removalTermScript_))
-					&& map.findMapChips_[y][x] && !chip.Check(1048576) && !(chip.Check(8388608) && !apdat_.findItems_[92]);
+					&& map.findMapChips_[y][x] && !chip.Check(1048576) && !(chip.Check(8388608) && !apdat_.findItems_[AppData.ITEM_FOREST_CUT]);
 			}
 		}
 		ChangeState(STATE_DESTRUCT);
@@ -600,7 +600,7 @@ public partial class GameForm : MyFormBase {
 			apdat_.soldiers_.AddElement(soldier);
 			apdat_.humans_.AddElement(soldier);
 		}
-		int sets = battleField_.Check(1) ? apdat_.save_.ints[34] + 1 : 1;
+		int sets = battleField_.Check(1) ? apdat_.save_.ints[AppData.SAVEI_INFINITY_LEVEL] + 1 : 1;
 		for (int n = 0; n < sets * battleField_.enemies_.Length; n++) {
 			Human enemy = new Human(1, battleField_.enemies_[n % battleField_.enemies_.Length]);
 			apdat_.enemies_.AddElement(enemy);
@@ -705,7 +705,7 @@ public partial class GameForm : MyFormBase {
 				}
 			}
 		}
-		string arg = battleTeam_.GetExploreData().GetPlaceName() + "\t" + apdat_.characters_[battleTeam_.leader_].name_ + "\t" + apdat_.save_.strs[0];
+		string arg = battleTeam_.GetExploreData().GetPlaceName() + "\t" + apdat_.characters_[battleTeam_.leader_].name_ + "\t" + apdat_.save_.strs[AppData.SAVES_NAME];
 		apdat_.scriptArgExploreEvent_ = battleExplore_;
 		apdat_.scriptArgIsExplore_ = 1;
 		if (win) {
@@ -720,8 +720,8 @@ public partial class GameForm : MyFormBase {
 		}
 		apdat_.scriptArgIsExplore_ = 0;
 		if (win && explore.parent_.Check(ExploreData.FLAG_INFINITY)) {
-			apdat_.save_.ints[34]++;
-			dialog_ = SubForm.MakeDialog(bririlin.unity.util.StringUtil.Replace(LT("<0>階に進みますか？"), "<0>", JString.ValueOf(apdat_.save_.ints[34] + 1)), "はい\tいいえ");
+			apdat_.save_.ints[AppData.SAVEI_INFINITY_LEVEL]++;
+			dialog_ = SubForm.MakeDialog(bririlin.unity.util.StringUtil.Replace(LT("<0>階に進みますか？"), "<0>", JString.ValueOf(apdat_.save_.ints[AppData.SAVEI_INFINITY_LEVEL] + 1)), "はい\tいいえ");
 			dialog_.dialogId_ = DLGID_INFINITY_CONTINUE;
 			Push(dialog_);
 			return;
@@ -837,13 +837,13 @@ public partial class GameForm : MyFormBase {
 				if (ready || team.time_ >= 21600) {
 					team.mode_ = planet ? DispatchTeam.MODE_GO : DispatchTeam.MODE_EXEC;
 					team.time_ = 0;
-					apdat_.save_.ints[10] = planet ? AppData.ROCKETMODE_EXEC : AppData.ROCKETMODE_NONE;
+					apdat_.save_.ints[AppData.SAVEI_ROCKET_MODE] = planet ? AppData.ROCKETMODE_EXEC : AppData.ROCKETMODE_NONE;
 				}
 			} else if (team.mode_ == DispatchTeam.MODE_GO) {
 				if (team.time_ >= 21600) {
 					team.mode_ = DispatchTeam.MODE_EXEC;
 					team.time_ = 0;
-					apdat_.save_.ints[10] = AppData.ROCKETMODE_NONE;
+					apdat_.save_.ints[AppData.SAVEI_ROCKET_MODE] = AppData.ROCKETMODE_NONE;
 				}
 			} else if (team.mode_ == DispatchTeam.MODE_EXEC) {
 				if (team.exploreState_ == DispatchTeam.ESTATE_EVENT) {
@@ -893,11 +893,11 @@ public partial class GameForm : MyFormBase {
 				}
 			} else if (team.mode_ == DispatchTeam.MODE_RETURN) {
 				if (planet) {
-					apdat_.save_.ints[10] = AppData.ROCKETMODE_EXEC;
+					apdat_.save_.ints[AppData.SAVEI_ROCKET_MODE] = AppData.ROCKETMODE_EXEC;
 					if (team.time_ < 21600) {
 						continue;
 					}
-					apdat_.save_.ints[10] = AppData.ROCKETMODE_NONE;
+					apdat_.save_.ints[AppData.SAVEI_ROCKET_MODE] = AppData.ROCKETMODE_NONE;
 				}
 				bool home = true;
 				for (int j = 0; j < team.member_.Size(); j++) {
@@ -936,7 +936,7 @@ public partial class GameForm : MyFormBase {
 			cost += apdat_.characters_[((JInteger)team.member_.ElementAt(i)).IntValue()].GetExploreCost();
 		}
 		string place = team.GetExploreData().GetPlaceName();
-		if (apdat_.save_.lngs[0] < cost) {
+		if (apdat_.save_.lngs[AppData.SAVEL_MONEY] < cost) {
 			apdat_.ExecEvent(AppData.EVENT_EXPLORE_CONTINUE_ASK_NG, place);
 			team.ReturnHome();
 			return;
