@@ -207,10 +207,10 @@ public partial class GameForm : MyFormBase {
 	/// (in the build states the cursor) with flick momentum; a tap presses select at the point.
 	/// </summary>
 	public override bool OnTouchEvent(TouchEvent e) {
-		if (e.component.id == 17 && (state_ == 0 || state_ == 1 || state_ == 2 || state_ == 4)) {
+		if (e.component.id == 17 && (state_ == STATE_MAIN || state_ == STATE_BUILD || state_ == STATE_DESTRUCT || state_ == STATE_BUILD_ROAD)) {
 			int x = view_.lastTouchX;
 			int y = view_.lastTouchY;
-			bool build = state_ != 0;
+			bool build = state_ != STATE_MAIN;
 			touchSkip_ = true;
 			if (e.type == TouchEvent.DOWN) {
 				buildDownX_ = x;
@@ -255,7 +255,7 @@ public partial class GameForm : MyFormBase {
 		}
 		// The formation grid (area 27, states 6 and 7): a tap selects a cell, a second tap presses
 		// select; a drag from a fighter enters state 7 and letting go on a cell swaps the two.
-		if (e.component.id == 27 && (state_ == 6 || state_ == 7)) {
+		if (e.component.id == 27 && (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE)) {
 			int cell = -1;
 			for (int y = 0; y < ranksEdit_.Length; y++) {
 				for (int x = 0; x < ranksEdit_[y].Length; x++) {
@@ -298,10 +298,10 @@ public partial class GameForm : MyFormBase {
 		switch ((int)(type & 0xFFFF0000L)) {
 		case 0x20000:
 			// The cell or command the formation has selected, the enemy in state 8.
-			if (state_ == 6 || state_ == 7) {
+			if (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE) {
 				return ranksEditY_ << 8 | (ranksEditY_ < ranksEdit_.Length ? ranksEditX_ : ranksCmd_);
 			}
-			if (state_ == 8) {
+			if (state_ == STATE_RANKS_ENEMY) {
 				return ranksEnemyY_ << 8 | ranksEnemyX_;
 			}
 			return select_;
