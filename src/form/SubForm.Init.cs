@@ -286,7 +286,7 @@ namespace form
                 // This second ResourceManager replaces the one built just before it. Only the one
                 // with the image and sound info files is loaded.
                 resEvents_[0] = new ResourceManager("img3.inf", "seb3.inf", null, null, null, null, null);
-                resEvents_[0].Load(RecordStore.ReadRecord(1, 3), 3);
+                resEvents_[0].Load(RecordStore.ReadRecord(1, AppData.RSRES_EVENT), 3);
                 eventAnim_ = new int[1];
             }
             if (type_ == TYPE_BUILD)
@@ -476,7 +476,7 @@ namespace form
             else if (type_ == TYPE_TRAINING)
             {
                 resTraining_ = new ResourceManager(null, null, null, null, null, null, null);
-                resTraining_.Load(RecordStore.ReadRecord(1, 10), 3);
+                resTraining_.Load(RecordStore.ReadRecord(1, AppData.RSRES_TRAINING), 3);
             }
             else if (type_ == TYPE_INVENTORY)
             {
@@ -628,17 +628,17 @@ namespace form
                 int[] members = null;
                 if (planet_ != null)
                 {
-                    explore_ = apdat_.SearchExploreData(0, planet_.id_);
+                    explore_ = apdat_.SearchExploreData(ExploreData.TYPE_PLANET, planet_.id_);
                     members = apdat_.explorePlanetMember_;
                 }
                 if (mapchip_ != null)
                 {
-                    explore_ = apdat_.SearchExploreData(2, mapchip_.GetModelId());
+                    explore_ = apdat_.SearchExploreData(ExploreData.TYPE_MAPCHIP, mapchip_.GetModelId());
                     members = apdat_.exploreMapChipMember_;
                 }
                 if (block_ != null)
                 {
-                    explore_ = apdat_.SearchExploreData(1, block_[0], block_[1]);
+                    explore_ = apdat_.SearchExploreData(ExploreData.TYPE_BLOCK, block_[0], block_[1]);
                     members = apdat_.exploreBlockMember_;
                 }
                 // The list starts with -1 and then holds explorable children. These are
