@@ -448,7 +448,7 @@ namespace form
 			{
 				// With a start point to choose (a planet explored before), the commands are start
 				// point, members and departure; else members and departure.
-				int first = explore_.type_ == 0 && explore_.exploreProgress_ > 0 ? 0 : 1;
+				int first = explore_.type_ == data.ExploreData.TYPE_PLANET && explore_.exploreProgress_ > 0 ? 0 : 1;
 				if (dialog_ != null)
 				{
 					if (dialog_.result_ == 0 && dialog_.type_ == TYPE_EXPLORE_DESCENT)
