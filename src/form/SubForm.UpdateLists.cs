@@ -164,7 +164,7 @@ namespace form
 					sort.selectList_ = selectList_;
 					return Push(sort);
 				}
-				if (canvas_.CheckKeyPulse(1048576) && list1_.Length > 0)
+				if (canvas_.CheckKeyPulse(KeyCode.EXEC) && list1_.Length > 0)
 				{
 					int column = list2_[page_];
 					if (type_ == TYPE_EXPLORE_MEMBER)
@@ -264,7 +264,7 @@ namespace form
 				{
 					select_ = (select_ + 1) % 3;
 				}
-				if (canvas_.CheckKeyPulse(1048576))
+				if (canvas_.CheckKeyPulse(KeyCode.EXEC))
 				{
 					if (type_ == TYPE_RESIDENT_INFO && select_ == 2)
 					{
@@ -310,7 +310,7 @@ namespace form
 			else if (type_ == TYPE_EQUIP || type_ == TYPE_PLANT_CHANGE || type_ == TYPE_EXPLORE_DESCENT)//装備・生産品・開始地点の選択
 			{
 				ScrollControl(list1_.Length, type_ == TYPE_EXPLORE_DESCENT ? SHOW_EXPLORE_DESCENT_LIST_H : SHOW_EQUIP_ITEM_H);
-				if (canvas_.CheckKeyPulse(1048576) && list1_.Length > 0)
+				if (canvas_.CheckKeyPulse(KeyCode.EXEC) && list1_.Length > 0)
 				{
 					int item = list1_[select_];
 					if (type_ == TYPE_EQUIP)
@@ -363,12 +363,12 @@ namespace form
 				// once); "了解" closes it from the fifth frame of the result.
 				frame_++;
 				if (trainingMode_ == TRAININGMODE_READY && frame_ >= 10 ||
-					trainingMode_ == TRAININGMODE_EXEC && (frame_ >= 60 || canvas_.CheckKeyPulse(1048576)))
+					trainingMode_ == TRAININGMODE_EXEC && (frame_ >= 60 || canvas_.CheckKeyPulse(KeyCode.EXEC)))
 				{
 					trainingMode_++;
 					frame_ = 0;
 				}
-				else if (trainingMode_ == TRAININGMODE_FINISH && frame_ >= 5 && canvas_.CheckKeyPulse(1048576))
+				else if (trainingMode_ == TRAININGMODE_FINISH && frame_ >= 5 && canvas_.CheckKeyPulse(KeyCode.EXEC))
 				{
 					return Pop();
 				}
@@ -406,7 +406,7 @@ namespace form
 					return true;
 				}
 				ScrollControl(items.Length, type_ == TYPE_INVENTORY ? SHOW_INVENT_ITEM_H : SHOW_DEVELOP_ITEM_H);
-				if (type_ == TYPE_DEVELOP_LIST && canvas_.CheckKeyPulse(1048576) && select_ < items.Length)
+				if (type_ == TYPE_DEVELOP_LIST && canvas_.CheckKeyPulse(KeyCode.EXEC) && select_ < items.Length)
 				{
 					data.ItemData item = apdat_.itemData_[items[select_]];
 					if (apdat_.save_.lngs[AppData.SAVEL_MONEY] < item.GetDevelopCost())
@@ -434,7 +434,7 @@ namespace form
 				// Page 0 is the loot, then one page a recipe (ary2_); a press turns the page and the
 				// last one closes.
 				frame_++;
-				if (canvas_.CheckKeyPulse(1048576))
+				if (canvas_.CheckKeyPulse(KeyCode.EXEC))
 				{
 					page_++;
 					frame_ = 0;
@@ -481,7 +481,7 @@ namespace form
 				{
 					list2_ = new int[0];
 				}
-				if (canvas_.CheckKeyPulse(1048576))
+				if (canvas_.CheckKeyPulse(KeyCode.EXEC))
 				{
 					int command = select_ + first;
 					if (command == 0)
@@ -554,7 +554,7 @@ namespace form
 			}
 			else if (type_ == TYPE_PLANET_INFO || type_ == TYPE_REPORT || type_ == TYPE_UPKEEP)//惑星情報・収支報告・維持費
 			{
-				if (type_ == TYPE_PLANET_INFO && canvas_.CheckKeyPulse(1048576))
+				if (type_ == TYPE_PLANET_INFO && canvas_.CheckKeyPulse(KeyCode.EXEC))
 				{
 					// The upkeep row is the one with the cursor.
 					return Push(new SubForm(TYPE_UPKEEP));
@@ -563,7 +563,7 @@ namespace form
 				{
 					page_ = (page_ + 2) % 3;
 				}
-				if (type_ == TYPE_REPORT && (canvas_.CheckKeyRepeat(262144) || canvas_.CheckKeyPulse(1048576)))
+				if (type_ == TYPE_REPORT && (canvas_.CheckKeyRepeat(262144) || canvas_.CheckKeyPulse(KeyCode.EXEC)))
 				{
 					page_ = (page_ + 1) % 3;
 				}
