@@ -451,19 +451,19 @@ namespace form
 		/// <summary>
 		/// Every constructor sets untilActiveHide_ to true, so a new form starts out with it on.
 		/// </summary>
-		public SubForm() : base(4)
+		public SubForm() : base(AppData.FORMID_SUB)
 		{
 			untilActiveHide_ = true;
 		}
 
-		public SubForm(int type) : base(4)
+		public SubForm(int type) : base(AppData.FORMID_SUB)
 		{
 			type_ = type;
 			select_ = 0;
 			untilActiveHide_ = true;
 		}
 
-		public SubForm(int type, int x, int y) : base(4)
+		public SubForm(int type, int x, int y) : base(AppData.FORMID_SUB)
 		{
 			type_ = type;
 			x_ = x;
