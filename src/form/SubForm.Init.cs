@@ -851,10 +851,10 @@ namespace form
             if (view_.GetGameWidth() > 240 || view_.GetGameHeight() > 240)
             {
                 int id = formMan_.GetForm(0).GetId();
-                if (id == 2 && IsMenu() && type_ != TYPE_SORT_MENU)
+                if (id == AppData.FORMID_GAME && IsMenu() && type_ != TYPE_SORT_MENU)
                 {
                 }
-                else if (id == 1 && view_.GetGameHeight() > 240)
+                else if (id == AppData.FORMID_TITLE && view_.GetGameHeight() > 240)
                 {
                     y += 40;
                 }
