@@ -224,7 +224,7 @@ namespace form
 						SubForm training = new SubForm(TYPE_TRAINING);
 						training.value1_ = chara.GetSkill();
 						apdat_.SubMoney(cost);
-						apdat_.AddReport(1, 4, cost);
+						apdat_.AddReport(AppData.REPORTTYPE_OUT, AppData.REPORT_EXPENSES, cost);
 						chara.level_++;
 						training.value2_ = chara.GetSkill();
 						training.trainingUpStatus_ = new int[] { chara.GetHP() - before[0], chara.GetFightingPower() - before[1],
@@ -383,7 +383,7 @@ namespace form
 					{
 						data.ItemData item = apdat_.itemData_[items[select_]];
 						apdat_.SubMoney(item.GetDevelopCost());
-						apdat_.AddReport(1, 5, item.GetDevelopCost());
+						apdat_.AddReport(AppData.REPORTTYPE_OUT, AppData.REPORT_DEVELOP, item.GetDevelopCost());
 						apdat_.save_.ints[AppData.SAVEI_DEVELOP_ITEM] = item.id_;
 						apdat_.save_.ints[AppData.SAVEI_DEVELOP_TIME] = 0;
 						close = true;
