@@ -233,10 +233,10 @@ public partial class GameForm : MyFormBase {
 		base.Init();
 		canvas_.DecideKeyState();
 		scale_ = 100;
-		pinchScaleValue_ = BATTLE_OFS_X;
+		pinchScaleValue_ = 120;
 		menu_ = new SubForm(2, 5, 25);
-		// The cursor position is restored from save ints 14 and 15.
-		SetCursor(apdat_.save_.ints[GOBJTYPE_CHARA], apdat_.save_.ints[15]);
+		// The cursor position is restored from the save.
+		SetCursor(apdat_.save_.ints[AppData.SAVEI_CURSOR_X], apdat_.save_.ints[AppData.SAVEI_CURSOR_Y]);
 		ChangeState(STATE_MAIN);
 		// This is one extra 20-pixel cell to cover partly visible chips: (240+20)/20 = 13 and
 		// (216+20)/20 = 11.
@@ -249,7 +249,7 @@ public partial class GameForm : MyFormBase {
 		// -1 means no node has been calculated yet.
 		nodeCalcX_ = -1;
 		nodeCalcY_ = -1;
-		app_.SetOrientation(apdat_.sysSave_.ints[18]);
+		app_.SetOrientation(apdat_.sysSave_.ints[AppData.SYSSAVEI_SCREEN_ORIENTATION]);
 
 		// The old offscreen is disposed first so that calling Init again does not keep a second
 		// one alive.
@@ -275,9 +275,9 @@ public partial class GameForm : MyFormBase {
 	public bool StaticRender(Graphics g, Offscreen offscreen) {
 		MeshManager mm = g.GetMeshManager();
 		mm.SetDepth(-100000, false);
-		// When save int 40 is 1, the backdrop fill and tiles are skipped and only map chips are
+		// When SAVEI_QUALITY2 is 1, the backdrop fill and tiles are skipped and only map chips are
 		// drawn.
-		bool darkflag = apdat_.save_.ints[40] == 1;
+		bool darkflag = apdat_.save_.ints[AppData.SAVEI_QUALITY2] == 1;
 		if (!darkflag) {
 			g.SetColor(Graphics.GetColorOfRGB(22, 22, 43));
 			g.FillRect(0, 0, VIEW_W, VIEW_H);
@@ -285,7 +285,7 @@ public partial class GameForm : MyFormBase {
 			x = AppData.ClampMax(x, 0);
 			y = AppData.ClampMax(y, 0);
 			// Columns step 240 pixels to the right.
-			for (; x < VIEW_W + 1200; x += AROUNDWND_WIDTH) {
+			for (; x < VIEW_W + 1200; x += 240) {
 				if (x > 0 + VIEW_W * 5) {
 					continue;
 				}
@@ -293,11 +293,9 @@ public partial class GameForm : MyFormBase {
 				if (x + 720 < 0) {
 					continue;
 				}
-				int humanLayer = GOBJTYPE_HUMAN_LAYER;
-				int shadow = GOBJTYPE_SHADOW;
-				g.DrawScaledImage(apdat_.resGame_.img[humanLayer], x, y, 240, 480, 0, 0, BATTLE_OFS_X, AROUNDWND_WIDTH);
+				g.DrawScaledImage(apdat_.resGame_.img[11], x, y, 240, 480, 0, 0, 120, 240);
 				// The second image is drawn 480 pixels below the first in the same column.
-				g.DrawScaledImage(apdat_.resGame_.img[shadow], x, y + 480, 240, 480, 0, 0, BATTLE_OFS_X, AROUNDWND_WIDTH);
+				g.DrawScaledImage(apdat_.resGame_.img[12], x, y + 480, 240, 480, 0, 0, 120, 240);
 			}
 		}
 		// The map is drawn at the negated offset, so raising offX or offY scrolls the layer left
