@@ -215,7 +215,7 @@ namespace form
 									// The depth key is the screen y plus a constant, so lower
 									// chips on screen sort in front. yi * 100 + xi is the id,
 									// which assumes a map narrower than 100 cells.
-									InsertGameObject (2, yi * 100 + xi, y + GOBJTYPE_BULLET, model.seb_, no, x, y);
+									InsertGameObject (2, yi * 100 + xi, y + 10, model.seb_, no, x, y);
 								}
 							} else if (model != null) {
 								Seb cs = GetChipSeb (model);
@@ -241,16 +241,16 @@ namespace form
 											// Subtracting model.depth_ and small offsets from the
 											// key puts these layers behind the main sprite in a
 											// set order: -3, then -2, -1 and 0.
-											InsertGameObject (5, yi * 100 + xi, y + GOBJTYPE_BULLET - model.depth_ - 3, model.seb_, 0, x, y);
+											InsertGameObject (5, yi * 100 + xi, y + 10 - model.depth_ - 3, model.seb_, 0, x, y);
 										}
 										if (c.Check (4096) && c.GetFrame () > 0) {
-											InsertGameObject (2, yi * 100 + xi, y + GOBJTYPE_BULLET - model.depth_ - 2, model.seb_, 1, x, y);
-											InsertGameObject (2, yi * 100 + xi, y + GOBJTYPE_BULLET - model.depth_, model.seb_, 2, x, y);
+											InsertGameObject (2, yi * 100 + xi, y + 10 - model.depth_ - 2, model.seb_, 1, x, y);
+											InsertGameObject (2, yi * 100 + xi, y + 10 - model.depth_, model.seb_, 2, x, y);
 											if (c.GetFrame () >= 3) {
-												InsertGameObject (2, yi * 100 + xi, y + GOBJTYPE_BULLET - model.depth_ - 1, model.seb_, c.GetFrame (), x, y);
+												InsertGameObject (2, yi * 100 + xi, y + 10 - model.depth_ - 1, model.seb_, c.GetFrame (), x, y);
 											}
 										} else {
-											InsertGameObject (2, yi * 100 + xi, y + GOBJTYPE_BULLET - model.depth_, model.seb_, c.GetFrame (), x, y);
+											InsertGameObject (2, yi * 100 + xi, y + 10 - model.depth_, model.seb_, c.GetFrame (), x, y);
 										}
 									}
 									
@@ -293,7 +293,7 @@ namespace form
 								}
 							}
 						
-							errLine_ = GOBJTYPE_BULLET;
+							errLine_ = 10;
 							
 							//地面アイコンの情報
 							if (cur != null && !sceneMode_) {
@@ -311,40 +311,40 @@ namespace form
 								if (focus != null) {
 									if (focus.Check (4227072)) {
 										if (cur != c && cur.CheckPass (c.xi_, c.yi_)) {
-											InsertGameObject (3, yi * 100 + xi, y + GOBJTYPE_BULLET + 1, GOBJTYPE_CHARA, 0, x, y);
+											InsertGameObject (3, yi * 100 + xi, y + 10 + 1, AppData.RESGAME_SEB_MOVE_RANGE, 0, x, y);
 										}
 										bool x2f = focus.Check (32768) && c.Check (131072);
 										if (!x2f) {
 											x2f = focus.Check (4194304) && c.Check (50595968);
 										}
 										if (x2f && cur.CheckNeighborPass (c.xi_, c.yi_)) {
-											InsertGameObject (3, yi * 100 + xi, y + GOBJTYPE_BULLET + 1, 1, 0, x, y);
+											InsertGameObject (3, yi * 100 + xi, y + 10 + 1, 1, 0, x, y);
 										}
 									} else if (focus.Check (50595968)) {
 										if (cur != c && cur.CheckPass (c.xi_, c.yi_)) {
-											InsertGameObject (3, yi * 100 + xi, y + GOBJTYPE_BULLET + 1, GOBJTYPE_CHARA, 0, x, y);
+											InsertGameObject (3, yi * 100 + xi, y + 10 + 1, AppData.RESGAME_SEB_MOVE_RANGE, 0, x, y);
 										}
 										bool x2f = focus.Check (2048) && c.Check (4194304);
 										if (!x2f) {
 											x2f = focus.Check (50593920) && c.Check (4227072);
 										}
 										if (x2f && cur.CheckNeighborPass (c.xi_, c.yi_)) {
-											InsertGameObject (3, yi * 100 + xi, y + GOBJTYPE_BULLET + 1, 1, 0, x, y);
+											InsertGameObject (3, yi * 100 + xi, y + 10 + 1, 1, 0, x, y);
 										}
 									}
 								}
 							}
 							
-							errLine_ = GOBJTYPE_HUMAN_LAYER;
+							errLine_ = 11;
 						}
 					
-						errLine_ = GOBJTYPE_SHADOW;
+						errLine_ = 12;
 						
 						for (int i = 0; i < apdat_.containers_.Size (); i++) {
 							int[] c = ( int[] )apdat_.containers_.ElementAt (i);
 							int x = c [0] / 10000 + offX;
 							int y = (c [1] - c [2]) / 10000 + offY;
-							int z = c [1] / 10000 + offY + GOBJTYPE_BULLET;
+							int z = c [1] / 10000 + offY + 10;
 							int sek = apdat_.chipModels_ [149].seb_;
 							int[] r = apdat_.GetBRectSeb (apdat_.resChip_.seb [sek], x, y, 3);
 							if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
@@ -352,7 +352,7 @@ namespace form
 							}
 						}
 					
-						errLine_ = GOBJTYPE_BLOCKRESEARCH;
+						errLine_ = 13;
 						
 						//人間
 						for (int i = 0; i < apdat_.humans_.Size (); i++) {
@@ -387,16 +387,16 @@ namespace form
 								int[] cellXy = apdat_.GetCellLocation (( int )h.x_, ( int )h.y_);
 								cellXy = apdat_.GetCellCenter (cellXy [0], cellXy [1]);
 								
-								if (h.type_ != 5 && h.state_ != GOBJTYPE_BULLET
-									    && h.state_ != GOBJTYPE_BLOCKRESEARCH && normalMode) {
+								if (h.type_ != 5 && h.state_ != 10
+									    && h.state_ != 13 && normalMode) {
 									// hideCount_ grows only over consecutive hidden frames and is
 									// reset to 0 above. The hidden marker waits until more than
 									// two such frames, so brief hiding does not flicker.
 									h.hideCount_ = oldHideCount + 1;
 									
-									if (h.hideCount_ > 2 && bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, cellXy [0] + offX, cellXy [1] + offY - 7, GOBJTYPE_SHADOW, GOBJTYPE_SHADOW)) {
+									if (h.hideCount_ > 2 && bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, cellXy [0] + offX, cellXy [1] + offY - 7, 12, 12)) {
 										Character cha = h.GetCharacter ();
-										InsertGameObject (8, i, cellXy [1] + offY + 20 + GOBJTYPE_BULLET,
+										InsertGameObject (8, i, cellXy [1] + offY + 20 + 10,
 											cha.GetDefaultMotionSeb (9), 0,
 											cellXy [0] + offX, cellXy [1] + offY - 7);
 									}
@@ -406,7 +406,7 @@ namespace form
 									int drawCapturedGageX = cellXy [0] + offX;
 									// The gauge shifts by 1 pixel every 8 frames of
 									// homeStayFrame_, so it bobs up and down.
-									int drawCapturedGageY = cellXy [1] + offY - GOBJTYPE_SHADOW - h.homeStayFrame_ / 8 % 2 * 1;
+									int drawCapturedGageY = cellXy [1] + offY - 12 - h.homeStayFrame_ / 8 % 2 * 1;
 									int[] rr2 = apdat_.GetBRectSeb (apdat_.resGame_.seb [21], drawCapturedGageX, drawCapturedGageY, 0);
 									
 									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, rr2 [0], rr2 [1], rr2 [2], rr2 [3])) {
@@ -425,7 +425,7 @@ namespace form
 							}
 						}
 						
-						errLine_ = GOBJTYPE_CHARA;
+						errLine_ = 14;
 						
 						//未帰還惑星
 						for (int i = 0; i < apdat_.planetData_.Length; i++) {
@@ -444,7 +444,7 @@ namespace form
 							MapChip core = apdat_.map_.mapchips_ [pd.rescueY_] [pd.rescueX_];
 							
 							int x = core.drawX_ + 20 + offX;
-							int y = core.drawY_ + GOBJTYPE_BULLET + offY;
+							int y = core.drawY_ + 10 + offY;
 							
 							Character chara = apdat_.characters_ [pd.crew_];
 							Character vehicle = apdat_.characters_ [pd.vehicle_];
@@ -487,18 +487,18 @@ namespace form
 								// for the rest, so the two never show together.
 								constructBlinkWait_ = (constructBlinkWait_ + 1) % 20;
 								
-								if (constructBlinkWait_ < GOBJTYPE_BULLET) {
+								if (constructBlinkWait_ < 10) {
 									// Isometric cell-to-pixel conversion. Example: cell (3,1)
 									// gives x = 3*20 - 1*20 = 40.
 									int bdispx = cel [0] * 20 - cel [1] * 20;
-									int bdispy = cel [1] * GOBJTYPE_BULLET + cel [0] * GOBJTYPE_BULLET;
+									int bdispy = cel [1] * 10 + cel [0] * 10;
 									int bx = bdispx + offX;
 									int by = bdispy + offY;
 									
 									ChipModel model = apdat_.chipModels_ [buildNo_];
 									
 									InsertGameObject (2, cel [1] * 100 + cel [0],
-										by + GOBJTYPE_BULLET, model.seb_, model.frame_, bx, by);
+										by + 10, model.seb_, model.frame_, bx, by);
 								}
 							}
 						}
@@ -512,19 +512,19 @@ namespace form
 							    (state_ == 2 && buildRoadStartX_ == -1)) {
 								for (int yi = 0; yi < chips.Length; yi++) {
 									int bdispx = 0 - yi * 20;
-									int bdispy = 0 + yi * GOBJTYPE_BULLET;
+									int bdispy = 0 + yi * 10;
 									
 									for (int xi = 0; xi < chips [yi].Length; xi++) {
 										
 										if (buildPermissions_ [yi] [xi]) {
 											int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [1], bdispx + offX, bdispy + offY, 0);
 											if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-												InsertGameObject (3, yi * 100 + xi, bdispy + offY + GOBJTYPE_BULLET, 1, 0, bdispx + offX, bdispy + offY);
+												InsertGameObject (3, yi * 100 + xi, bdispy + offY + 10, 1, 0, bdispx + offX, bdispy + offY);
 											}
 										}
 										
 										bdispx += 20;
-										bdispy += GOBJTYPE_BULLET;
+										bdispy += 10;
 									}
 								}
 							}
@@ -533,19 +533,19 @@ namespace form
 						errLine_ = 17;
 						//特殊モードチップ
 						int[] saves = apdat_.save_.ints;
-						if (saves [GOBJTYPE_BULLET] == 1 || saves [GOBJTYPE_BULLET] == 3) {
+						if (saves [AppData.SAVEI_ROCKET_MODE] == 1 || saves [AppData.SAVEI_ROCKET_MODE] == 3) {
 							
 							// This assumes modelTable_ at this id holds at least one chip. The
 							// last model with a matching id sets seb, and seb stays -1 if there is
 							// none.
-							MapChip mc = ( MapChip )apdat_.map_.modelTable_ [GOBJTYPE_SHADOW].FirstElement ();
+							MapChip mc = ( MapChip )apdat_.map_.modelTable_ [AppData.CHIP_BASE].FirstElement ();
 							
 							// Saved positions are stored as fixed point scaled by 10000. Index 6
 							// is a height taken off the y value; for example 250000 gives 25
 							// pixels.
 							int x = saves [4] / 10000 + offX;
 							int y = (saves [5] - saves [6]) / 10000 + offY;
-							int z = saves [5] / 10000 + offY + GOBJTYPE_BULLET;
+							int z = saves [5] / 10000 + offY + 10;
 							
 							int seb = -1;
 							for (int i = 0; i < apdat_.chipModels_.Length; i++) {
@@ -553,46 +553,46 @@ namespace form
 									continue;
 								}
 								
-								if (apdat_.chipModels_ [i].id_ == GOBJTYPE_SHADOW) {
+								if (apdat_.chipModels_ [i].id_ == AppData.CHIP_BASE) {
 									seb = apdat_.chipModels_ [i].seb_;
 								}
 							}
-							InsertGameObject (2, mc.xi_ + mc.yi_ * 100, z + GOBJTYPE_BULLET,
+							InsertGameObject (2, mc.xi_ + mc.yi_ * 100, z + 10,
 								seb, 2, x, y);
 							
 							if (saves [6] > 200000) {
-								int ink = frame_ % apdat_.resGame_.seb [GOBJTYPE_HUMAN_LAYER].GetMaxFrame ();
+								int ink = frame_ % apdat_.resGame_.seb [AppData.RESGAME_SEB_FIRE].GetMaxFrame ();
 								InsertGameObject (3, 0, z + 1,
-									GOBJTYPE_HUMAN_LAYER, ink, x + 18, y + 8);
+									AppData.RESGAME_SEB_FIRE, ink, x + 18, y + 8);
 							} else if (saves [6] > 20000) {
 								int ins = frame_ % 2;
 								InsertGameObject (3, 0, z + 1,
-									GOBJTYPE_HUMAN_LAYER, ins, x + 18, y + 8);
+									AppData.RESGAME_SEB_FIRE, ins, x + 18, y + 8);
 							}
 							
 							int visionRange = 6;
-							if (visionRange <= saves [9] && saves [9] < visionRange + GOBJTYPE_BULLET) {
+							if (visionRange <= saves [9] && saves [9] < visionRange + 10) {
 								// Each range effect runs through its own window of saves[9]
 								// values. d steps once for every 2 values.
 								int d = (saves [9] - visionRange) / 2;
-								InsertGameObject (3, 0, z + GOBJTYPE_HUMAN_LAYER, 
-									GOBJTYPE_BLOCKRESEARCH, d, mc.drawX_ + 20 + offX - 6 - d * 2, mc.drawY_ + 8 + d * 1 + offY);
-								InsertGameObject (3, 0, z + GOBJTYPE_HUMAN_LAYER, 
-									GOBJTYPE_BLOCKRESEARCH, d, mc.drawX_ + 20 + offX + 6 + d * 2, mc.drawY_ + 9 + d * 1 + offY);
+								InsertGameObject (3, 0, z + 11, 
+									AppData.RESGAME_SEB_ROCKET_SMOKE, d, mc.drawX_ + 20 + offX - 6 - d * 2, mc.drawY_ + 8 + d * 1 + offY);
+								InsertGameObject (3, 0, z + 11, 
+									AppData.RESGAME_SEB_ROCKET_SMOKE, d, mc.drawX_ + 20 + offX + 6 + d * 2, mc.drawY_ + 9 + d * 1 + offY);
 							}
 							
 							visionRange = 7;
-							if (visionRange <= saves [9] && saves [9] < visionRange + GOBJTYPE_BULLET) {
+							if (visionRange <= saves [9] && saves [9] < visionRange + 10) {
 								int d = (saves [9] - visionRange) / 2;
-								InsertGameObject (3, 0, z + GOBJTYPE_HUMAN_LAYER, 
-									GOBJTYPE_BLOCKRESEARCH, d, x + 18, y + GOBJTYPE_SHADOW + d * 2);
+								InsertGameObject (3, 0, z + 11, 
+									AppData.RESGAME_SEB_ROCKET_SMOKE, d, x + 18, y + 12 + d * 2);
 							}
 							
-							visionRange = GOBJTYPE_HUMAN_LAYER;
-							if (visionRange <= saves [9] && saves [9] < visionRange + GOBJTYPE_BULLET) {
+							visionRange = 11;
+							if (visionRange <= saves [9] && saves [9] < visionRange + 10) {
 								int d = (saves [9] - visionRange) / 2;
-								InsertGameObject (3, 0, z + GOBJTYPE_HUMAN_LAYER, 
-									GOBJTYPE_BLOCKRESEARCH, d, x + 18, y + GOBJTYPE_CHARA + d * d * 4);
+								InsertGameObject (3, 0, z + 11, 
+									AppData.RESGAME_SEB_ROCKET_SMOKE, d, x + 18, y + 14 + d * d * 4);
 							}
 						}
 					
@@ -607,14 +607,14 @@ namespace form
 								int cy = cel [1];
 	
 								if (apdat_.map_.CheckRange (cx, cy)) {
-									if (state_ != 1 || constructBlinkWait_ >= GOBJTYPE_BULLET) {
+									if (state_ != 1 || constructBlinkWait_ >= 10) {
 										int seb = 0;
 										if (state_ == 2) {
 											seb = 2;
 										}
 										
 										InsertGameObject (3, cy * 100 + cx,
-											apdat_.GetIsometricY (cx, cy) + offY + GOBJTYPE_BULLET + GOBJTYPE_BULLET,
+											apdat_.GetIsometricY (cx, cy) + offY + 10 + 10,
 											seb, 0,
 											apdat_.GetIsometricX (cx, cy) + offX, apdat_.GetIsometricY (cx, cy) + offY);
 									}
@@ -688,7 +688,7 @@ namespace form
 						errLine_ = 23;
 						if (state_ == 1) {
 							int bdispx = cel [0] * 20 - cel [1] * 20;
-							int bdispy = cel [1] * GOBJTYPE_BULLET + cel [0] * GOBJTYPE_BULLET;
+							int bdispy = cel [1] * 10 + cel [0] * 10;
 							int bx = bdispx + offX;
 							int by = bdispy + offY;
 							
@@ -699,11 +699,11 @@ namespace form
 							int chara = apdat_.haveChipModels_ [model.id_] - apdat_.map_.modelTable_ [model.id_].Size ();
 							
 							if (model.Check (8)) {
-								apdat_.DrawNumImage (g, 93, "<" + chara, bx + 40 + GOBJTYPE_HUMAN_LAYER, by - GOBJTYPE_CHARA, 2, 4);
+								apdat_.DrawNumImage (g, 93, "<" + chara, bx + 40 + 11, by - 14, 2, 4);
 							}
 						}
 					
-						errLine_ = VIEW_Y;
+						errLine_ = 24;
 						if (chrsw && cursorHideWait_ > 0 && focus_ == null && normalMode) {
 							
 							int cx = cel [0];
@@ -725,9 +725,9 @@ namespace form
 						// last frame.
 						for (int i = apdat_.destructSmokes_.Size () - 1; i >= 0; i--) {
 							int[] dest = ( int[] )apdat_.destructSmokes_.ElementAt (i);
-							apdat_.resGame_.seb [GOBJTYPE_BULLET].DrawFrame (g, dest [0] + offX, dest [1] + offY, apdat_.resGame_.img, dest [2], -1);
+							apdat_.resGame_.seb [AppData.RESGAME_SEB_DESTRUCT_RUN].DrawFrame (g, dest [0] + offX, dest [1] + offY, apdat_.resGame_.img, dest [2], -1);
 							dest [2]++;
-							if (dest [2] >= apdat_.resGame_.seb [GOBJTYPE_BULLET].GetMaxFrame ()) {
+							if (dest [2] >= apdat_.resGame_.seb [AppData.RESGAME_SEB_DESTRUCT_RUN].GetMaxFrame ()) {
 								apdat_.destructSmokes_.RemoveElementAt (i);
 							}
 						}
@@ -755,9 +755,9 @@ namespace form
 										continue;
 									}
 									
-									int gx = x - GOBJTYPE_SHADOW;
+									int gx = x - 12;
 									int gy = y - 2;
-									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, gx, gy, VIEW_Y, 6)) {
+									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, gx, gy, 24, 6)) {
 										apdat_.resGame_.DrawSeb (g, gx, gy, 22);
 										g.SetColor (bririlin.unity.ui.Graphics.GetColorOfRGB (27, 255, 115));
 										g.FillRect (gx + 2, gy + 2, c.worktime_ * 20 / (apdat_.itemData_ [plt].plantTime_ * 100), 2);
@@ -770,9 +770,9 @@ namespace form
 										Human hum = apdat_.GetHuman (c.xi_, c.yi_, 4, 6);
 										if (hum != null) {
 											PlanetData planet = apdat_.planetData_ [hum.GetCharacter ().hometown_];
-											int gx = x - GOBJTYPE_SHADOW;
+											int gx = x - 12;
 											int gy = y - 2;
-											if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, gx, gy, VIEW_Y, 6)) {
+											if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, gx, gy, 24, 6)) {
 												apdat_.resGame_.DrawSeb (g, gx, gy, 22);
 												g.SetColor (bririlin.unity.ui.Graphics.GetColorOfRGB (27, 255, 115));
 												// The friendship gauge follows the same 20-pixel
@@ -858,7 +858,7 @@ namespace form
 								sek = 0;
 							}
 							
-							apdat_.resCom_.DrawSeb (g, apdat_.save_ .ints [GOBJTYPE_CHARA] + offX, apdat_.save_ .ints [15] + offY, AROUNDWND_HEIGHT, sek);
+							apdat_.resCom_.DrawSeb (g, apdat_.save_ .ints [AppData.SAVEI_CURSOR_X] + offX, apdat_.save_ .ints [AppData.SAVEI_CURSOR_Y] + offY, AppData.RESCOM_SEB_CURSOR, sek);
 						}
 					
 						errLine_ = 32;
