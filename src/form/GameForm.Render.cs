@@ -65,12 +65,12 @@ namespace form
 
 			try {
 			
-				if (state_ == 0 ||
-				    state_ == 3 || 
-				    state_ == 1 ||
-				    state_ == 2 ||
-				    state_ == 4 ||
-				    state_ == 5) {
+				if (state_ == STATE_MAIN ||
+				    state_ == STATE_BATTLE || 
+				    state_ == STATE_BUILD ||
+				    state_ == STATE_DESTRUCT ||
+				    state_ == STATE_BUILD_ROAD ||
+				    state_ == STATE_CATCH) {
 
 					//ステージ描画　背景レイヤー
 					offscreen.SetStaticsTransform (offX, offY, 0, 1f, 1f);
@@ -89,7 +89,7 @@ namespace form
 						int VIEW_GH = VIEW_H;
 						
 						errLine_ = 6;
-						g.SetClip (0, 24, VIEW_W, VIEW_GH);
+						g.SetClip (0, VIEW_Y, VIEW_W, VIEW_GH);
 						Seb.SetClip (0, VIEW_Y, VIEW_W, VIEW_GH);
 						
 						//MapChipの描画情報設定
@@ -173,11 +173,11 @@ namespace form
 							// check tries again next frame.
 							if (nodeCalcX_ != cur.xi_ || nodeCalcY_ != cur.yi_) {
 								ChipModel tmpModel = null;
-								if (state_ == 0 || state_ == 5 || state_ == 2) {
+								if (state_ == STATE_MAIN || state_ == STATE_CATCH || state_ == STATE_DESTRUCT) {
 									tmpModel = cur.GetModel ();
 								}
 								
-								if (state_ == 1 || state_ == 4) {
+								if (state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD) {
 									tmpModel = apdat_.chipModels_ [buildNo_];
 								}
 								
@@ -215,7 +215,7 @@ namespace form
 									// The depth key is the screen y plus a constant, so lower
 									// chips on screen sort in front. yi * 100 + xi is the id,
 									// which assumes a map narrower than 100 cells.
-									InsertGameObject (2, yi * 100 + xi, y + 10, model.seb_, no, x, y);
+									InsertGameObject (GOBJTYPE_MAPCHIP, yi * 100 + xi, y + 10, model.seb_, no, x, y);
 								}
 							} else if (model != null) {
 								Seb cs = GetChipSeb (model);
@@ -223,11 +223,11 @@ namespace form
 								int[] rr = apdat_.GetBRectSeb (cs, x, y, c.GetFrame ());
 								if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, rr [0], rr [1], rr [2], rr [3])) {
 									
-									// frtch dims chips on block 1 or chips not yet found. It never
-									// applies while save ints 31 and 40 are both nonzero, and the
-									// render mode must go back to 255 after the chip is drawn.
+									// frtch dims chips on block 1 or chips not yet found. It applies
+									// only while SAVEI_QUALITY and SAVEI_QUALITY2 are both nonzero,
+									// and the render mode must go back to 255 after the chip is drawn.
 									bool frtch = binfo == 1 || !apdat_.map_.findMapChips_ [yi] [xi];
-									if (apdat_.save_.ints [31] == 0 || apdat_.save_.ints [40] == 0) {
+									if (apdat_.save_.ints [AppData.SAVEI_QUALITY] == 0 || apdat_.save_.ints [AppData.SAVEI_QUALITY2] == 0) {
 										frtch = false;
 									}
 									
@@ -244,13 +244,13 @@ namespace form
 											InsertGameObject (5, yi * 100 + xi, y + 10 - model.depth_ - 3, model.seb_, 0, x, y);
 										}
 										if (c.Check (4096) && c.GetFrame () > 0) {
-											InsertGameObject (2, yi * 100 + xi, y + 10 - model.depth_ - 2, model.seb_, 1, x, y);
-											InsertGameObject (2, yi * 100 + xi, y + 10 - model.depth_, model.seb_, 2, x, y);
+											InsertGameObject (GOBJTYPE_MAPCHIP, yi * 100 + xi, y + 10 - model.depth_ - 2, model.seb_, 1, x, y);
+											InsertGameObject (GOBJTYPE_MAPCHIP, yi * 100 + xi, y + 10 - model.depth_, model.seb_, 2, x, y);
 											if (c.GetFrame () >= 3) {
-												InsertGameObject (2, yi * 100 + xi, y + 10 - model.depth_ - 1, model.seb_, c.GetFrame (), x, y);
+												InsertGameObject (GOBJTYPE_MAPCHIP, yi * 100 + xi, y + 10 - model.depth_ - 1, model.seb_, c.GetFrame (), x, y);
 											}
 										} else {
-											InsertGameObject (2, yi * 100 + xi, y + 10 - model.depth_, model.seb_, c.GetFrame (), x, y);
+											InsertGameObject (GOBJTYPE_MAPCHIP, yi * 100 + xi, y + 10 - model.depth_, model.seb_, c.GetFrame (), x, y);
 										}
 									}
 									
@@ -268,9 +268,9 @@ namespace form
 										pltsw = -15;
 									}
 									
-									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [8], x + 20, y + 19 + pltsw, ( int )c.drawFukidashiNo_);
+									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], x + 20, y + 19 + pltsw, ( int )c.drawFukidashiNo_);
 									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-										InsertGameObject (0, yi * 100 + xi, y + 60, 8, ( int )c.drawFukidashiNo_, x + 20, y + 19 + pltsw);
+										InsertGameObject (GOBJTYPE_FUKIDASHI, yi * 100 + xi, y + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )c.drawFukidashiNo_, x + 20, y + 19 + pltsw);
 									}
 									
 									// The shown balloon counts down once per rendered frame. At
@@ -280,15 +280,15 @@ namespace form
 									if (c.drawFukidashiTime_ <= 0) {
 										c.drawFukidashiNo_ = main.AppData.FUKIDASHI.MAX;
 									}
-								} else if (state_ == 0 && c.fukidashiNo_ != main.AppData.FUKIDASHI.MAX) {
+								} else if (state_ == STATE_MAIN && c.fukidashiNo_ != main.AppData.FUKIDASHI.MAX) {
 									int pltsw = -30;
 									if (c.Check (2)) {
 										pltsw = -15;
 									}
 
-									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [8], x + 20, y + 19 + pltsw, ( int )c.fukidashiNo_);
+									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], x + 20, y + 19 + pltsw, ( int )c.fukidashiNo_);
 									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-										InsertGameObject (0, yi * 100 + xi, y + 60, 8, ( int )c.fukidashiNo_, x + 20, y + 19 + pltsw);
+										InsertGameObject (GOBJTYPE_FUKIDASHI, yi * 100 + xi, y + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )c.fukidashiNo_, x + 20, y + 19 + pltsw);
 									}
 								}
 							}
@@ -301,35 +301,35 @@ namespace form
 								ChipModel focus = null;
 								// && binds before ||, so state 2 always sets focus, whatever
 								// cursorHideWait_ is.
-								if (cursorHideWait_ > 0 && state_ == 0 || state_ == 2) {
+								if (cursorHideWait_ > 0 && state_ == STATE_MAIN || state_ == STATE_DESTRUCT) {
 									focus = cur.GetModel ();
 								}		
-								if (state_ == 1) {
+								if (state_ == STATE_BUILD) {
 									focus = apdat_.chipModels_ [buildNo_];
 								}
 								
 								if (focus != null) {
 									if (focus.Check (4227072)) {
 										if (cur != c && cur.CheckPass (c.xi_, c.yi_)) {
-											InsertGameObject (3, yi * 100 + xi, y + 10 + 1, AppData.RESGAME_SEB_MOVE_RANGE, 0, x, y);
+											InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, y + 10 + 1, AppData.RESGAME_SEB_MOVE_RANGE, 0, x, y);
 										}
 										bool x2f = focus.Check (32768) && c.Check (131072);
 										if (!x2f) {
 											x2f = focus.Check (4194304) && c.Check (50595968);
 										}
 										if (x2f && cur.CheckNeighborPass (c.xi_, c.yi_)) {
-											InsertGameObject (3, yi * 100 + xi, y + 10 + 1, 1, 0, x, y);
+											InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, y + 10 + 1, 1, 0, x, y);
 										}
 									} else if (focus.Check (50595968)) {
 										if (cur != c && cur.CheckPass (c.xi_, c.yi_)) {
-											InsertGameObject (3, yi * 100 + xi, y + 10 + 1, AppData.RESGAME_SEB_MOVE_RANGE, 0, x, y);
+											InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, y + 10 + 1, AppData.RESGAME_SEB_MOVE_RANGE, 0, x, y);
 										}
 										bool x2f = focus.Check (2048) && c.Check (4194304);
 										if (!x2f) {
 											x2f = focus.Check (50593920) && c.Check (4227072);
 										}
 										if (x2f && cur.CheckNeighborPass (c.xi_, c.yi_)) {
-											InsertGameObject (3, yi * 100 + xi, y + 10 + 1, 1, 0, x, y);
+											InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, y + 10 + 1, 1, 0, x, y);
 										}
 									}
 								}
@@ -348,7 +348,7 @@ namespace form
 							int sek = apdat_.chipModels_ [149].seb_;
 							int[] r = apdat_.GetBRectSeb (apdat_.resChip_.seb [sek], x, y, 3);
 							if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-								InsertGameObject (2, 0, z - 1, sek, 3, x, y);
+								InsertGameObject (GOBJTYPE_MAPCHIP, 0, z - 1, sek, 3, x, y);
 							}
 						}
 					
@@ -373,7 +373,7 @@ namespace form
 								sek = h.GetSeb ();
 								int[] r = apdat_.GetBRectSeb (res.seb [sek], x + offX, y + offY - ( int )h.h_, 0);
 								if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-									InsertGameObject (1, i, y + offY + 3, sek, h.frame_ % res.seb [sek].GetMaxFrame (), x + offX, y + offY - ( int )h.h_);
+									InsertGameObject (GOBJTYPE_HUMAN, i, y + offY + 3, sek, h.frame_ % res.seb [sek].GetMaxFrame (), x + offX, y + offY - ( int )h.h_);
 									h.draw_ = true;
 								}
 								
@@ -396,7 +396,7 @@ namespace form
 									
 									if (h.hideCount_ > 2 && bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, cellXy [0] + offX, cellXy [1] + offY - 7, 12, 12)) {
 										Character cha = h.GetCharacter ();
-										InsertGameObject (8, i, cellXy [1] + offY + 20 + 10,
+										InsertGameObject (GOBJTYPE_HEAD, i, cellXy [1] + offY + 20 + 10,
 											cha.GetDefaultMotionSeb (9), 0,
 											cellXy [0] + offX, cellXy [1] + offY - 7);
 									}
@@ -410,17 +410,17 @@ namespace form
 									int[] rr2 = apdat_.GetBRectSeb (apdat_.resGame_.seb [21], drawCapturedGageX, drawCapturedGageY, 0);
 									
 									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, rr2 [0], rr2 [1], rr2 [2], rr2 [3])) {
-										InsertGameObject (3, i, cellXy [1] + offY + 22, 21, 0, drawCapturedGageX, drawCapturedGageY);
+										InsertGameObject (GOBJTYPE_GAME, i, cellXy [1] + offY + 22, 21, 0, drawCapturedGageX, drawCapturedGageY);
 									}
 								}
 							}
 							
-							if (h.fukidashiNo_ != main.AppData.FUKIDASHI.MAX && state_ == 0 && normalMode) {
+							if (h.fukidashiNo_ != main.AppData.FUKIDASHI.MAX && state_ == STATE_MAIN && normalMode) {
 								int x2 = x + offX;
 								int y2 = y + offY - 16;
-								int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [8], x2, y2, ( int )h.fukidashiNo_);
+								int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], x2, y2, ( int )h.fukidashiNo_);
 								if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-									InsertGameObject (0, i, y + offY + 60, 8, ( int )h.fukidashiNo_, x2, y2);
+									InsertGameObject (GOBJTYPE_FUKIDASHI, i, y + offY + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )h.fukidashiNo_, x2, y2);
 								}
 							}
 						}
@@ -477,13 +477,13 @@ namespace form
 						//フォーカスチップ
 						bool chrsw = cur != null;
 						if (chrsw) {
-							if (state_ == 0) {
+							if (state_ == STATE_MAIN) {
 								if (apdat_.map_.GetBlockInfo (cel [0], cel [1]) == 2 && curModel != null && !bririlin.unity.util.BitUtil.Check (curModel.flag_, 4)) {
 									chrsw = false;
 								}
-							} else if (state_ == 1) {
+							} else if (state_ == STATE_BUILD) {
 								// The build preview blinks on a 20-frame cycle. The ghost sprite
-								// shows for the low part of the cycle and the cursor at line 535
+								// shows for the low part of the cycle and the focus cursor drawn below
 								// for the rest, so the two never show together.
 								constructBlinkWait_ = (constructBlinkWait_ + 1) % 20;
 								
@@ -497,7 +497,7 @@ namespace form
 									
 									ChipModel model = apdat_.chipModels_ [buildNo_];
 									
-									InsertGameObject (2, cel [1] * 100 + cel [0],
+									InsertGameObject (GOBJTYPE_MAPCHIP, cel [1] * 100 + cel [0],
 										by + 10, model.seb_, model.frame_, bx, by);
 								}
 							}
@@ -506,10 +506,10 @@ namespace form
 						errLine_ = 16;
 					
 						//道路ガイド
-						if (apdat_.save_ .ints [33] == 1) {
-							if (state_ == 1 || 
-							    (state_ == 4 && buildRoadStartX_ == -1) ||
-							    (state_ == 2 && buildRoadStartX_ == -1)) {
+						if (apdat_.save_ .ints [AppData.SAVEI_BUILD_HINT] == 1) {
+							if (state_ == STATE_BUILD || 
+							    (state_ == STATE_BUILD_ROAD && buildRoadStartX_ == -1) ||
+							    (state_ == STATE_DESTRUCT && buildRoadStartX_ == -1)) {
 								for (int yi = 0; yi < chips.Length; yi++) {
 									int bdispx = 0 - yi * 20;
 									int bdispy = 0 + yi * 10;
@@ -517,9 +517,9 @@ namespace form
 									for (int xi = 0; xi < chips [yi].Length; xi++) {
 										
 										if (buildPermissions_ [yi] [xi]) {
-											int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [1], bdispx + offX, bdispy + offY, 0);
+											int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_BUILD_ENABLE], bdispx + offX, bdispy + offY, 0);
 											if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-												InsertGameObject (3, yi * 100 + xi, bdispy + offY + 10, 1, 0, bdispx + offX, bdispy + offY);
+												InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, bdispy + offY + 10, AppData.RESGAME_SEB_BUILD_ENABLE, 0, bdispx + offX, bdispy + offY);
 											}
 										}
 										
@@ -540,12 +540,12 @@ namespace form
 							// none.
 							MapChip mc = ( MapChip )apdat_.map_.modelTable_ [AppData.CHIP_BASE].FirstElement ();
 							
-							// Saved positions are stored as fixed point scaled by 10000. Index 6
-							// is a height taken off the y value; for example 250000 gives 25
-							// pixels.
-							int x = saves [4] / 10000 + offX;
-							int y = (saves [5] - saves [6]) / 10000 + offY;
-							int z = saves [5] / 10000 + offY + 10;
+							// Saved positions are stored as fixed point scaled by 10000.
+							// SAVEI_ROCKET_HEIGHT is a height taken off the y value; for example
+							// 250000 gives 25 pixels.
+							int x = saves [AppData.SAVEI_ROCKET_X] / 10000 + offX;
+							int y = (saves [AppData.SAVEI_ROCKET_Y] - saves [AppData.SAVEI_ROCKET_HEIGHT]) / 10000 + offY;
+							int z = saves [AppData.SAVEI_ROCKET_Y] / 10000 + offY + 10;
 							
 							int seb = -1;
 							for (int i = 0; i < apdat_.chipModels_.Length; i++) {
@@ -557,41 +557,41 @@ namespace form
 									seb = apdat_.chipModels_ [i].seb_;
 								}
 							}
-							InsertGameObject (2, mc.xi_ + mc.yi_ * 100, z + 10,
+							InsertGameObject (GOBJTYPE_MAPCHIP, mc.xi_ + mc.yi_ * 100, z + 10,
 								seb, 2, x, y);
 							
-							if (saves [6] > 200000) {
+							if (saves [AppData.SAVEI_ROCKET_HEIGHT] > 200000) {
 								int ink = frame_ % apdat_.resGame_.seb [AppData.RESGAME_SEB_FIRE].GetMaxFrame ();
-								InsertGameObject (3, 0, z + 1,
+								InsertGameObject (GOBJTYPE_GAME, 0, z + 1,
 									AppData.RESGAME_SEB_FIRE, ink, x + 18, y + 8);
-							} else if (saves [6] > 20000) {
+							} else if (saves [AppData.SAVEI_ROCKET_HEIGHT] > 20000) {
 								int ins = frame_ % 2;
-								InsertGameObject (3, 0, z + 1,
+								InsertGameObject (GOBJTYPE_GAME, 0, z + 1,
 									AppData.RESGAME_SEB_FIRE, ins, x + 18, y + 8);
 							}
 							
 							int visionRange = 6;
-							if (visionRange <= saves [9] && saves [9] < visionRange + 10) {
-								// Each range effect runs through its own window of saves[9]
+							if (visionRange <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < visionRange + 10) {
+								// Each range effect runs through its own window of SAVEI_ROCKET_FRAME
 								// values. d steps once for every 2 values.
-								int d = (saves [9] - visionRange) / 2;
-								InsertGameObject (3, 0, z + 11, 
+								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - visionRange) / 2;
+								InsertGameObject (GOBJTYPE_GAME, 0, z + 11, 
 									AppData.RESGAME_SEB_ROCKET_SMOKE, d, mc.drawX_ + 20 + offX - 6 - d * 2, mc.drawY_ + 8 + d * 1 + offY);
-								InsertGameObject (3, 0, z + 11, 
+								InsertGameObject (GOBJTYPE_GAME, 0, z + 11, 
 									AppData.RESGAME_SEB_ROCKET_SMOKE, d, mc.drawX_ + 20 + offX + 6 + d * 2, mc.drawY_ + 9 + d * 1 + offY);
 							}
 							
 							visionRange = 7;
-							if (visionRange <= saves [9] && saves [9] < visionRange + 10) {
-								int d = (saves [9] - visionRange) / 2;
-								InsertGameObject (3, 0, z + 11, 
+							if (visionRange <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < visionRange + 10) {
+								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - visionRange) / 2;
+								InsertGameObject (GOBJTYPE_GAME, 0, z + 11, 
 									AppData.RESGAME_SEB_ROCKET_SMOKE, d, x + 18, y + 12 + d * 2);
 							}
 							
 							visionRange = 11;
-							if (visionRange <= saves [9] && saves [9] < visionRange + 10) {
-								int d = (saves [9] - visionRange) / 2;
-								InsertGameObject (3, 0, z + 11, 
+							if (visionRange <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < visionRange + 10) {
+								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - visionRange) / 2;
+								InsertGameObject (GOBJTYPE_GAME, 0, z + 11, 
 									AppData.RESGAME_SEB_ROCKET_SMOKE, d, x + 18, y + 14 + d * d * 4);
 							}
 						}
@@ -600,20 +600,20 @@ namespace form
 						
 						//フォーカスチップ
 						if (chrsw) {
-							if ((cursorHideWait_ > 0 && apdat_.save_ .ints [31] == 0 && normalMode) ||
-							    state_ == 2 || state_ == 1 || state_ == 4) {
+							if ((cursorHideWait_ > 0 && apdat_.save_ .ints [AppData.SAVEI_QUALITY] == 0 && normalMode) ||
+							    state_ == STATE_DESTRUCT || state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD) {
 
 								int cx = cel [0];
 								int cy = cel [1];
 	
 								if (apdat_.map_.CheckRange (cx, cy)) {
-									if (state_ != 1 || constructBlinkWait_ >= 10) {
-										int seb = 0;
-										if (state_ == 2) {
-											seb = 2;
+									if (state_ != STATE_BUILD || constructBlinkWait_ >= 10) {
+										int seb = AppData.RESGAME_SEB_SELECT;
+										if (state_ == STATE_DESTRUCT) {
+											seb = AppData.RESGAME_SEB_DESTRUCT;
 										}
 										
-										InsertGameObject (3, cy * 100 + cx,
+										InsertGameObject (GOBJTYPE_GAME, cy * 100 + cx,
 											apdat_.GetIsometricY (cx, cy) + offY + 10 + 10,
 											seb, 0,
 											apdat_.GetIsometricX (cx, cy) + offX, apdat_.GetIsometricY (cx, cy) + offY);
@@ -635,7 +635,7 @@ namespace form
 						// In viewing mode the visible humans are drawn a second time over the
 						// scene in render mode 1. Only humans with draw_ set are used, so
 						// off-screen ones stay hidden.
-						if (apdat_.save_ .ints [31] == 1 && apdat_.save_ .ints [40] == 1) {
+						if (apdat_.save_ .ints [AppData.SAVEI_QUALITY] == 1 && apdat_.save_ .ints [AppData.SAVEI_QUALITY2] == 1) {
 							ClearZSortObjects ();
 							
 							//人間
@@ -653,7 +653,7 @@ namespace form
 								int sek = h.GetSeb ();
 								int x = h.GetDrawX ();
 								int y = h.GetDrawY ();
-								InsertGameObject (1, i, y + offY - 2, sek, h.frame_ % res.seb [sek].GetMaxFrame (), x + offX, y + offY - ( int )h.h_);
+								InsertGameObject (GOBJTYPE_HUMAN, i, y + offY - 2, sek, h.frame_ % res.seb [sek].GetMaxFrame (), x + offX, y + offY - ( int )h.h_);
 							}
 							
 							Zsort (0);
@@ -664,7 +664,7 @@ namespace form
 						
 						errLine_ = 22;
 						//閲覧モードでなければ表示
-						if (apdat_.save_ .ints [31] == 0 || apdat_.save_ .ints [40] == 0) {
+						if (apdat_.save_ .ints [AppData.SAVEI_QUALITY] == 0 || apdat_.save_ .ints [AppData.SAVEI_QUALITY2] == 0) {
 							for (int y = 0; y < apdat_.map_.blockInfo_.Length; y++) {
 								for (int x = 0; x < apdat_.map_.blockInfo_ [y].Length; x++) {
 									int binfo = apdat_.map_.blockInfo_ [y] [x];
@@ -677,16 +677,16 @@ namespace form
 									int ox = mc.drawX_ + offX + 20;
 									int oy = mc.drawY_ + offY + 30;
 									
-									int[] rr = apdat_.GetBRectSeb (apdat_.resGame_.seb [19], ox, oy, 0);
+									int[] rr = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_NOT_EXPLORE], ox, oy, 0);
 									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, rr [0], rr [1], rr [2], rr [3])) {
-										apdat_.resGame_.DrawSeb (g, ox, oy, 19);
+										apdat_.resGame_.DrawSeb (g, ox, oy, AppData.RESGAME_SEB_NOT_EXPLORE);
 									}	
 								}
 							}
 						}
 						
 						errLine_ = 23;
-						if (state_ == 1) {
+						if (state_ == STATE_BUILD) {
 							int bdispx = cel [0] * 20 - cel [1] * 20;
 							int bdispy = cel [1] * 10 + cel [0] * 10;
 							int bx = bdispx + offX;
@@ -699,7 +699,7 @@ namespace form
 							int chara = apdat_.haveChipModels_ [model.id_] - apdat_.map_.modelTable_ [model.id_].Size ();
 							
 							if (model.Check (8)) {
-								apdat_.DrawNumImage (g, 93, "<" + chara, bx + 40 + 11, by - 14, 2, 4);
+								apdat_.DrawNumImage (g, AppData.RESCOM_SEB_NUM18, "<" + chara, bx + 40 + 11, by - 14, 2, 4);
 							}
 						}
 					
@@ -715,7 +715,7 @@ namespace form
 							if (iwt == 0 || iwt == 1) {
 							} else if (cur.IsConstructing ()) {
 							} else if (curModel != null) {
-								apdat_.resGame_.DrawSeb (g, apdat_.GetIsometricX (cx, cy) + offX, apdat_.GetIsometricY (cx, cy) + offY, 0, 0);
+								apdat_.resGame_.DrawSeb (g, apdat_.GetIsometricX (cx, cy) + offX, apdat_.GetIsometricY (cx, cy) + offY, AppData.RESGAME_SEB_SELECT, 0);
 							}
 						}
 					
@@ -758,7 +758,7 @@ namespace form
 									int gx = x - 12;
 									int gy = y - 2;
 									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, gx, gy, 24, 6)) {
-										apdat_.resGame_.DrawSeb (g, gx, gy, 22);
+										apdat_.resGame_.DrawSeb (g, gx, gy, AppData.RESGAME_SEB_BAR);
 										g.SetColor (bririlin.unity.ui.Graphics.GetColorOfRGB (27, 255, 115));
 										g.FillRect (gx + 2, gy + 2, c.worktime_ * 20 / (apdat_.itemData_ [plt].plantTime_ * 100), 2);
 									}
@@ -773,7 +773,7 @@ namespace form
 											int gx = x - 12;
 											int gy = y - 2;
 											if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, gx, gy, 24, 6)) {
-												apdat_.resGame_.DrawSeb (g, gx, gy, 22);
+												apdat_.resGame_.DrawSeb (g, gx, gy, AppData.RESGAME_SEB_BAR);
 												g.SetColor (bririlin.unity.ui.Graphics.GetColorOfRGB (27, 255, 115));
 												// The friendship gauge follows the same 20-pixel
 												// scale as the workshop gauge.
@@ -791,7 +791,7 @@ namespace form
 						
 						errLine_ = 29;
 						//道路構築
-						if (state_ == 4 || (state_ == 2 && buildRoadStartX_ != -1)) {
+						if (state_ == STATE_BUILD_ROAD || (state_ == STATE_DESTRUCT && buildRoadStartX_ != -1)) {
 							Vector bel = GetBuildRoadList ();
 							for (int i = 0; i < bel.Size (); i++) {
 								int[] ss = ( int[] )bel.ElementAt (i);
@@ -800,9 +800,9 @@ namespace form
 								int bsx = m.drawX_ + offX;
 								int bsy = m.drawY_ + offY;
 								
-								int[] rr = apdat_.GetBRectSeb (apdat_.resGame_.seb [7], bsx, bsy, 0);
+								int[] rr = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_ROAD], bsx, bsy, 0);
 								if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, rr [0], rr [1], rr [2], rr [3])) {
-									apdat_.resGame_.seb [7].DrawFrame (g, bsx, bsy, apdat_.resGame_.img, ss [2], -1);
+									apdat_.resGame_.seb [AppData.RESGAME_SEB_ROAD].DrawFrame (g, bsx, bsy, apdat_.resGame_.img, ss [2], -1);
 								}
 							}
 						}
@@ -821,14 +821,14 @@ namespace form
 						errLine_ = 31;
 						if ((apdat_.IsTopForm (this)) && cursorHideWait_ > 0 && !trackingFocus_ && normalMode) {
 							if (focus_ != null) {
-								apdat_.resCom_.DrawSeb (g, ( int )focus_.x_ + offX, ( int )(focus_.y_ - 16 - focus_.h_ + offY), 75);
+								apdat_.resCom_.DrawSeb (g, ( int )focus_.x_ + offX, ( int )(focus_.y_ - 16 - focus_.h_ + offY), AppData.RESCOM_SEB_FINGER_D);
 							}
 							
 							int cx = cel [0];
 							int cy = cel [1];
 							
 							int sek = 0;
-							if (state_ == 1 || state_ == 2 || state_ == 4 || state_ == 2) {
+							if (state_ == STATE_BUILD || state_ == STATE_DESTRUCT || state_ == STATE_BUILD_ROAD || state_ == STATE_DESTRUCT) {
 								// isOut is checked first so buildPermissions_ is never read with
 								// an off-map index.
 								if (isOut || !buildPermissions_ [cy] [cx]) {
@@ -836,13 +836,13 @@ namespace form
 								}
 							}
 							
-							if (state_ == 0) {
+							if (state_ == STATE_MAIN) {
 								bool hanto = false;
 								if (!isOut) {
 									if (apdat_.map_.GetBlockInfo (cx, cy) == 1) {
 										hanto = true;
 									}
-									if (apdat_.map_.GetBlockInfo (cx, cy) == 2 && apdat_.map_.mapchips_ [cy] [cx].Check (1048576) && bririlin.unity.util.BitUtil.Check (apdat_.save_ .ints [18], 16)) {
+									if (apdat_.map_.GetBlockInfo (cx, cy) == 2 && apdat_.map_.mapchips_ [cy] [cx].Check (1048576) && bririlin.unity.util.BitUtil.Check (apdat_.save_ .ints [AppData.SAVEI_FLAG], AppData.FLAG_EXPLORE)) {
 										hanto = true;
 									}
 								}
@@ -854,7 +854,7 @@ namespace form
 							
 							// While the build effect is waiting, the plain cursor is drawn even on
 							// cells where building is not allowed.
-							if (state_ == 1 && buildEffectWait_ > 0) {
+							if (state_ == STATE_BUILD && buildEffectWait_ > 0) {
 								sek = 0;
 							}
 							
