@@ -86,11 +86,11 @@ namespace form
 						bririlin.unity.graphics.MeshManager ms = g.GetMeshManager ();
 						ms.SetDepth (5000, false);
 						
-						int VIEW_GH = VIEW_H;
+						int clipH = VIEW_H;
 						
 						errLine_ = 6;
-						g.SetClip (0, VIEW_Y, VIEW_W, VIEW_GH);
-						Seb.SetClip (0, VIEW_Y, VIEW_W, VIEW_GH);
+						g.SetClip (0, VIEW_Y, VIEW_W, clipH);
+						Seb.SetClip (0, VIEW_Y, VIEW_W, clipH);
 						
 						//MapChipの描画情報設定
 						//カメラ位置の一定範囲だけ描画対象に設定しそれ以外は対象外とする
@@ -223,15 +223,15 @@ namespace form
 								int[] rr = apdat_.GetBRectSeb (cs, x, y, c.GetFrame ());
 								if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, rr [0], rr [1], rr [2], rr [3])) {
 									
-									// frtch dims chips on block 1 or chips not yet found. It applies
+									// dim is set for chips on block 1 or chips not yet found. It applies
 									// only while SAVEI_QUALITY and SAVEI_QUALITY2 are both nonzero,
 									// and the render mode must go back to 255 after the chip is drawn.
-									bool frtch = binfo == 1 || !apdat_.map_.findMapChips_ [yi] [xi];
+									bool dim = binfo == 1 || !apdat_.map_.findMapChips_ [yi] [xi];
 									if (apdat_.save_.ints [AppData.SAVEI_QUALITY] == 0 || apdat_.save_.ints [AppData.SAVEI_QUALITY2] == 0) {
-										frtch = false;
+										dim = false;
 									}
 									
-									if (frtch) {
+									if (dim) {
 										g.SetRenderMode (0, 128, 0);
 									}
 									
@@ -254,7 +254,7 @@ namespace form
 										}
 									}
 									
-									if (frtch) {
+									if (dim) {
 										g.SetRenderMode (0, 255, 0);
 									}
 								}
@@ -263,14 +263,14 @@ namespace form
 							if (normalMode) {
 								//ふきだし
 								if (c.drawFukidashiNo_ != main.AppData.FUKIDASHI.MAX) {
-									int pltsw = -30;
+									int lift = -30;
 									if (c.Check (2)) {
-										pltsw = -15;
+										lift = -15;
 									}
 									
-									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], x + 20, y + 19 + pltsw, ( int )c.drawFukidashiNo_);
+									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], x + 20, y + 19 + lift, ( int )c.drawFukidashiNo_);
 									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-										InsertGameObject (GOBJTYPE_FUKIDASHI, yi * 100 + xi, y + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )c.drawFukidashiNo_, x + 20, y + 19 + pltsw);
+										InsertGameObject (GOBJTYPE_FUKIDASHI, yi * 100 + xi, y + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )c.drawFukidashiNo_, x + 20, y + 19 + lift);
 									}
 									
 									// The shown balloon counts down once per rendered frame. At
@@ -281,14 +281,14 @@ namespace form
 										c.drawFukidashiNo_ = main.AppData.FUKIDASHI.MAX;
 									}
 								} else if (state_ == STATE_MAIN && c.fukidashiNo_ != main.AppData.FUKIDASHI.MAX) {
-									int pltsw = -30;
+									int lift = -30;
 									if (c.Check (2)) {
-										pltsw = -15;
+										lift = -15;
 									}
 
-									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], x + 20, y + 19 + pltsw, ( int )c.fukidashiNo_);
+									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], x + 20, y + 19 + lift, ( int )c.fukidashiNo_);
 									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-										InsertGameObject (GOBJTYPE_FUKIDASHI, yi * 100 + xi, y + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )c.fukidashiNo_, x + 20, y + 19 + pltsw);
+										InsertGameObject (GOBJTYPE_FUKIDASHI, yi * 100 + xi, y + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )c.fukidashiNo_, x + 20, y + 19 + lift);
 									}
 								}
 							}
@@ -313,22 +313,22 @@ namespace form
 										if (cur != c && cur.CheckPass (c.xi_, c.yi_)) {
 											InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, y + 10 + 1, AppData.RESGAME_SEB_MOVE_RANGE, 0, x, y);
 										}
-										bool x2f = focus.Check (32768) && c.Check (131072);
-										if (!x2f) {
-											x2f = focus.Check (4194304) && c.Check (50595968);
+										bool neighbor = focus.Check (32768) && c.Check (131072);
+										if (!neighbor) {
+											neighbor = focus.Check (4194304) && c.Check (50595968);
 										}
-										if (x2f && cur.CheckNeighborPass (c.xi_, c.yi_)) {
+										if (neighbor && cur.CheckNeighborPass (c.xi_, c.yi_)) {
 											InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, y + 10 + 1, 1, 0, x, y);
 										}
 									} else if (focus.Check (50595968)) {
 										if (cur != c && cur.CheckPass (c.xi_, c.yi_)) {
 											InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, y + 10 + 1, AppData.RESGAME_SEB_MOVE_RANGE, 0, x, y);
 										}
-										bool x2f = focus.Check (2048) && c.Check (4194304);
-										if (!x2f) {
-											x2f = focus.Check (50593920) && c.Check (4227072);
+										bool neighbor = focus.Check (2048) && c.Check (4194304);
+										if (!neighbor) {
+											neighbor = focus.Check (50593920) && c.Check (4227072);
 										}
-										if (x2f && cur.CheckNeighborPass (c.xi_, c.yi_)) {
+										if (neighbor && cur.CheckNeighborPass (c.xi_, c.yi_)) {
 											InsertGameObject (GOBJTYPE_GAME, yi * 100 + xi, y + 10 + 1, 1, 0, x, y);
 										}
 									}
@@ -407,20 +407,20 @@ namespace form
 									// The gauge shifts by 1 pixel every 8 frames of
 									// homeStayFrame_, so it bobs up and down.
 									int drawCapturedGageY = cellXy [1] + offY - 12 - h.homeStayFrame_ / 8 % 2 * 1;
-									int[] rr2 = apdat_.GetBRectSeb (apdat_.resGame_.seb [21], drawCapturedGageX, drawCapturedGageY, 0);
+									int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [21], drawCapturedGageX, drawCapturedGageY, 0);
 									
-									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, rr2 [0], rr2 [1], rr2 [2], rr2 [3])) {
+									if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
 										InsertGameObject (GOBJTYPE_GAME, i, cellXy [1] + offY + 22, 21, 0, drawCapturedGageX, drawCapturedGageY);
 									}
 								}
 							}
 							
 							if (h.fukidashiNo_ != main.AppData.FUKIDASHI.MAX && state_ == STATE_MAIN && normalMode) {
-								int x2 = x + offX;
-								int y2 = y + offY - 16;
-								int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], x2, y2, ( int )h.fukidashiNo_);
+								int balloonX = x + offX;
+								int balloonY = y + offY - 16;
+								int[] r = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_FUKIDASHI], balloonX, balloonY, ( int )h.fukidashiNo_);
 								if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, r [0], r [1], r [2], r [3])) {
-									InsertGameObject (GOBJTYPE_FUKIDASHI, i, y + offY + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )h.fukidashiNo_, x2, y2);
+									InsertGameObject (GOBJTYPE_FUKIDASHI, i, y + offY + 60, AppData.RESGAME_SEB_FUKIDASHI, ( int )h.fukidashiNo_, balloonX, balloonY);
 								}
 							}
 						}
@@ -475,11 +475,11 @@ namespace form
 						errLine_ = 15;
 					
 						//フォーカスチップ
-						bool chrsw = cur != null;
-						if (chrsw) {
+						bool showFocus = cur != null;
+						if (showFocus) {
 							if (state_ == STATE_MAIN) {
 								if (apdat_.map_.GetBlockInfo (cel [0], cel [1]) == 2 && curModel != null && !bririlin.unity.util.BitUtil.Check (curModel.flag_, 4)) {
-									chrsw = false;
+									showFocus = false;
 								}
 							} else if (state_ == STATE_BUILD) {
 								// The build preview blinks on a 20-frame cycle. The ghost sprite
@@ -561,36 +561,36 @@ namespace form
 								seb, 2, x, y);
 							
 							if (saves [AppData.SAVEI_ROCKET_HEIGHT] > 200000) {
-								int ink = frame_ % apdat_.resGame_.seb [AppData.RESGAME_SEB_FIRE].GetMaxFrame ();
+								int fireFrame = frame_ % apdat_.resGame_.seb [AppData.RESGAME_SEB_FIRE].GetMaxFrame ();
 								InsertGameObject (GOBJTYPE_GAME, 0, z + 1,
-									AppData.RESGAME_SEB_FIRE, ink, x + 18, y + 8);
+									AppData.RESGAME_SEB_FIRE, fireFrame, x + 18, y + 8);
 							} else if (saves [AppData.SAVEI_ROCKET_HEIGHT] > 20000) {
-								int ins = frame_ % 2;
+								int fireFrame = frame_ % 2;
 								InsertGameObject (GOBJTYPE_GAME, 0, z + 1,
-									AppData.RESGAME_SEB_FIRE, ins, x + 18, y + 8);
+									AppData.RESGAME_SEB_FIRE, fireFrame, x + 18, y + 8);
 							}
 							
-							int visionRange = 6;
-							if (visionRange <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < visionRange + 10) {
+							int startFrame = 6;
+							if (startFrame <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < startFrame + 10) {
 								// Each range effect runs through its own window of SAVEI_ROCKET_FRAME
 								// values. d steps once for every 2 values.
-								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - visionRange) / 2;
+								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - startFrame) / 2;
 								InsertGameObject (GOBJTYPE_GAME, 0, z + 11, 
 									AppData.RESGAME_SEB_ROCKET_SMOKE, d, mc.drawX_ + 20 + offX - 6 - d * 2, mc.drawY_ + 8 + d * 1 + offY);
 								InsertGameObject (GOBJTYPE_GAME, 0, z + 11, 
 									AppData.RESGAME_SEB_ROCKET_SMOKE, d, mc.drawX_ + 20 + offX + 6 + d * 2, mc.drawY_ + 9 + d * 1 + offY);
 							}
 							
-							visionRange = 7;
-							if (visionRange <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < visionRange + 10) {
-								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - visionRange) / 2;
+							startFrame = 7;
+							if (startFrame <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < startFrame + 10) {
+								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - startFrame) / 2;
 								InsertGameObject (GOBJTYPE_GAME, 0, z + 11, 
 									AppData.RESGAME_SEB_ROCKET_SMOKE, d, x + 18, y + 12 + d * 2);
 							}
 							
-							visionRange = 11;
-							if (visionRange <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < visionRange + 10) {
-								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - visionRange) / 2;
+							startFrame = 11;
+							if (startFrame <= saves [AppData.SAVEI_ROCKET_FRAME] && saves [AppData.SAVEI_ROCKET_FRAME] < startFrame + 10) {
+								int d = (saves [AppData.SAVEI_ROCKET_FRAME] - startFrame) / 2;
 								InsertGameObject (GOBJTYPE_GAME, 0, z + 11, 
 									AppData.RESGAME_SEB_ROCKET_SMOKE, d, x + 18, y + 14 + d * d * 4);
 							}
@@ -599,7 +599,7 @@ namespace form
 						errLine_ = 18;
 						
 						//フォーカスチップ
-						if (chrsw) {
+						if (showFocus) {
 							if ((cursorHideWait_ > 0 && apdat_.save_ .ints [AppData.SAVEI_QUALITY] == 0 && normalMode) ||
 							    state_ == STATE_DESTRUCT || state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD) {
 
@@ -696,23 +696,23 @@ namespace form
 							
 							// The count is owned models minus those already placed, drawn with a
 							// leading "<".
-							int chara = apdat_.haveChipModels_ [model.id_] - apdat_.map_.modelTable_ [model.id_].Size ();
+							int left = apdat_.haveChipModels_ [model.id_] - apdat_.map_.modelTable_ [model.id_].Size ();
 							
 							if (model.Check (8)) {
-								apdat_.DrawNumImage (g, AppData.RESCOM_SEB_NUM18, "<" + chara, bx + 40 + 11, by - 14, 2, 4);
+								apdat_.DrawNumImage (g, AppData.RESCOM_SEB_NUM18, "<" + left, bx + 40 + 11, by - 14, 2, 4);
 							}
 						}
 					
 						errLine_ = 24;
-						if (chrsw && cursorHideWait_ > 0 && focus_ == null && normalMode) {
+						if (showFocus && cursorHideWait_ > 0 && focus_ == null && normalMode) {
 							
 							int cx = cel [0];
 							int cy = cel [1];
 							
 							MapChip cm = apdat_.map_.mapchips_ [cy] [cx];
 							curModel = cm.GetModel ();
-							int iwt = apdat_.map_.GetBlockInfo (cx, cy);
-							if (iwt == 0 || iwt == 1) {
+							int binfo = apdat_.map_.GetBlockInfo (cx, cy);
+							if (binfo == 0 || binfo == 1) {
 							} else if (cur.IsConstructing ()) {
 							} else if (curModel != null) {
 								apdat_.resGame_.DrawSeb (g, apdat_.GetIsometricX (cx, cy) + offX, apdat_.GetIsometricY (cx, cy) + offY, AppData.RESGAME_SEB_SELECT, 0);
@@ -792,17 +792,17 @@ namespace form
 						errLine_ = 29;
 						//道路構築
 						if (state_ == STATE_BUILD_ROAD || (state_ == STATE_DESTRUCT && buildRoadStartX_ != -1)) {
-							Vector bel = GetBuildRoadList ();
-							for (int i = 0; i < bel.Size (); i++) {
-								int[] ss = ( int[] )bel.ElementAt (i);
+							Vector roads = GetBuildRoadList ();
+							for (int i = 0; i < roads.Size (); i++) {
+								int[] road = ( int[] )roads.ElementAt (i);
 								
-								MapChip m = apdat_.map_.mapchips_ [ss [1]] [ss [0]];
+								MapChip m = apdat_.map_.mapchips_ [road [1]] [road [0]];
 								int bsx = m.drawX_ + offX;
 								int bsy = m.drawY_ + offY;
 								
 								int[] rr = apdat_.GetBRectSeb (apdat_.resGame_.seb [AppData.RESGAME_SEB_ROAD], bsx, bsy, 0);
 								if (bririlin.unity.math.BririlinMath.CheckHitRect (0, VIEW_Y, VIEW_W, VIEW_H, rr [0], rr [1], rr [2], rr [3])) {
-									apdat_.resGame_.seb [AppData.RESGAME_SEB_ROAD].DrawFrame (g, bsx, bsy, apdat_.resGame_.img, ss [2], -1);
+									apdat_.resGame_.seb [AppData.RESGAME_SEB_ROAD].DrawFrame (g, bsx, bsy, apdat_.resGame_.img, road [2], -1);
 								}
 							}
 						}
