@@ -27,9 +27,9 @@ namespace form
 			err=(2);
 			if((apdat_.battleLog_.Size()==battleLogSize_)) {
 				battleLogFrame_++;
-				// Once the log size has stayed unchanged for more than GOBJTYPE_BULLET frames, an
+				// Once the log size has stayed unchanged for more than 10 frames, an
 				// empty line is added so old messages scroll away.
-				if((battleLogFrame_>(GOBJTYPE_BULLET))) {
+				if((battleLogFrame_>(10))) {
 					apdat_.battleLog_.AddElement(string.Empty);
 				}
 			} else {
@@ -74,7 +74,7 @@ namespace form
 				// lands.
 				if((b.height_<-15)) {
 					if(apdat_.bulletData_[b.model_].type_ == 3)
-						apdat_.AddEffectBattleAnimation(-1, (int)b.x_, (int)b.y_, 8, (int)b.y_+3);
+						apdat_.AddEffectBattleAnimation(-1, (int)b.x_, (int)b.y_, AppData.RESBATTLE_SEB_BOMB, (int)b.y_+3);
 					apdat_.bullets_.RemoveElementAt(i);
 					continue;
 				}
@@ -104,32 +104,32 @@ namespace form
 					b.vh_ = b.vh_ - (0.35f);
 				}
 
-				err=(GOBJTYPE_BULLET);
+				err=(10);
 				if(((b.x_<-240f)||(240f<b.x_))) {
 					apdat_.bullets_.RemoveElementAt(i);
 					continue;
 				}
 
-				err=(GOBJTYPE_HUMAN_LAYER);
+				err=(11);
 				// A bullet with no damage left only flies on; hitWait spaces out the hits of
 				// piercing bullets.
 				if(0==b.damage_) {
 					continue;
 				}
 
-				err=(GOBJTYPE_SHADOW);
+				err=(12);
 				b.hitWait=(AppData.ClampMin((b.hitWait-1), 0));
 				if(0<b.hitWait) {
 					continue;
 				}
 
-				err=(GOBJTYPE_BLOCKRESEARCH);
+				err=(13);
 				int targetforcetype=(1);
 				if((b.fromType_==1)) {
 					targetforcetype=(0);
 				}
 
-				err=(GOBJTYPE_CHARA);
+				err=(14);
 				Force targetForce=(apdat_.SearchForce(targetforcetype, 0, b.yi_));
 				if((null!=targetForce)) {
 					err=(15);
@@ -174,7 +174,7 @@ namespace form
 							int humanWidth=(apdat_.GetHumanWidth(human.GetCharacter()));
 							hit = ((b.y_-b.height_)>(human.y_-humanWidth-5));
 							if(hit) {
-								apdat_.AddEffectBattleAnimation(-1, (int)human.x_, ((int)human.y_)-8, 8, (int)human.y_+3);
+								apdat_.AddEffectBattleAnimation(-1, (int)human.x_, ((int)human.y_)-8, AppData.RESBATTLE_SEB_BOMB, (int)human.y_+3);
 								human.Damage(b.damage_, null);
 								apdat_.bullets_.RemoveElementAt(i);
 								break;
@@ -190,7 +190,7 @@ namespace form
 						((((target.type_==1)) && (target.x_<=b.x_)) || ((((target.type_==0)) && (b.x_<=target.x_))))) {
 							int damage0=(b.damage_);
 							if((bd.type_==3)) {
-								apdat_.AddEffectBattleAnimation(-1, (int)target.x_, ((int)target.y_)-8, 8,(int)target.y_+3);
+								apdat_.AddEffectBattleAnimation(-1, (int)target.x_, ((int)target.y_)-8, AppData.RESBATTLE_SEB_BOMB,(int)target.y_+3);
 							}
 							target.Damage(damage0, null);
 							apdat_.bullets_.RemoveElementAt(i);
@@ -204,8 +204,7 @@ namespace form
 		}
 
 		{
-		const int tc=(VIEW_Y);
-		err=(tc);
+		err=(24);
 		Vector[] forces=new Vector[]{apdat_.soldierForce_, apdat_.enemyForce_};
 
 		err=(25);
@@ -339,9 +338,9 @@ namespace form
 			// later.
 			if(battleResultFrame_==(0)) {
 				if((apdat_.enemyForce_.Size()==0)) {
-					apdat_.PlayJingle(GOBJTYPE_BLOCKRESEARCH);
+					apdat_.PlayJingle(AppData.RESSOUND_SND_WIN);
 				} else {
-					apdat_.PlayJingle(GOBJTYPE_CHARA);
+					apdat_.PlayJingle(AppData.RESSOUND_SND_LOSE);
 				}
 			}
 
@@ -353,18 +352,18 @@ namespace form
 		}
 
 		err=(37);
-		// Buttons are read only on frame 0 of the update. Labels 45 and 46 store speed setting 2
-		// or 1 in save slot 36.
+		// Buttons are read only on frame 0 of the update. The high-speed and normal-speed labels
+		// store speed setting 2 or 1 in SAVEI_BATTLE_SPEED.
 		if(frameCount==0) {
-			if(apdat_.IsPushSoftLabel(44)&&(!escape_)) {
+			if(apdat_.IsPushSoftLabel(AppData.SOFT_ESCAPE)&&(!escape_)) {
 				dialog_ = SubForm.MakeDialog("戦闘から退却します", "はい\tいいえ");
 				dialog_.dialogId_ =(DLGID_ESCAPE);
 				Push(dialog_);
-			} else     if(apdat_.IsPushSoftLabel(45)) {
-				apdat_.save_.ints[(36)] = 2;
+			} else     if(apdat_.IsPushSoftLabel(AppData.SOFT_HIGHSPEED)) {
+				apdat_.save_.ints[AppData.SAVEI_BATTLE_SPEED] = 2;
 				SetStateSoftLabel(state_);
-			} else     if(apdat_.IsPushSoftLabel(46)) {
-				apdat_.save_.ints[(36)] = 1;
+			} else     if(apdat_.IsPushSoftLabel(AppData.SOFT_NORMALSPEED)) {
+				apdat_.save_.ints[AppData.SAVEI_BATTLE_SPEED] = 1;
 				SetStateSoftLabel(state_);
 			}
 		}
