@@ -62,7 +62,7 @@ namespace form
 				Bullet b=(Bullet)apdat_.bullets_.ElementAt(i);
 				err=(5);
 				data.BulletData bd=apdat_.bulletData_[b.model_];
-				bool attack = bd.type_ == 4;
+				bool pierce = bd.type_ == 4;
 
 				err=(6);
 				b.x_=(b.x_+b.vx_);
@@ -133,7 +133,7 @@ namespace form
 				Force targetForce=(apdat_.SearchForce(targetforcetype, 0, b.yi_));
 				if((null!=targetForce)) {
 					err=(15);
-					if(attack) {
+					if(pierce) {
 						err=(16);
 						// A type 4 bullet pierces: each hit troop within 45 units on the facing
 						// side takes a third of the remaining damage, and all of it once a third
@@ -188,11 +188,11 @@ namespace form
 						Human target=(Human)targetForce.humans_.FirstElement();
 						if(
 						((((target.type_==1)) && (target.x_<=b.x_)) || ((((target.type_==0)) && (b.x_<=target.x_))))) {
-							int damage0=(b.damage_);
+							int damage=(b.damage_);
 							if((bd.type_==3)) {
 								apdat_.AddEffectBattleAnimation(-1, (int)target.x_, ((int)target.y_)-8, AppData.RESBATTLE_SEB_BOMB,(int)target.y_+3);
 							}
-							target.Damage(damage0, null);
+							target.Damage(damage, null);
 							apdat_.bullets_.RemoveElementAt(i);
 						}
 						err=(21);
@@ -282,23 +282,23 @@ namespace form
 		err=(32);
 				// A force with no opponent in its lane is merged into the other force that scores
 				// lowest on lane distance × 10 + size, so a near lane always beats a small force.
-				int opimum=(int.MaxValue);
-				int opimumIdx=(-1);
+				int best=(int.MaxValue);
+				int bestIdx=(-1);
 				for(int k2=(0);k2<forces[t].Size();k2++) {
 					if(k2==k)
 						continue;
 
 					Force dstForce=(Force)forces[t].ElementAt(k2);
 					int dif=(java.lang.JMath.Abs(force.yi_-dstForce.yi_)*(10)+dstForce.humans_.Size());
-					if(dif<opimum) {
-						opimum=(dif);
-						opimumIdx=(k2);
+					if(dif<best) {
+						best=(dif);
+						bestIdx=(k2);
 					}
 				}
 
 		err=(33);
-				if(opimumIdx!=-1)
-					apdat_.MergeForce(force, (Force)forces[t].ElementAt(opimumIdx), force.humans_.Size(), 1);
+				if(bestIdx!=-1)
+					apdat_.MergeForce(force, (Force)forces[t].ElementAt(bestIdx), force.humans_.Size(), 1);
 		err=(34);
 			}
 		err=(35);
@@ -318,10 +318,10 @@ namespace form
 				if(enemyForce!=null)
 					continue;
 
-				Vector forces2=(forces[(t+1)%2]);
+				Vector enemyForces=(forces[(t+1)%2]);
 				int k2;
-				for(k2=(0);k2<forces2.Size();k2++) {
-					enemyForce=(Force)forces2.ElementAt(k2);
+				for(k2=(0);k2<enemyForces.Size();k2++) {
+					enemyForce=(Force)enemyForces.ElementAt(k2);
 					if(apdat_.SearchForce(force.type_, 0, enemyForce.yi_)==null)
 						break;
 				}
