@@ -369,8 +369,7 @@ namespace form
 		}
 		}
 			} catch(System.Exception ex) {
-				System.Exception ex2=new System.Exception("(UPD EXCEPTION="+ex.ToString()+",err="+err+")");
-				throw ex2;
+				throw new System.Exception("(UPD EXCEPTION="+ex.ToString()+",err="+err+")");
 			}
 		}
 	}
