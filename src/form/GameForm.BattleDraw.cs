@@ -46,18 +46,18 @@ namespace form
 				
 				// The fixed-width window is centered in the game area, and the origin is set to
 				// its corner below. Coordinates after that are window-relative.
-				int ox = (view_.GetGameWidth() - AROUNDWND_WIDTH) / 2;
-				int oy = (view_.GetGameHeight() - AROUNDWND_WIDTH) / 2;
+				int ox = (view_.GetGameWidth() - 240) / 2;
+				int oy = (view_.GetGameHeight() - 240) / 2;
 				
 				g.SetOrigin(0, oy);
 				double vw = VIEW_W / 240F;
-				apdat_.DrawSebScale(g, 0, 0, VIEW_W, -1, apdat_.resBattle_.seb[2], 0, -1, -1, -1, -1);
+				apdat_.DrawSebScale(g, 0, 0, VIEW_W, -1, apdat_.resBattle_.seb[AppData.RESBATTLE_SEB_WND], 0, -1, -1, -1, -1);
 
-				apdat_.resBattle_.DrawSeb(g, (float)0, (float)146, 2, 1);
-				if (VIEW_W > AROUNDWND_WIDTH)
+				apdat_.resBattle_.DrawSeb(g, (float)0, (float)146, AppData.RESBATTLE_SEB_WND, 1);
+				if (VIEW_W > 240)
 				{
-					apdat_.resBattle_.DrawSeb(g, (float)(VIEW_W - AROUNDWND_WIDTH), (float)146, 2, 1);
-					apdat_.DrawSebScale(g, GOBJTYPE_SHADOW, 146, VIEW_W - 24, -1, apdat_.resBattle_.seb[2], 1, GOBJTYPE_SHADOW, -1, 108, -1);
+					apdat_.resBattle_.DrawSeb(g, (float)(VIEW_W - 240), (float)146, AppData.RESBATTLE_SEB_WND, 1);
+					apdat_.DrawSebScale(g, 12, 146, VIEW_W - 24, -1, apdat_.resBattle_.seb[AppData.RESBATTLE_SEB_WND], 1, 12, -1, 108, -1);
 				}
 				g.SetOrigin(ox, oy);
 				proc = 2;
@@ -70,27 +70,27 @@ namespace form
 				}
 				if (battleField_.Check(1))
 				{
-					name += " " + StringUtil.Replace(LT("<0>階"), "<0>", JString.ValueOf(apdat_.save_.ints[34] + 1));
+					name += " " + StringUtil.Replace(LT("<0>階"), "<0>", JString.ValueOf(apdat_.save_.ints[AppData.SAVEI_INFINITY_LEVEL] + 1));
 				}
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-				g.DrawString("- " + name + " -", (int)(AROUNDWND_WIDTH / 2), 12, Graphics.HCENTER);
+				g.DrawString("- " + name + " -", 240 / 2, 12, Graphics.HCENTER);
 
 				proc = 3;
-				if (state_ == 3)
+				if (state_ == STATE_BATTLE)
 				{
 				proc = 4;
-					apdat_.resBattle_.DrawSeb(g, (float)7, (float)163, 6, 0);
-					apdat_.resBattle_.DrawSeb(g, (float)233, (float)163, 6, 1);
+					apdat_.resBattle_.DrawSeb(g, (float)7, (float)163, AppData.RESBATTLE_SEB_CHARA, 0);
+					apdat_.resBattle_.DrawSeb(g, (float)233, (float)163, AppData.RESBATTLE_SEB_CHARA, 1);
 				proc = 5;
 					if (Jp())
 					{
-						apdat_.resBattle_.DrawSeb(g, (float)37, (float)155, 7, 0);
-						apdat_.resBattle_.DrawSeb(g, (float)217, (float)155, 7, 0);
+						apdat_.resBattle_.DrawSeb(g, (float)37, (float)155, AppData.RESBATTLE_SEB_NIN, 0);
+						apdat_.resBattle_.DrawSeb(g, (float)217, (float)155, AppData.RESBATTLE_SEB_NIN, 0);
 					}
 				proc = 6;
-					apdat_.DrawNumImage(g, 85, JString.ValueOf(apdat_.soldiers_.Size()), 35, 151, 0,
+					apdat_.DrawNumImage(g, AppData.RESCOM_SEB_NUM15, JString.ValueOf(apdat_.soldiers_.Size()), 35, 151, 0,
 							Graphics.RIGHT);
-					apdat_.DrawNumImage(g, 85, JString.ValueOf(apdat_.enemies_.Size()), 215, 151, 0,
+					apdat_.DrawNumImage(g, AppData.RESCOM_SEB_NUM15, JString.ValueOf(apdat_.enemies_.Size()), 215, 151, 0,
 							Graphics.RIGHT);
  					
 					//最近の4行を表示する。
@@ -111,7 +111,7 @@ namespace form
 						if (t >= apdat_.battleLog_.Size()) continue;
 
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString2(LF("10,,+1"), (String)apdat_.battleLog_.ElementAt(t), (int)((AROUNDWND_WIDTH) / 2), 176 + i * 14, Graphics.HCENTER);
+						g.DrawString2(LF("10,,+1"), (String)apdat_.battleLog_.ElementAt(t), 240 / 2, 176 + i * 14, Graphics.HCENTER);
 					}
 				proc = 9;
 				}
@@ -123,11 +123,11 @@ namespace form
 				proc = 11;
 				/* 戦場拡張パターンの描画 */
 
- 				if (state_ == 6 || state_ == 7 || state_ == 8)
+ 				if (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE || state_ == STATE_RANKS_ENEMY)
 				{
 					apdat_.DrawSebScale(g, -BATTLE_OFS_X, 46, 480, 100, apdat_.resBattleField_.seb[0], 0, 0, 50, -1, 50);
 				}
-				else if (state_ == 9)
+				else if (state_ == STATE_RANKS2BATTLE)
 				{
 					apdat_.DrawSebScale(g, -BATTLE_OFS_X, 46, 480, 100, apdat_.resBattleField_.seb[0], 0, 0, 50, -1, 50);
 
@@ -139,7 +139,7 @@ namespace form
 					g.FillRect(-BATTLE_OFS_X, 46 - 1, 480, 100 + 2);
 					g.SetRenderMode(Graphics.MODE_DEFAULT, 255, 0);
 				}
-				else if (state_ == 3)
+				else if (state_ == STATE_BATTLE)
 				{
 					apdat_.resBattleField_.DrawSeb(g, (float)0, (float)46, 0);
 
@@ -150,7 +150,7 @@ namespace form
 					{
 						g.SetColor(Graphics.GetColorOfRGB(4, 23, 60));
 						g.SetRenderMode(Graphics.MODE_FADE, fade, 255 - fade);
-						g.FillRect(0, 46 - 1, AROUNDWND_WIDTH, 100 + 2);
+						g.FillRect(0, 46 - 1, 240, 100 + 2);
 						g.SetRenderMode(Graphics.MODE_DEFAULT, 255, 0);
 					}
 				}
@@ -160,25 +160,25 @@ namespace form
 				// On screens wider than the window, the field strip is repeated outward on both
 				// sides until each side's margin hw is covered. For VIEW_W 400 and size 240, hw is
 				// 80, so one extra tile is drawn on each side.
-				if (VIEW_W > AROUNDWND_WIDTH)
+				if (VIEW_W > 240)
 				{
-					int size = AROUNDWND_WIDTH;
-					if (state_ != 3) { size = 480; }
+					int size = 240;
+					if (state_ != STATE_BATTLE) { size = 480; }
 					int hw = (VIEW_W - size) / 2;
 					
 					int i = 0; //左から
-					// The battle state tiles AROUNDWND_WIDTH-wide copies from x 0. The other
+					// The battle state tiles 240-wide copies from x 0. The other
 					// states use the 480-wide field shifted by BATTLE_OFS_X, so their tiles start
 					// from that edge.
 					int bx = -size;
-					if (state_ != 3) { bx = -BATTLE_OFS_X - 480; }
+					if (state_ != STATE_BATTLE) { bx = -BATTLE_OFS_X - 480; }
 					while (i < hw)
 					{
-						if (state_ == 6 || state_ == 7 || state_ == 8)
+						if (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE || state_ == STATE_RANKS_ENEMY)
 						{
 							apdat_.DrawSebScale(g, bx, 46, 480, 100, apdat_.resBattleField_.seb[0], 0, 0, 50, -1, 50);
 						}
-						else if (state_ == 9)
+						else if (state_ == STATE_RANKS2BATTLE)
 						{
 							apdat_.DrawSebScale(g, bx, 46, 480, 100, apdat_.resBattleField_.seb[0], 0, 0, 50, -1, 50);
 
@@ -188,7 +188,7 @@ namespace form
 							g.FillRect(bx, 46, 480, 100);
 							g.SetRenderMode(Graphics.MODE_DEFAULT, 255, 0);
 						}
-						else if (state_ == 3)
+						else if (state_ == STATE_BATTLE)
 						{
 							apdat_.resBattleField_.DrawSeb(g, (float)bx, (float)46, 0);
 							
@@ -197,7 +197,7 @@ namespace form
 							{
 								g.SetColor(Graphics.GetColorOfRGB(4, 23, 60));
 								g.SetRenderMode(Graphics.MODE_FADE, fade, 255 - fade);
-								g.FillRect(bx, 46, AROUNDWND_WIDTH, 100);
+								g.FillRect(bx, 46, 240, 100);
 								g.SetRenderMode(Graphics.MODE_DEFAULT, 255, 0);
 							}
 						}
@@ -207,14 +207,14 @@ namespace form
 					}
 					
 					i = 0; //右から
-					int rx = state_ != 3 ? 600 : AROUNDWND_WIDTH;
+					int rx = state_ != STATE_BATTLE ? 600 : 240;
 					while (i < hw)
 					{
-						if (state_ == 6 || state_ == 7 || state_ == 8)
+						if (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE || state_ == STATE_RANKS_ENEMY)
 						{
 							apdat_.DrawSebScale(g, rx, 46, 480, 100, apdat_.resBattleField_.seb[0], 0, 0, 50, -1, 50);
 						}
-						else if (state_ == 9)
+						else if (state_ == STATE_RANKS2BATTLE)
 						{
 							apdat_.DrawSebScale(g, rx, 46, 480, 100, apdat_.resBattleField_.seb[0], 0, 0, 50, -1, 50);
 
@@ -224,7 +224,7 @@ namespace form
 							g.FillRect(rx, 46, 480, 100);
 							g.SetRenderMode(Graphics.MODE_DEFAULT, 255, 0);
 						}
-						else if (state_ == 3)
+						else if (state_ == STATE_BATTLE)
 						{
 							apdat_.resBattleField_.DrawSeb(g, (float)rx, (float)46, 0);
 							
@@ -233,7 +233,7 @@ namespace form
 							{
 								g.SetColor(Graphics.GetColorOfRGB(4, 23, 60));
 								g.SetRenderMode(Graphics.MODE_FADE, fade, 255 - fade);
-								g.FillRect(rx, 46, AROUNDWND_WIDTH, 100);
+								g.FillRect(rx, 46, 240, 100);
 								g.SetRenderMode(Graphics.MODE_DEFAULT, 255, 0);
 							}
 						}
@@ -252,7 +252,7 @@ namespace form
 				proc = 13;
 				ClearZSortObjects();
 				proc = 14;
-				if (state_ == 3)
+				if (state_ == STATE_BATTLE)
 				{
 					int ofsx = BATTLE_OFS_X;
 					int ofsy = BATTLE_OFS_Y;
@@ -296,17 +296,17 @@ namespace form
 						
 						if (enchantDefence)
 						{
-							InsertGameObject(7, i,
+							InsertGameObject(GOBJTYPE_BATTLE, i,
 									y + ofsy + 2, 
-									1, frame_ % apdat_.resBattle_.seb[1].GetMaxFrame(),
+									AppData.RESBATTLE_SEB_SHIELD, frame_ % apdat_.resBattle_.seb[AppData.RESBATTLE_SEB_SHIELD].GetMaxFrame(),
 									x + ofsx + 5 * hdir, y + ofsy - 5);
 						}
 						
 						if (enchantOffence)
 						{
-							InsertGameObject(7, i,
+							InsertGameObject(GOBJTYPE_BATTLE, i,
 									y + ofsy + -2, 
-									0, frame_ % apdat_.resBattle_.seb[0].GetMaxFrame(),
+									AppData.RESBATTLE_SEB_FIRE, frame_ % apdat_.resBattle_.seb[AppData.RESBATTLE_SEB_FIRE].GetMaxFrame(),
 									x + ofsx,
 									y + ofsy);
 						}
@@ -350,14 +350,14 @@ namespace form
 						if (0 - ox <= bs[0] + bs[2]
 								&& 0 <= bs[1] + bs[3]
 								&& 0 - ox + VIEW_W >= bs[0]
-								&& AROUNDWND_WIDTH >= bs[1])
+								&& 240 >= bs[1])
 						{
 							// When the match is the last sprite, or nothing matched, the fighter
 							// is one z-sorted object. Otherwise it is split into two layers.
 							if (fo == sp.Length)
 							{
 						proc = 23;
-								InsertGameObject(1, i, y + ofsy + -2, li,
+								InsertGameObject(GOBJTYPE_HUMAN, i, y + ofsy + -2, li,
 										frame, x + ofsx, y + ofsy);
 						proc = 24;
 							}
@@ -381,13 +381,13 @@ namespace form
 						proc = 27;
 							if (human.fukidashiNo_ != AppData.FUKIDASHI.MAX)
 							{
-								InsertGameObject(0, i, y + ofsy + 60, 8,
+								InsertGameObject(GOBJTYPE_FUKIDASHI, i, y + ofsy + 60, AppData.RESGAME_SEB_FUKIDASHI,
 									(int)human.fukidashiNo_, x + ofsx, y + ofsy - 16 - (int)human.h_);
 							}
 						proc = 28;
 							if (!human.escape_)
 							{
-								InsertGameObject(9, i, y + ofsy + -1, 0, 0, x + ofsx, y + ofsy);
+								InsertGameObject(GOBJTYPE_HP, i, y + ofsy + -1, 0, 0, x + ofsx, y + ofsy);
 							}
 						proc = 29;
 							// The skill icon is shown while useSkillTime_ counts up during
@@ -395,7 +395,7 @@ namespace form
 							// shows depends on how often this runs.
 							if (human.useSkill_ != -1)
 							{
-								InsertGameObject(7, human.useSkillTime_, y + ofsy + 5, GOBJTYPE_HUMAN_LAYER,
+								InsertGameObject(GOBJTYPE_BATTLE, human.useSkillTime_, y + ofsy + 5, AppData.RESBATTLE_SEB_SKILL,
 									apdat_.skillData_[human.useSkill_].type_, x + ofsx, y + ofsy - 25 - (int)human.h_); 
 								human.useSkillTime_++;
 								if (human.useSkillTime_ > 16) { human.useSkill_ = -1; }
@@ -430,7 +430,7 @@ namespace form
 					for (int i = 0; i < apdat_.effect_.Size(); ++i)
 					{
 						int[] item = (int[])apdat_.effect_.ElementAt(i);
-						if (item[0] == 5)
+						if (item[0] == AppData.EFF_BATTLE_ANIMATION)
 						{
 							int x = item[1] + ofsx;
 							int y = item[2] + ofsy;
@@ -451,7 +451,7 @@ namespace form
 								}
 								if (ok == false) { continue; }
 							}
-							InsertGameObject(7, i,
+							InsertGameObject(GOBJTYPE_BATTLE, i,
 									item[6] + y,
 									item[3], item[4], x, y);
 						}
@@ -488,21 +488,21 @@ namespace form
 						// 10. Before and after that it stays solid.
 						if (battleResultFrame_ < 20 || battleResultFrame_ >= 40 || battleResultFrame_ % 10 < 5)
 						{
-							apdat_.resGame_.DrawSeb(g, AROUNDWND_WIDTH / 2, (float)yy, 15, me);
+							apdat_.resGame_.DrawSeb(g, 240 / 2, (float)yy, AppData.RESGAME_SEB_WIN_LOSE, me);
 						}
 					}
 
 					proc = 36;
-					if (VIEW_W > AROUNDWND_WIDTH)
+					if (VIEW_W > 240)
 					{
 						apdat_.resBattle_
-								.DrawSeb(g, (float)-160, (float)(-46), GOBJTYPE_SHADOW, 0);
+								.DrawSeb(g, (float)-160, (float)(-46), AppData.RESBATTLE_SEB_WND_SIDE, 0);
 						apdat_.resBattle_
-								.DrawSeb(g, (float)240, (float)(-46), GOBJTYPE_SHADOW, 1);
+								.DrawSeb(g, (float)240, (float)(-46), AppData.RESBATTLE_SEB_WND_SIDE, 1);
 					}
 					
 				}
-				else if (state_ == 6 || state_ == 7)
+				else if (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE)
 				{
 					int ox1 = 15;
 					int bx1 = 175 + ranksEdit_.Length * 10;
@@ -543,7 +543,7 @@ namespace form
 							if (ranksEdit_[y][x] == null) continue;
 							
 							Human human = (Human)ranksEdit_[y][x];
-							InsertGameObject(1, apdat_.humans_.IndexOf(human),
+							InsertGameObject(GOBJTYPE_HUMAN, apdat_.humans_.IndexOf(human),
 									cy1, human.GetSeb(), 0, cx1, cy1);
 						}
 					}
@@ -557,12 +557,12 @@ namespace form
 					
 					Zsort(0);
 					DrawZSortObjects(g);
-					if (VIEW_W > AROUNDWND_WIDTH)
+					if (VIEW_W > 240)
 					{
 						apdat_.resBattle_
-								.DrawSeb(g, (float)-160, (float)(-46), GOBJTYPE_SHADOW, 0);
+								.DrawSeb(g, (float)-160, (float)(-46), AppData.RESBATTLE_SEB_WND_SIDE, 0);
 						apdat_.resBattle_
-								.DrawSeb(g, (float)240, (float)(-46), GOBJTYPE_SHADOW, 1);
+								.DrawSeb(g, (float)240, (float)(-46), AppData.RESBATTLE_SEB_WND_SIDE, 1);
 					}
 
 					proc = 39;
@@ -571,7 +571,7 @@ namespace form
 						int cx1 = bx1 - (ranksEditDrag_[1] * ox1 + ranksEditDrag_[0] * 50);
 						int cy1 = BATTLE_OFS_Y - ranksEditDrag_[1] * 24 - 20 + 10;
 						
-						apdat_.resCom_.DrawSeb(g, (float)cx1, (float)cy1, 75);
+						apdat_.resCom_.DrawSeb(g, (float)cx1, (float)cy1, AppData.RESCOM_SEB_FINGER_D);
 					}
 
 					proc = 40;
@@ -582,7 +582,7 @@ namespace form
 						int cx1 = bx1 - (ranksEditY_ * ox1 + ranksEditX_ * 50);
 						int cy1 = BATTLE_OFS_Y - ranksEditY_ * 24 - 20 + frame_ / 2 % 8;
 						
-						apdat_.resCom_.DrawSeb(g, (float)cx1, (float)cy1, 75);
+						apdat_.resCom_.DrawSeb(g, (float)cx1, (float)cy1, AppData.RESCOM_SEB_FINGER_D);
 					}
 					
 					/* コマンド */
@@ -697,11 +697,11 @@ namespace form
 						message = StringUtil.Replace(message, "<0>", apdat_.characters_[dragHuman_.characterIndex_].name_);
 
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(message, AROUNDWND_WIDTH / 2, 24, Graphics.HCENTER);
+						g.DrawString(message, 240 / 2, 24, Graphics.HCENTER);
 					}
 					proc = 42;
 				}
-				else if (state_ == 8)
+				else if (state_ == STATE_RANKS_ENEMY)
 				{
 					proc = 43;
 					int ox1 = 15;
@@ -746,7 +746,7 @@ namespace form
 							if (ranksEnemy_[y][x] == null) continue;
 
 							Human human = (Human)ranksEnemy_[y][x];
-							InsertGameObject(1, apdat_.humans_.IndexOf(human),
+							InsertGameObject(GOBJTYPE_HUMAN, apdat_.humans_.IndexOf(human),
 									cy1, human.GetSeb(), 0, cx1, cy1);
 						}
 					}
@@ -756,18 +756,18 @@ namespace form
 					DrawZSortObjects(g);
 					
 					proc = 45;
-					if (VIEW_W > AROUNDWND_WIDTH)
+					if (VIEW_W > 240)
 					{
 						apdat_.resBattle_
-								.DrawSeb(g, (float)-160, (float)(-46), GOBJTYPE_SHADOW, 0);
+								.DrawSeb(g, (float)-160, (float)(-46), AppData.RESBATTLE_SEB_WND_SIDE, 0);
 						apdat_.resBattle_
-								.DrawSeb(g, (float)240, (float)(-46), GOBJTYPE_SHADOW, 1);
+								.DrawSeb(g, (float)240, (float)(-46), AppData.RESBATTLE_SEB_WND_SIDE, 1);
 					}
 					
 					int cursorX = bx1 + (ranksEnemyY_ * ox1 + ranksEnemyX_ * 50);
 					int cursorY = BATTLE_OFS_Y - ranksEnemyY_ * 24 - 20 + frame_ / 2 % 8 - 5;
 					
-					apdat_.resCom_.DrawSeb(g, (float)cursorX, (float)cursorY, 75);
+					apdat_.resCom_.DrawSeb(g, (float)cursorX, (float)cursorY, AppData.RESCOM_SEB_FINGER_D);
 					
 					int cmdop = 178;
 					int cmdot = 30;
@@ -849,12 +849,12 @@ namespace form
 							TouchOption.Create(new int[] { ranksEnemy_[0].Length, 1, 0xC0000 }));
 					g.SetOrigin(gox, goy);
 				}
-				else if (state_ == 9)
+				else if (state_ == STATE_RANKS2BATTLE)
 				{
-					if (VIEW_W > AROUNDWND_WIDTH)
+					if (VIEW_W > 240)
 					{
-						apdat_.resBattle_.DrawSeb(g, -160, -46, GOBJTYPE_SHADOW, 0);
-						apdat_.resBattle_.DrawSeb(g, 240, -46, GOBJTYPE_SHADOW, 1);
+						apdat_.resBattle_.DrawSeb(g, -160, -46, AppData.RESBATTLE_SEB_WND_SIDE, 0);
+						apdat_.resBattle_.DrawSeb(g, 240, -46, AppData.RESBATTLE_SEB_WND_SIDE, 1);
 					}
 				}
 				proc = 48;
