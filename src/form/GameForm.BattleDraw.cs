@@ -26,8 +26,8 @@ namespace form
 			MeshManager mm = g.GetMeshManager();
 			mm.SetDepth(0, false);
 			
-			int gVIEW_W = VIEW_W;
-			int gVIEW_H = VIEW_H;
+			int saveViewW = VIEW_W;
+			int saveViewH = VIEW_H;
 			
 			// proc records how far drawing got. A failure is rethrown with this number so the
 			// failing step can be told apart.
@@ -266,7 +266,7 @@ namespace form
 						int x = human.GetDrawX();
 						int y = human.GetDrawY();
 						ResourceManager res = human.GetResource();
-						int li = human.GetSeb();
+						int sek = human.GetSeb();
 					proc = 18;
 						int type = 0;
 						if (human.type_ == 1) { type = 1; }
@@ -282,10 +282,10 @@ namespace form
 							enchantOffence = true;
 						}
 					proc = 19;
-						Seb seb = res.seb[li];
+						Seb seb = res.seb[sek];
 						// The fighter's own frame counter wraps to the animation length. For a
 						// 6-frame animation, frame 14 shows frame 2.
-						int frame = human.frame_ % res.seb[li]
+						int frame = human.frame_ % res.seb[sek]
 								.GetMaxFrame();
 						int[][] sp = seb.GetSprites(frame);
 					proc = 20;
@@ -357,7 +357,7 @@ namespace form
 							if (fo == sp.Length)
 							{
 						proc = 23;
-								InsertGameObject(GOBJTYPE_HUMAN, i, y + ofsy + -2, li,
+								InsertGameObject(GOBJTYPE_HUMAN, i, y + ofsy + -2, sek,
 										frame, x + ofsx, y + ofsy);
 						proc = 24;
 							}
@@ -365,16 +365,16 @@ namespace form
 						proc = 25;
 								// The lower layer draws the first fo sprites at depth -2, and the
 								// upper layer draws the rest at +3, so other objects can sort
-								// between them. In the param, li is in the low bits, the lower
+								// between them. In the param, sek is in the low bits, the lower
 								// layer's count is at bit 16 and the upper layer's start is at bit
-								// 24. For sp.Length 5 and fo 3 the params are (3<<16)|li and
-								// (3<<24)|(2<<16)|li.
+								// 24. For sp.Length 5 and fo 3 the params are (3<<16)|sek and
+								// (3<<24)|(2<<16)|sek.
 								InsertGameObject(GOBJTYPE_HUMAN_LAYER, i,
-										y + ofsy + -2, 0 | (fo << 16) | li,
+										y + ofsy + -2, 0 | (fo << 16) | sek,
 										frame, x + ofsx, y + ofsy);
 								InsertGameObject(GOBJTYPE_HUMAN_LAYER, i,
 										y + ofsy + 3,
-										(fo << 24) | (sp.Length - fo << 16) | li,
+										(fo << 24) | (sp.Length - fo << 16) | sek,
 										frame, x + ofsx, y + ofsy);
 						proc = 26;
 							}
@@ -504,8 +504,8 @@ namespace form
 				}
 				else if (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE)
 				{
-					int ox1 = 15;
-					int bx1 = 175 + ranksEdit_.Length * 10;
+					int rowStep = 15;
+					int baseX = 175 + ranksEdit_.Length * 10;
 					
 					/* 戦士配置エディタ */
 					
@@ -514,12 +514,12 @@ namespace form
 					{
 						for (int x = 0; x < ranksEdit_[y].Length; ++x)
 						{
-							// Rows step left by ox1 and columns by 50, so the grid slants. With
-							// bx1 215 (four rows), the cell at y=1, x=2 is at x 215-(15+100) =
+							// Rows step left by rowStep and columns by 50, so the grid slants. With
+							// baseX 215 (four rows), the cell at y=1, x=2 is at x 215-(15+100) =
 							// 100.
-							int cx1 = bx1 - (y * ox1 + x * 50);
-							int cy1 = BATTLE_OFS_Y - y * 10;
-							cy1 = BATTLE_OFS_Y - y * 24 - 5;
+							int cx = baseX - (y * rowStep + x * 50);
+							int cy = BATTLE_OFS_Y - y * 10;
+							cy = BATTLE_OFS_Y - y * 24 - 5;
 							int[] linec;
 							if (ranksEditX_ == x && ranksEditY_ == y)
 							{
@@ -534,9 +534,9 @@ namespace form
 							
 							
 							g.SetColor(linec[0]);
-							g.DrawRect(cx1 - 15, cy1 - 4, 29, 4);
+							g.DrawRect(cx - 15, cy - 4, 29, 4);
 							g.SetColor(linec[1]);
-							g.DrawRect(cx1 - 15 + 1, cy1 - 4 + 1, 27, 2);
+							g.DrawRect(cx - 15 + 1, cy - 4 + 1, 27, 2);
 							
 							// The frame of an empty cell is still drawn, so the slot stays
 							// visible.
@@ -544,7 +544,7 @@ namespace form
 							
 							Human human = (Human)ranksEdit_[y][x];
 							InsertGameObject(GOBJTYPE_HUMAN, apdat_.humans_.IndexOf(human),
-									cy1, human.GetSeb(), 0, cx1, cy1);
+									cy, human.GetSeb(), 0, cx, cy);
 						}
 					}
 					
@@ -568,10 +568,10 @@ namespace form
 					proc = 39;
 					if (ranksEditDrag_ != null)
 					{
-						int cx1 = bx1 - (ranksEditDrag_[1] * ox1 + ranksEditDrag_[0] * 50);
-						int cy1 = BATTLE_OFS_Y - ranksEditDrag_[1] * 24 - 20 + 10;
+						int cx = baseX - (ranksEditDrag_[1] * rowStep + ranksEditDrag_[0] * 50);
+						int cy = BATTLE_OFS_Y - ranksEditDrag_[1] * 24 - 20 + 10;
 						
-						apdat_.resCom_.DrawSeb(g, (float)cx1, (float)cy1, AppData.RESCOM_SEB_FINGER_D);
+						apdat_.resCom_.DrawSeb(g, (float)cx, (float)cy, AppData.RESCOM_SEB_FINGER_D);
 					}
 
 					proc = 40;
@@ -579,17 +579,17 @@ namespace form
 					// cell cursor is drawn only for grid rows.
 					if (ranksEditY_ < ranksEdit_.Length)
 					{
-						int cx1 = bx1 - (ranksEditY_ * ox1 + ranksEditX_ * 50);
-						int cy1 = BATTLE_OFS_Y - ranksEditY_ * 24 - 20 + frame_ / 2 % 8;
+						int cx = baseX - (ranksEditY_ * rowStep + ranksEditX_ * 50);
+						int cy = BATTLE_OFS_Y - ranksEditY_ * 24 - 20 + frame_ / 2 % 8;
 						
-						apdat_.resCom_.DrawSeb(g, (float)cx1, (float)cy1, AppData.RESCOM_SEB_FINGER_D);
+						apdat_.resCom_.DrawSeb(g, (float)cx, (float)cy, AppData.RESCOM_SEB_FINGER_D);
 					}
 					
 					/* コマンド */
-					int cmdop = 178;
-					int cmdot = 30;
-					int cmdopy = cmdop + 5;
-					int cmdopx = cmdot + 130;
+					int infoTop = 178;
+					int infoX = 30;
+					int infoY = infoTop + 5;
+					int infoX2 = infoX + 130;
 					
 					proc = 41;
 					g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
@@ -639,53 +639,53 @@ namespace form
 					if (ranksEditY_ < ranksEdit_.Length
 							&& ranksEdit_[ranksEditY_][ranksEditX_] != null)
 					{
-						Human hm1 = ranksEdit_[ranksEditY_][ranksEditX_];
-						Character ch1 = hm1.GetCharacter();
+						Human hm = ranksEdit_[ranksEditY_][ranksEditX_];
+						Character ch = hm.GetCharacter();
 						
 
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-16,+1"), "名前", cmdot, cmdopy);
+						g.DrawString(LF("10,-16,+1"), "名前", infoX, infoY);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,-10,+1"), ch1.name_, cmdot + 24 + 6, cmdopy);
+						g.DrawString(LF("10,-10,+1"), ch.name_, infoX + 24 + 6, infoY);
 
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-8,+1"), "体力", cmdopx, cmdopy);
+						g.DrawString(LF("10,-8,+1"), "体力", infoX2, infoY);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch1.hp_), cmdopx + 48, cmdopy, Graphics.RIGHT);
+						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch.hp_), infoX2 + 48, infoY, Graphics.RIGHT);
 
-						cmdopy += 16;
+						infoY += 16;
 						
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-16,+1"), "ｽｷﾙ", cmdot + 3, cmdopy);
+						g.DrawString(LF("10,-16,+1"), "ｽｷﾙ", infoX + 3, infoY);
 						String str = "-------";
-						if (ch1.GetSkill() != -1)
+						if (ch.GetSkill() != -1)
 						{
-							str = apdat_.skillData_[ch1.GetSkill()].name_;
+							str = apdat_.skillData_[ch.GetSkill()].name_;
 						}
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,-10,+1"), str, cmdot + 24 + 6, cmdopy);
+						g.DrawString(LF("10,-10,+1"), str, infoX + 24 + 6, infoY);
 
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-8,+1"), "攻撃", cmdopx, cmdopy);
+						g.DrawString(LF("10,-8,+1"), "攻撃", infoX2, infoY);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch1.GetOffence()), cmdopx + 48, cmdopy, Graphics.RIGHT);
+						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch.GetOffence()), infoX2 + 48, infoY, Graphics.RIGHT);
 
-						cmdopy += 16;
+						infoY += 16;
 						
 						// The capture line is shown only when the fighter has armor and that
 						// item's data_[3] is positive.
-						if (ch1.armor_ != -1 && apdat_.itemData_[ch1.armor_].data_[3] > 0)
+						if (ch.armor_ != -1 && apdat_.itemData_[ch.armor_].data_[3] > 0)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(LF("10,-16,+1"), "捕獲", cmdot + 3, cmdopy);
+							g.DrawString(LF("10,-16,+1"), "捕獲", infoX + 3, infoY);
 							g.SetColor(Graphics.GetColorOfRGB(60, 200, 100));
-							g.DrawString(LF("10,,+1"), ch1.captured_ ? "使用済み" : "未使用", cmdot + 24 + 6, cmdopy);
+							g.DrawString(LF("10,,+1"), ch.captured_ ? "使用済み" : "未使用", infoX + 24 + 6, infoY);
 						}
 						
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-8,+1"), "防御", cmdopx, cmdopy);
+						g.DrawString(LF("10,-8,+1"), "防御", infoX2, infoY);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch1.GetDefense()), cmdopx + 48, cmdopy, Graphics.RIGHT);
+						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch.GetDefense()), infoX2 + 48, infoY, Graphics.RIGHT);
 					}
 					else {
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
@@ -704,10 +704,10 @@ namespace form
 				else if (state_ == STATE_RANKS_ENEMY)
 				{
 					proc = 43;
-					int ox1 = 15;
+					int rowStep = 15;
 					// Each step of ranksEnemyScroll_ moves the enemy grid 50 pixels left, which is
 					// one column.
-					int bx1 = 100 - ranksEnemyScroll_ * 50;
+					int baseX = 100 - ranksEnemyScroll_ * 50;
 					
 					/* 戦士配置エディタ */
 
@@ -715,15 +715,15 @@ namespace form
 					{
 						for (int x = 0; x < ranksEnemy_[y].Length; ++x)
 						{
-							int cx1 = bx1 + (y * ox1 + x * 50);
-							int cy1 = BATTLE_OFS_Y - y * 10;
-							cy1 = BATTLE_OFS_Y - y * 24 - 5;
+							int cx = baseX + (y * rowStep + x * 50);
+							int cy = BATTLE_OFS_Y - y * 10;
+							cy = BATTLE_OFS_Y - y * 24 - 5;
 
 							// Each enemy cell's touch code packs 0x20000, the row at bit 8 and the
 							// column in the low bits.
 							GameView.AddTouch(g, 6,
-								(cx1) - 25,
-								(cy1) - 22,
+								(cx) - 25,
+								(cy) - 22,
 								50, 24, 0x20000 | (y << 8) | x);
 						
 							int[] linec;
@@ -739,15 +739,15 @@ namespace form
 							}
 							
 							g.SetColor(linec[0]);
-							g.DrawRect(cx1 - 15, cy1 - 4, 29, 4);
+							g.DrawRect(cx - 15, cy - 4, 29, 4);
 							g.SetColor(linec[1]);
-							g.DrawRect(cx1 - 15 + 1, cy1 - 4 + 1, 27, 2);
+							g.DrawRect(cx - 15 + 1, cy - 4 + 1, 27, 2);
 
 							if (ranksEnemy_[y][x] == null) continue;
 
 							Human human = (Human)ranksEnemy_[y][x];
 							InsertGameObject(GOBJTYPE_HUMAN, apdat_.humans_.IndexOf(human),
-									cy1, human.GetSeb(), 0, cx1, cy1);
+									cy, human.GetSeb(), 0, cx, cy);
 						}
 					}
 
@@ -764,77 +764,77 @@ namespace form
 								.DrawSeb(g, (float)240, (float)(-46), AppData.RESBATTLE_SEB_WND_SIDE, 1);
 					}
 					
-					int cursorX = bx1 + (ranksEnemyY_ * ox1 + ranksEnemyX_ * 50);
+					int cursorX = baseX + (ranksEnemyY_ * rowStep + ranksEnemyX_ * 50);
 					int cursorY = BATTLE_OFS_Y - ranksEnemyY_ * 24 - 20 + frame_ / 2 % 8 - 5;
 					
 					apdat_.resCom_.DrawSeb(g, (float)cursorX, (float)cursorY, AppData.RESCOM_SEB_FINGER_D);
 					
-					int cmdop = 178;
-					int cmdot = 30;
-					int cmdopy = cmdop + 5;
-					int cmdopx = cmdot + 130;
+					int infoTop = 178;
+					int infoX = 30;
+					int infoY = infoTop + 5;
+					int infoX2 = infoX + 130;
 					
 					proc = 46;
 					// ranksEnemyY_ and ranksEnemyX_ index the grid directly here, so they must lie
 					// inside ranksEnemy_.
 					if (ranksEnemy_[ranksEnemyY_][ranksEnemyX_] != null)
 					{
-						Human hm1 = ranksEnemy_[ranksEnemyY_][ranksEnemyX_];
-						Character ch1 = hm1.GetCharacter();
+						Human hm = ranksEnemy_[ranksEnemyY_][ranksEnemyX_];
+						Character ch = hm.GetCharacter();
 						
 
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-16,+1"), "名前", cmdot, cmdopy);
+						g.DrawString(LF("10,-16,+1"), "名前", infoX, infoY);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,-10,+1"), ch1.name_, cmdot + 24 + 6, cmdopy);
+						g.DrawString(LF("10,-10,+1"), ch.name_, infoX + 24 + 6, infoY);
 
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-8,+1"), "体力", cmdopx, cmdopy);
+						g.DrawString(LF("10,-8,+1"), "体力", infoX2, infoY);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch1.hp_), cmdopx + 48, cmdopy, Graphics.RIGHT);
+						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch.hp_), infoX2 + 48, infoY, Graphics.RIGHT);
 						
-						cmdopy += 16;
+						infoY += 16;
 						
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-16,+1"), "ｽｷﾙ", cmdot + 3, cmdopy);
+						g.DrawString(LF("10,-16,+1"), "ｽｷﾙ", infoX + 3, infoY);
 						String str = "-------";
-						if (ch1.GetSkill() != -1)
+						if (ch.GetSkill() != -1)
 						{
-							str = apdat_.skillData_[ch1.GetSkill()].name_;
+							str = apdat_.skillData_[ch.GetSkill()].name_;
 						}
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,-10,+1"), str, cmdot + 24 + 6, cmdopy);
+						g.DrawString(LF("10,-10,+1"), str, infoX + 24 + 6, infoY);
 
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-8,+1"), "攻撃", cmdopx, cmdopy);
+						g.DrawString(LF("10,-8,+1"), "攻撃", infoX2, infoY);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch1.GetOffence()), cmdopx + 48, cmdopy, Graphics.RIGHT);
+						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch.GetOffence()), infoX2 + 48, infoY, Graphics.RIGHT);
 						
-						cmdopy += 16;
+						infoY += 16;
 						
-						if (ch1.capture_ != -1
-								&& apdat_.characters_[ch1.capture_].CheckResident())
+						if (ch.capture_ != -1
+								&& apdat_.characters_[ch.capture_].CheckResident())
 						{
 							g.SetColor(Graphics.GetColorOfRGB(60, 200, 100));
-							g.DrawString(LF("10,-16,+1"), "捕獲済み", cmdot + 3, cmdopy);
+							g.DrawString(LF("10,-16,+1"), "捕獲済み", infoX + 3, infoY);
 						}
 						else
 						{
 							g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-							g.DrawString(LF("10,-16,+1"), "ｻｲｽﾞ", cmdot + 3, cmdopy);
+							g.DrawString(LF("10,-16,+1"), "ｻｲｽﾞ", infoX + 3, infoY);
 							
-							String[] si = new String[]
+							String[] sizes = new String[]
 							{ "小型", "大型" };
 							
 							g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 							// size_ picks from a two-entry table, so only 0 and 1 are valid.
-							g.DrawString(LF("10,-10,+1"), si[ch1.size_], cmdot + 24 + 6, cmdopy);
+							g.DrawString(LF("10,-10,+1"), sizes[ch.size_], infoX + 24 + 6, infoY);
 						}
 
 						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-						g.DrawString(LF("10,-8,+1"), "防御", cmdopx, cmdopy);
+						g.DrawString(LF("10,-8,+1"), "防御", infoX2, infoY);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch1.GetDefense()), cmdopx + 48, cmdopy, Graphics.RIGHT);
+						g.DrawString(LF("10,+16,+1"), JString.ValueOf(ch.GetDefense()), infoX2 + 48, infoY, Graphics.RIGHT);
 					}
 					
 					/* タッチ範囲の戦場パネル */
@@ -870,8 +870,8 @@ namespace form
 			{
 				// The static view size is restored even when drawing throws, so later frames never
 				// keep the temporary game size.
-				form.GameForm.VIEW_W = gVIEW_W;
-				form.GameForm.VIEW_H = gVIEW_H;
+				form.GameForm.VIEW_W = saveViewW;
+				form.GameForm.VIEW_H = saveViewH;
 			}
 		}
 	}
