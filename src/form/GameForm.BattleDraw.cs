@@ -419,7 +419,7 @@ namespace form
 						InsertGameObject(GOBJTYPE_BULLET, i,
 								y,
 								bulletData.resource_, bullet.frame_, x, y - (int)bullet.height_);
-						if (bulletData.shadow_ == true)
+						if (bulletData.shadow_)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(30, 60, 30));
 							g.FillRect(x + bs[6], y, bs[4], 1);
@@ -449,7 +449,7 @@ namespace form
 									ok = true;
 									break;
 								}
-								if (ok == false) { continue; }
+								if (!ok) { continue; }
 							}
 							InsertGameObject(GOBJTYPE_BATTLE, i,
 									item[6] + y,
@@ -542,7 +542,7 @@ namespace form
 							// visible.
 							if (ranksEdit_[y][x] == null) continue;
 							
-							Human human = (Human)ranksEdit_[y][x];
+							Human human = ranksEdit_[y][x];
 							InsertGameObject(GOBJTYPE_HUMAN, apdat_.humans_.IndexOf(human),
 									cy, human.GetSeb(), 0, cx, cy);
 						}
@@ -745,7 +745,7 @@ namespace form
 
 							if (ranksEnemy_[y][x] == null) continue;
 
-							Human human = (Human)ranksEnemy_[y][x];
+							Human human = ranksEnemy_[y][x];
 							InsertGameObject(GOBJTYPE_HUMAN, apdat_.humans_.IndexOf(human),
 									cy, human.GetSeb(), 0, cx, cy);
 						}
@@ -863,8 +863,7 @@ namespace form
 			{
 				// The wrapper carries the original exception text plus the last proc stage. The
 				// stack trace of ex is only kept inside that text.
-				System.Exception wrap = new System.Exception("(DRAW EXCEPTION=" + ex.ToString() + ",err=" + proc + ")");
-				throw wrap;
+				throw new System.Exception("(DRAW EXCEPTION=" + ex.ToString() + ",err=" + proc + ")");
 			}
 			finally
 			{
