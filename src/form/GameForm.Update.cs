@@ -11,11 +11,11 @@ namespace form {
 		{
 			apdat_.resCom_.seb[1].Frame();
 			if (state_ == 6 || state_ == 7) {
-				int num = ranksEdit_.Length;
+				int rows = ranksEdit_.Length;
 				if (state_ == 6) {
 					// In state 6 there is one extra row past the last formation line. It holds the
 					// three commands that ranksCmd_ picks between.
-					num++;
+					rows++;
 				}
 				if (frameCount == 0) {
 					if (select_ > -1) {
@@ -38,12 +38,12 @@ namespace form {
 						select_ = -1;
 					}
 					if (canvas_.CheckKeyRepeat(131072)) {
-						// Adding num before the modulo keeps the result non-negative, so the
-						// cursor wraps. With num = 4, stepping back from 0 gives 3.
-						ranksEditY_ = (ranksEditY_ + 1 + num) % num;
+						// Adding rows before the modulo keeps the result non-negative, so the
+						// cursor wraps. With rows = 4, stepping back from 0 gives 3.
+						ranksEditY_ = (ranksEditY_ + 1 + rows) % rows;
 					}
 					if (canvas_.CheckKeyRepeat(524288)) {
-						ranksEditY_ = (ranksEditY_ - 1 + num) % num;
+						ranksEditY_ = (ranksEditY_ - 1 + rows) % rows;
 					}
 					if (ranksEditY_ < ranksEdit_.Length) {
 						if (canvas_.CheckKeyRepeat(65536)) {
@@ -116,14 +116,14 @@ namespace form {
 						Push(subForm);
 					}
 					else if (ranksCmd_ == 0) {
-						SubForm subForm2 = new SubForm(50);
-						java.util.Vector vector2 = new java.util.Vector();
+						SubForm subForm = new SubForm(50);
+						java.util.Vector vector = new java.util.Vector();
 						for (int j = 0; j < battleTeam_.member_.Size(); j++) {
-							int value2 = ((JInteger)battleTeam_.member_.ElementAt(j)).IntValue();
-							vector2.AddElement(new JInteger(value2));
+							int value = ((JInteger)battleTeam_.member_.ElementAt(j)).IntValue();
+							vector.AddElement(new JInteger(value));
 						}
-						subForm2.list1_ = apdat_.IntegerVectorToIntAry(vector2);
-						Push(subForm2);
+						subForm.list1_ = apdat_.IntegerVectorToIntAry(vector);
+						Push(subForm);
 					}
 					else {
 						dialog_ = SubForm.MakeDialog("戦闘を開始します", "はい\tいいえ");
@@ -156,8 +156,8 @@ namespace form {
 					// more than ranksLines_ forces, with at most 4 humans each.
 					game.Force force = (game.Force)apdat_.soldierForce_.ElementAt(apdat_.soldierForce_.Size() - k - 1);
 					for (int l = 0; l < force.humans_.Size(); l++) {
-						game.Human human2 = (game.Human)force.humans_.ElementAt(l);
-						ranksEdit_[k][l] = human2;
+						game.Human human = (game.Human)force.humans_.ElementAt(l);
+						ranksEdit_[k][l] = human;
 					}
 				}
 			}
@@ -171,11 +171,11 @@ namespace form {
 				apdat_.enemyForce_ = MakeAutoForcies(apdat_.enemies_, ranksEdit_);
 				int m = 0;
 				for (int n = 0; n < apdat_.enemyForce_.Size(); n++) {
-					game.Force force2 = (game.Force)apdat_.enemyForce_.ElementAt(n);
+					game.Force force = (game.Force)apdat_.enemyForce_.ElementAt(n);
 					// m is the largest force size. It sets the width of every enemy row, so
 					// shorter forces leave null slots.
-					if (m < force2.humans_.Size()) {
-						m = force2.humans_.Size();
+					if (m < force.humans_.Size()) {
+						m = force.humans_.Size();
 					}
 				}
 				ranksEnemy_ = JTool.MakeArray<game.Human[][]>(new int[]
@@ -183,12 +183,12 @@ namespace form {
 					ranksEdit_.Length,
 					m
 				});
-				for (int num3 = 0; num3 < apdat_.enemyForce_.Size(); num3++) {
-					game.Force force3 = (game.Force)apdat_.enemyForce_.ElementAt(num3);
-					for (int num2 = 0; num2 < force3.humans_.Size(); num2++) {
+				for (int i = 0; i < apdat_.enemyForce_.Size(); i++) {
+					game.Force force = (game.Force)apdat_.enemyForce_.ElementAt(i);
+					for (int j = 0; j < force.humans_.Size(); j++) {
 						// Each force is placed on its own yi_ row. yi_ must be below
 						// ranksEdit_.Length.
-						ranksEnemy_[force3.yi_][num2] = (game.Human)force3.humans_.ElementAt(num2);
+						ranksEnemy_[force.yi_][j] = (game.Human)force.humans_.ElementAt(j);
 					}
 				}
 				ChangeState(8);
@@ -287,33 +287,33 @@ namespace form {
 			// they take effect at once and move on to the next entry.
 			while (script_.Size() > 0) {
 				int[] firstScript = GetFirstScript();
-				int num = firstScript[0];
-				if (num == 1) {
+				int cmd = firstScript[0];
+				if (cmd == 1) {
 					Push(SubForm.MakeWait(firstScript[1]));
 					script_.RemoveElementAt(0);
 				}
-				else if (num == 0) {
+				else if (cmd == 0) {
 					// The event runs with the first saved string as its argument.
 					apdat_.ExecEvent(firstScript[1], apdat_.save_.strs[0]);
 					script_.RemoveElementAt(0);
 				}
 				else {
-					if (num == 2) {
+					if (cmd == 2) {
 						sceneMode_ = (firstScript[1] == 1);
 						script_.RemoveElementAt(0);
 						continue;
 					}
-					if (num == 3) {
+					if (cmd == 3) {
 						// The map chip grid is indexed [y][x], while the command stores x before
 						// y.
 						StartCatch(apdat_.map_.mapchips_[firstScript[2]][firstScript[1]]);
 						script_.RemoveElementAt(0);
 					}
-					else if (num == 4) {
+					else if (cmd == 4) {
 						BattleMode(firstScript[1], firstScript[2]);
 						script_.RemoveElementAt(0);
 					}
-					else if (num == 5) {
+					else if (cmd == 5) {
 						script_.RemoveElementAt(0);
 					}
 				}
@@ -340,30 +340,30 @@ namespace form {
 			}
 			// Speed is the number of _update calls this frame. Save flag 32 doubles it, but only
 			// in state 0. A touch skip forces a single step for this frame.
-			int num = 1;
+			int speed = 1;
 			if (apdat_.save_.ints[32] == 1) {
-				num = 2;
+				speed = 2;
 			}
 			if (state_ != 0) {
-				num = 1;
+				speed = 1;
 			}
 			// In state 3, a multiplier from save slot 36 can replace that value when the battle's
 			// explore flag and save flag 38 are set.
 			if (state_ == 3 && apdat_.exploreData_[battleExplore_].parent_.Check(8) && apdat_.save_.ints[38] == 1) {
-				num = apdat_.save_.ints[36];
+				speed = apdat_.save_.ints[36];
 			}
 			if (Config.DEBUG_CMD && canvas_.CheckKeyState(16)) {
-				num = 20;
+				speed = 20;
 				if (canvas_.CheckKeyState(32)) {
-					num *= 20;
+					speed *= 20;
 				}
 			}
 			errFunc_ = 1;
 			errLine_ = 0;
-			bool flag = touchSkip_;
+			bool skip = touchSkip_;
 			touchSkip_ = false;
-			if (flag) {
-				num = 1;
+			if (skip) {
+				speed = 1;
 			}
 			if (apdat_.IsPushSoftLabel(8)) {
 				return Push(menu_);
@@ -372,7 +372,7 @@ namespace form {
 				return Push(new SubForm(10));
 			}
 			// Each sub-frame gets its index, and only index 0 takes input.
-			for (int i = 0; i < num; i++) {
+			for (int i = 0; i < speed; i++) {
 				_update(i);
 			}
 			// Saves once, after every sub-frame has run.
@@ -387,16 +387,16 @@ namespace form {
 		public void SetCursor(int x, int y)
 		{
 			game.Map map = apdat_.map_;
-			int num = map.viewX_ + map.viewW_;
-			int num2 = map.viewY_ + map.viewH_;
+			int right = map.viewX_ + map.viewW_;
+			int bottom = map.viewY_ + map.viewH_;
 			// The cursor is kept at least 6 units inside the right and bottom view edges. With
 			// viewX 0 and viewW 20, x stays within 0..14.
-			apdat_.save_.ints[14] = AppData.Clamp(x, map.viewX_, num - 6);
-			apdat_.save_.ints[15] = AppData.Clamp(y, map.viewY_, num2 - 6);
+			apdat_.save_.ints[14] = AppData.Clamp(x, map.viewX_, right - 6);
+			apdat_.save_.ints[15] = AppData.Clamp(y, map.viewY_, bottom - 6);
 			// The camera centres on the cursor but is clamped so the view never leaves the map
 			// view area.
-			camX_ = AppData.Clamp(apdat_.save_.ints[14] - GetGameWidth() / 2, map.viewX_, num - GetGameWidth());
-			camY_ = AppData.Clamp(apdat_.save_.ints[15] - GetGameHeight() / 2, map.viewY_, num2 - GetGameHeight());
+			camX_ = AppData.Clamp(apdat_.save_.ints[14] - GetGameWidth() / 2, map.viewX_, right - GetGameWidth());
+			camY_ = AppData.Clamp(apdat_.save_.ints[15] - GetGameHeight() / 2, map.viewY_, bottom - GetGameHeight());
 		}
 	}
 }
