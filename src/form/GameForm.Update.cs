@@ -10,9 +10,9 @@ namespace form {
 		private void RanksEditUpdate(int frameCount)
 		{
 			apdat_.resCom_.seb[1].Frame();
-			if (state_ == 6 || state_ == 7) {
+			if (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE) {
 				int rows = ranksEdit_.Length;
-				if (state_ == 6) {
+				if (state_ == STATE_RANKS_EDIT) {
 					// In state 6 there is one extra row past the last formation line. It holds the
 					// three commands that ranksCmd_ picks between.
 					rows++;
@@ -27,8 +27,8 @@ namespace form {
 						if (ranksEditY_ < ranksEdit_.Length) {
 							ranksEditX_ = (select_ & 255);
 						}
-						else if (state_ == 7) {
-							ChangeState(6);
+						else if (state_ == STATE_RANKS_CHANGE) {
+							ChangeState(STATE_RANKS_EDIT);
 							ranksEditDrag_ = null;
 							ranksCmd_ = (select_ & 255);
 						}
@@ -66,7 +66,7 @@ namespace form {
 					}
 				}
 			}
-			else if (state_ == 8 && frameCount == 0) {
+			else if (state_ == STATE_RANKS_ENEMY && frameCount == 0) {
 				if (select_ > -1) {
 					ranksEnemyY_ = (select_ >> 8 & 255);
 					if (ranksEnemyY_ < ranksEnemy_.Length) {
@@ -93,8 +93,8 @@ namespace form {
 			if (frameCount > 0) {
 				return;
 			}
-			if (canvas_.CheckKeyPulse(1048576)) {
-				if (state_ == 6) {
+			if (canvas_.CheckKeyPulse(KeyCode.EXEC)) {
+				if (state_ == STATE_RANKS_EDIT) {
 					if (ranksEditY_ < ranksEdit_.Length) {
 						// Stored as {x, y}. The swap below reads [1] as the row and [0] as the
 						// column.
@@ -103,10 +103,10 @@ namespace form {
 							ranksEditX_,
 							ranksEditY_
 						};
-						ChangeState(7);
+						ChangeState(STATE_RANKS_CHANGE);
 					}
 					else if (ranksCmd_ == 1) {
-						SubForm subForm = new SubForm(21);
+						SubForm subForm = new SubForm(SubForm.TYPE_RESIDENTS_LIST);
 						java.util.Vector vector = new java.util.Vector();
 						for (int i = 0; i < battleTeam_.member_.Size(); i++) {
 							int value = ((JInteger)battleTeam_.member_.ElementAt(i)).IntValue();
@@ -116,7 +116,7 @@ namespace form {
 						Push(subForm);
 					}
 					else if (ranksCmd_ == 0) {
-						SubForm subForm = new SubForm(50);
+						SubForm subForm = new SubForm(SubForm.TYPE_RESIDENT_LVUP);
 						java.util.Vector vector = new java.util.Vector();
 						for (int j = 0; j < battleTeam_.member_.Size(); j++) {
 							int value = ((JInteger)battleTeam_.member_.ElementAt(j)).IntValue();
@@ -131,7 +131,7 @@ namespace form {
 						Push(dialog_);
 					}
 				}
-				else if (state_ == 7) {
+				else if (state_ == STATE_RANKS_CHANGE) {
 					// The cell under the cursor and the drag source trade places. Dropping on the
 					// same cell leaves the grid unchanged.
 					if (ranksEditDrag_ != null) {
@@ -140,10 +140,10 @@ namespace form {
 						ranksEdit_[ranksEditDrag_[1]][ranksEditDrag_[0]] = human;
 						ranksEditDrag_ = null;
 					}
-					ChangeState(6);
+					ChangeState(STATE_RANKS_EDIT);
 				}
 			}
-			else if (apdat_.IsPushSoftLabel(39)) {
+			else if (apdat_.IsPushSoftLabel(AppData.SOFT_AUTO)) {
 				apdat_.soldierForce_ = MakeAutoForcies(apdat_.soldiers_, 0, ranksLines_);
 				apdat_.enemyForce_ = MakeAutoForcies(apdat_.enemies_, 1, ranksLines_);
 				ranksEdit_ = JTool.MakeArray<game.Human[][]>(new int[]
@@ -161,11 +161,11 @@ namespace form {
 					}
 				}
 			}
-			else if (apdat_.IsPushSoftLabel(3)) {
+			else if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU)) {
 				ranksEditDrag_ = null;
-				ChangeState(6);
+				ChangeState(STATE_RANKS_EDIT);
 			}
-			else if (apdat_.IsPushSoftLabel(38)) {
+			else if (apdat_.IsPushSoftLabel(AppData.SOFT_SCOUT)) {
 				ranksEnemyScroll_ = 0;
 				ranksEnemyX_ = (ranksEnemyY_ = 0);
 				apdat_.enemyForce_ = MakeAutoForcies(apdat_.enemies_, ranksEdit_);
@@ -191,7 +191,7 @@ namespace form {
 						ranksEnemy_[force.yi_][j] = (game.Human)force.humans_.ElementAt(j);
 					}
 				}
-				ChangeState(8);
+				ChangeState(STATE_RANKS_ENEMY);
 			}
 		}
 
@@ -213,7 +213,7 @@ namespace form {
 		{
 			script_.AddElement(new int[]
 			{
-				1,
+				SCR_WAIT,
 				wait
 			});
 		}
@@ -222,7 +222,7 @@ namespace form {
 		{
 			script_.AddElement(new int[]
 			{
-				0,
+				SCR_EVENT,
 				evtId
 			});
 		}
@@ -231,7 +231,7 @@ namespace form {
 		{
 			script_.AddElement(new int[]
 			{
-				2,
+				SCR_SCENE,
 				on
 			});
 		}
@@ -240,7 +240,7 @@ namespace form {
 		{
 			script_.AddElement(new int[]
 			{
-				3,
+				SCR_CATCH_MAPCHIP,
 				x,
 				y
 			});
@@ -250,7 +250,7 @@ namespace form {
 		{
 			script_.AddElement(new int[]
 			{
-				4,
+				SCR_BATTLE,
 				battleField,
 				apdat_.scriptArgExploreEvent_
 			});
@@ -260,7 +260,7 @@ namespace form {
 		{
 			script_.AddElement(new int[]
 			{
-				4,
+				SCR_BATTLE,
 				battleField,
 				exploreEvent
 			});
@@ -274,7 +274,7 @@ namespace form {
 			// A special command is the code 5 followed by the caller's values. A null argument
 			// becomes just {5}.
 			int[] array = new int[arg.Length + 1];
-			array[0] = 5;
+			array[0] = SCR_SPECIAL;
 			if (arg.Length > 0) {
 				JSystem.Arraycopy(arg, 0, array, 1, arg.Length);
 			}
@@ -288,32 +288,32 @@ namespace form {
 			while (script_.Size() > 0) {
 				int[] firstScript = GetFirstScript();
 				int cmd = firstScript[0];
-				if (cmd == 1) {
+				if (cmd == SCR_WAIT) {
 					Push(SubForm.MakeWait(firstScript[1]));
 					script_.RemoveElementAt(0);
 				}
-				else if (cmd == 0) {
+				else if (cmd == SCR_EVENT) {
 					// The event runs with the first saved string as its argument.
-					apdat_.ExecEvent(firstScript[1], apdat_.save_.strs[0]);
+					apdat_.ExecEvent(firstScript[1], apdat_.save_.strs[AppData.SAVES_NAME]);
 					script_.RemoveElementAt(0);
 				}
 				else {
-					if (cmd == 2) {
+					if (cmd == SCR_SCENE) {
 						sceneMode_ = (firstScript[1] == 1);
 						script_.RemoveElementAt(0);
 						continue;
 					}
-					if (cmd == 3) {
+					if (cmd == SCR_CATCH_MAPCHIP) {
 						// The map chip grid is indexed [y][x], while the command stores x before
 						// y.
 						StartCatch(apdat_.map_.mapchips_[firstScript[2]][firstScript[1]]);
 						script_.RemoveElementAt(0);
 					}
-					else if (cmd == 4) {
+					else if (cmd == SCR_BATTLE) {
 						BattleMode(firstScript[1], firstScript[2]);
 						script_.RemoveElementAt(0);
 					}
-					else if (cmd == 5) {
+					else if (cmd == SCR_SPECIAL) {
 						script_.RemoveElementAt(0);
 					}
 				}
@@ -335,22 +335,22 @@ namespace form {
 			if (Config.DEBUG_CMD_DEV && !Config.PTW && canvas_.CheckKeyPulse(1)) {
 				return formMan_.Push(new DebugForm());
 			}
-			if (canvas_.CheckKeyPulse(4) && apdat_.sysSave_.ints[14] == 1) {
-				apdat_.save_.ints[32] = (apdat_.save_.ints[32] + 1) % 2;
+			if (canvas_.CheckKeyPulse(4) && apdat_.sysSave_.ints[AppData.SYSSAVEI_OPEN_HIGHSPEED] == 1) {
+				apdat_.save_.ints[AppData.SAVEI_GAME_SPEED] = (apdat_.save_.ints[AppData.SAVEI_GAME_SPEED] + 1) % 2;
 			}
 			// Speed is the number of _update calls this frame. Save flag 32 doubles it, but only
 			// in state 0. A touch skip forces a single step for this frame.
 			int speed = 1;
-			if (apdat_.save_.ints[32] == 1) {
+			if (apdat_.save_.ints[AppData.SAVEI_GAME_SPEED] == 1) {
 				speed = 2;
 			}
-			if (state_ != 0) {
+			if (state_ != STATE_MAIN) {
 				speed = 1;
 			}
 			// In state 3, a multiplier from save slot 36 can replace that value when the battle's
 			// explore flag and save flag 38 are set.
-			if (state_ == 3 && apdat_.exploreData_[battleExplore_].parent_.Check(8) && apdat_.save_.ints[38] == 1) {
-				speed = apdat_.save_.ints[36];
+			if (state_ == STATE_BATTLE && apdat_.exploreData_[battleExplore_].parent_.Check(8) && apdat_.save_.ints[AppData.SAVEI_BATTLE_HIGHSPEED_OPEN] == 1) {
+				speed = apdat_.save_.ints[AppData.SAVEI_BATTLE_SPEED];
 			}
 			if (Config.DEBUG_CMD && canvas_.CheckKeyState(16)) {
 				speed = 20;
@@ -365,11 +365,11 @@ namespace form {
 			if (skip) {
 				speed = 1;
 			}
-			if (apdat_.IsPushSoftLabel(8)) {
+			if (apdat_.IsPushSoftLabel(AppData.SOFT_MENU)) {
 				return Push(menu_);
 			}
-			if (apdat_.IsPushSoftLabel(7)) {
-				return Push(new SubForm(10));
+			if (apdat_.IsPushSoftLabel(AppData.SOFT_SAVE)) {
+				return Push(new SubForm(SubForm.TYPE_SAVE));
 			}
 			// Each sub-frame gets its index, and only index 0 takes input.
 			for (int i = 0; i < speed; i++) {
@@ -391,12 +391,12 @@ namespace form {
 			int bottom = map.viewY_ + map.viewH_;
 			// The cursor is kept at least 6 units inside the right and bottom view edges. With
 			// viewX 0 and viewW 20, x stays within 0..14.
-			apdat_.save_.ints[14] = AppData.Clamp(x, map.viewX_, right - 6);
-			apdat_.save_.ints[15] = AppData.Clamp(y, map.viewY_, bottom - 6);
+			apdat_.save_.ints[AppData.SAVEI_CURSOR_X] = AppData.Clamp(x, map.viewX_, right - 6);
+			apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] = AppData.Clamp(y, map.viewY_, bottom - 6);
 			// The camera centres on the cursor but is clamped so the view never leaves the map
 			// view area.
-			camX_ = AppData.Clamp(apdat_.save_.ints[14] - GetGameWidth() / 2, map.viewX_, right - GetGameWidth());
-			camY_ = AppData.Clamp(apdat_.save_.ints[15] - GetGameHeight() / 2, map.viewY_, bottom - GetGameHeight());
+			camX_ = AppData.Clamp(apdat_.save_.ints[AppData.SAVEI_CURSOR_X] - GetGameWidth() / 2, map.viewX_, right - GetGameWidth());
+			camY_ = AppData.Clamp(apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] - GetGameHeight() / 2, map.viewY_, bottom - GetGameHeight());
 		}
 	}
 }
