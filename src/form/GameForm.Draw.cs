@@ -212,21 +212,21 @@ public partial class GameForm : MyFormBase
 
     public void DrawMapChip(Graphics g,int cx,int cy,int cw,int ch) {
 		bool showBorder = this.apdat_.save_.ints[40] == 1;
-		game.MapChip[][] mapchips_ = this.apdat_.map_.mapchips_;
+		game.MapChip[][] mapchips = this.apdat_.map_.mapchips_;
 		int startX = (this.apdat_.map_.bbViewOffsetX_ + cx) / 20;
 		int startY = (this.apdat_.map_.bbViewOffsetY_ + cy - VIEW_Y) / 20;
 		int countX = (this.apdat_.map_.bbViewOffsetX_ + cw) / 20 - startX + 1;
 		int countY = (this.apdat_.map_.bbViewOffsetY_ + ch - VIEW_Y) / 20 - startY + 1;
-		Vector[][] bbViewList_ = this.apdat_.map_.bbViewList_;
+		Vector[][] bbViewList = this.apdat_.map_.bbViewList_;
 		for (int i = 0; i < countY; i++) {
 			for (int j = 0; j < countX; j++) {
 				int bx = startX + j;
 				int by = startY + i;
 				if (by >= 0) {
-					if (bbViewList_.Length > by) {
+					if (bbViewList.Length > by) {
 						if (bx >= 0) {
-							if (bbViewList_[by].Length > bx) {
-								Vector vector = bbViewList_[by][bx];
+							if (bbViewList[by].Length > bx) {
+								Vector vector = bbViewList[by][bx];
 								for (int k = 0; k < vector.Size(); k++) {
 									game.MapChip mapChip = (game.MapChip)vector.ElementAt(k);
 									mapChip.draw_ = true;
@@ -237,20 +237,20 @@ public partial class GameForm : MyFormBase
 				}
 			}
 		}
-		for (int row = 0; row < mapchips_.Length; row++) {
-			for (int col = 0; col < mapchips_[row].Length; col++) {
-				mapchips_[row][col].draw_ = false;
-				game.MapChip chip = mapchips_[row][col];
+		for (int row = 0; row < mapchips.Length; row++) {
+			for (int col = 0; col < mapchips[row].Length; col++) {
+				mapchips[row][col].draw_ = false;
+				game.MapChip chip = mapchips[row][col];
 				ChipModel model = chip.GetModel();
-				int drawX_ = chip.drawX_;
-				int drawY_ = chip.drawY_;
+				int drawX = chip.drawX_;
+				int drawY = chip.drawY_;
 				int blockInfo = this.apdat_.map_.GetBlockInfo(col, row);
 				if (blockInfo != 0) {
 					if (!chip.IsConstructing()) {
 						if (model != null) {
 							bririlin.unity.ui.ResourceManager chipResource = this.GetChipResource(model);
 							bririlin.unity.ui.Seb chipSeb = this.GetChipSeb(model);
-							int[] rect = this.apdat_.GetBRectSeb(chipSeb, drawX_, drawY_, chip.GetFrame());
+							int[] rect = this.apdat_.GetBRectSeb(chipSeb, drawX, drawY, chip.GetFrame());
 							// Chips are half transparent only when both ints[31] and ints[40] are
 							// set.
 							bool translucent = blockInfo == 1 || !this.apdat_.map_.findMapChips_[row][col];
@@ -261,7 +261,7 @@ public partial class GameForm : MyFormBase
 								g.SetRenderMode(0, 128, 0);
 							}
 							if (BitUtil.Check(model.flag_, 2)) {
-								chipSeb.DrawFrame(g, drawX_, drawY_, chipResource.img, chip.GetFrame(), -1);
+								chipSeb.DrawFrame(g, drawX, drawY, chipResource.img, chip.GetFrame(), -1);
 							}
 							if (translucent) {
 								// Opacity must go back to 255, or every later draw stays
@@ -273,24 +273,24 @@ public partial class GameForm : MyFormBase
 					if (showBorder) {
 						// Only the bottom and right neighbours are checked, so each shared border
 						// is drawn from one side. The last row and last column are always edges.
-						bool edge = row == mapchips_.Length - 1 || col == mapchips_[row].Length - 1;
-						if (row + 1 < mapchips_.Length) {
-							if (mapchips_[row + 1][col].GetModelId() == -1 || this.apdat_.map_.GetBlockInfo(col, row + 1) == 0) {
+						bool edge = row == mapchips.Length - 1 || col == mapchips[row].Length - 1;
+						if (row + 1 < mapchips.Length) {
+							if (mapchips[row + 1][col].GetModelId() == -1 || this.apdat_.map_.GetBlockInfo(col, row + 1) == 0) {
 								edge = true;
 							}
 						}
-						if (col + 1 < mapchips_[row].Length) {
-							if (mapchips_[row][col + 1].GetModelId() == -1 || this.apdat_.map_.GetBlockInfo(col + 1, row) == 0) {
+						if (col + 1 < mapchips[row].Length) {
+							if (mapchips[row][col + 1].GetModelId() == -1 || this.apdat_.map_.GetBlockInfo(col + 1, row) == 0) {
 								edge = true;
 							}
 						}
 						if (edge) {
-							int[] edgeRect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[4], drawX_, drawY_, 0);
+							int[] edgeRect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[4], drawX, drawY, 0);
 							// The border is half transparent unless blockInfo is 2.
 							if (blockInfo != 2) {
 								g.SetRenderMode(0, 128, 0);
 							}
-							this.apdat_.resGame_.seb[4].DrawFrame(g, drawX_, drawY_, this.apdat_.resGame_.img, 0, -1);
+							this.apdat_.resGame_.seb[4].DrawFrame(g, drawX, drawY, this.apdat_.resGame_.img, 0, -1);
 							if (blockInfo != 2) {
 								g.SetRenderMode(0, 255, 0);
 							}
