@@ -39,7 +39,7 @@ public partial class GameForm : MyFormBase
 		// Screen-edge touches count only when no key is held, in states 1, 2 or 4, while dragging
 		// a build that is not track building.
 		if (!lefttouch && !lowtouch && !righttouch && !uptouch) {
-			if (state_ == 1 || state_ == 4 || state_ == 2) {
+			if (state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD || state_ == STATE_DESTRUCT) {
 				if (view_.CheckFirstTouch(17) && !this.isBuildTrack_ && this.touchBuildDrag_) {
 					int x = view_.lastTouchX;
 					int y = view_.lastTouchY;
@@ -48,13 +48,13 @@ public partial class GameForm : MyFormBase
 					if (y < 48) {
 						uptouch = true;
 					}
-					if (x > 0 + w - VIEW_Y) {
+					if (x > VIEW_X + w - 24) {
 						righttouch = true;
 					}
-					if (y > VIEW_Y + h - VIEW_Y) {
+					if (y > VIEW_Y + h - 24) {
 						lowtouch = true;
 					}
-					if (x < 0 + VIEW_Y) {
+					if (x < VIEW_X + 24) {
 						lefttouch = true;
 					}
 					fromtouch = (uptouch || righttouch || lowtouch || lefttouch);
@@ -84,8 +84,8 @@ public partial class GameForm : MyFormBase
 		} else if (lefttouch) {
 			dx = -speed;
 		}
-		int oldX = apdat_.save_.ints[14];
-		int oldY = apdat_.save_.ints[15];
+		int oldX = apdat_.save_.ints[AppData.SAVEI_CURSOR_X];
+		int oldY = apdat_.save_.ints[AppData.SAVEI_CURSOR_Y];
 		if (dx == 0 && dy == 0) {
 			this.cursorPressCnt_ = 0;
 			if (this.touchCameraSpeed_.GetX() != 0f || this.touchCameraSpeed_.GetZ() != 0f) {
@@ -104,14 +104,14 @@ public partial class GameForm : MyFormBase
 				dx = (int)this.touchCameraDecimal_.GetX();
 				dy = (int)this.touchCameraDecimal_.GetZ();
 				this.touchCameraDecimal_.Add(-dx, 0f, -dy);
-				if (this.state_ == 1 || this.state_ == 4 || this.state_ == 2) {
-					this.SetCursor(this.apdat_.save_.ints[14] + dx, this.apdat_.save_.ints[15] + dy);
+				if (this.state_ == STATE_BUILD || this.state_ == STATE_BUILD_ROAD || this.state_ == STATE_DESTRUCT) {
+					this.SetCursor(this.apdat_.save_.ints[AppData.SAVEI_CURSOR_X] + dx, this.apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] + dy);
 				} else {
 					this.SetCameraPosition(this.camX_ + dx, this.camY_ + dy);
 				}
 				if (this.touchCameraSpeed_.GetX() == 0f && this.touchCameraSpeed_.GetZ() == 0f) {
-					this.cursorHideWait_ = 40;
-				} else if (this.state_ == 0 || this.state_ == 5) {
+					this.cursorHideWait_ = CURSOR_HIDE_WAIT;
+				} else if (this.state_ == STATE_MAIN || this.state_ == STATE_CATCH) {
 					this.cursorHideWait_ = 0;
 				}
 				// Returns true on every momentum frame, even when clamping stopped the move.
@@ -126,22 +126,22 @@ public partial class GameForm : MyFormBase
 				int bottom = map.viewY_ + map.viewH_;
 				// Edge-touch scrolling moves the cursor and camera together inside the map view
 				// rectangle; the cursor stays 6 short of the right and bottom limits.
-				this.apdat_.save_.ints[14] = AppData.Clamp(this.apdat_.save_.ints[14] + dx, map.viewX_, right - 6);
-				this.apdat_.save_.ints[15] = AppData.Clamp(this.apdat_.save_.ints[15] + dy, map.viewY_, bottom - 6);
+				this.apdat_.save_.ints[AppData.SAVEI_CURSOR_X] = AppData.Clamp(this.apdat_.save_.ints[AppData.SAVEI_CURSOR_X] + dx, map.viewX_, right - 6);
+				this.apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] = AppData.Clamp(this.apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] + dy, map.viewY_, bottom - 6);
 				this.camX_ = AppData.Clamp(this.camX_ + dx, map.viewX_, right - this.GetGameWidth());
 				// ClampMax runs last, so a map shorter than the screen ends up at bottom minus
 				// height, even if that is above viewY_.
 				this.camY_ = AppData.ClampMin(this.camY_ + dy, map.viewY_);
 				this.camY_ = AppData.ClampMax(this.camY_, bottom - this.GetGameHeight());
 			} else {
-				SetCursor(apdat_.save_.ints[14] + dx, apdat_.save_.ints[15] + dy);
+				SetCursor(apdat_.save_.ints[AppData.SAVEI_CURSOR_X] + dx, apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] + dy);
 			}
 			// Key or edge input cancels any remaining flick momentum.
 			this.touchCameraSpeed_.Set(0f, 0f, 0f);
 		}
-		bool moved = oldX != this.apdat_.save_.ints[14] || oldY != this.apdat_.save_.ints[15];
+		bool moved = oldX != this.apdat_.save_.ints[AppData.SAVEI_CURSOR_X] || oldY != this.apdat_.save_.ints[AppData.SAVEI_CURSOR_Y];
 		if (moved) {
-			this.cursorHideWait_ = 40;
+			this.cursorHideWait_ = CURSOR_HIDE_WAIT;
 		} else {
 			// Counts down once per idle frame and never goes below 0.
 			this.cursorHideWait_ = AppData.ClampMin(this.cursorHideWait_ - 1, 0);
@@ -162,14 +162,14 @@ public partial class GameForm : MyFormBase
 			// Middle width is at least 1, so the loop always moves forward even with a narrow
 			// sprite.
 			int width = AppData.Clamp(sprite[4] - 7 - 122, 1, this.view_.GetGameWidth() - x);
-			g.DrawImage(image, (float)x, 0f, 122, 0, width, sprite[5]);
+			g.DrawImage(image, x, 0f, 122, 0, width, sprite[5]);
 			x += width;
 		}
-		g.DrawImage(image, (float)(this.view_.GetGameWidth() - 7), 0f, sprite[4] - 7, 0, 7, sprite[5]);
+		g.DrawImage(image, this.view_.GetGameWidth() - 7, 0f, sprite[4] - 7, 0, 7, sprite[5]);
 		bririlin.unity.ui.Font font = g.GetFont(null);
 		// Runs once, when the year label first reaches three digits on a non-Jp build. The cached
 		// values become -1 and the bar background is drawn again.
-		if (!MyFormBase.Jp() && this.offYear_ != this.apdat_.save_.ints[0] && this.offYear_ + 1 < 100 && 100 <= this.apdat_.save_.ints[0] + 1) {
+		if (!MyFormBase.Jp() && this.offYear_ != this.apdat_.save_.ints[AppData.SAVEI_YEAR] && this.offYear_ + 1 < 100 && 100 <= this.apdat_.save_.ints[AppData.SAVEI_YEAR] + 1) {
 			this.offYear_ = -1;
 			this.offMonth_ = -1;
 			this.offHour_ = -1;
@@ -179,31 +179,31 @@ public partial class GameForm : MyFormBase
 			int x2 = 26;
 			while (x2 < this.view_.GetGameWidth()) {
 				int width2 = AppData.Clamp(sprite[4] - 2 - 26, 1, this.view_.GetGameWidth() - x2);
-				g.DrawImage(image, (float)x2, 0f, 26, 0, width2, sprite[5]);
+				g.DrawImage(image, x2, 0f, 26, 0, width2, sprite[5]);
 				x2 += width2;
 			}
-			g.DrawImage(image, (float)(this.view_.GetGameWidth() - 2), 0f, sprite[4] - 2, 0, 2, sprite[5]);
+			g.DrawImage(image, this.view_.GetGameWidth() - 2, 0f, sprite[4] - 2, 0, 2, sprite[5]);
 		}
 		int moneyShift = 0;
 		// A three-digit year takes 10 px from the money area.
-		if (!MyFormBase.Jp() && 100 <= this.apdat_.save_.ints[0] + 1) {
+		if (!MyFormBase.Jp() && 100 <= this.apdat_.save_.ints[AppData.SAVEI_YEAR] + 1) {
 			moneyShift = 10;
 		}
 		g.DrawImage(image, 4f, 4f, 4, 4, 122, 16);
-		this.apdat_.resCom_.seb[76].DrawFrame(g, 3f, 3f, this.apdat_.resCom_.img, this.apdat_.GetSeason(this.apdat_.save_.ints[1]), -1);
+		this.apdat_.resCom_.seb[AppData.RESCOM_SEB_SEASON].DrawFrame(g, 3f, 3f, this.apdat_.resCom_.img, this.apdat_.GetSeason(this.apdat_.save_.ints[AppData.SAVEI_MONTH]), -1);
 		g.SetColor(Graphics.GetColorOfRGB(30, 8, 146));
-		string text = MyFormBase.LT("<0>年<1>月<2>週", StringUtil.FormatString(JString.ValueOf(this.apdat_.save_.ints[0] + 1), 2, ' ') + "\t" + StringUtil.FormatString(JString.ValueOf(this.apdat_.save_.ints[1] + 1), 2, ' ', false) + "\t" + JString.ValueOf(this.apdat_.save_.ints[2] + 1));
+		string text = MyFormBase.LT("<0>年<1>月<2>週", StringUtil.FormatString(JString.ValueOf(this.apdat_.save_.ints[AppData.SAVEI_YEAR] + 1), 2, ' ') + "\t" + StringUtil.FormatString(JString.ValueOf(this.apdat_.save_.ints[AppData.SAVEI_MONTH] + 1), 2, ' ', false) + "\t" + JString.ValueOf(this.apdat_.save_.ints[AppData.SAVEI_WEEK] + 1));
 		g.DrawString(text, 104f, 6f, 4);
 		// Integer division gives 2 px steps, e.g. ints[3] 43200 gives 7*43200/86400 = 3, then 3*2
 		// = 6, so y = 10.
-		this.apdat_.resCom_.DrawSeb(g, 109f, (float)(5 + 7 * this.apdat_.save_.ints[3] / 86400 * 2 - 1), 83);
-		g.DrawImage(image, (float)(this.view_.GetGameWidth() - 7 - 100 + moneyShift), 4f, 122, 4, 100 - moneyShift, 16);
-		if (this.apdat_.save_.lngs[0] >= 0L) {
+		this.apdat_.resCom_.DrawSeb(g, 109f, 5 + 7 * this.apdat_.save_.ints[AppData.SAVEI_TIME] / 86400 * 2 - 1, AppData.RESCOM_SEB_TIMECOUNT);
+		g.DrawImage(image, this.view_.GetGameWidth() - 7 - 100 + moneyShift, 4f, 122, 4, 100 - moneyShift, 16);
+		if (this.apdat_.save_.lngs[AppData.SAVEL_MONEY] >= 0L) {
 			g.SetColor(Graphics.GetColorOfRGB(30, 8, 146));
 		} else {
 			g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 		}
-		string moneyText = MyFormBase.YEN("万円", this.apdat_.save_.lngs[0]);
+		string moneyText = MyFormBase.YEN("万円", this.apdat_.save_.lngs[AppData.SAVEL_MONEY]);
 		g.DrawString(moneyText, this.view_.GetGameWidth() - 8 - font.StringWidthF(moneyText), 6f);
 	}
 
@@ -211,7 +211,7 @@ public partial class GameForm : MyFormBase
 	}
 
     public void DrawMapChip(Graphics g,int cx,int cy,int cw,int ch) {
-		bool showBorder = this.apdat_.save_.ints[40] == 1;
+		bool showBorder = this.apdat_.save_.ints[AppData.SAVEI_QUALITY2] == 1;
 		game.MapChip[][] mapchips = this.apdat_.map_.mapchips_;
 		int startX = (this.apdat_.map_.bbViewOffsetX_ + cx) / 20;
 		int startY = (this.apdat_.map_.bbViewOffsetY_ + cy - VIEW_Y) / 20;
@@ -254,7 +254,7 @@ public partial class GameForm : MyFormBase
 							// Chips are half transparent only when both ints[31] and ints[40] are
 							// set.
 							bool translucent = blockInfo == 1 || !this.apdat_.map_.findMapChips_[row][col];
-							if (this.apdat_.save_.ints[31] == 0 || this.apdat_.save_.ints[40] == 0) {
+							if (this.apdat_.save_.ints[AppData.SAVEI_QUALITY] == 0 || this.apdat_.save_.ints[AppData.SAVEI_QUALITY2] == 0) {
 								translucent = false;
 							}
 							if (translucent) {
@@ -311,7 +311,7 @@ public partial class GameForm : MyFormBase
 	    errLine_ = 0;
 		// The scale may go up to 40 above GetScaleMax. SetScale is called only when clamping
 		// changed it.
-		int scale = AppData.Clamp(scale_, GetScaleMin(), GetScaleMax() + 40);
+		int scale = AppData.Clamp(scale_, GetScaleMin(), GetScaleMax() + PINCH_SACLE_PADDING);
 		if (scale != scale_) {
 			SetScale(scale);
 		}
