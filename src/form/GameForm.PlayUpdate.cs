@@ -43,7 +43,7 @@ namespace form
 					return true;
 				}
 				try {
-					int dialogId = (int)dialog_.dialogId_;
+					int dialogId = dialog_.dialogId_;
 					if (dialogId == 100 && dialog_.result_ == 0) {
 						dialog_.team_.ReturnHome();
 						return true;
@@ -60,7 +60,7 @@ namespace form
 							// Continuing charges the summed explore cost of every member again,
 							// and it is deducted even if money goes below zero.
 							for (int i = 0; i < team.member_.Size(); i++) {
-								Character c = (Character)apdat_.characters_[((JInteger)team.member_.ElementAt(i)).IntValue()];
+								Character c = apdat_.characters_[((JInteger)team.member_.ElementAt(i)).IntValue()];
 								cost += c.GetExploreCost();
 							}
 							apdat_.SubMoney(cost);
@@ -68,44 +68,43 @@ namespace form
 							apdat_.ExecEvent(165, null);
 							team.time_ = 0;
 							team.exploreSpeedRatio_ = 100;
-							ExploreData p = team.GetExploreData();
-							if (p.Check(8) == false) {
+							ExploreData explore = team.GetExploreData();
+							if (explore.Check(8) == false) {
 								/* ランダムイベント追加 */
 								long prev = team.exploreProgress_;
 								// New random events are scheduled after the last one already
 								// queued, or after current progress if none is queued. The queue
 								// holds at most 4 entries.
 								if (team.exploreRandomEvent_.Size() > 0) {
-									prev = (long)((JLong)team.exploreRandomEvent_.LastElement()).LongValue();
+									prev = ((JLong)team.exploreRandomEvent_.LastElement()).LongValue();
 								}
 								for (int i = team.exploreRandomEvent_.Size(); i < 4; i++) {
 									// Each event is placed power × wait further on. For example,
 									// power 5 and wait 20 give progress marks of prev+100,
 									// prev+200, and so on, until the explore maximum is reached.
 									prev += team.GetExplorePower() * DispatchTeam.GetRandomEventWait();
-									if (prev >= p.GetExploreMax()) {
+									if (prev >= explore.GetExploreMax()) {
 										break;
 									}
 									// rml is the percentage of the explore maximum. For example,
 									// 250 of 1000 gives 25. It is compared against queued events
 									// and child research points.
-									long rml = prev * 100 / p.GetExploreMax();
-									bool flag = true;
+									long rml = prev * 100 / explore.GetExploreMax();
+									bool free = true;
 									for (int j = 0; j < team.exploreRandomEvent_.Size(); j++) {
 										long rmlSub = ((JLong)team.exploreRandomEvent_.ElementAt(j)).LongValue();
-										if (rmlSub * 100 / p.GetExploreMax() == rml) {
-											flag = false;
+										if (rmlSub * 100 / explore.GetExploreMax() == rml) {
+											free = false;
 										}
 									}
-									for (int j = 0; j < p.children_.Size(); j++) {
-										ExploreData c = (ExploreData)p.children_.ElementAt(j);
-										long research = c.research_;
-										if (research == rml) {
-											flag = false;
+									for (int j = 0; j < explore.children_.Size(); j++) {
+										ExploreData child = (ExploreData)explore.children_.ElementAt(j);
+										if (child.research_ == rml) {
+											free = false;
 										}
 									}
 									// A percentage already taken is skipped.
-									if (flag) {
+									if (free) {
 										team.exploreRandomEvent_.AddElement(new JLong(prev));
 									}
 								}
@@ -161,7 +160,7 @@ namespace form
 			errLine_ = 3;
 			// Bit 2 of save int 18 keeps the balloon on the first chip of model 147 refreshed each
 			// frame. The short time of 2 makes it fade once the bit is cleared.
-			if (BitUtil.Check((long)apdat_.save_.ints[18], 2)) {
+			if (BitUtil.Check(apdat_.save_.ints[18], 2)) {
 				MapChip building = (MapChip)apdat_.map_.modelTable_[147].FirstElement();
 				building.fukidashiNo_ = AppData.FUKIDASHI.KYUUZYOYOUSEI;
 				building.fukidashiTime_ = 2;
@@ -382,7 +381,7 @@ namespace form
 						if (ope.type_ != 5) {
 							continue;
 						}
-						Character c = (Character)ope.GetCharacter();
+						Character c = ope.GetCharacter();
 						if (c.hometown_ == planet.id_) {
 							cnt++;
 						}
@@ -405,12 +404,12 @@ namespace form
 						}
 						MapChip toHotel = fromHotel;
 						if (toHotel == null) {
-							MapChip[] hotelss = (MapChip[])apdat_.map_.GetMapChips(2097152);
-							if (hotelss.Length > 0) {
-								fromSpacePort = hotelss[AppData.Random(hotelss.Length)];
-								int tx = (int)AppData.Clamp(fromSpacePort.xi_ + AppData.Random(2) * 2 - 1, 0, apdat_.map_.GetWidthNum() - 1);
-								int ty = (int)AppData.Clamp(fromSpacePort.yi_ + AppData.Random(2) * 2 - 1, 0, apdat_.map_.GetHeightNum() - 1);
-								toHotel = (MapChip)apdat_.map_.mapchips_[ty][tx];
+							MapChip[] spacePorts = apdat_.map_.GetMapChips(2097152);
+							if (spacePorts.Length > 0) {
+								fromSpacePort = spacePorts[AppData.Random(spacePorts.Length)];
+								int tx = AppData.Clamp(fromSpacePort.xi_ + AppData.Random(2) * 2 - 1, 0, apdat_.map_.GetWidthNum() - 1);
+								int ty = AppData.Clamp(fromSpacePort.yi_ + AppData.Random(2) * 2 - 1, 0, apdat_.map_.GetHeightNum() - 1);
+								toHotel = apdat_.map_.mapchips_[ty][tx];
 							}
 						}
 						if (toHotel != null) {
@@ -448,7 +447,7 @@ namespace form
 				MapChip[][] block = apdat_.map_.mapchips_;
 				for (int i = 0; i < block.Length; i++) {
 					for (int j = 0; j < block[i].Length; j++) {
-						MapChip mapc = (MapChip)block[i][j];
+						MapChip mapc = block[i][j];
 						mapc.Update();
 					}
 				}
@@ -528,14 +527,14 @@ namespace form
 						} else {
 							int[] cenv = GetCurCellLocation();
 							if (apdat_.map_.CheckRange(cenv[0], cenv[1])) {
-								int flag = apdat_.map_.GetBlockInfo(cenv[0], cenv[1]);
-								if (flag == 2) {
+								int info = apdat_.map_.GetBlockInfo(cenv[0], cenv[1]);
+								if (info == 2) {
 									SubForm subForm = new SubForm(FORM_TYPES.MAPCHIP);
-									subForm.mapchip_ = (MapChip)apdat_.map_.mapchips_[cenv[1]][cenv[0]];
+									subForm.mapchip_ = apdat_.map_.mapchips_[cenv[1]][cenv[0]];
 									return Push(subForm);
-								} else if (flag == 1) {
+								} else if (info == 1) {
 									SubForm subForm = new SubForm(FORM_TYPES.RESIDENCE);
-									subForm.mapchip_ = (MapChip)apdat_.map_.GetMapChipFromBlock(cenv[0] / 3, cenv[1] / 3);
+									subForm.mapchip_ = apdat_.map_.GetMapChipFromBlock(cenv[0] / 3, cenv[1] / 3);
 									return Push(subForm);
 								}
 							}
@@ -559,11 +558,11 @@ namespace form
 						ChipModel model = apdat_.chipModels_[buildNo_];
 						// Out-of-range or blocked (info 0) cells are ignored silently. Only
 						// cleared cells (info 2) can be built on.
-						bool flag = (cenv[1] < 0 || buildPermissions_.Length <= cenv[1] || cenv[0] < 0 || buildPermissions_[0].Length <= cenv[0]);
-						if (flag == false && apdat_.map_.GetBlockInfo(cenv[0], cenv[1]) == 0) {
-							flag = true;
+						bool ng = (cenv[1] < 0 || buildPermissions_.Length <= cenv[1] || cenv[0] < 0 || buildPermissions_[0].Length <= cenv[0]);
+						if (ng == false && apdat_.map_.GetBlockInfo(cenv[0], cenv[1]) == 0) {
+							ng = true;
 						}
-						if (flag == false) {
+						if (ng == false) {
 							if (apdat_.map_.GetBlockInfo(cenv[0], cenv[1]) != 2) {
 								return Push(SubForm.MakeDialog("未制圧の区画です"));
 							}
@@ -607,22 +606,22 @@ namespace form
 				if (frameCount == 0) {
 					MoveCursor();
 					if (canvas_.CheckKeyPulse(KeyCode.EXEC)) {
-						bool flag = false;
+						bool noMoney = false;
 						int[] cenv = GetCurCellLocation();
 						// A second press after choosing a road start removes every chip along the
 						// path that matches the chosen road model, for the path's cost.
 						if (buildRoadStartX_ != -1) {
 							int price = GetDestructRoadPrice(destructRoadModel_);
 							if (price > 0 && price > apdat_.save_.lngs[0]) {
-								flag = true;
+								noMoney = true;
 							} else {
 								BuildBefore();
 								apdat_.SubMoney(price);
 								apdat_.AddReport(AppData.RECORD_TYPE.BUILD, AppData.BUILD_RECORD_TYPE.MAIN, price);
 								Vector road = GetBuildRoadList();
 								for (int i = 0; i < road.Size(); i++) {
-									int[] car = (int[])road.ElementAt(i);
-									MapChip mapc = apdat_.map_.mapchips_[car[1]][car[0]];
+									int[] cell = (int[])road.ElementAt(i);
+									MapChip mapc = apdat_.map_.mapchips_[cell[1]][cell[0]];
 									ChipModel model = mapc.GetModel();
 									if (model.id_ == destructRoadModel_) {
 										apdat_.map_.Destruct(mapc);
@@ -641,14 +640,14 @@ namespace form
 								ChipModel model = mapc.GetModel();
 								// Road chips other than model 46 start a road-removal drag. Other
 								// chips are demolished at once for their cost.
-								if (BitUtil.Check((long)model.flag_, 16384) && model.id_ != 46) {
+								if (BitUtil.Check(model.flag_, 16384) && model.id_ != 46) {
 									destructRoadModel_ = model.id_;
 									buildRoadStartX_ = cenv[0];
 									buildRoadStartY_ = cenv[1];
 								} else {
 									int price = mapc.GetDestructCost();
 									if (price > 0 && price > apdat_.save_.lngs[0]) {
-										flag = true;
+										noMoney = true;
 									} else {
 										BuildBefore();
 										apdat_.SubMoney(price);
@@ -660,7 +659,7 @@ namespace form
 								}
 							}
 						}
-						if (flag) {
+						if (noMoney) {
 							return Push(SubForm.MakeDialog("資金が足りません"));
 						}
 					} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.CANCEL)) {
@@ -698,13 +697,13 @@ namespace form
 							BuildBefore();
 							Vector road = GetBuildRoadList();
 							for (int i = 0; i < road.Size(); i++) {
-								int[] car = (int[])road.ElementAt(i);
-								MapChip mapc = apdat_.map_.mapchips_[car[1]][car[0]];
+								int[] cell = (int[])road.ElementAt(i);
+								MapChip mapc = apdat_.map_.mapchips_[cell[1]][cell[0]];
 								if (IsBuildPossible(apdat_.chipModels_[buildNo_].id_, mapc.xi_, mapc.yi_)) {
 									if (mapc.GetModelId() != -1 && mapc.Check(16384) == false) {
 										mapc.underStack_.InsertElementAt(new short[]{(short)mapc.GetModelId(), (short)mapc.GetFrame()}, 0);
 									}
-									mapc = apdat_.map_.Build(buildNo_, car[0], car[1], false);
+									mapc = apdat_.map_.Build(buildNo_, cell[0], cell[1], false);
 								}
 							}
 							BuildMode(buildNo_);
@@ -722,7 +721,7 @@ namespace form
 			}
 			if (frameCount == 0) {
 				if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.MENU)) {
-					return formMan_.Push((FormBase)menu_);
+					return formMan_.Push(menu_);
 				} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.INFO)) {
 					return Push(new SubForm(GOBJTYPE_BULLET));
 				} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.DRAW_RANGE)) {
