@@ -29,8 +29,8 @@ namespace form
 			apdat_.scriptArgCharacter_ = -1;
 			apdat_.scriptArgExploreEvent_ = -1;
 			apdat_.scriptArgIsExplore_ = 0;
-			if (state_ == 3) {
-				apdat_.PlayBgm(GOBJTYPE_SHADOW);
+			if (state_ == STATE_BATTLE) {
+				apdat_.PlayBgm(AppData.RESSOUND_SND_BATTLE);
 			} else {
 				apdat_.PlayBgm(apdat_.GetMainBGM());
 			}
@@ -44,11 +44,11 @@ namespace form
 				}
 				try {
 					int dialogId = dialog_.dialogId_;
-					if (dialogId == 100 && dialog_.result_ == 0) {
+					if (dialogId == DLGID_CANVASS && dialog_.result_ == 0) {
 						dialog_.team_.ReturnHome();
 						return true;
 					} else if (dialogId == DLGID_RANKS_EDIT && dialog_.result_ == 0) {
-						ChangeState(9);
+						ChangeState(STATE_RANKS2BATTLE);
 						return true;
 					} else if (dialogId == DLGID_EXPLORE_CONTINUE) {
 						// The continue dialog always refers to the first dispatched team, so that
@@ -69,7 +69,7 @@ namespace form
 							team.time_ = 0;
 							team.exploreSpeedRatio_ = 100;
 							ExploreData explore = team.GetExploreData();
-							if (explore.Check(8) == false) {
+							if (explore.Check(ExploreData.FLAG_INFINITY) == false) {
 								/* ランダムイベント追加 */
 								long prev = team.exploreProgress_;
 								// New random events are scheduled after the last one already
@@ -132,7 +132,7 @@ namespace form
 						if (dialog_.result_ == 0) {
 							BattleMode(battleField_.id_, battleExplore_, true);
 						} else {
-							ChangeState(0);
+							ChangeState(STATE_MAIN);
 							// The battle resources are released only when the battle is left; a
 							// retry reuses them.
 							if (apdat_.resBattle_ != null) apdat_.resBattle_.Dispose();
@@ -150,7 +150,7 @@ namespace form
 						apdat_.soldierForce_.RemoveAllElements();
 						apdat_.soldiers_.RemoveAllElements();
 						escape_ = true;
-						SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[0], null, null);
+						SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[AppData.SOFT_NONE], null, null);
 					}
 				} finally {
 					dialog_ = null;
@@ -160,13 +160,13 @@ namespace form
 			errLine_ = 3;
 			// Bit 2 of save int 18 keeps the balloon on the first chip of model 147 refreshed each
 			// frame. The short time of 2 makes it fade once the bit is cleared.
-			if (BitUtil.Check(apdat_.save_.ints[18], 2)) {
+			if (BitUtil.Check(apdat_.save_.ints[AppData.SAVEI_FLAG], 2)) {
 				MapChip building = (MapChip)apdat_.map_.modelTable_[147].FirstElement();
 				building.fukidashiNo_ = AppData.FUKIDASHI.KYUUZYOYOUSEI;
 				building.fukidashiTime_ = 2;
 			}
 			/* チュートリアル */
-			if (apdat_.save_.lngs[0] < 500) {
+			if (apdat_.save_.lngs[AppData.SAVEL_MONEY] < 500) {
 				if (apdat_.CheckAlreadyEvent(133) == false) {
 					apdat_.ExecEvent(133, null);
 				} else if (apdat_.CheckAlreadyEvent(134) == false) {
@@ -181,8 +181,8 @@ namespace form
 			// last awarded level triggers the next event. For example, with 35% and level 1
 			// stored, prize 2 fires with the text "20\t2". Save int 30 is presumably advanced by
 			// that event, since this method does not change it.
-			if (apdat_.GetPlanetCultivationRatio() / 10 > apdat_.save_.ints[30]) {
-				int cultPrizeType = apdat_.save_.ints[30] + 1;
+			if (apdat_.GetPlanetCultivationRatio() / 10 > apdat_.save_.ints[AppData.SAVEI_PLANET_LEVEL]) {
+				int cultPrizeType = apdat_.save_.ints[AppData.SAVEI_PLANET_LEVEL] + 1;
 				apdat_.ExecEvent(168 + cultPrizeType - 1, JString.ValueOf(cultPrizeType * 10) + "\t" + cultPrizeType);
 			}
 			/* ==================== */
@@ -209,29 +209,29 @@ namespace form
 			apdat_.UpdateEffect();
 			/* ==================== */
 			errLine_ = 6;
-			if (state_ == 3) {
+			if (state_ == STATE_BATTLE) {
 				BattleUpdate(frameCount);
 				return true;
 			}
 			errLine_ = 7;
-			if (state_ == 6 || state_ == 7 || state_ == 8) {
+			if (state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE || state_ == STATE_RANKS_ENEMY) {
 				RanksEditUpdate(frameCount);
 				return true;
 			}
 			// The battle starts 20 frames after entering state 9, which lets frame_ count up after
 			// the state change.
-			if (state_ == 9 && frame_ >= 20) {
+			if (state_ == STATE_RANKS2BATTLE && frame_ >= 20) {
 				BattleStart();
 			}
 			if (canvas_.CheckKeyPulse(KeyCode.L)) {
-				apdat_.save_.ints[16] = (apdat_.save_.ints[16] + 1) % 2;
+				apdat_.save_.ints[AppData.SAVEI_SELECT_INFO] = (apdat_.save_.ints[AppData.SAVEI_SELECT_INFO] + 1) % 2;
 			}
 			/*==================== */
 			errLine_ = 8;
 			// Moves the cursor toward the caught human or chip with easing over 6 frames, and
 			// keeps it visible for that time. Afterwards it leaves state 5 or ends the track. When
 			// no human is caught, catchMapChip_ must be set.
-			if (state_ == 5 || isBuildTrack_) {
+			if (state_ == STATE_CATCH || isBuildTrack_) {
 				int x, y;
 				if (catchHuman_ != null) {
 					x = (int)catchHuman_.x_;
@@ -243,10 +243,10 @@ namespace form
 				x = Graph.Easing(catchStartCursorX_, x, 5, catchFrame_, 0);
 				y = Graph.Easing(catchStartCursorY_, y, 5, catchFrame_, 0);
 				SetCursor(x, y);
-				cursorHideWait_ = 40;
+				cursorHideWait_ = CURSOR_HIDE_WAIT;
 				if ((++catchFrame_) >= 6) {
-					if (state_ == 5) {
-						ChangeState(0);
+					if (state_ == STATE_CATCH) {
+						ChangeState(STATE_MAIN);
 					} else {
 						isBuildTrack_ = false;
 					}
@@ -257,21 +257,21 @@ namespace form
 			}
 			/* ==================== */
 			errLine_ = 9;
-			if (state_ == 0) {
-				errLine_ = GOBJTYPE_BULLET;
+			if (state_ == STATE_MAIN) {
+				errLine_ = 10;
 				Script();
-				errLine_ = GOBJTYPE_HUMAN_LAYER;
+				errLine_ = 11;
 				// A script that starts or changes the state stops the simulation for this frame.
-				if (script_.Size() > 0 || state_ != 0) {
+				if (script_.Size() > 0 || state_ != STATE_MAIN) {
 					return true;
 				}
-				errLine_ = GOBJTYPE_SHADOW;
+				errLine_ = 12;
 				for (int i = 0; i < apdat_.delayEvents_.Size(); i++) {
 					DelayEvent delay = (DelayEvent)apdat_.delayEvents_.ElementAt(i);
 					// A delay bound to a game hour waits until that hour. It then becomes an
 					// ordinary countdown by setting hour_ to -1.
 					if (delay.hour_ != -1) {
-						int hour = apdat_.save_.ints[3] / 3600;
+						int hour = apdat_.save_.ints[AppData.SAVEI_TIME] / 3600;
 						if (hour != delay.hour_) {
 							continue;
 						} else {
@@ -289,14 +289,14 @@ namespace form
 						return false;
 					}
 				}
-				errLine_ = GOBJTYPE_BLOCKRESEARCH;
+				errLine_ = 13;
 				if (frameCount == 0) {
 					apdat_.resCom_.seb[0].Frame();
 					apdat_.resCom_.seb[1].Frame();
 				}
 				int tm = 240;
 				ProgressTime(tm, frameCount);
-				errLine_ = GOBJTYPE_CHARA;
+				errLine_ = 14;
 				// The trial build ends when the clock crosses the day boundary at year 1, month 2,
 				// day 3. The check adds tm because ProgressTime has just advanced by 240 seconds.
 				if (Config.TRIAL_VERSION &&
@@ -314,38 +314,38 @@ namespace form
 				}
 				// The same year-15 boundary test fires only once, guarded by save int 35, and also
 				// records the flag in the system save.
-				if (apdat_.save_.ints[35] == 0
+				if (apdat_.save_.ints[AppData.SAVEI_ENDING] == 0
 					&& apdat_.save_.ints[AppData.SAVE_INT.TIME_Y] >= 15
 					&& apdat_.save_.ints[AppData.SAVE_INT.TIME_M] >= 2
 					&& apdat_.save_.ints[AppData.SAVE_INT.TIME_D] >= 3
 					&& apdat_.save_.ints[AppData.SAVE_INT.TIME_S] + tm >= 86400)
 				{
-					apdat_.save_.ints[35] = 1;
-					apdat_.sysSave_.ints[GOBJTYPE_CHARA] = 1;
+					apdat_.save_.ints[AppData.SAVEI_ENDING] = 1;
+					apdat_.sysSave_.ints[AppData.SYSSAVEI_OPEN_HIGHSPEED] = 1;
 					apdat_.SaveSystem();
-					apdat_.ExecEvent(152, apdat_.save_.strs[0] + "\t" + 15);
-					return Push(new SubForm(GOBJTYPE_BLOCKRESEARCH));
+					apdat_.ExecEvent(152, apdat_.save_.strs[AppData.SAVES_NAME] + "\t" + 15);
+					return Push(new SubForm(SubForm.TYPE_CLEARPOINT));
 				}
 				/* ==================== */
 				errLine_ = 15;
 				// Item finding is retried every 20 frames, or every 60 after a find. It waits
 				// while popups are still showing.
-				apdat_.save_.ints[22]--;
-				if (apdat_.save_.ints[22] <= 0 && apdat_.popupMessages_.Size() == 0) {
+				apdat_.save_.ints[AppData.SAVEI_UPDATEITEM_WAIT]--;
+				if (apdat_.save_.ints[AppData.SAVEI_UPDATEITEM_WAIT] <= 0 && apdat_.popupMessages_.Size() == 0) {
 					bool findOther = apdat_.UpdateFindItems(true, true);
 					if (findOther)
-						apdat_.save_.ints[22] = 60;
+						apdat_.save_.ints[AppData.SAVEI_UPDATEITEM_WAIT] = 60;
 					else
-						apdat_.save_.ints[22] = 20;
+						apdat_.save_.ints[AppData.SAVEI_UPDATEITEM_WAIT] = 20;
 				}
 				/* ==================== */
 				errLine_++;
-				if (apdat_.save_.ints[20] != -1) {
-					ItemData item = apdat_.itemData_[apdat_.save_.ints[20]];
-					apdat_.save_.ints[21]++;
+				if (apdat_.save_.ints[AppData.SAVEI_DEVELOP_ITEM] != -1) {
+					ItemData item = apdat_.itemData_[apdat_.save_.ints[AppData.SAVEI_DEVELOP_ITEM]];
+					apdat_.save_.ints[AppData.SAVEI_DEVELOP_TIME]++;
 					// When development finishes, an item of category 1 or 2 becomes found. Any
 					// other item adds one to stock. The slot is then freed with -1.
-					if (apdat_.save_.ints[21] >= item.GetDevelopTime()) {
+					if (apdat_.save_.ints[AppData.SAVEI_DEVELOP_TIME] >= item.GetDevelopTime()) {
 						if (item.CheckCategory(1) || item.category_ == 2) {
 							string title = LT("『<co=000080><0></co>』の開発が完了");
 							title = StringUtil.Replace(title, "<0>", item.name_);
@@ -357,8 +357,8 @@ namespace form
 							apdat_.AddPopupMessage(0, title);
 							apdat_.stock_[item.id_]++;
 						}
-						apdat_.save_.ints[20] = -1;
-						apdat_.save_.ints[21] = 0;
+						apdat_.save_.ints[AppData.SAVEI_DEVELOP_ITEM] = -1;
+						apdat_.save_.ints[AppData.SAVEI_DEVELOP_TIME] = 0;
 					}
 				}
 				/* ==================== */
@@ -463,7 +463,7 @@ namespace form
 				}
 				errLine_ = 22;
 				/* ==================== */
-				if (frameCount == 0 && state_ == 0) {
+				if (frameCount == 0 && state_ == STATE_MAIN) {
 					focusWait_--;
 					bool moved = MoveCursor();
 					if (moved) {
@@ -542,7 +542,7 @@ namespace form
 					}
 				}
 			}
-			else if (state_ == 1) {
+			else if (state_ == STATE_BUILD) {
 				if (buildEffectWait_ > 0) {
 					buildEffectWait_--;
 				}
@@ -570,7 +570,7 @@ namespace form
 								return Push(SubForm.MakeDialog("陸地がつながっていないため\nそこには建てられません"));
 							}
 							if (buildPermissions_[cenv[1]][cenv[0]]) {
-								if (model.price_ > apdat_.save_.lngs[0]) {
+								if (model.price_ > apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
 									return Push(SubForm.MakeDialog("資金が足りません"));
 								}
 								apdat_.SubMoney(model.price_);
@@ -586,7 +586,7 @@ namespace form
 								// A model with flag 8 leaves build mode once the owned count is
 								// used up.
 								if (apdat_.chipModels_[buildNo_].Check(8) && apdat_.haveChipModels_[buildNo_] <= apdat_.map_.modelTable_[buildNo_].Size()) {
-									ChangeState(0);
+									ChangeState(STATE_MAIN);
 								} else {
 									BuildMode(buildNo_);
 								}
@@ -599,10 +599,10 @@ namespace form
 							}
 						}
 					} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.CANCEL)) {
-						ChangeState(0);
+						ChangeState(STATE_MAIN);
 					}
 				}
-			} else if (state_ == 2) {
+			} else if (state_ == STATE_DESTRUCT) {
 				if (frameCount == 0) {
 					MoveCursor();
 					if (canvas_.CheckKeyPulse(KeyCode.EXEC)) {
@@ -612,7 +612,7 @@ namespace form
 						// path that matches the chosen road model, for the path's cost.
 						if (buildRoadStartX_ != -1) {
 							int price = GetDestructRoadPrice(destructRoadModel_);
-							if (price > 0 && price > apdat_.save_.lngs[0]) {
+							if (price > 0 && price > apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
 								noMoney = true;
 							} else {
 								BuildBefore();
@@ -646,7 +646,7 @@ namespace form
 									buildRoadStartY_ = cenv[1];
 								} else {
 									int price = mapc.GetDestructCost();
-									if (price > 0 && price > apdat_.save_.lngs[0]) {
+									if (price > 0 && price > apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
 										noMoney = true;
 									} else {
 										BuildBefore();
@@ -663,10 +663,10 @@ namespace form
 							return Push(SubForm.MakeDialog("資金が足りません"));
 						}
 					} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.CANCEL)) {
-						ChangeState(0);
+						ChangeState(STATE_MAIN);
 					}
 				}
-			} else if (state_ == 4) {
+			} else if (state_ == STATE_BUILD_ROAD) {
 				if (frameCount == 0) {
 					MoveCursor();
 					int[] cenv = GetCurCellLocation();
@@ -685,11 +685,11 @@ namespace form
 								}
 								buildRoadStartX_ = cenv[0];
 								buildRoadStartY_ = cenv[1];
-								SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[47], null, null);
+								SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[AppData.SOFT_CANCEL], null, null);
 							}
 						} else {
 							int price = GetBuildRoadPrice(buildNo_);
-							if (price > apdat_.save_.lngs[0]) {
+							if (price > apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
 								return Push(SubForm.MakeDialog("資金が足りません"));
 							}
 							apdat_.SubMoney(price);
@@ -710,12 +710,12 @@ namespace form
 							BuildAfter();
 						}
 					} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.CANCEL)) {
-						ChangeState(0);
+						ChangeState(STATE_MAIN);
 					} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.RESET)) {
 						apdat_.RemovePopupMessages(100);
 						buildRoadStartX_ = -1;
 						buildRoadStartY_ = -1;
-						SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[3], null, null);
+						SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[AppData.SOFT_MODORU], null, null);
 					}
 				}
 			}
@@ -723,18 +723,18 @@ namespace form
 				if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.MENU)) {
 					return formMan_.Push(menu_);
 				} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.INFO)) {
-					return Push(new SubForm(GOBJTYPE_BULLET));
+					return Push(new SubForm(SubForm.TYPE_SAVE));
 				} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.DRAW_RANGE)) {
 					ResetOffscreen();
 				} else if (apdat_.IsPushSoftLabel(AppData.SOFT_LABEL.AVOID_DRAW_AROUND)) {
 					// Toggles the highlight of cells where building or removal is possible. Popup
 					// group 100 holds the notice.
-					apdat_.save_.ints[33] = (apdat_.save_.ints[33] + 1) % 2;
-					if (apdat_.save_.ints[33] == 1) {
-						if (state_ == 1 || state_ == 4) {
-							apdat_.AddPopupMessage(0, "建築出来る場所に黄枠を表示します", 100, GOBJTYPE_BULLET, 44, 0);
+					apdat_.save_.ints[AppData.SAVEI_BUILD_HINT] = (apdat_.save_.ints[AppData.SAVEI_BUILD_HINT] + 1) % 2;
+					if (apdat_.save_.ints[AppData.SAVEI_BUILD_HINT] == 1) {
+						if (state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD) {
+							apdat_.AddPopupMessage(0, "建築出来る場所に黄枠を表示します", 100, 10, 44, 0);
 						} else {
-							apdat_.AddPopupMessage(0, "撤去出来る場所に黄枠を表示します", 100, GOBJTYPE_BULLET, 44, 0);
+							apdat_.AddPopupMessage(0, "撤去出来る場所に黄枠を表示します", 100, 10, 44, 0);
 						}
 					} else {
 						apdat_.RemovePopupMessages(100);
