@@ -61,14 +61,14 @@ namespace form
 						// Both offsets are clamped to at most zero; the modulo then wraps the
 						// horizontal start into one tile width, and drawing stops at the first
 						// copy whose x passes the right edge of the view.
-						int oy = (offX - 510) / 6;
-						int ny = (offY - (AROUNDWND_WIDTH * 1) / 6) / 3;
+						int ox = (offX - 510) / 6;
+						int oy = (offY - (AROUNDWND_WIDTH * 1) / 6) / 3;
+						ox = AppData.ClampMax(ox, 0);
 						oy = AppData.ClampMax(oy, 0);
-						ny = AppData.ClampMax(ny, 0);
 						for (int n = 0; n < 6; n++)
 						{
-							int x = 0 + oy % (AROUNDWND_WIDTH * 1) + BATTLE_OFS_X * n;
-							int y = VIEW_Y + ny;
+							int x = 0 + ox % (AROUNDWND_WIDTH * 1) + BATTLE_OFS_X * n;
+							int y = VIEW_Y + oy;
 							if (x >= 0 + VIEW_W)
 							{
 								break;
@@ -109,14 +109,14 @@ namespace form
 							// over the next 20; once alpha reaches 0 nothing is drawn, but the
 							// frame counter keeps rising.
 							touchBuildDragFrame_++;
-							int inf_a = 255;
+							int alpha = 255;
 							if (touchBuildDragFrame_ > 20)
 							{
-								inf_a = Graph.Easing(255, 0, 20, touchBuildDragFrame_ - 20, 0);
+								alpha = Graph.Easing(255, 0, 20, touchBuildDragFrame_ - 20, 0);
 							}
-							if (inf_a > 0)
+							if (alpha > 0)
 							{
-								g.SetRenderMode(1, inf_a);
+								g.SetRenderMode(1, alpha);
 								int[] loc = GetCurCellLocation();
 								int[] ic = apdat_.GetIsometric(loc[0], loc[1]);
 								int isx = 0 + ((ic[0] + (AROUNDWND_WIDTH * 1) / 12) - camX_) * scale_ / 100;
@@ -224,8 +224,8 @@ namespace form
 						// exceeds the money held in save_.lngs[0], and blue otherwise.
 						if (price != -1)
 						{
-							string text_c = LT("費用 <0>");
-							text_c = StringUtil.Replace(text_c, "<0>", YEN("万", price));
+							string costText = LT("費用 <0>");
+							costText = StringUtil.Replace(costText, "<0>", YEN("万", price));
 							if (price > apdat_.save_.lngs[0])
 							{
 								g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
@@ -234,7 +234,7 @@ namespace form
 							{
 								g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
 							}
-							g.DrawString(text_c, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+							g.DrawString(costText, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
 						}
 					}
 					else
@@ -323,8 +323,8 @@ namespace form
 				// Unlike the build prompt, the demolish cost is hidden for zero as well as -1.
 				if (price > 0)
 				{
-					string text_c = LT("費用 <0>");
-					text_c = StringUtil.Replace(text_c, "<0>", YEN("万", price));
+					string costText = LT("費用 <0>");
+					costText = StringUtil.Replace(costText, "<0>", YEN("万", price));
 					if (price > apdat_.save_.lngs[0])
 					{
 						g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
@@ -333,7 +333,7 @@ namespace form
 					{
 						g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
 					}
-					g.DrawString(text_c, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+					g.DrawString(costText, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
 				}
 			}
 			if (state_ == 4)
@@ -357,8 +357,8 @@ namespace form
 					g.DrawString("どこまで敷きますか？", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
 					if (price != -1)
 					{
-						string text_c = LT("費用 <0>");
-						text_c = StringUtil.Replace(text_c, "<0>", YEN("万", price));
+						string costText = LT("費用 <0>");
+						costText = StringUtil.Replace(costText, "<0>", YEN("万", price));
 						if (price > apdat_.save_.lngs[0])
 						{
 							g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
@@ -367,7 +367,7 @@ namespace form
 						{
 							g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
 						}
-						g.DrawString(text_c, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+						g.DrawString(costText, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
 					}
 				}
 			}
@@ -377,7 +377,7 @@ namespace form
 			{
 				if (state_ == 0)
 				{
-					int event_ = -1;
+					int evt = -1;
 					DispatchTeam team = (DispatchTeam)apdat_.dispatchTeam_.FirstElement();
 					// Event 0 and event 1 show the team moving one way and the other across the
 					// strip, and only while save_.ints[10] is 2. Event 2 is exploring. Only the
@@ -386,7 +386,7 @@ namespace form
 					{
 						if (apdat_.save_.ints[10] == 2)
 						{
-							event_ = 0;
+							evt = 0;
 						}
 					}
 					else
@@ -395,25 +395,25 @@ namespace form
 						{
 							if (apdat_.save_.ints[10] == 2)
 							{
-								event_ = 1;
+								evt = 1;
 							}
 						}
 						else
 						{
 							if (team.mode_ == 3)
 							{
-								event_ = 2;
+								evt = 2;
 							}
 						}
 					}
-					if (event_ != -1)
+					if (evt != -1)
 					{
 						int bh = VIEW_Y * 1;
 						ExploreData explore = null;
 						// Resource 7 is the battlefield backdrop used unless an exploring team has
 						// explore data of its own.
 						int resource = 7;
-						if (event_ == 2)
+						if (evt == 2)
 						{
 							explore = team.GetExploreData();
 							if (explore != null)
@@ -422,11 +422,11 @@ namespace form
 							}
 						}
 						int bottom = view_.GetGameHeight();
-						int o = bottom - bh;
+						int top = bottom - bh;
 						apdat_.LoadBattleField(resource);
 						int right = width - view_.GetSideSoftWidth();
 						double ratio = (width - view_.GetSideSoftWidth() * 2) / (double)AROUNDWND_WIDTH;
-						g.SetClip(infLeft, o - 1, right - view_.GetSideSoftWidth(), bottom - ((o - 2)));
+						g.SetClip(infLeft, top - 1, right - view_.GetSideSoftWidth(), bottom - ((top - 2)));
 						g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 						g.FillRect(infLeft, (bottom - VIEW_Y * 1) - 2, right - infLeft, VIEW_Y * 1 + 2);
 						int bx = infLeft;
@@ -435,26 +435,26 @@ namespace form
 						// fully covered.
 						for (int wo = bx; wo + (AROUNDWND_WIDTH * 1) > 0; wo -= (AROUNDWND_WIDTH * 1))
 						{
-							apdat_.resBattleField_.DrawSeb(g, wo, o, 1);
+							apdat_.resBattleField_.DrawSeb(g, wo, top, 1);
 						}
 						for (int wo = bx; wo < right; wo += (AROUNDWND_WIDTH * 1))
 						{
-							apdat_.resBattleField_.DrawSeb(g, wo, o, 1);
+							apdat_.resBattleField_.DrawSeb(g, wo, top, 1);
 						}
 						bx = infLeft;
-						if (event_ == 0 || event_ == 1)
+						if (evt == 0 || evt == 1)
 						{
-							if (event_ == 0)
+							if (evt == 0)
 							{
 								// team.time_ is scaled over 21600 to a 287-pixel track, so the
 								// icon moves from the right end toward the left as time_ grows;
 								// event 1 moves it the opposite way. For example, time_ 10800
 								// gives an offset of 143.
-								apdat_.resGame_.DrawSeb(g, bx + (AROUNDWND_WIDTH * 1) - 287 * team.time_ / 21600, o + bh / 2, 16, 0);
+								apdat_.resGame_.DrawSeb(g, bx + (AROUNDWND_WIDTH * 1) - 287 * team.time_ / 21600, top + bh / 2, 16, 0);
 							}
-							if (event_ == 1)
+							if (evt == 1)
 							{
-								apdat_.resGame_.DrawSeb(g, bx + 287 * team.time_ / 21600, o + bh / 2, 16, 1);
+								apdat_.resGame_.DrawSeb(g, bx + 287 * team.time_ / 21600, top + bh / 2, 16, 1);
 							}
 						}
 						else if (explore != null)
@@ -471,20 +471,20 @@ namespace form
 								{
 									continue;
 								}
-								int bx2 = (AROUNDWND_WIDTH * 1) / 16 + ex.research_ * 210 / 100;
-								int inf_si = 0;
+								int markX = (AROUNDWND_WIDTH * 1) / 16 + ex.research_ * 210 / 100;
+								int frame = 0;
 								if (ex.research_ < prg)
 								{
-									inf_si = 1;
+									frame = 1;
 								}
 								else
 								{
 									if (ex.research_ - 2 < prg)
 									{
-										inf_si = 2;
+										frame = 2;
 									}
 								}
-								apdat_.resGame_.DrawSeb(g, bx + bx2, (bottom - 3) - 2, 18, inf_si);
+								apdat_.resGame_.DrawSeb(g, bx + markX, (bottom - 3) - 2, 18, frame);
 							}
 							for (int n = 0; n < team.exploreRandomEvent_.Size(); n++)
 							{
@@ -493,53 +493,53 @@ namespace form
 								// converted to percent of GetExploreMax(); for example, 300 of
 								// 1200 gives 25, so the marker is drawn at AROUNDWND_WIDTH/16+52.
 								int rt = (int)(randomEvent * 100 / explore.GetExploreMax());
-								int bx3 = (AROUNDWND_WIDTH * 1) / 16 + rt * 210 / 100;
-								int si_ = 0;
+								int markX = (AROUNDWND_WIDTH * 1) / 16 + rt * 210 / 100;
+								int frame = 0;
 								if (rt < prg)
 								{
-									si_ = 1;
+									frame = 1;
 								}
 								else
 								{
 									if (rt - 2 < prg)
 									{
-										si_ = 2;
+										frame = 2;
 									}
 								}
-								apdat_.resGame_.DrawSeb(g, bx + bx3, (bottom - 3) - 2, 18, si_);
+								apdat_.resGame_.DrawSeb(g, bx + markX, (bottom - 3) - 2, 18, frame);
 							}
 							// The product is done in long, so large progress values cannot
 							// overflow int before the division.
-							int bx_ = (AROUNDWND_WIDTH * 1) / 16 + ((int)(210L * team.exploreProgress_ / explore.GetExploreMax()));
+							int walkX = (AROUNDWND_WIDTH * 1) / 16 + ((int)(210L * team.exploreProgress_ / explore.GetExploreMax()));
 							Character chara = apdat_.characters_[team.leader_];
 							int dr = 1;
 							if (team.exploreState_ == 2)
 							{
 								dr = 0;
 							}
-							apdat_.DrawHuman(g, bx + bx_, bottom - 3, chara.GetDefaultMotionSeb(dr), team.exploreWalkFrame_, 3, chara);
+							apdat_.DrawHuman(g, bx + walkX, bottom - 3, chara.GetDefaultMotionSeb(dr), team.exploreWalkFrame_, 3, chara);
 							if (team.exploreState_ == 2)
 							{
-								bool is1 = false;
+								bool blinkOff = false;
 								// During the first 20 wait frames the icon blinks, hidden for 4
 								// frames out of every 8; after that it stays visible.
 								if ((team.wait_ < 20))
 								{
 									if ((team.wait_ % 8) >= 4)
 									{
-										is1 = true;
+										blinkOff = true;
 									}
 								}
-								if (!is1)
+								if (!blinkOff)
 								{
-									apdat_.resGame_.DrawSeb(g, bx + bx_ + 7, bottom - GOBJTYPE_BULLET, 17);
+									apdat_.resGame_.DrawSeb(g, bx + walkX + 7, bottom - GOBJTYPE_BULLET, 17);
 								}
 							}
 							if (apdat_.save_.ints[31] == 1 && apdat_.save_.ints[40] == 1)
 							{
 								// Other members trail the leader, each GOBJTYPE_BULLET further
 								// left; the leader is skipped because it is already drawn.
-								bx_ -= GOBJTYPE_BULLET;
+								walkX -= GOBJTYPE_BULLET;
 								for (int j = 0; j < team.member_.Size(); j++)
 								{
 									int cid = ((JInteger)team.member_.ElementAt(j)).IntValue();
@@ -548,25 +548,25 @@ namespace form
 										continue;
 									}
 									Character cr = apdat_.characters_[cid];
-									apdat_.DrawHuman(g, bx + bx_, bottom - 3, cr.GetDefaultMotionSeb(dr), team.exploreWalkFrame_, 3, cr);
-									bx_ -= GOBJTYPE_BULLET;
+									apdat_.DrawHuman(g, bx + walkX, bottom - 3, cr.GetDefaultMotionSeb(dr), team.exploreWalkFrame_, 3, cr);
+									walkX -= GOBJTYPE_BULLET;
 								}
 							}
 							// The speed icon is 0 when faster than normal and 1 when slower; at
 							// exactly 100 the value -1 is passed.
-							int si1 = -1;
+							int speedFrame = -1;
 							if (team.exploreSpeedRatio_ > 100)
 							{
-								si1 = 0;
+								speedFrame = 0;
 							}
 							else
 							{
 								if (team.exploreSpeedRatio_ < 100)
 								{
-									si1 = 1;
+									speedFrame = 1;
 								}
 							}
-							apdat_.resGame_.DrawSeb(g, bx + 1, (bottom - GOBJTYPE_CHARA), 20, si1);
+							apdat_.resGame_.DrawSeb(g, bx + 1, (bottom - GOBJTYPE_CHARA), 20, speedFrame);
 						}
 						g.ClearClip();
 						tagh = bottom - bh;
@@ -657,7 +657,7 @@ namespace form
 		public bool ExecuteExploreEvent(ExploreData explore, DispatchTeam team)
 		{
 			string place = team.GetExploreData().GetPlaceName();
-			string arg1 = place + "\t" + apdat_.characters_[team.leader_].name_ + "\t" + apdat_.save_.strs[0];
+			string arg = place + "\t" + apdat_.characters_[team.leader_].name_ + "\t" + apdat_.save_.strs[0];
 			explore.find_ = true;
 			apdat_.scriptArgExploreEvent_ = explore.id_;
 			apdat_.scriptArgIsExplore_ = 1;
@@ -665,22 +665,22 @@ namespace form
 			// and scriptArgIsExplore_ is reset to 0 on return.
 			if (!explore.Check(4))
 			{
-				apdat_.ExecEvent(112, arg1);
+				apdat_.ExecEvent(112, arg);
 			}
 			if (explore.startScript_.Length > 0)
 			{
-				apdat_.ExecuteScript(explore.startScript_, false, arg1, 0);
+				apdat_.ExecuteScript(explore.startScript_, false, arg, 0);
 			}
-			bool r = true;
+			bool success = true;
 			bool isdialog = false;
 			// With no fail-term script, the event always counts as a success.
 			if (explore.failTermScript_.Length > 0)
 			{
-				r = !apdat_.CheckTermScript(explore.failTermScript_);
+				success = !apdat_.CheckTermScript(explore.failTermScript_);
 			}
-			if (!r)
+			if (!success)
 			{
-				apdat_.ExecuteScript(explore.failExecScript_, false, arg1, 0);
+				apdat_.ExecuteScript(explore.failExecScript_, false, arg, 0);
 				// Flag 2 stops a result entry from being recorded; on the success path it also
 				// stops the execute count from going up.
 				if (!explore.Check(2))
@@ -695,7 +695,7 @@ namespace form
 				// path, even though only this branch pushes a dialog.
 				if (explore.chara_ == -1)
 				{
-					apdat_.ExecuteScript(explore.successScript_, false, arg1, 0);
+					apdat_.ExecuteScript(explore.successScript_, false, arg, 0);
 					if (!explore.Check(2))
 					{
 						explore.executeCount_++;
@@ -709,9 +709,9 @@ namespace form
 					{
 						chara.ChangeState(1);
 					}
-					string newarg1 = place + "\t" + chara.name_;
-					apdat_.ExecuteScript(explore.successScript_, false, newarg1, 0);
-					apdat_.ExecEvent(107, newarg1);
+					string charaArg = place + "\t" + chara.name_;
+					apdat_.ExecuteScript(explore.successScript_, false, charaArg, 0);
+					apdat_.ExecEvent(107, charaArg);
 					dialog_ = new SubForm(35);
 					dialog_.dialogId_ = 100;
 					dialog_.chara_ = chara;
