@@ -28,12 +28,12 @@ namespace form
 			// Battle-type states draw their own screen and return early, so none of the map, info
 			// strip or popup drawing below runs for them; state 3 is listed here and in the next
 			// test but never reaches the second one.
-			if (state_ == 3 || state_ == 6 || state_ == 7 || state_ == 8 || state_ == 9)
+			if (state_ == STATE_BATTLE || state_ == STATE_RANKS_EDIT || state_ == STATE_RANKS_CHANGE || state_ == STATE_RANKS_ENEMY || state_ == STATE_RANKS2BATTLE)
 			{
 				BattleDraw(g);
 				return;
 			}
-			if (state_ == 0 || state_ == 3 || state_ == 1 || state_ == 2 || state_ == 4 || state_ == 5)
+			if (state_ == STATE_MAIN || state_ == STATE_BATTLE || state_ == STATE_BUILD || state_ == STATE_DESTRUCT || state_ == STATE_BUILD_ROAD || state_ == STATE_CATCH)
 			{
 				// Before the first touch on area 17, the touch rectangle is oversized and offset
 				// to cover the whole screen, so any first drag is caught; afterwards it is limited
@@ -46,11 +46,11 @@ namespace form
 				{
 					GameView.AddTouch(g, 17, 0, VIEW_Y, VIEW_W, VIEW_H, 0, TouchOption.Drag(1, 1));
 				}
-				if (state_ == 0)
+				if (state_ == STATE_MAIN)
 				{
 					GameView.AddTouch(g, 4, 0, -200, VIEW_W, 234, 22, TouchOption.Create(32));
 				}
-				if (apdat_.save_.ints[40] == 1)
+				if (apdat_.save_.ints[AppData.SAVEI_QUALITY2] == 1)
 				{
 					bool back = canvas_.IsLinearFilterEnable();
 					canvas_.SetLinearFilterEnable(false);
@@ -62,19 +62,19 @@ namespace form
 						// horizontal start into one tile width, and drawing stops at the first
 						// copy whose x passes the right edge of the view.
 						int ox = (offX - 510) / 6;
-						int oy = (offY - (AROUNDWND_WIDTH * 1) / 6) / 3;
+						int oy = (offY - 40) / 3;
 						ox = AppData.ClampMax(ox, 0);
 						oy = AppData.ClampMax(oy, 0);
 						for (int n = 0; n < 6; n++)
 						{
-							int x = 0 + ox % (AROUNDWND_WIDTH * 1) + BATTLE_OFS_X * n;
+							int x = VIEW_X + ox % 240 + 120 * n;
 							int y = VIEW_Y + oy;
-							if (x >= 0 + VIEW_W)
+							if (x >= VIEW_X + VIEW_W)
 							{
 								break;
 							}
-							g.DrawImage(apdat_.resGame_.img[GOBJTYPE_HUMAN_LAYER], x, y);
-							g.DrawImage(apdat_.resGame_.img[GOBJTYPE_SHADOW], x, y + AROUNDWND_WIDTH);
+							g.DrawImage(apdat_.resGame_.img[11], x, y);
+							g.DrawImage(apdat_.resGame_.img[12], x, y + 240);
 						}
 					}
 					finally
@@ -97,7 +97,7 @@ namespace form
 				g.SetClip(0, VIEW_Y, VIEW_W, VIEW_H);
 			}
 			errLine_ = 35;
-			if (state_ == 1 || state_ == 4 || state_ == 2)
+			if (state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD || state_ == STATE_DESTRUCT)
 			{
 				if (view_.CheckFirstTouch(17))
 				{
@@ -119,19 +119,19 @@ namespace form
 								g.SetRenderMode(1, alpha);
 								int[] loc = GetCurCellLocation();
 								int[] ic = apdat_.GetIsometric(loc[0], loc[1]);
-								int isx = 0 + ((ic[0] + (AROUNDWND_WIDTH * 1) / 12) - camX_) * scale_ / 100;
-								int isy = VIEW_Y + ((ic[1] + GOBJTYPE_BULLET) - camY_) * scale_ / 100;
-								apdat_.resGame_.DrawSeb(g, isx + 60, isy - 30, 25, 0);
-								apdat_.resGame_.DrawSeb(g, isx + 60, isy + 30, 25, 1);
-								apdat_.resGame_.DrawSeb(g, isx - 60, isy + 30, 25, 2);
-								apdat_.resGame_.DrawSeb(g, isx - 60 - 2, isy - 30 - 7, 25, 3);
+								int isx = VIEW_X + ((ic[0] + 20) - camX_) * scale_ / 100;
+								int isy = VIEW_Y + ((ic[1] + 10) - camY_) * scale_ / 100;
+								apdat_.resGame_.DrawSeb(g, isx + 60, isy - 30, AppData.RESGAME_SEB_TOUCH_ARROW, 0);
+								apdat_.resGame_.DrawSeb(g, isx + 60, isy + 30, AppData.RESGAME_SEB_TOUCH_ARROW, 1);
+								apdat_.resGame_.DrawSeb(g, isx - 60, isy + 30, AppData.RESGAME_SEB_TOUCH_ARROW, 2);
+								apdat_.resGame_.DrawSeb(g, isx - 60 - 2, isy - 30 - 7, AppData.RESGAME_SEB_TOUCH_ARROW, 3);
 								g.SetRenderMode();
 							}
 						}
 					}
 				}
 			}
-			if (state_ == 1 || state_ == 4 || state_ == 2)
+			if (state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD || state_ == STATE_DESTRUCT)
 			{
 				if (view_.CheckFirstTouch(17))
 				{
@@ -144,39 +144,39 @@ namespace form
 							int bw = VIEW_W - 0;
 							int bh = (VIEW_H - 0) - 22;
 
-							// Each edge arrow appears only while the drag point is within VIEW_Y
+							// Each edge arrow appears only while the drag point is within 24 pixels
 							// of that edge of the view, hinting that the map will scroll in that
 							// direction; the bottom band excludes the 22-pixel info strip.
-							if (bdy < VIEW_Y * 2)
+							if (bdy < 48)
 							{
-								apdat_.DrawSebScale(g, 0, VIEW_Y, apdat_.resGame_.seb[23], 0, bw, -1);
-								apdat_.resGame_.DrawSeb(g, 0 + bw / 2, VIEW_Y, VIEW_Y, 0);
+								apdat_.DrawSebScale(g, 0, VIEW_Y, apdat_.resGame_.seb[AppData.RESGAME_SEB_TOUCH_SCR_BAR], 0, bw, -1);
+								apdat_.resGame_.DrawSeb(g, VIEW_X + bw / 2, VIEW_Y, AppData.RESGAME_SEB_TOUCH_SCR_ARW, 0);
 							}
-							if (bdx > 0 + bw - VIEW_Y)
+							if (bdx > VIEW_X + bw - 24)
 							{
-								apdat_.DrawSebScale(g, 0 + bw, VIEW_Y, apdat_.resGame_.seb[23], 1, -1, bh);
-								apdat_.resGame_.DrawSeb(g, 0 + bw, VIEW_Y + bh / 2, VIEW_Y, 1);
+								apdat_.DrawSebScale(g, VIEW_X + bw, VIEW_Y, apdat_.resGame_.seb[AppData.RESGAME_SEB_TOUCH_SCR_BAR], 1, -1, bh);
+								apdat_.resGame_.DrawSeb(g, VIEW_X + bw, VIEW_Y + bh / 2, AppData.RESGAME_SEB_TOUCH_SCR_ARW, 1);
 							}
-							if (bdy > VIEW_Y + bh - VIEW_Y)
+							if (bdy > VIEW_Y + bh - 24)
 							{
-								apdat_.DrawSebScale(g, 0, VIEW_Y + bh, apdat_.resGame_.seb[23], 2, bw, -1);
-								apdat_.resGame_.DrawSeb(g, 0 + bw / 2, VIEW_Y + bh, VIEW_Y, 2);
+								apdat_.DrawSebScale(g, 0, VIEW_Y + bh, apdat_.resGame_.seb[AppData.RESGAME_SEB_TOUCH_SCR_BAR], 2, bw, -1);
+								apdat_.resGame_.DrawSeb(g, VIEW_X + bw / 2, VIEW_Y + bh, AppData.RESGAME_SEB_TOUCH_SCR_ARW, 2);
 							}
-							if (bdx < VIEW_Y)
+							if (bdx < 24)
 							{
-								apdat_.DrawSebScale(g, 0, VIEW_Y, apdat_.resGame_.seb[23], 3, -1, bh);
-								apdat_.resGame_.DrawSeb(g, 0 + 0, VIEW_Y + bh / 2, VIEW_Y, 3);
+								apdat_.DrawSebScale(g, 0, VIEW_Y, apdat_.resGame_.seb[AppData.RESGAME_SEB_TOUCH_SCR_BAR], 3, -1, bh);
+								apdat_.resGame_.DrawSeb(g, VIEW_X, VIEW_Y + bh / 2, AppData.RESGAME_SEB_TOUCH_SCR_ARW, 3);
 							}
 						}
 					}
 				}
 			}
 			g.ClearClip();
-			if (BitUtil.Check(apdat_.save_.ints[18], 32))
+			if (BitUtil.Check(apdat_.save_.ints[AppData.SAVEI_FLAG], 32))
 			{
-				int x = view_.GetGameWidth() - AROUNDWND_WIDTH * 1 / 4;
-				apdat_.resCom_.DrawSeb(g, x, VIEW_Y * 13 / 12, 15, 6);
-				apdat_.DrawNumImage(g, 85, JString.ValueOf(apdat_.save_.ints[19]), x + AROUNDWND_WIDTH * 3 / 40, VIEW_Y * 31 / 24, 0);
+				int x = view_.GetGameWidth() - 60;
+				apdat_.resCom_.DrawSeb(g, x, 26, AppData.RESCOM_SEB_ICON, 6);
+				apdat_.DrawNumImage(g, AppData.RESCOM_SEB_NUM15, JString.ValueOf(apdat_.save_.ints[AppData.SAVEI_CULTURE_POINT]), x + 18, 31, 0);
 			}
 			// The strip width is at least one AROUNDWND_WIDTH plus both side soft-key margins.
 			// When the inner width is still below AROUNDWND_WIDTH, drawing is scaled by
@@ -197,17 +197,17 @@ namespace form
 				seohbUndo = true;
 			}
 			int infRight = infLeft + infWidth;
-			if (state_ == 1)
+			if (state_ == STATE_BUILD)
 			{
 				string name = apdat_.chipModels_[buildNo_].name_;
 				int price = apdat_.chipModels_[buildNo_].price_;
 				int infTopY = view_.GetGameHeight();
-				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[84], 0, width - view_.GetSideSoftWidth() * 2, -1);
+				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[AppData.RESCOM_SEB_BTMBAR], 0, width - view_.GetSideSoftWidth() * 2, -1);
 				if (buildEffectWait_ > 0)
 				{
 					string text = StringUtil.Replace(LT("<0>を建築中です"), "<0>", name);
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-					g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+					g.DrawString(text, (infLeft + 8), (infTopY - 17) + 1);
 				}
 				else
 				{
@@ -219,14 +219,14 @@ namespace form
 						string text = LT("住所(<0>,<1>)");
 						text = StringUtil.Replace(text, "<0>", JString.ValueOf(pos[0]));
 						text = StringUtil.Replace(text, "<1>", JString.ValueOf(pos[1]));
-						g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+						g.DrawString(text, (infLeft + 8), (infTopY - 17) + 1);
 						// A price of -1 means no cost line is shown. The cost turns red when it
 						// exceeds the money held in save_.lngs[0], and blue otherwise.
 						if (price != -1)
 						{
 							string costText = LT("費用 <0>");
 							costText = StringUtil.Replace(costText, "<0>", YEN("万", price));
-							if (price > apdat_.save_.lngs[0])
+							if (price > apdat_.save_.lngs[AppData.SAVEL_MONEY])
 							{
 								g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 							}
@@ -234,23 +234,23 @@ namespace form
 							{
 								g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
 							}
-							g.DrawString(costText, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+							g.DrawString(costText, infLeft + 232, (infTopY - 17) + 1, TextAlign.Right);
 						}
 					}
 					else
 					{
 						string text = "そこには建てられません";
 						g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-						g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+						g.DrawString(text, (infLeft + 8), (infTopY - 17) + 1);
 					}
 				}
 			}
-			if (state_ == 2)
+			if (state_ == STATE_DESTRUCT)
 			{
 				int price = -1;
 				int infTopY = view_.GetGameHeight();
 				g = apdat_.BeginTempRender(g);
-				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[84], 0, width - view_.GetSideSoftWidth() * 2, -1);
+				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[AppData.RESCOM_SEB_BTMBAR], 0, width - view_.GetSideSoftWidth() * 2, -1);
 				g = apdat_.EndTempRender(g, 22);
 				// buildRoadStartX_ == -1 means no start point has been picked yet: the prompt
 				// describes the single cell under the cursor. Otherwise it asks for the end point
@@ -273,7 +273,7 @@ namespace form
 						g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 						string text = LT("『<0>』を撤去");
 						text = StringUtil.Replace(text, "<0>", name);
-						g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+						g.DrawString(text, (infLeft + 8), (infTopY - 17) + 1);
 					}
 					// When demolition is not permitted, the first matching reason is shown: forest
 					// clearing not learned, the cell still under exploration, or, for flag-32
@@ -284,14 +284,14 @@ namespace form
 						if (chip.Check(8388608) && !apdat_.findItems_[92])
 						{
 							g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-							g.DrawString("『森林の伐採』を覚えていません", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+							g.DrawString("『森林の伐採』を覚えていません", (infLeft + 8), (infTopY - 17) + 1);
 						}
 						else
 						{
 							if (chip.Check(1048576))
 							{
 								g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-								g.DrawString(LF("9,,+1"), "探索が完了すると撤去されます", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+								g.DrawString(LF("9,,+1"), "探索が完了すると撤去されます", (infLeft + 8), (infTopY - 17) + 1);
 							}
 							else
 							{
@@ -305,7 +305,7 @@ namespace form
 											if (!apdat_.map_.findMapChips_[chip.yi_][chip.xi_])
 											{
 												g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-												g.DrawString("陸地がつながっていません", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+												g.DrawString("陸地がつながっていません", (infLeft + 8), (infTopY - 17) + 1);
 											}
 										}
 									}
@@ -317,7 +317,7 @@ namespace form
 				else
 				{
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-					g.DrawString("どこまで撤去しますか？", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+					g.DrawString("どこまで撤去しますか？", (infLeft + 8), (infTopY - 17) + 1);
 					price = GetDestructRoadPrice(destructRoadModel_);
 				}
 				// Unlike the build prompt, the demolish cost is hidden for zero as well as -1.
@@ -325,7 +325,7 @@ namespace form
 				{
 					string costText = LT("費用 <0>");
 					costText = StringUtil.Replace(costText, "<0>", YEN("万", price));
-					if (price > apdat_.save_.lngs[0])
+					if (price > apdat_.save_.lngs[AppData.SAVEL_MONEY])
 					{
 						g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 					}
@@ -333,33 +333,33 @@ namespace form
 					{
 						g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
 					}
-					g.DrawString(costText, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+					g.DrawString(costText, infLeft + 232, (infTopY - 17) + 1, TextAlign.Right);
 				}
 			}
-			if (state_ == 4)
+			if (state_ == STATE_BUILD_ROAD)
 			{
 				string name = apdat_.chipModels_[buildNo_].name_;
 				int price = GetBuildRoadPrice(buildNo_);
 				int infTopY = view_.GetGameHeight();
 				g = apdat_.BeginTempRender(g);
-				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[84], 0, width - view_.GetSideSoftWidth() * 2, -1);
+				apdat_.DrawSebScale(g, infLeft, infTopY - 22, apdat_.resCom_.seb[AppData.RESCOM_SEB_BTMBAR], 0, width - view_.GetSideSoftWidth() * 2, -1);
 				g = apdat_.EndTempRender(g, 22);
 				if (buildRoadStartX_ == -1)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 					string text = LT("どこから<0>を敷きますか？");
 					text = StringUtil.Replace(text, "<0>", name);
-					g.DrawString(text, (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+					g.DrawString(text, (infLeft + 8), (infTopY - 17) + 1);
 				}
 				else
 				{
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-					g.DrawString("どこまで敷きますか？", (infLeft + (AROUNDWND_WIDTH * 1) / 30), (infTopY - (VIEW_Y * 17) / 24) + 1);
+					g.DrawString("どこまで敷きますか？", (infLeft + 8), (infTopY - 17) + 1);
 					if (price != -1)
 					{
 						string costText = LT("費用 <0>");
 						costText = StringUtil.Replace(costText, "<0>", YEN("万", price));
-						if (price > apdat_.save_.lngs[0])
+						if (price > apdat_.save_.lngs[AppData.SAVEL_MONEY])
 						{
 							g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 						}
@@ -367,7 +367,7 @@ namespace form
 						{
 							g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
 						}
-						g.DrawString(costText, infLeft + (AROUNDWND_WIDTH * 29) / 30, (infTopY - (VIEW_Y * 17) / 24) + 1, TextAlign.Right);
+						g.DrawString(costText, infLeft + 232, (infTopY - 17) + 1, TextAlign.Right);
 					}
 				}
 			}
@@ -375,32 +375,32 @@ namespace form
 			errLine_ = 34;
 			if (apdat_.dispatchTeam_.Size() > 0)
 			{
-				if (state_ == 0)
+				if (state_ == STATE_MAIN)
 				{
 					int evt = -1;
 					DispatchTeam team = (DispatchTeam)apdat_.dispatchTeam_.FirstElement();
 					// Event 0 and event 1 show the team moving one way and the other across the
 					// strip, and only while save_.ints[10] is 2. Event 2 is exploring. Only the
 					// first team in the list is shown.
-					if (team.type_ == 1 && team.mode_ == 2)
+					if (team.type_ == DispatchTeam.TYPE_PLANET && team.mode_ == DispatchTeam.MODE_GO)
 					{
-						if (apdat_.save_.ints[10] == 2)
+						if (apdat_.save_.ints[AppData.SAVEI_ROCKET_MODE] == AppData.ROCKETMODE_EXEC)
 						{
 							evt = 0;
 						}
 					}
 					else
 					{
-						if (team.type_ == 1 && team.mode_ == 4)
+						if (team.type_ == DispatchTeam.TYPE_PLANET && team.mode_ == DispatchTeam.MODE_RETURN)
 						{
-							if (apdat_.save_.ints[10] == 2)
+							if (apdat_.save_.ints[AppData.SAVEI_ROCKET_MODE] == AppData.ROCKETMODE_EXEC)
 							{
 								evt = 1;
 							}
 						}
 						else
 						{
-							if (team.mode_ == 3)
+							if (team.mode_ == DispatchTeam.MODE_EXEC)
 							{
 								evt = 2;
 							}
@@ -408,7 +408,7 @@ namespace form
 					}
 					if (evt != -1)
 					{
-						int bh = VIEW_Y * 1;
+						int bh = 24;
 						ExploreData explore = null;
 						// Resource 7 is the battlefield backdrop used unless an exploring team has
 						// explore data of its own.
@@ -428,16 +428,16 @@ namespace form
 						double ratio = (width - view_.GetSideSoftWidth() * 2) / (double)AROUNDWND_WIDTH;
 						g.SetClip(infLeft, top - 1, right - view_.GetSideSoftWidth(), bottom - ((top - 2)));
 						g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-						g.FillRect(infLeft, (bottom - VIEW_Y * 1) - 2, right - infLeft, VIEW_Y * 1 + 2);
+						g.FillRect(infLeft, (bottom - 24) - 2, right - infLeft, 24 + 2);
 						int bx = infLeft;
 						// The backdrop tile is drawn leftward from infLeft until it passes x=0,
 						// then rightward until it reaches the right edge, so the clipped strip is
 						// fully covered.
-						for (int wo = bx; wo + (AROUNDWND_WIDTH * 1) > 0; wo -= (AROUNDWND_WIDTH * 1))
+						for (int wo = bx; wo + AROUNDWND_WIDTH > 0; wo -= AROUNDWND_WIDTH)
 						{
 							apdat_.resBattleField_.DrawSeb(g, wo, top, 1);
 						}
-						for (int wo = bx; wo < right; wo += (AROUNDWND_WIDTH * 1))
+						for (int wo = bx; wo < right; wo += AROUNDWND_WIDTH)
 						{
 							apdat_.resBattleField_.DrawSeb(g, wo, top, 1);
 						}
@@ -450,16 +450,16 @@ namespace form
 								// icon moves from the right end toward the left as time_ grows;
 								// event 1 moves it the opposite way. For example, time_ 10800
 								// gives an offset of 143.
-								apdat_.resGame_.DrawSeb(g, bx + (AROUNDWND_WIDTH * 1) - 287 * team.time_ / 21600, top + bh / 2, 16, 0);
+								apdat_.resGame_.DrawSeb(g, bx + AROUNDWND_WIDTH - 287 * team.time_ / 21600, top + bh / 2, AppData.RESGAME_SEB_ROCKET, 0);
 							}
 							if (evt == 1)
 							{
-								apdat_.resGame_.DrawSeb(g, bx + 287 * team.time_ / 21600, top + bh / 2, 16, 1);
+								apdat_.resGame_.DrawSeb(g, bx + 287 * team.time_ / 21600, top + bh / 2, AppData.RESGAME_SEB_ROCKET, 1);
 							}
 						}
 						else if (explore != null)
 						{
-							// Markers sit at AROUNDWND_WIDTH/16 plus 2.1 pixels per percent. The
+							// Markers sit at 15 plus 2.1 pixels per percent. The
 							// image is 1 for points already passed and 2 for points within two
 							// percent ahead. Events already executed, or with no research point,
 							// are skipped. A team with no explore data shows only the backdrop.
@@ -471,7 +471,7 @@ namespace form
 								{
 									continue;
 								}
-								int markX = (AROUNDWND_WIDTH * 1) / 16 + ex.research_ * 210 / 100;
+								int markX = 15 + ex.research_ * 210 / 100;
 								int frame = 0;
 								if (ex.research_ < prg)
 								{
@@ -484,16 +484,16 @@ namespace form
 										frame = 2;
 									}
 								}
-								apdat_.resGame_.DrawSeb(g, bx + markX, (bottom - 3) - 2, 18, frame);
+								apdat_.resGame_.DrawSeb(g, bx + markX, (bottom - 3) - 2, AppData.RESGAME_SEB_EVENT, frame);
 							}
 							for (int n = 0; n < team.exploreRandomEvent_.Size(); n++)
 							{
 								long randomEvent = ((JLong)team.exploreRandomEvent_.ElementAt(n)).LongValue();
 								// Random event positions are stored in progress units and
 								// converted to percent of GetExploreMax(); for example, 300 of
-								// 1200 gives 25, so the marker is drawn at AROUNDWND_WIDTH/16+52.
+								// 1200 gives 25, so the marker is drawn at 15+52.
 								int rt = (int)(randomEvent * 100 / explore.GetExploreMax());
-								int markX = (AROUNDWND_WIDTH * 1) / 16 + rt * 210 / 100;
+								int markX = 15 + rt * 210 / 100;
 								int frame = 0;
 								if (rt < prg)
 								{
@@ -506,19 +506,19 @@ namespace form
 										frame = 2;
 									}
 								}
-								apdat_.resGame_.DrawSeb(g, bx + markX, (bottom - 3) - 2, 18, frame);
+								apdat_.resGame_.DrawSeb(g, bx + markX, (bottom - 3) - 2, AppData.RESGAME_SEB_EVENT, frame);
 							}
 							// The product is done in long, so large progress values cannot
 							// overflow int before the division.
-							int walkX = (AROUNDWND_WIDTH * 1) / 16 + ((int)(210L * team.exploreProgress_ / explore.GetExploreMax()));
+							int walkX = 15 + ((int)(210L * team.exploreProgress_ / explore.GetExploreMax()));
 							Character chara = apdat_.characters_[team.leader_];
 							int dr = 1;
-							if (team.exploreState_ == 2)
+							if (team.exploreState_ == DispatchTeam.ESTATE_EVENT)
 							{
 								dr = 0;
 							}
 							apdat_.DrawHuman(g, bx + walkX, bottom - 3, chara.GetDefaultMotionSeb(dr), team.exploreWalkFrame_, 3, chara);
-							if (team.exploreState_ == 2)
+							if (team.exploreState_ == DispatchTeam.ESTATE_EVENT)
 							{
 								bool blinkOff = false;
 								// During the first 20 wait frames the icon blinks, hidden for 4
@@ -532,14 +532,14 @@ namespace form
 								}
 								if (!blinkOff)
 								{
-									apdat_.resGame_.DrawSeb(g, bx + walkX + 7, bottom - GOBJTYPE_BULLET, 17);
+									apdat_.resGame_.DrawSeb(g, bx + walkX + 7, bottom - 10, AppData.RESGAME_SEB_EXPLORE_EVENT);
 								}
 							}
-							if (apdat_.save_.ints[31] == 1 && apdat_.save_.ints[40] == 1)
+							if (apdat_.save_.ints[AppData.SAVEI_QUALITY] == 1 && apdat_.save_.ints[AppData.SAVEI_QUALITY2] == 1)
 							{
-								// Other members trail the leader, each GOBJTYPE_BULLET further
+								// Other members trail the leader, each 10 pixels further
 								// left; the leader is skipped because it is already drawn.
-								walkX -= GOBJTYPE_BULLET;
+								walkX -= 10;
 								for (int j = 0; j < team.member_.Size(); j++)
 								{
 									int cid = ((JInteger)team.member_.ElementAt(j)).IntValue();
@@ -549,7 +549,7 @@ namespace form
 									}
 									Character cr = apdat_.characters_[cid];
 									apdat_.DrawHuman(g, bx + walkX, bottom - 3, cr.GetDefaultMotionSeb(dr), team.exploreWalkFrame_, 3, cr);
-									walkX -= GOBJTYPE_BULLET;
+									walkX -= 10;
 								}
 							}
 							// The speed icon is 0 when faster than normal and 1 when slower; at
@@ -566,7 +566,7 @@ namespace form
 									speedFrame = 1;
 								}
 							}
-							apdat_.resGame_.DrawSeb(g, bx + 1, (bottom - GOBJTYPE_CHARA), 20, speedFrame);
+							apdat_.resGame_.DrawSeb(g, bx + 1, (bottom - 14), AppData.RESGAME_SEB_EXPLORE_SPEED, speedFrame);
 						}
 						g.ClearClip();
 						tagh = bottom - bh;
@@ -582,7 +582,7 @@ namespace form
 			}
 			if (apdat_.IsTopForm(this) && showPopup)
 			{
-				if (state_ == 1 || state_ == 4 || state_ == 2)
+				if (state_ == STATE_BUILD || state_ == STATE_BUILD_ROAD || state_ == STATE_DESTRUCT)
 				{
 					tagh = view_.GetGameHeight() - 22;
 				}
@@ -612,17 +612,17 @@ namespace form
 				int rightIndex = lb[1];
 				// In state 3, the left label is swapped for 45 or 46 when the battle's parent
 				// exploration has flag 8 and save_.ints[38] is 1; save_.ints[36] picks which one.
-				if (state == 3)
+				if (state == STATE_BATTLE)
 				{
-					if (apdat_.exploreData_[this.battleExplore_].parent_.Check(8) && apdat_.save_.ints[38] == 1)
+					if (apdat_.exploreData_[this.battleExplore_].parent_.Check(ExploreData.FLAG_INFINITY) && apdat_.save_.ints[AppData.SAVEI_BATTLE_HIGHSPEED_OPEN] == 1)
 					{
-						if (apdat_.save_.ints[36] == 1)
+						if (apdat_.save_.ints[AppData.SAVEI_BATTLE_SPEED] == 1)
 						{
-							leftIndex = 45;
+							leftIndex = AppData.SOFT_HIGHSPEED;
 						}
 						else
 						{
-							leftIndex = 46;
+							leftIndex = AppData.SOFT_NORMALSPEED;
 						}
 					}
 				}
@@ -631,7 +631,7 @@ namespace form
 		}
 		public void DrawPlainInfo(Graphics g)
 		{
-			int infH = GOBJTYPE_CHARA;
+			int infH = 14;
 			int left = 0;
 			int top = 0;
 			g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
@@ -657,13 +657,13 @@ namespace form
 		public bool ExecuteExploreEvent(ExploreData explore, DispatchTeam team)
 		{
 			string place = team.GetExploreData().GetPlaceName();
-			string arg = place + "\t" + apdat_.characters_[team.leader_].name_ + "\t" + apdat_.save_.strs[0];
+			string arg = place + "\t" + apdat_.characters_[team.leader_].name_ + "\t" + apdat_.save_.strs[AppData.SAVES_NAME];
 			explore.find_ = true;
 			apdat_.scriptArgExploreEvent_ = explore.id_;
 			apdat_.scriptArgIsExplore_ = 1;
 			// The scriptArg fields are set before any script runs, so scripts can read this event,
 			// and scriptArgIsExplore_ is reset to 0 on return.
-			if (!explore.Check(4))
+			if (!explore.Check(ExploreData.FLAG_NOREPORT))
 			{
 				apdat_.ExecEvent(112, arg);
 			}
@@ -712,8 +712,8 @@ namespace form
 					string charaArg = place + "\t" + chara.name_;
 					apdat_.ExecuteScript(explore.successScript_, false, charaArg, 0);
 					apdat_.ExecEvent(107, charaArg);
-					dialog_ = new SubForm(35);
-					dialog_.dialogId_ = 100;
+					dialog_ = new SubForm(SubForm.TYPE_CANVASS_RESIDENT);
+					dialog_.dialogId_ = DLGID_CANVASS;
 					dialog_.chara_ = chara;
 					dialog_.arg1_ = explore.id_;
 					dialog_.team_ = team;
