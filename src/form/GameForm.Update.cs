@@ -349,7 +349,7 @@ namespace form {
 			}
 			// In state 3, a multiplier from save slot 36 can replace that value when the battle's
 			// explore flag and save flag 38 are set.
-			if (state_ == STATE_BATTLE && apdat_.exploreData_[battleExplore_].parent_.Check(8) && apdat_.save_.ints[AppData.SAVEI_BATTLE_HIGHSPEED_OPEN] == 1) {
+			if (state_ == STATE_BATTLE && apdat_.exploreData_[battleExplore_].parent_.Check(data.ExploreData.FLAG_INFINITY) && apdat_.save_.ints[AppData.SAVEI_BATTLE_HIGHSPEED_OPEN] == 1) {
 				speed = apdat_.save_.ints[AppData.SAVEI_BATTLE_SPEED];
 			}
 			if (Config.DEBUG_CMD && canvas_.CheckKeyState(16)) {
