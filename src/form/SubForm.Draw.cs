@@ -38,7 +38,7 @@ namespace form
             if (type_ == 1 || type_ == 10 || type_ == 15) {
                 apdat_.DrawWindow(g, 210, 110, 0, "メッセージ");
                 apdat_.DrawBox(g, 26, 90, 213, 148);
-                TextLayout.Draw(g, text_, 26, 105, 187, 32, Graphics.GetColorOfRGB(TYPE_EXPLORE_GROUP, TYPE_CANVASS_RESIDENT, 54), 6, TYPE_EXPLORE_RESULT);
+                TextLayout.Draw(g, text_, 26, 105, 187, 32, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
                 if (type_ != 10 || saveState_ == 2) {
                     float width = 0;
                     for (int i = 0; i < selectButtons_.Length; ++i) {
@@ -55,7 +55,7 @@ namespace form
                             g.SetColor(Graphics.GetColorOfRGB(175, 175, 255));
                             g.FillRect(bCenter - width / 2 - 5 - 4, 153, width + 10 + 8, 16);
                         }
-                        g.SetColor(Graphics.GetColorOfRGB(TYPE_EXPLORE_GROUP, TYPE_CANVASS_RESIDENT, 54));
+                        g.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
                         g.DrawString(selectButtons_[ii], bCenter, 155, 2);
                         if (selectButtons_.Length == 1) {
                             GameView.AddTouch(2);
@@ -76,7 +76,7 @@ namespace form
                 if (ewIndex != -1 && apdat_.save_.ints[20] != -1) {
                     int itemId = apdat_.save_.ints[20];
                     int yy = 10 + 25 * ewIndex;
-                    apdat_.DrawSebScale(g, 85, yy - 4, apdat_.resCom_.seb[TYPE_ALREADY_CANVASS], 0, view_.GetGameWidth() > 240 ? -1 : 148, -1);
+                    apdat_.DrawSebScale(g, 85, yy - 4, apdat_.resCom_.seb[AppData.RESCOM_SEB_MENUPRGBAR], 0, view_.GetGameWidth() > 240 ? -1 : 148, -1);
                     ItemData itemData = apdat_.itemData_[itemId];
                     g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
                     g.DrawString(LF("10,,+1"), itemData.name_ + " " + apdat_.GetResearchRatio() + "%", 170 + (view_.GetGameWidth() > 240 ? 15 : 0), yy, 2);
@@ -84,15 +84,15 @@ namespace form
 
                 GameView.AddTouch(4, 22, TouchOption.Create(2));
                 Image img = apdat_.resCom_.img[99];
-                int s = view_.GetGameWidth() - TYPE_RESIDENT_LVUP;
+                int s = view_.GetGameWidth() - 50;
                 Image img2 = apdat_.resCom_.img[100];
                 if (GameDefines.isshowbutton) {
                     g.DrawImage(img, s, 50);
-                    GameView.AddTouch(g, 4, s, TYPE_RESIDENT_LVUP, TYPE_SORT_MENU, TYPE_SORT_MENU, 851968);
+                    GameView.AddTouch(g, 4, s, 50, 43, 43, 851968);
                 }
                 if (GameDefines.siteArr[1] == "1") {
                     g.DrawImage(img2, s, 100);
-                    GameView.AddTouch(g, 4, s, 100, TYPE_SORT_MENU, TYPE_SORT_MENU, 917504);
+                    GameView.AddTouch(g, 4, s, 100, 43, 43, 917504);
                 }
             } else if (type_ == 3 || type_ == 4 || type_ == 5 || type_ == 6 || type_ == TYPE_SORT_MENU || type_ == 16) {
                 DrawMenu(g, 1);
@@ -137,14 +137,14 @@ namespace form
                 frame2_ %= resEvents_[eventId].seb[0].GetMaxFrame();
                 ++frame_;
                 int h = frame_ * 3;
-                if (h >= TYPE_RESIDENTS_LVUP) {
-                    h = TYPE_RESIDENTS_LVUP;
+                if (h >= 49) {
+                    h = 49;
                 }
                 g.SetClip(28, yy + 94, 182, h);
-                TextLayout.Draw(g, eventTexts_[page_], 28, yy + 94, 182, 49, Graphics.GetColorOfRGB(TYPE_EXPLORE_GROUP, TYPE_CANVASS_RESIDENT, 54), 4, 2);
+                TextLayout.Draw(g, eventTexts_[page_], 28, yy + 94, 182, 49, Graphics.GetColorOfRGB(37, 35, 54), 4, 2);
                 g.SetClip(30, yy + 2 + 1, 178, 79);
 
-                int ll = TYPE_PAY;
+                int ll = 46;
                 if (eventId == 0 || eventId == 1) {
                     int[] lyL;
                     if (eventId == 0) {
@@ -178,19 +178,19 @@ namespace form
 
                 GameView.AddTouch(2);
             } else if (type_ == 8) {
-                int[] configFrame = DrawWindow(g, 210, 190, "設定", 4, 4, TYPE_SKILL, 80, 4);
+                int[] configFrame = DrawWindow(g, 210, 190, "設定", 4, 4, 39, 80, 4);
                 int bx = configFrame[7] + 10;
                 int ty = configFrame[4] + 10;
                 int strideHeight = 24;
                 int valueX = bx + 65;
                 int valueEnd = configFrame[5] - 15;
                 for (int i = 0; i < 5; ++i) {
-                    int width = TYPE_PLANT_CHANGE;
+                    int width = 36;
                     if (i == CONFIG_BGM || i == CONFIG_SE) {
                         width = 54;
                     }
                     else if (i == CONFIG_ORIENTATION) {
-                        width = TYPE_UPKEEP;
+                        width = 48;
                     }
 
                     if (select_ == i) {
@@ -220,9 +220,9 @@ namespace form
                         GameView.AddTouch(g, 20, valueEnd - 20, ty - 6, 240, strideHeight,
                             131072 | i, TouchOption.Create().ExtendValues(65554));
                         GameView.AddTouch(g, 19, valueX + 25, ty - 6,
-                            valueEnd - valueX - TYPE_RESIDENT_LVUP, strideHeight,
+                            valueEnd - valueX - 50, strideHeight,
                             CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + valueX + 25,
-                            g.GetOriginY(), valueEnd - valueX - TYPE_RESIDENT_LVUP, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
+                            g.GetOriginY(), valueEnd - valueX - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
                     } else {
                         for (int j = 0; j < CONFIG_VALUE_NAMES[i].Length; ++j) {
                             int[] evenlyDivArea = apdat_.GetEvenlyDivisionArea(valueX, valueEnd, 2, j, 2);
@@ -312,14 +312,14 @@ namespace form
             } else if (type_ == 9) {
                 int lx = 0;
                 if (!MyFormBase.Jp()) {
-                    lx = TYPE_NEW_RESIDENT;
+                    lx = 40;
                 }
                 apdat_.DrawWindow(g, 180 + lx, 180, 0, LT("遊び方 ") + (page_ + 1) + "/" + apdat_.manualTexts_.Length);
-                GameView.AddTouch(g, 1, TYPE_PLANET_INFO - frame_ % 20 / 5 - lx / 2, TYPE_EXPLORE_GROUP,
+                GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5 - lx / 2, 37,
                         apdat_.resCom_.seb[9], 3, 16);
-                GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + lx / 2, TYPE_EXPLORE_GROUP,
+                GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + lx / 2, 37,
                         apdat_.resCom_.seb[9], 1, 18);
-                apdat_.DrawBox(g, TYPE_EXPLORE_GROUP - lx / 2, 55, 203 + lx / 2, 202);
+                apdat_.DrawBox(g, 37 - lx / 2, 55, 203 + lx / 2, 202);
                 if (page_ == apdat_.manualTexts_.Length - 1) {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     g.DrawString("このゲームについて", 120, 70, 2);
@@ -342,7 +342,7 @@ namespace form
                     g.DrawString(LT("アストロ探検隊") + (Config.TRIAL_VERSION ? " Lite" : string.Empty), 120, 162, 2);
                     g.DrawString("(C)サンプル工房", 120, 178, 2);
                 } else {
-                    textLay_.Draw(g, TYPE_UPKEEP - lx / 2, 70);
+                    textLay_.Draw(g, 48 - lx / 2, 70);
                 }
 
                 GameView.AddTouch(2, TouchOption.Create(2));
@@ -350,8 +350,8 @@ namespace form
                 apdat_.DrawWindow(g, 180, 180, 0,
                         LT("アストロ通信 ") + (MyFormBase.Jp() ? string.Empty : " ") + (page_ + 1) + "/" + pagesNum_ + string.Empty);
                 if (pagesNum_ > 1) {
-                    GameView.AddTouch(g, 1, TYPE_PLANET_INFO - frame_ % 20 / 5, TYPE_EXPLORE_GROUP, apdat_.resCom_.seb[9], 3, 16);
-                    GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, TYPE_EXPLORE_GROUP, apdat_.resCom_.seb[9], 1, 18);
+                    GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5, 37, apdat_.resCom_.seb[9], 3, 16);
+                    GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, 37, apdat_.resCom_.seb[9], 1, 18);
                 }
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 
@@ -360,7 +360,7 @@ namespace form
                     (apdat_.save_.ints[2] + 1));
                 g.DrawString(LF("10,+3,+5"), dateStr, 165, 57, 4);
 
-                apdat_.DrawBox(g, TYPE_EXPLORE_GROUP, 73, 203, 202);
+                apdat_.DrawBox(g, 37, 73, 203, 202);
                 apdat_.resCom_.seb[17].DrawFrame(g, 40, 70, apdat_.resCom_.img, 0, -1);
                 apdat_.resCom_.seb[17].DrawFrame(g, 175, 72, apdat_.resCom_.img, 1, -1);
                 textLay_.Draw(g, 47, 85, page_ * 18 * 6);
@@ -408,16 +408,16 @@ namespace form
                 if (frame_ > steps) {
                     frame_ = steps;
                 }
-                g.SetColor(Graphics.GetColorOfRGB(15, TYPE_ALREADY_CANVASS, 72));
+                g.SetColor(Graphics.GetColorOfRGB(15, 31, 72));
                 g.DrawRect(left + 64, 24, winWidth * frame_ / steps, winHeight * frame_ / steps);
-                g.SetColor(Graphics.GetColorOfRGB(15, TYPE_ALREADY_CANVASS, 72));
+                g.SetColor(Graphics.GetColorOfRGB(15, 31, 72));
                 g.DrawRect(left + 64, 24, (winWidth - 1) * frame_ / steps, (winHeight - 1) * frame_ / steps);
                 g.SetColor(Graphics.GetColorOfRGB(97, 169, 255));
                 g.DrawRect(left + 65, 25, (winWidth - 2) * frame_ / steps, (winHeight - 2) * frame_ / steps);
                 g.SetColor(Graphics.GetColorOfRGB(97, 169, 255));
                 g.DrawRect(left + 65, 25, (winWidth - 3) * frame_ / steps, (winHeight - 3) * frame_ / steps);
 
-                int tabWidth = TYPE_RESIDENT_LVUP;
+                int tabWidth = 50;
                 string[] tabNames = new string[] { "環境", "労働", "観光" };
                 int[] tabCategories = new int[] { 0, 1, 2 };
                 for (int tab = 0; tab < 3; ++tab) {
@@ -448,30 +448,30 @@ namespace form
                 }
 
                 int cellWidth = 72;
-                int cellHeight = TYPE_NEW_BUILD;
+                int cellHeight = 41;
                 for (int n = 0; n < 8; ++n) {
                     int col = n % 2;
                     int row = n / 2;
                     int cellX = left + 66 + cellWidth * col;
                     g.SetColor(Graphics.GetColorOfRGB(97, 169, 255));
-                    g.FillRect(cellX, TYPE_PAY + cellHeight * row, (cellWidth + 1) * frame_ / 3, (cellHeight + 2) * frame_ / steps);
+                    g.FillRect(cellX, 46 + cellHeight * row, (cellWidth + 1) * frame_ / 3, (cellHeight + 2) * frame_ / steps);
                     g.SetColor(Graphics.GetColorOfRGB(52, 102, 255));
-                    g.DrawRect(cellX + 1, TYPE_SKILL_CHANGE + cellHeight * row, (cellWidth - 2) * frame_ / steps, (cellHeight - 1) * frame_ / steps);
-                    g.SetColor(Graphics.GetColorOfRGB(TYPE_RESIDENT_LVUP, 85, 102));
-                    g.DrawRect(cellX + 2, TYPE_UPKEEP + cellHeight * row, (cellWidth - 4) * frame_ / steps, (cellHeight - 3) * frame_ / steps);
+                    g.DrawRect(cellX + 1, 47 + cellHeight * row, (cellWidth - 2) * frame_ / steps, (cellHeight - 1) * frame_ / steps);
+                    g.SetColor(Graphics.GetColorOfRGB(50, 85, 102));
+                    g.DrawRect(cellX + 2, 48 + cellHeight * row, (cellWidth - 4) * frame_ / steps, (cellHeight - 3) * frame_ / steps);
                     g.SetColor(Graphics.GetColorOfRGB(24, 56, 79));
-                    g.FillRect(cellX + 3, TYPE_RESIDENTS_LVUP + cellHeight * row, (cellWidth - 5) * frame_ / steps, (cellHeight - 4) * frame_ / steps);
+                    g.FillRect(cellX + 3, 49 + cellHeight * row, (cellWidth - 5) * frame_ / steps, (cellHeight - 4) * frame_ / steps);
                     if (select_ == scrollValue_ * 2 + n) {
-                        apdat_.resCom_.DrawSeb(g, cellX + 3, TYPE_RESIDENTS_LVUP + cellHeight * row, 92);
+                        apdat_.resCom_.DrawSeb(g, cellX + 3, 49 + cellHeight * row, 92);
                     }
-                    GameView.AddTouch(g, 11, cellX, TYPE_PAY + cellHeight * row, (cellWidth + 1) * frame_ / 3, (cellHeight + 2) * frame_ / steps,
+                    GameView.AddTouch(g, 11, cellX, 46 + cellHeight * row, (cellWidth + 1) * frame_ / 3, (cellHeight + 2) * frame_ / steps,
                         131072 | scrollValue_ * 2 + n, TouchOption.Create(16).Margin(col == 0 ? 10 : 0, 0, 0, 0));
 
                     int listIndex = scrollValue_ * 2 + n;
                     if (listIndex < buildList_[buildCategory_].Length) {
-                        g.SetClip(cellX + 3, TYPE_RESIDENTS_LVUP + cellHeight * row, (cellWidth - 5) * frame_ / steps, (cellHeight - 4) * frame_ / steps);
-                        int chipX = cellX + 3 + (cellWidth - TYPE_NEW_RESIDENT) / 2 - 2;
-                        int chipY = TYPE_RESIDENTS_LVUP + cellHeight * row + TYPE_PLANET_INFO - 2 - 25;
+                        g.SetClip(cellX + 3, 49 + cellHeight * row, (cellWidth - 5) * frame_ / steps, (cellHeight - 4) * frame_ / steps);
+                        int chipX = cellX + 3 + (cellWidth - 40) / 2 - 2;
+                        int chipY = 49 + cellHeight * row + 44 - 2 - 25;
                         int[] entry = buildList_[buildCategory_][listIndex];
                         if (entry[0] == -1) {
                             apdat_.resGame_.seb[2].Draw(g, chipX, chipY, apdat_.resGame_.img, -1);
@@ -483,11 +483,11 @@ namespace form
                             }
                             res.seb[chipModel.seb_ % 100].DrawFrame(g, chipX, chipY, res.img, chipModel.frame_, -1);
                             if (apdat_.newChipModels_[chipModel.id_]) {
-                                apdat_.resCom_.DrawSeb(g, cellX + 3 + 2, TYPE_RESIDENTS_LVUP + cellHeight * row + 3, 99);
+                                apdat_.resCom_.DrawSeb(g, cellX + 3 + 2, 49 + cellHeight * row + 3, 99);
                             }
                             if (chipModel.Check(8)) {
                                 chipX = cellX + 3 + (cellWidth - 5);
-                                chipY = TYPE_RESIDENTS_LVUP + cellHeight * row;
+                                chipY = 49 + cellHeight * row;
                                 apdat_.DrawNumImage(g, 93, "<" + entry[0], chipX - 2, chipY + 3, 2, 4);
                             }
                         }
@@ -498,11 +498,11 @@ namespace form
                     int tabX = left + 66 + tabWidth * tab;
                     GameView.AddTouch(g, 3, tabX, 26, 54, 20, 327680 | tab, TouchOption.Create().Margin(0, 0, 30, 0));
                 }
-                GameView.AddTouch(g, 14, left + 64 + winWidth - 6, TYPE_SKILL_CHANGE, 3, 163, 262144,
+                GameView.AddTouch(g, 14, left + 64 + winWidth - 6, 47, 3, 163, 262144,
                     TouchOption.Create(new int[] { (buildList_[buildCategory_].Length + 1) / 2, 3, 131072 }));
-                GameView.AddTouch(g, 18, left + 64 + 10 - loopCounter_ % 20 / 5 - 5, TYPE_CANVASS_RESIDENT, apdat_.resCom_.seb[9], 3, 16,
+                GameView.AddTouch(g, 18, left + 64 + 10 - loopCounter_ % 20 / 5 - 5, 35, apdat_.resCom_.seb[9], 3, 16,
                     TouchOption.Create().Margin(20, 5, 20, 5));
-                GameView.AddTouch(g, 18, left + 64 + winWidth - 10 + loopCounter_ % 20 / 5, TYPE_CANVASS_RESIDENT, apdat_.resCom_.seb[9], 1, 18,
+                GameView.AddTouch(g, 18, left + 64 + winWidth - 10 + loopCounter_ % 20 / 5, 35, apdat_.resCom_.seb[9], 1, 18,
                     TouchOption.Create().Margin(5, 20, 20, 5));
                 int selCol = (select_ - scrollValue_ * 2) % 2;
                 int selRow = (select_ - scrollValue_ * 2) / 2;
@@ -671,7 +671,7 @@ namespace form
                         } else {
                             break;
                         }
-                        apdat_.resCom_.DrawSeb(g, frameDemii[5] - 10 - 12 - kkk * 14, hhh - 1, TYPE_PLANT_CHANGE, starFrame);
+                        apdat_.resCom_.DrawSeb(g, frameDemii[5] - 10 - 12 - kkk * 14, hhh - 1, AppData.RESCOM_SEB_STAR, starFrame);
                     }
                     hhh += 16;
                 }
@@ -705,7 +705,7 @@ namespace form
                 if (mapchip_.Check(262272)) {
                     frame = buildFrame_ / 100;
                 }
-                mapchip_.GetResource().seb[model.seb_ % 100].DrawFrame(g, yda, hhh + TYPE_CANVASS_RESIDENT, mapchip_.GetResource().img, frame, -1);
+                mapchip_.GetResource().seb[model.seb_ % 100].DrawFrame(g, yda, hhh + 35, mapchip_.GetResource().img, frame, -1);
                 TextLayout.Draw(g, mapchip_.GetModel().explain_, frameDemii[7] + 8, frameDemii[6] - 5 - 28, frameDemii[5] - frameDemii[7] - 16, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
 
                 hhh = frameDemii[6] + 4;
@@ -720,7 +720,7 @@ namespace form
                         }
 
                         int[] dm = DrawCommand(g, "住民の情報", 120, hhh, 2, true, 10, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + TYPE_NEW_RESIDENT, dm[3] + 20);
+                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
                     } else if (mapchip_.Check(1048576)) {
                         g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
                         if (apdat_.dispatchTeam_.Size() > 0 || !BitUtil.Check(apdat_.save_.ints[18], 16)) {
@@ -731,16 +731,16 @@ namespace form
                         GameView.AddTouch(g, 2, dm[0], dm[1] - 10, dm[2], dm[3] + 20);
                     } else if (mapchip_.Check(128)) {
                         int[] dm = DrawCommand(g, "生産品の詳細", 120, hhh, 2, true, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + TYPE_NEW_RESIDENT, dm[3] + 20);
+                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
                     } else if (mapchip_.Check(262144)) {
                         int[] dm = DrawCommand(g, "製品の変更", 120, hhh, 2, true, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + TYPE_NEW_RESIDENT, dm[3] + 20);
+                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
                     } else if (mapchip_.Check(16777216)) {
                         int[] dm = DrawCommand(g, "生産品の変更", 120, hhh, 2, true, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + TYPE_NEW_RESIDENT, dm[3] + 20);
+                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
                     } else if (mapchip_.Check(33554432)) {
                         int[] dm = DrawCommand(g, "加工品の変更", 120, hhh, 2, true, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + TYPE_NEW_RESIDENT, dm[3] + 20);
+                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
                     } else {
                         GameView.AddTouch(2);
                     }
@@ -766,8 +766,8 @@ namespace form
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                     g.DrawString(LF("10,-3,+1"), c32.name_, hhh, y2);
                     int ld = MyFormBase.Jp() ? 0 : 20;
-                    apdat_.resCom_.DrawSeb(g, hhh + TYPE_EXPLORE_RESULT + ld, y2, 97);
-                    apdat_.DrawNumImage(g, 24, java.lang.JString.ValueOf(apdat_.techniqueLevel_[c]), hhh + TYPE_RESIDENT_LVUP + ld, y2);
+                    apdat_.resCom_.DrawSeb(g, hhh + 34 + ld, y2, 97);
+                    apdat_.DrawNumImage(g, 24, java.lang.JString.ValueOf(apdat_.techniqueLevel_[c]), hhh + 50 + ld, y2);
                     for (int j = 0; j < c32.levelup_.Length; ++j) {
                         int e = 0;
                         if (j < apdat_.techniqueLevel_[c]) {
@@ -787,7 +787,7 @@ namespace form
                 g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                 if (apdat_.techniqueLevel_[row] < data42.levelup_.Length) {
                     string ss = java.lang.JString.ValueOf(data42.levelup_[apdat_.techniqueLevel_[row]]);
-                    int numRight = hhh + TYPE_RESIDENT_LVUP;
+                    int numRight = hhh + 50;
                     apdat_.resCom_.DrawSeb(g, numRight - java.lang.StringEx.Length(ss) * 10 - 20, y2 - 3, 15, 6);
                     apdat_.DrawNumImage(g, 85, ss, numRight, y2, 0, 4);
                     g.DrawString("消費してレベルアップ", hhh + 55, y2);

@@ -34,7 +34,7 @@ namespace form{
 				for( int j = 0; j < 3; j++ ){
 					for( int i = 0; i < 3; i++ ){
 						game.MapChip mapchip = apdat_.map_.mapchips_[mapchip_.yi_+j][mapchip_.xi_+i];
-						int dx = sx+(i-j)*20+TYPE_CANVASS_RESIDENT, dy = sy+(i+j)*10+10;
+						int dx = sx+(i-j)*20+35, dy = sy+(i+j)*10+10;
 						bririlin.unity.ui.ResourceManager r = mapchip.GetResource();
 						r.DrawSeb( g, dx, dy, mapchip.GetModel().seb_%100, mapchip.GetFrame() );
 
@@ -63,7 +63,7 @@ namespace form{
 						else{
 							break;
 						}
-						apdat_.resCom_.DrawSeb( g, win[5]-10-12-i*13, sy-1, TYPE_PLANT_CHANGE, pos );
+						apdat_.resCom_.DrawSeb( g, win[5]-10-12-i*13, sy-1, AppData.RESCOM_SEB_STAR, pos );
 					}
 				sy += 16;
 
@@ -80,7 +80,7 @@ namespace form{
 				g.SetColor( Graphics.GetColorOfRGB( 0, 0, 0 ) );
 				if( apdat_.dispatchTeam_.Size() > 0 ) g.SetColor( Graphics.GetColorOfRGB( 128, 128, 128 ) );
 				int[] rt5 = DrawCommand( g, "探索隊を向かわせる", 120, sy, 2, true, 5, true );
-				GameView.AddTouch( g, 2, rt5[0], rt5[1]-10, rt5[2], rt5[3]+TYPE_NEW_RESIDENT );
+				GameView.AddTouch( g, 2, rt5[0], rt5[1]-10, rt5[2], rt5[3]+40 );
 			}
 			else if( type_ == 30 ){
 				int cKind = 4;
@@ -149,7 +149,7 @@ namespace form{
 					g.DrawString( LF("10,-12,+1"), "未勧誘", sx+80, sy );
 					if( select_ == 0 ) {
 						g.SetColor( Graphics.GetColorOfRGB( 175, 175, 255 ) );
-						g.FillRect( win[5]-10-TYPE_NEW_RESIDENT-1, sy-1, 42, 14 );
+						g.FillRect( win[5]-10-40-1, sy-1, 42, 14 );
 					}
 					g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
 					int[] rt = DrawCommand( g, LT("<0>人").Replace("<0>",""+n), win[5]-10, sy, 4, false, select_==0 );
@@ -162,7 +162,7 @@ namespace form{
 				bool isActive = planetData.state_==1 || select_==1;
 				int[] rt1 = DrawCommand( g, "探索隊を向かわせる", 
 					120, sy, 2, isActive, 5, isActive );
-				GameView.AddTouch( g, 3, rt1[0]-20, rt1[1]-10, rt1[2]+TYPE_NEW_RESIDENT, rt1[3]+TYPE_RESIDENT_LVUP, 131073 );
+				GameView.AddTouch( g, 3, rt1[0]-20, rt1[1]-10, rt1[2]+40, rt1[3]+50, 131073 );
 			}
 			else if( type_ == 25 || type_ == TYPE_RESIDENT_LVUP || type_==TYPE_CANVASS_RESIDENT ){
 				const int CHOICE_WEAPON = 0, CHOICE_DEFENSE = 1, CHOICE_SKILL = 2;
@@ -189,12 +189,12 @@ namespace form{
 				}
 				int h = 200;
 				if( type_==TYPE_RESIDENT_LVUP || type_==TYPE_CANVASS_RESIDENT )
-					h -= TYPE_YET_CANVAS;
+					h -= 32;
 				int[] win = DrawWindow( g, 218, h, ttl, 8, 10, 21, 80, cKind );
 				int sx = win[7]+10, sy = GetBoxHeaderY( win[4] );
 
 				sy = win[4]+7;
-				int pw = 120, px = win[7]+28, py = win[4]+TYPE_CANVASS_RESIDENT;
+				int pw = 120, px = win[7]+28, py = win[4]+35;
 				if( type_==25 || type_==TYPE_RESIDENT_LVUP ){
 					if( human.home_ != null ){
 						ChipModel chipModel = human.home_.GetModel();
@@ -213,7 +213,7 @@ namespace form{
 				g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
 				g.DrawString( LF("10,+2,+1"), character.name_, pw+10, sy+12, 2 );
 
-				apdat_.resCom_.DrawSeb( g, win[5]-TYPE_RESIDENT_LVUP, sy+12-1, 97 );
+				apdat_.resCom_.DrawSeb( g, win[5]-50, sy+12-1, 97 );
 				if( character.level_ >= 100 ){
 					apdat_.DrawNumImage( g, 24, ""+character.level_, win[5]-3, sy+12-1, 1, 4 );
 				}
@@ -222,13 +222,13 @@ namespace form{
 				}
 
 				g.SetColor( Graphics.GetColorOfRGB( 193, 230, 245 ) );
-				g.FillRect( win[7]+6, win[4]+TYPE_SKILL, 190, 52 );
+				g.FillRect( win[7]+6, win[4]+39, 190, 52 );
 				g.SetColor( Graphics.GetColorOfRGB( 252, 253, 254 ) );
-				g.FillRect( win[7]+7, win[4]+TYPE_NEW_RESIDENT, 188, 32 );
+				g.FillRect( win[7]+7, win[4]+40, 188, 32 );
 				g.FillRect( win[7]+7, win[4]+73, 188, 17 );
 
 				sx = win[7]+7;
-				sy = win[4]+TYPE_NEW_RESIDENT+2;
+				sy = win[4]+40+2;
 				g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 				g.DrawString( LF("10,-10,+1"), "体力", sx+25, sy );
 				g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
@@ -258,7 +258,7 @@ namespace form{
 				sy += 24;
 
 				if( type_ == 25 ){
-					sx = win[7]+TYPE_REPORT;
+					sx = win[7]+45;
 					g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 					g.DrawString( LF(",-20"), "武器", sx, sy );
 					if( !character.Check(8) ){
@@ -269,11 +269,11 @@ namespace form{
 					else{
 						g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
 						apdat_.DrawCommand( g, character.weapon_==-1?"----------":apdat_.itemData_[character.weapon_].name_
-							, sx+90, sy, 70+(Jp()?0:TYPE_YET_CANVAS), 2
+							, sx+90, sy, 70+(Jp()?0:32), 2
 							, select_==CHOICE_WEAPON, select_==CHOICE_WEAPON, this, loopCounter_ );
 					}
 
-					int tx = sx+TYPE_REPORT+(Jp()?0:-16), tw = 90+(Jp()?0:TYPE_YET_CANVAS);
+					int tx = sx+45+(Jp()?0:-16), tw = 90+(Jp()?0:32);
 					GameView.AddTouch( g, 3, tx-10, sy-1-5, tw+20, 24, 131072 );
 					sy += 16;
 					g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
@@ -286,7 +286,7 @@ namespace form{
 					else{
 						g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
 						apdat_.DrawCommand( g, character.armor_==-1?"----------":apdat_.itemData_[character.armor_].name_
-							, sx+90, sy, 70+(Jp()?0:TYPE_YET_CANVAS), 2
+							, sx+90, sy, 70+(Jp()?0:32), 2
 							, select_==CHOICE_DEFENSE, select_==CHOICE_DEFENSE, this, loopCounter_ );
 					}
 					GameView.AddTouch( g, 3, tx-10, sy-1-5, tw+20, 24, 131073 );
@@ -296,7 +296,7 @@ namespace form{
 					g.DrawString( LF(",-20"), "ｽｷﾙ", sx, sy );
 					g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
 					apdat_.DrawCommand( g, character.GetSkill()==-1?"----------":apdat_.skillData_[character.GetSkill()].name_
-						, sx+90, sy, 70+(Jp()?0:TYPE_YET_CANVAS), 2
+						, sx+90, sy, 70+(Jp()?0:32), 2
 						, select_==CHOICE_SKILL, select_==CHOICE_SKILL, this, loopCounter_ );
 
 					GameView.AddTouch( g, 3, tx-10, sy-1, tw+20, 24, 131074 );
@@ -309,10 +309,10 @@ namespace form{
 					}
 					else{
 						g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
-						g.DrawString( "費用", win[7]+TYPE_RESIDENT_LVUP, sy );
+						g.DrawString( "費用", win[7]+50, sy );
 						if( apdat_.save_.lngs[0] < cost )
 							g.SetColor( Graphics.GetColorOfRGB( 200, 0, 0 ) );
-						g.DrawString( YEN("万円",cost), win[5]-TYPE_RESIDENT_LVUP, sy, 4 );
+						g.DrawString( YEN("万円",cost), win[5]-50, sy, 4 );
 					}
 				}
 				else if( type_ == TYPE_CANVASS_RESIDENT ){
@@ -342,7 +342,7 @@ namespace form{
 				}
 				else if( type_ == TYPE_CANVASS_RESIDENT ){
 					int[] ret = DrawCommand( g, "勧誘する", 120, sy, 2, true, 10, true );
-					GameView.AddTouch( g, 2, ret[0]-20, ret[1]-10, ret[2]+TYPE_NEW_RESIDENT, ret[3]+30 );
+					GameView.AddTouch( g, 2, ret[0]-20, ret[1]-10, ret[2]+40, ret[3]+30 );
 				}
 			}
 			else if( type_ == 26 ){
@@ -361,10 +361,10 @@ namespace form{
 				g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 				g.DrawString( "数量", win[5]-10, sy, 4 );
 				if( arg1_ == 3 ){
-					g.DrawString( "攻撃力", win[5]-TYPE_PAY, sy, 4 );
+					g.DrawString( "攻撃力", win[5]-46, sy, 4 );
 				}
 				else if( arg1_ == 4 ){
-					g.DrawString( "防御力", win[5]-TYPE_PAY, sy, 4 );
+					g.DrawString( "防御力", win[5]-46, sy, 4 );
 				}
 
 				sy = win[4]+7;
@@ -389,10 +389,10 @@ namespace form{
 					if( num == 0 ) g.SetColor( Graphics.GetColorOfRGB( 128, 128, 128 ) );
 					g.DrawString( itemData.name_, sx+10+20, sy );
 					if( arg1_ == 3 ){
-						g.DrawString( ""+itemData.data_[4], win[5]-TYPE_PAY, sy, 4 );
+						g.DrawString( ""+itemData.data_[4], win[5]-46, sy, 4 );
 					}
 					else if( arg1_ == 4 ){
-						g.DrawString( ""+itemData.data_[1], win[5]-TYPE_PAY, sy, 4 );
+						g.DrawString( ""+itemData.data_[1], win[5]-46, sy, 4 );
 					}
 					g.DrawString( LT("<0>個").Replace("<0>",""+num), win[5]-10, sy, 4 );
 					if( select_ == i ){
@@ -402,7 +402,7 @@ namespace form{
 					sy += 16;
 				}
 
-				sy = win[6]-TYPE_EXPLORE_GROUP;
+				sy = win[6]-37;
 				g.SetColor( Graphics.GetColorOfRGB( 128, 184, 255 ) );
 				g.DrawLine( win[7]+2, sy, win[5]-3, sy, 1 );
 				sy += 4;
@@ -425,9 +425,9 @@ namespace form{
 						}
 						sy += 16;
 						if( data[5] > 1 ){
-							apdat_.DrawIcon( g, win[7]+TYPE_REPORT-20, sy-3, 12 );
+							apdat_.DrawIcon( g, win[7]+45-20, sy-3, 12 );
 							g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
-							g.DrawString( LF("10,,+1"), "2列目からでも攻撃可能", win[7]+TYPE_REPORT, sy );
+							g.DrawString( LF("10,,+1"), "2列目からでも攻撃可能", win[7]+45, sy );
 						}
 					}
 					else{
@@ -495,7 +495,7 @@ namespace form{
 
 				g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 				g.DrawString( LF("10,-6,+1"), "レベル", 120, sy );
-				apdat_.DrawNumImage( g, 24, ""+character.level_, win[5]-TYPE_EXPLORE_RESULT, sy, 0, 4 );
+				apdat_.DrawNumImage( g, 24, ""+character.level_, win[5]-34, sy, 0, 4 );
 				sy += 16;
 				string[] strs = new string[]{ "体力", "熟練", "労働", "探索" };
 				string[] poss = new string[]{ "10,-6,+1", "10,-6,+1", "10,-6,+1", "10,-6,+1" };
@@ -515,11 +515,11 @@ namespace form{
 						string str = ""+trainingUpStatus_[i];
 						if( trainingUpStatus_[i]>=0 ) str = "+"+str;
 						g.DrawString( LF(",+10"), str
-							, win[5]-TYPE_NEW_RESIDENT+5, Graph.Easing(sy-14, sy, 8, startNum-i*9-1, -50 ) );
+							, win[5]-40+5, Graph.Easing(sy-14, sy, 8, startNum-i*9-1, -50 ) );
 						g.ClearClip();
 					}
 					g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
-					g.DrawString( LF(",+10"), ""+baseVal, win[5]-TYPE_NEW_RESIDENT, sy, 4 );
+					g.DrawString( LF(",+10"), ""+baseVal, win[5]-40, sy, 4 );
 					
 					sy += 16;
 				}
@@ -542,7 +542,7 @@ namespace form{
 
 					g.SetClip( 0, sy, 240, 14 );
 					g.SetColor( Graphics.GetColorOfRGB(60,100,200) );
-					g.DrawString2( skillStr, 120, Graph.Easing(sy-14, sy, 8, startNum-TYPE_PLANT_CHANGE-1, -50), 2 );
+					g.DrawString2( skillStr, 120, Graph.Easing(sy-14, sy, 8, startNum-36-1, -50), 2 );
 					g.ClearClip();
 				}
 				sy += 4;
@@ -663,7 +663,7 @@ namespace form{
 				}
 				if( data.Length == 0 ){
 					g.SetColor( Graphics.GetColorOfRGB(30,30,30) );
-					g.DrawString( "開発出来る物はありません", 120, sy+TYPE_YET_CANVAS, TYPE_EXPLORE_RESULT ); 
+					g.DrawString( "開発出来る物はありません", 120, sy+32, 34 ); 
 				}
 
 				sy = win[6]-21-16;
@@ -709,9 +709,9 @@ namespace form{
 						g.DrawString( LT("<0>個").Replace("<0>",""+apdat_.stock_[itemData0.id_]), win[5]-10, sy, 4 );
 						sy += 16;
 						if( data0[5] > 1 ){
-							apdat_.DrawIcon( g, win[7]+TYPE_REPORT-20-(Jp()?0:20), sy-3, 12 );
+							apdat_.DrawIcon( g, win[7]+45-20-(Jp()?0:20), sy-3, 12 );
 							g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
-							g.DrawString( "2列目からでも攻撃可能", win[7]+TYPE_REPORT-(Jp()?0:20), sy );
+							g.DrawString( "2列目からでも攻撃可能", win[7]+45-(Jp()?0:20), sy );
 						}
 					}
 					else if( category.id_ == 4 ){
@@ -777,9 +777,9 @@ namespace form{
 					// ﾚｼﾋﾟ
 					if( itemData.category_ == 2 && itemData.execsScript_[0][0] == 17 ){
 						ChipModel chipModel = apdat_.chipModels_[itemData.execsScript_[0][1]];
-						g.SetClip( 0, 0, 240, sy+TYPE_YET_CANVAS-5+2 );
+						g.SetClip( 0, 0, 240, sy+32-5+2 );
 
-						apdat_.resChip_.DrawSeb( g, sx-20+30+(Jp()?0:-8), sy-19+TYPE_YET_CANVAS-8+AppData.ClampMin(28-frame_*2,0), chipModel.seb_,
+						apdat_.resChip_.DrawSeb( g, sx-20+30+(Jp()?0:-8), sy-19+32-8+AppData.ClampMin(28-frame_*2,0), chipModel.seb_,
 							AppData.ClampMin(chipModel.frame_,0) );
 						g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
 						g.DrawString( LF("10,-16,-4"), chipModel.name_, sx+68, sy+AppData.ClampMin(60-frame_*2,0) );

@@ -539,7 +539,7 @@ public partial class SubForm : MyFormBase
 			}else{
 				TextLayout.Draw(g, re.explain_, rg[7]+10, ri, rg[5]-rg[7]-20, 48, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
 			}
-			ri+=TYPE_UPKEEP;
+			ri+=48;
 			String rj="";
 			if(re!=null){
 				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
@@ -639,11 +639,11 @@ public partial class SubForm : MyFormBase
 			// frame2_ loops the event animation. frame_ only grows and drives the text reveal.
 			this.frame2_=(this.frame2_+1)%this.resEvents_[rs].seb[0].GetMaxFrame();
 			this.frame_++;
-			// The clip height grows 3 pixels per frame up to TYPE_RESIDENTS_LVUP, revealing the
+			// The clip height grows 3 pixels per frame up to 49, revealing the
 			// message from top to bottom.
 			int ru=this.frame_*3;
-			if(ru>=TYPE_RESIDENTS_LVUP){
-				ru=TYPE_RESIDENTS_LVUP;
+			if(ru>=49){
+				ru=49;
 			}
 			if(this.type_==TYPE_NEW_RESIDENT)
 			{
@@ -682,7 +682,7 @@ public partial class SubForm : MyFormBase
 			}else if(this.type_==TYPE_NEW_PLANET){
 				ry=StringUtil.Replace(MyFormBase.LT("新たに<co=3c64c8><0></co>が\n探索出来るようになりました!!"), "<0>", this.planet_.name_);
 			}
-			TextLayout.Draw(g, ry, 28, rt+94, 182, 49, Graphics.GetColorOfRGB(TYPE_EXPLORE_GROUP, TYPE_CANVASS_RESIDENT, 54), 4, 2);
+			TextLayout.Draw(g, ry, 28, rt+94, 182, 49, Graphics.GetColorOfRGB(37, 35, 54), 4, 2);
 			g.ClearClip();
 			// The continue marker appears only after 17 frames, once the reveal has had time to
 			// run.
@@ -707,8 +707,8 @@ public partial class SubForm : MyFormBase
 			this.frame2_=(this.frame2_+1)%this.resEvents_[sa].seb[0].GetMaxFrame();
 			this.frame_++;
 			int sc=this.frame_*3;
-			if(sc>=TYPE_RESIDENTS_LVUP){
-				sc=TYPE_RESIDENTS_LVUP;
+			if(sc>=49){
+				sc=49;
 			}
 			// The item reward takes precedence when both item_ and chipModel_ are set.
 			if(this.item_!=null){
@@ -723,7 +723,7 @@ public partial class SubForm : MyFormBase
 			}else if(this.chipModel_!=null){
 				sd=StringUtil.Replace(MyFormBase.LT("<co=3c64c8><0></co>を\n報酬に貰いました!!"), "<0>", this.chipModel_.name_);
 			}
-			TextLayout.Draw(g, sd, 28, sb+94, 182, 49, Graphics.GetColorOfRGB(TYPE_EXPLORE_GROUP, TYPE_CANVASS_RESIDENT, 54), 4, 2);
+			TextLayout.Draw(g, sd, 28, sb+94, 182, 49, Graphics.GetColorOfRGB(37, 35, 54), 4, 2);
 			g.ClearClip();
 			if(this.frame_>=17){
 				this.apdat_.resCom_.seb[8].Draw(g, 203, sb+145, this.apdat_.resCom_.img, -1);

@@ -902,7 +902,7 @@ namespace form
 						apdat_.SaveSystem();
 						
 						//おまけモード中はハイスコア更新なし
-						if (apdat_.save_.ints[TYPE_EXPLORE_GROUP] == 0)
+						if (apdat_.save_.ints[main.AppData.SAVEI_OMAKE_MODE] == 0)
 						{
 							int eventmesno = 154;
 							// Only a strictly higher total replaces the high score; a tie shows
