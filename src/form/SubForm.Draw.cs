@@ -35,11 +35,11 @@ namespace form
                 }
             }
             Font smallFont = g.GetFont(null);
-            if (type_ == 1 || type_ == 10 || type_ == 15) {
+            if (type_ == TYPE_DIALOG || type_ == TYPE_SAVE || type_ == TYPE_NO_MYMENU) {
                 apdat_.DrawWindow(g, 210, 110, 0, "メッセージ");
                 apdat_.DrawBox(g, 26, 90, 213, 148);
                 TextLayout.Draw(g, text_, 26, 105, 187, 32, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
-                if (type_ != 10 || saveState_ == 2) {
+                if (type_ != TYPE_SAVE || saveState_ == 2) {
                     float width = 0;
                     for (int i = 0; i < selectButtons_.Length; ++i) {
                         float w = smallFont.StringWidthF(selectButtons_[i]);
@@ -64,7 +64,7 @@ namespace form
                         }
                     }
                 }
-            } else if (type_ == 2) {
+            } else if (type_ == TYPE_MAIN_MENU) {
                 DrawMenu(g, 0);
 
                 int ewIndex = -1;
@@ -94,11 +94,11 @@ namespace form
                     g.DrawImage(img2, s, 100);
                     GameView.AddTouch(g, 4, s, 100, 43, 43, 917504);
                 }
-            } else if (type_ == 3 || type_ == 4 || type_ == 5 || type_ == 6 || type_ == TYPE_SORT_MENU || type_ == 16) {
+            } else if (type_ == TYPE_RESIDENT_MENU || type_ == TYPE_DEVELOP_MENU || type_ == TYPE_INFO_MENU || type_ == TYPE_SYSTEM_MENU || type_ == TYPE_SORT_MENU || type_ == TYPE_SAVE_MENU) {
                 DrawMenu(g, 1);
 
                 GameView.AddTouch(4, 22, TouchOption.Create(2));
-            } else if (type_ == 0) {
+            } else if (type_ == TYPE_TALK) {
                 Character character = apdat_.characters_[humanCharaIndex_];
 
                 apdat_.DrawWindow(g, 204, 132, 0, "会話ウィンドウ");
@@ -122,7 +122,7 @@ namespace form
                 }
 
                 GameView.AddTouch(2);
-            } else if (type_ == 7) {
+            } else if (type_ == TYPE_EVENT) {
                 if (!apdat_.IsTopForm(this)) {
                     return;
                 }
@@ -177,7 +177,7 @@ namespace form
                 }
 
                 GameView.AddTouch(2);
-            } else if (type_ == 8) {
+            } else if (type_ == TYPE_CONFIG) {
                 int[] configFrame = DrawWindow(g, 210, 190, "設定", 4, 4, 39, 80, 4);
                 int bx = configFrame[7] + 10;
                 int ty = configFrame[4] + 10;
@@ -309,7 +309,7 @@ namespace form
                     g.DrawString("本体の向きに合わせて", configFrame[7] + 15, ty, 17);
                     g.DrawString("画面を回転するか設定します", configFrame[7] + 15, ty + 18, 17);
                 }
-            } else if (type_ == 9) {
+            } else if (type_ == TYPE_MANUAL) {
                 int lx = 0;
                 if (!MyFormBase.Jp()) {
                     lx = 40;
@@ -346,7 +346,7 @@ namespace form
                 }
 
                 GameView.AddTouch(2, TouchOption.Create(2));
-            } else if (type_ == 11) {
+            } else if (type_ == TYPE_NEWS) {
                 apdat_.DrawWindow(g, 180, 180, 0,
                         LT("アストロ通信 ") + (MyFormBase.Jp() ? string.Empty : " ") + (page_ + 1) + "/" + pagesNum_ + string.Empty);
                 if (pagesNum_ > 1) {
@@ -366,8 +366,8 @@ namespace form
                 textLay_.Draw(g, 47, 85, page_ * 18 * 6);
 
                 GameView.AddTouch(2, TouchOption.Create(2));
-            } else if (type_ == 12 || type_ == 14 || type_ == 18) {
-            } else if (type_ == 13) {
+            } else if (type_ == TYPE_WAIT || type_ == TYPE_ENDING || type_ == TYPE_LAB) {
+            } else if (type_ == TYPE_CLEARPOINT) {
                 apdat_.DrawWindow(g, 228, 166, 11, "クリアポイント");
                 int bbx = 12;
                 apdat_.DrawBox(g, 13, bbx + 73, 223, bbx + 183);
@@ -399,7 +399,7 @@ namespace form
                     DrawCommand(g, "次へ", 223, 186 + bbx, 4, true, 1, false);
                     GameView.AddTouch(2);
                 }
-            } else if (type_ == 17) {
+            } else if (type_ == TYPE_BUILD) {
                 int steps = 3;
                 int winWidth = 153;
                 int winHeight = 188;
@@ -555,7 +555,7 @@ namespace form
                     }
                 }
                 g = apdat_.EndTempRender(g, 30);
-            } else if (type_ == 19) {
+            } else if (type_ == TYPE_BUILD_INFO) {
                 data.ChipModel model = mapchip_.GetModel();
                 int upkeep = mapchip_.GetUpkeep();
 
@@ -745,7 +745,7 @@ namespace form
                         GameView.AddTouch(2);
                     }
                 }
-            } else if (type_ == 22) {
+            } else if (type_ == TYPE_TECHNIQUE) {
                 int[] frameDemii = DrawWindow(g, 218, 152 + (MyFormBase.Jp() ? 0 : 16), "技術情報", 8, 24, 21 + ((!MyFormBase.Jp()) ? 16 : 0), 80, 4);
                 int hhh = frameDemii[7] + 10;
                 int y2 = GetBoxHeaderY(frameDemii[4]);
@@ -801,7 +801,7 @@ namespace form
                 } else {
                     TextLayout.Draw(g, data42.explain_, 16, y2, 202, 21 + ((!MyFormBase.Jp()) ? 16 : 0), Graphics.GetColorOfRGB(60, 100, 200), 2, 2);
                 }
-            } else if (type_ == 23) {
+            } else if (type_ == TYPE_BATTLE_COMMAND) {
                 int[] frameDemii = DrawWindow(g, 218, 120, LT("戦闘指揮 ") + (page_ + 1) + "/" + list1_.Length, 8, 24, 21, 80, 7);
                 data.SkillData skill = apdat_.skillData_[list1_[page_]];
                 int x = frameDemii[7] + 10;
