@@ -16,7 +16,7 @@ namespace form{
 		 * 画面の描画を行います。
 		 */
 		private void _draw2(Graphics g){
-			if( type_ == 24 ){
+			if( type_ == TYPE_BLOCK_INFO ){
 				// 地域情報
 				int xi = mapchip_.xi_/3, yi = mapchip_.yi_/3;
 				int inHost = apdat_.map_.blockInfo_[yi][xi];
@@ -82,7 +82,7 @@ namespace form{
 				int[] rt5 = DrawCommand( g, "探索隊を向かわせる", 120, sy, 2, true, 5, true );
 				GameView.AddTouch( g, 2, rt5[0], rt5[1]-10, rt5[2], rt5[3]+40 );
 			}
-			else if( type_ == 30 ){
+			else if( type_ == TYPE_PLANET ){
 				int cKind = 4;
 				if( list1_.Length > 1 ) cKind |= 0x2|0x1;
 				int[] win = DrawWindow( g, 218, 137, 
@@ -164,7 +164,7 @@ namespace form{
 					120, sy, 2, isActive, 5, isActive );
 				GameView.AddTouch( g, 3, rt1[0]-20, rt1[1]-10, rt1[2]+40, rt1[3]+50, 131073 );
 			}
-			else if( type_ == 25 || type_ == TYPE_RESIDENT_LVUP || type_==TYPE_CANVASS_RESIDENT ){
+			else if( type_ == TYPE_RESIDENT_INFO || type_ == TYPE_RESIDENT_LVUP || type_==TYPE_CANVASS_RESIDENT ){
 				const int CHOICE_WEAPON = 0, CHOICE_DEFENSE = 1, CHOICE_SKILL = 2;
 				Character character = apdat_.characters_[list1_[page_]];
 				Human human = apdat_.SearchHuman( character.id_ );
@@ -180,7 +180,7 @@ namespace form{
 				}
 
 				int cKind = 4;
-				if( type_ == 25 || type_ == TYPE_RESIDENT_LVUP ){
+				if( type_ == TYPE_RESIDENT_INFO || type_ == TYPE_RESIDENT_LVUP ){
 					if( list1_.Length > 1 ){
 						cKind |= 0x2|0x1;
 						if( list1_.Length > 1 )
@@ -195,7 +195,7 @@ namespace form{
 
 				sy = win[4]+7;
 				int pw = 120, px = win[7]+28, py = win[4]+35;
-				if( type_==25 || type_==TYPE_RESIDENT_LVUP ){
+				if( type_==TYPE_RESIDENT_INFO || type_==TYPE_RESIDENT_LVUP ){
 					if( human.home_ != null ){
 						ChipModel chipModel = human.home_.GetModel();
 						apdat_.resChip_.DrawSeb( g, px-20, py-19, chipModel.seb_ );
@@ -257,7 +257,7 @@ namespace form{
 				apdat_.DrawNumImage( g, 24, ""+character.GetDefense(), sx+108+60+(Jp()?0:10), sy-1, 1, 4 );
 				sy += 24;
 
-				if( type_ == 25 ){
+				if( type_ == TYPE_RESIDENT_INFO ){
 					sx = win[7]+45;
 					g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 					g.DrawString( LF(",-20"), "武器", sx, sy );
@@ -326,7 +326,7 @@ namespace form{
 
 				sy = GetBoxFooterY( win[6] );
 				g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
-				if( type_ == 25 ){
+				if( type_ == TYPE_RESIDENT_INFO ){
 					sx = win[7]+5;
 					string str1 = "";
 					if( select_==CHOICE_WEAPON ) str1 = "タッチで武器を変更します";
@@ -345,7 +345,7 @@ namespace form{
 					GameView.AddTouch( g, 2, ret[0]-20, ret[1]-10, ret[2]+40, ret[3]+30 );
 				}
 			}
-			else if( type_ == 26 ){
+			else if( type_ == TYPE_EQUIP ){
 				const int cKind = 4;
 				int[] win = DrawWindow( g, 218, 186, "装備変更", 8, 24, 21, 80, cKind );
 				int sx = win[7]+10, sy = GetBoxHeaderY( win[4] );
@@ -472,7 +472,7 @@ namespace form{
 					g.DrawString( "タッチで装備します", 120, sy, 2 );
 				}
 			}
-			else if( type_ == 27 ){
+			else if( type_ == TYPE_TRAINING ){
 				Character character = human_.GetCharacter();
 				const int cKind = 4;
 				int[] win = DrawWindow( g, 218, 168, "ﾚﾍﾞﾙｱｯﾌﾟ", 8, 24, 21, 80, cKind );
@@ -555,7 +555,7 @@ namespace form{
 
 				GameView.AddTouch( 2 );
 			}
-			else if( type_ == 20 ){
+			else if( type_ == TYPE_INVENTORY ){
 				int cKind = 4;
 				if( ary1_.Size() > 1 ) cKind |= 0x2|0x1;
 				int[] win = DrawWindow( g, 218, 184, LT("所持品 ")+(page_+1)+"/"+ary1_.Size(), 8, 24, 21, 80, cKind );
@@ -600,7 +600,7 @@ namespace form{
 				g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 				GameView.AddTouch( 2 );
 			}
-			else if( type_ == 28 ){
+			else if( type_ == TYPE_DEVELOP_LIST ){
 				int cKind = 4;
 				if( ary1_.Size() > 1 ) cKind |= 0x2|0x1;
 				int[] win = DrawWindow( g, 218, 184, LT("開発 ")+(Jp()?"":" ")+(page_+1)+"/"+ary1_.Size(), 8, 24, 21, 80, cKind );
@@ -737,7 +737,7 @@ namespace form{
 				g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 				g.DrawString( "タッチで開発を開始します", 120, sy, 2 );
 			}
-			else if( type_ == 29 ){
+			else if( type_ == TYPE_GET_ITEMS ){
 				const int cKind = 4;
 				int[] win = DrawWindow( g, 190, 116, "戦利品", 8, 24, 21, 80, cKind );
 

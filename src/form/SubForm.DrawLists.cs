@@ -17,13 +17,13 @@ public partial class SubForm : MyFormBase
 	/// <param name="g">GL.</param>
 	private void _draw3(Graphics g)
 	{
-		if(this.type_ ==21 || this.type_ ==TYPE_RESIDENTS_LVUP|| this.type_ ==TYPE_EXPLORE_MEMBER|| this.type_ ==TYPE_ALREADY_CANVASS|| this.type_ ==TYPE_YET_CANVAS)
+		if(this.type_ ==TYPE_RESIDENTS_LIST || this.type_ ==TYPE_RESIDENTS_LVUP|| this.type_ ==TYPE_EXPLORE_MEMBER|| this.type_ ==TYPE_ALREADY_CANVASS|| this.type_ ==TYPE_YET_CANVAS)
 		{
 			// errLine_ marks how far this branch got, and it is reset to -1 once the branch
 			// completes. Keep the markers in order if steps are added.
 			this.errLine_ = 0;
 			String str = String.Empty;
-				if (this.type_ == 21)
+				if (this.type_ == TYPE_RESIDENTS_LIST)
 				{
 					str = MyFormBase.LT("住民の一覧");
 				}
