@@ -60,7 +60,7 @@ namespace form
 			// jingle_ is reset every frame, so a jingle set once plays on one frame only.
 			jingle_ = -1;
 			
-			if (type_ == 1 || type_ == 15) //メニュー
+			if (type_ == TYPE_DIALOG || type_ == TYPE_NO_MYMENU) //メニュー
 			{
 				if (canvas_.CheckKeyRepeat(262144))
 				{
@@ -82,7 +82,7 @@ namespace form
 						result_ = select_;
 						formMan.Pop();
 						// 終了選択時はサイトにアクセス
-						if (type_ == 15 && result_ == 0)
+						if (type_ == TYPE_NO_MYMENU && result_ == 0)
 						{
 							Canvas.OpenBrowser(main.AppData.SITE_URL);
 						}
@@ -93,7 +93,7 @@ namespace form
 					formMan.Pop();
 				}
 			}
-			else if (type_ == 2)//開発・戦力強化
+			else if (type_ == TYPE_MAIN_MENU)//開発・戦力強化
 			{
 				if (dialog_ != null)
 				{
@@ -114,18 +114,18 @@ namespace form
 					int select = res[1];
 					if (button == 9)
 					{
-						Push(new SubForm(17, 0, 0));
+						Push(new SubForm(TYPE_BUILD, 0, 0));
 					}
 					else if (button == 13)
 					{
-						Push(new SubForm(30, 0, 0));
+						Push(new SubForm(TYPE_PLANET, 0, 0));
 					}
 					else if (button == 10)
 					{
 						// Child menus open beside this one, at row step times select_ plus 1. With
 						// a step of 20 and select_ 2, the child sits at y_ + 41.
 						int oy = GetMenuStepY();
-						return Push(new SubForm(3, x_ + ofsX, y_ + oy * select_ + 1));
+						return Push(new SubForm(TYPE_RESIDENT_MENU, x_ + ofsX, y_ + oy * select_ + 1));
 					}
 					else if (button == 15)
 					{
@@ -144,23 +144,23 @@ namespace form
 						}
 					
 						int oy = GetMenuStepY();
-						dialog_ = new SubForm(4, x_ + ofsX, y_ + oy * select_ + 1);
+						dialog_ = new SubForm(TYPE_DEVELOP_MENU, x_ + ofsX, y_ + oy * select_ + 1);
 						return Push(dialog_);
 					}
 					else if (button == 19)
 					{
-						Push(new SubForm(22));
+						Push(new SubForm(TYPE_TECHNIQUE));
 					}
 					else if (button == 12)
 					{
 						int oy = GetMenuStepY();
-						return Push(new SubForm(5, x_ + ofsX, y_ + oy * select_ + 1));
+						return Push(new SubForm(TYPE_INFO_MENU, x_ + ofsX, y_ + oy * select_ + 1));
 					}
 					else if (button == 0)
 					{
 						//戦力強化完了
 						int oy = GetMenuStepY();
-						return Push(new SubForm(6, x_ + ofsX, y_ + oy * select_ + 1));
+						return Push(new SubForm(TYPE_SYSTEM_MENU, x_ + ofsX, y_ + oy * select_ + 1));
 					}
 					// Buttons 9, 13 and 19 push their form and still reach this call, as does any
 					// unlisted button.
@@ -168,7 +168,7 @@ namespace form
 				}
 				else if (apdat_.IsPushSoftLabel(7))
 				{
-					return Push(new SubForm(10));
+					return Push(new SubForm(TYPE_SAVE));
 				}
 				else if (apdat_.IsPushSoftLabel(19))
 				{
@@ -177,7 +177,7 @@ namespace form
 				}
 				
 			}
-			else if (type_ == 3)//キャラ情報
+			else if (type_ == TYPE_RESIDENT_MENU)//キャラ情報
 			{
 				if (dialog_ != null)
 				{
@@ -198,7 +198,7 @@ namespace form
 					
 					if (button == 20)//部隊
 					{
-						Push(new SubForm(21));
+						Push(new SubForm(TYPE_RESIDENTS_LIST));
 					}
 					else if (button == 30)//各レベル
 					{
@@ -212,7 +212,7 @@ namespace form
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 4) //開発メニュー
+			else if (type_ == TYPE_DEVELOP_MENU) //開発メニュー
 			{
 				// A child's result is copied to result_ before popping, so it passes one level
 				// further up.
@@ -250,7 +250,7 @@ namespace form
 							p = 2;
 						}
 						
-						dialog_ = new SubForm(28);
+						dialog_ = new SubForm(TYPE_DEVELOP_LIST);
 						// The child gets the same ary1_ array, not a copy.
 						dialog_.ary1_ = ary1_;
 						dialog_.page_ = p;
@@ -258,7 +258,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 5) //戦力報告
+			else if (type_ == TYPE_INFO_MENU) //戦力報告
 			{
 				if (dialog_ != null)
 				{
@@ -289,7 +289,7 @@ namespace form
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
-			else if (type_ == 6) //戦力強化確認(最初の1回)
+			else if (type_ == TYPE_SYSTEM_MENU) //戦力強化確認(最初の1回)
 			{
 				if (dialog_ != null)
 				{
@@ -324,15 +324,15 @@ namespace form
 					
 					if (button == 1)
 					{
-						Push(new SubForm(10));
+						Push(new SubForm(TYPE_SAVE));
 					}
 					else if (button == 2)
 					{
-						Push(new SubForm(8));
+						Push(new SubForm(TYPE_CONFIG));
 					}
 					else if (button == 3)
 					{
-						Push(new SubForm(9));
+						Push(new SubForm(TYPE_MANUAL));
 					}
 					else if (button == 4)
 					{
@@ -486,7 +486,7 @@ namespace form
 					formMan_.DrawAllForms();
 				}
 			}
-			else if (type_ == 16)//セーブ・ロード
+			else if (type_ == TYPE_SAVE_MENU)//セーブ・ロード
 			{
 				if (dialog_ != null)
 				{
@@ -522,7 +522,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 0)//会話ダイアログ
+			else if (type_ == TYPE_TALK)//会話ダイアログ
 			{
 				data.Character chara = apdat_.characters_[humanCharaIndex_];
 			
@@ -593,7 +593,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 7)//会話
+			else if (type_ == TYPE_EVENT)//会話
 			{	
 				if (Config.DEBUG_CMD && canvas_.CheckKeyState(64))
 				{
@@ -669,7 +669,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 8)//設定
+			else if (type_ == TYPE_CONFIG)//設定
 			{
 				frame_ = (frame_ + 1) % 20;
 				
@@ -765,7 +765,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 9)//マニュアル
+			else if (type_ == TYPE_MANUAL)//マニュアル
 			{	
 				frame_ = (frame_ + 1) % 20;
 				frame2_ = (frame2_ + 1) % int.MaxValue;
@@ -795,7 +795,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 10)//セーブ
+			else if (type_ == TYPE_SAVE)//セーブ
 			{
 				// The first frame only moves to state 1, so the save itself runs on the following
 				// frame.
@@ -828,7 +828,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 11)//インフォメーション
+			else if (type_ == TYPE_NEWS)//インフォメーション
 			{
 				frame_ = (frame_ + 1) % 20;
 				
@@ -859,7 +859,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 12)//待ち
+			else if (type_ == TYPE_WAIT)//待ち
 			{
 				// A start value of 0 or less closes the form on its first frame.
 				value1_--;
@@ -868,7 +868,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 13)//エンディング
+			else if (type_ == TYPE_CLEARPOINT)//エンディング
 			{
 				if (select_ < POINT_PAGE[page_])
 				{
@@ -933,7 +933,7 @@ namespace form
 					}
 				}
 			}
-			else if (type_ == 17)//建築
+			else if (type_ == TYPE_BUILD)//建築
 			{
 				formMan_.DrawAllForms();
 				
@@ -1087,7 +1087,7 @@ namespace form
 					return Pop();
 				}				
 			}
-			else if (type_ == 19)//マップチップ
+			else if (type_ == TYPE_BUILD_INFO)//マップチップ
 			{
 				if (dialog_ != null)
 				{
@@ -1112,7 +1112,7 @@ namespace form
 							{
 								return Push(MakeDialog("住民がいません"));
 							}
-							dialog_ = new SubForm(25);
+							dialog_ = new SubForm(TYPE_RESIDENT_INFO);
 							dialog_.human_ = (game.Human)mapchip_.humans_.FirstElement();
 							return Push(dialog_);
 						}
@@ -1176,10 +1176,10 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 18)
+			else if (type_ == TYPE_LAB)
 			{
 			}
-			else if (type_ == 22)//技術研究
+			else if (type_ == TYPE_TECHNIQUE)//技術研究
 			{
 				if (dialog_ != null)
 				{
@@ -1225,7 +1225,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 23)//スキル一覧
+			else if (type_ == TYPE_BATTLE_COMMAND)//スキル一覧
 			{
 				frame_ = (frame_ + 1) % 20;
 				apdat_.resCom_.seb[1].Frame();
@@ -1251,7 +1251,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 24)//探索隊派遣
+			else if (type_ == TYPE_BLOCK_INFO)//探索隊派遣
 			{
 				if (dialog_ != null)
 				{
@@ -1285,7 +1285,7 @@ namespace form
 					return Pop();
 				}
 			}
-			else if (type_ == 30)//惑星開発情報
+			else if (type_ == TYPE_PLANET)//惑星開発情報
 			{
 				if (dialog_ != null)
 				{
