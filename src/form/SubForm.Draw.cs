@@ -73,8 +73,8 @@ namespace form
                         ewIndex = k;
                     }
                 }
-                if (ewIndex != -1 && apdat_.save_.ints[20] != -1) {
-                    int itemId = apdat_.save_.ints[20];
+                if (ewIndex != -1 && apdat_.save_.ints[AppData.SAVEI_DEVELOP_ITEM] != -1) {
+                    int itemId = apdat_.save_.ints[AppData.SAVEI_DEVELOP_ITEM];
                     int yy = 10 + 25 * ewIndex;
                     apdat_.DrawSebScale(g, 85, yy - 4, apdat_.resCom_.seb[AppData.RESCOM_SEB_MENUPRGBAR], 0, view_.GetGameWidth() > 240 ? -1 : 148, -1);
                     ItemData itemData = apdat_.itemData_[itemId];
@@ -247,13 +247,13 @@ namespace form
                             }
                             g.SetColor(30, 30, 30);
 
-                            if (i == CONFIG_SPEED && j == 0 && apdat_.sysSave_.ints[14] == 0) {
+                            if (i == CONFIG_SPEED && j == 0 && apdat_.sysSave_.ints[AppData.SYSSAVEI_OPEN_HIGHSPEED] == 0) {
                                 g.SetColor(128, 128, 128);
                             }
                             g.DrawString(CONFIG_VALUE_NAMES[i][j],
                                 evenlyDivArea[0] + (evenlyDivArea[1] - evenlyDivArea[0]) / 2, ty, 2);
 
-                            if (i == CONFIG_SPEED && j == 0 && apdat_.sysSave_.ints[14] == 0) {
+                            if (i == CONFIG_SPEED && j == 0 && apdat_.sysSave_.ints[AppData.SYSSAVEI_OPEN_HIGHSPEED] == 0) {
                                 continue;
                             }
 
@@ -356,8 +356,8 @@ namespace form
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 
                 string dateStr = LT("<0>月 <1>週",
-                    (apdat_.save_.ints[1] + 1) + "\t" +
-                    (apdat_.save_.ints[2] + 1));
+                    (apdat_.save_.ints[AppData.SAVEI_MONTH] + 1) + "\t" +
+                    (apdat_.save_.ints[AppData.SAVEI_WEEK] + 1));
                 g.DrawString(LF("10,+3,+5"), dateStr, 165, 57, 4);
 
                 apdat_.DrawBox(g, 37, 73, 203, 202);
@@ -536,7 +536,7 @@ namespace form
                             g.DrawString("維持", barX + 88 + 6 - 12, costY);
                             g.DrawString(YEN("万", (long)buildUpkeep), 148, costY, 4);
                             g.DrawString("建設", barX + 160, costY);
-                            if (price > apdat_.save_.lngs[0]) {
+                            if (price > apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
                                 g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
                             } else {
                                 g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
@@ -544,7 +544,7 @@ namespace form
                             g.DrawString(YEN("万", (long)price), barX + 232, costY, 4);
                         } else {
                             string colorTag;
-                            if (price > apdat_.save_.lngs[0]) {
+                            if (price > apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
                                 colorTag = "<co=C80000>";
                             } else {
                                 colorTag = "<co=0000C8>";
@@ -723,7 +723,7 @@ namespace form
                         GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
                     } else if (mapchip_.Check(1048576)) {
                         g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-                        if (apdat_.dispatchTeam_.Size() > 0 || !BitUtil.Check(apdat_.save_.ints[18], 16)) {
+                        if (apdat_.dispatchTeam_.Size() > 0 || !BitUtil.Check(apdat_.save_.ints[AppData.SAVEI_FLAG], AppData.FLAG_EXPLORE)) {
                             g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
                         }
 
