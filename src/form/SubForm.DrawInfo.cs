@@ -310,7 +310,7 @@ namespace form{
 					else{
 						g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 						g.DrawString( "費用", win[7]+50, sy );
-						if( apdat_.save_.lngs[0] < cost )
+						if( apdat_.save_.lngs[AppData.SAVEL_MONEY] < cost )
 							g.SetColor( Graphics.GetColorOfRGB( 200, 0, 0 ) );
 						g.DrawString( YEN("万円",cost), win[5]-50, sy, 4 );
 					}
@@ -640,7 +640,7 @@ namespace form{
 					list3_[itemData.id_] = 1;
 
 					g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
-					if( apdat_.save_.lngs[0] < itemData.GetDevelopCost() )
+					if( apdat_.save_.lngs[AppData.SAVEL_MONEY] < itemData.GetDevelopCost() )
 						g.SetColor( Graphics.GetColorOfRGB( 200, 0, 0 ) );
 					g.DrawString( LF("10,+3,+1,"), YEN("万",itemData.GetDevelopCost()), win[5]-10, sy, 4 );
 
