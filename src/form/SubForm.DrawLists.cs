@@ -110,9 +110,9 @@ public partial class SubForm : MyFormBase
 				g.SetColor(Graphics.GetColorOfRGB(128, 184, 255));
 				g.DrawLine(eH-55+3+1+(Jp()?0:-20), eD-4, eH-55+3+1+(Jp()?0:-20), 18+eD-4, 1);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				// The cost turns red when it exceeds the money held in save_.lngs[0]. This only
+				// The cost turns red when it exceeds the money held in save_.lngs[SAVEL_MONEY]. This only
 				// changes the colour and does not block selection.
-				if (eE > this.apdat_.save_.lngs[0]) {
+				if (eE > this.apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
 					g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 				}
 				g.DrawString(LF("10,,+1"), MyFormBase.YEN("万", eE), eB[5]-5, eD, 4);
@@ -362,8 +362,8 @@ public partial class SubForm : MyFormBase
 				g.DrawString("出発費用", qa+40, qb+6, 2);
 			}
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-			// Red marks a departure cost higher than the money in save_.lngs[0].
-			if (qc > this.apdat_.save_.lngs[0]) {
+			// Red marks a departure cost higher than the money in save_.lngs[SAVEL_MONEY].
+			if (qc > this.apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
 				g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 			}
 			if (Jp()) {
@@ -789,7 +789,7 @@ public partial class SubForm : MyFormBase
 			}
 			sh=GetBoxFooterY(sf[6]);
 			// The research figure is shown only when that save flag is set.
-			if(BitUtil.Check(this.apdat_.save_.ints[18], 35))
+			if(BitUtil.Check(this.apdat_.save_.ints[AppData.SAVEI_FLAG], 35))
 			{
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				g.DrawString(LF("10,-16,+1"), "研究", sg+19, sh);
@@ -810,17 +810,17 @@ public partial class SubForm : MyFormBase
 			int st=ss[7]+10-2;
 			int su=GetBoxHeaderY(ss[4]);
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-			g.DrawString(this.apdat_.save_.strs[0], 120, su, 2);
+			g.DrawString(this.apdat_.save_.strs[AppData.SAVES_NAME], 120, su, 2);
 			su=ss[4]+7;
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString(LF("10,,+1"), "惑星Lv", st, su);
 			int sv=ss[5]-10-13;
 			// Ten level marks are drawn right to left, each 13 pixels apart. A mark is filled when
-			// its index is below the planet level in save_.ints[30].
+			// its index is below the planet level in save_.ints[SAVEI_PLANET_LEVEL].
 			for(int sw=9;sw>=0;sw--)
 			{
 				int sx=0;
-				if(sw<this.apdat_.save_.ints[30])
+				if(sw<this.apdat_.save_.ints[AppData.SAVEI_PLANET_LEVEL])
 				{
 					sx=1;
 				}
@@ -886,7 +886,7 @@ public partial class SubForm : MyFormBase
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString(LF("10,,+1"), "来客", st, su);
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-			g.DrawString(LF("10,,+1"), StringUtil.Replace(MyFormBase.LT("<0>人"), "<0>", ""+this.apdat_.save_.ints[29]), 95, su, 4);
+			g.DrawString(LF("10,,+1"), StringUtil.Replace(MyFormBase.LT("<0>人"), "<0>", ""+this.apdat_.save_.ints[AppData.SAVEI_CUSTOMERS]), 95, su, 4);
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString(LF("10,,+1"), "特殊開発", 95+10, su);
 			tb=0;
