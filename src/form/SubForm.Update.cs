@@ -129,12 +129,12 @@ namespace form
 					}
 					else if (button == 15)
 					{
-						// While save_.ints[20] holds an item index rather than -1, an event is
+						// While save_.ints[SAVEI_DEVELOP_ITEM] holds an item index rather than -1, an event is
 						// shown instead of the menu, and false is returned.
-						if (apdat_.save_.ints[20] != -1)
+						if (apdat_.save_.ints[main.AppData.SAVEI_DEVELOP_ITEM] != -1)
 						{
 							//開発中
-							data.ItemData id_o = apdat_.itemData_[apdat_.save_.ints[20]];
+							data.ItemData id_o = apdat_.itemData_[apdat_.save_.ints[main.AppData.SAVEI_DEVELOP_ITEM]];
 							string text2 = MyFormBase.LT("<0>\t開発\t<1>"); 
 							text2 = StringUtil.Replace(text2, "<0>", id_o.name_);
 							text2 = StringUtil.Replace(text2, "<1>", "" + apdat_.GetResearchRatio());
@@ -563,12 +563,12 @@ namespace form
 							string[] ary = StringUtil.Split(text, "\t");
 							int nextHumanCharaIdx = JInteger.ParseInt(ary[0]);
 							
-							// A character of -1 falls back to save_.ints[27], and to 0 if that is
-							// also -1. The exploration and skill branches set save_.ints[27]
+							// A character of -1 falls back to save_.ints[SAVEI_RIDE_TALK_CHARA], and to 0 if that is
+							// also -1. The exploration and skill branches set save_.ints[SAVEI_RIDE_TALK_CHARA]
 							// before their events.
 							if (nextHumanCharaIdx == -1)
 							{
-								nextHumanCharaIdx = apdat_.save_.ints[27];
+								nextHumanCharaIdx = apdat_.save_.ints[main.AppData.SAVEI_RIDE_TALK_CHARA];
 							}
 							
 							if (nextHumanCharaIdx == -1)
@@ -708,7 +708,7 @@ namespace form
 				int befValue = value;
 
 				//タッチモードのままは変えない
-				if (select_ != CONFIG_SPEED || apdat_.sysSave_.ints[14] != 0
+				if (select_ != CONFIG_SPEED || apdat_.sysSave_.ints[main.AppData.SYSSAVEI_OPEN_HIGHSPEED] != 0
 					|| Config.DEBUG)
 				{				
 					if (canvas_.CheckKeyRepeat(65536))
@@ -895,7 +895,7 @@ namespace form
 						{
 							if (apdat_.characters_[i].CheckResident())
 							{
-								apdat_.sysSave_.bins[1][i] = 1;
+								apdat_.sysSave_.bins[main.AppData.SYSSAVEB_TAKING_OVER][i] = 1;
 							}
 						}
 						
@@ -910,12 +910,12 @@ namespace form
 							if (apdat_.GetHighScore() < edPoints_[11])
 							{
 								apdat_.SetHighScore(edPoints_[11]);
-								apdat_.sysSave_.strs[0] = apdat_.save_.strs[0]; //プレイヤー名をハイスコア名義に
+								apdat_.sysSave_.strs[main.AppData.SYSSAVES_HIGHSCORE_NAME] = apdat_.save_.strs[main.AppData.SAVES_NAME]; //プレイヤー名をハイスコア名義に
 								//ハイスコア更新
 								eventmesno = 153;
 							}
 							apdat_.ExecEvent(eventmesno,
-							apdat_.save_.strs[0] + "\t" + main.AppData.CommaSeparate(edPoints_[11]));
+							apdat_.save_.strs[main.AppData.SAVES_NAME] + "\t" + main.AppData.CommaSeparate(edPoints_[11]));
 						}
 						else
 						{
@@ -1049,7 +1049,7 @@ namespace form
 							}
 							
 							//資金チェック
-							if (price > 0 && price > apdat_.save_.lngs[0])
+							if (price > 0 && price > apdat_.save_.lngs[main.AppData.SAVEL_MONEY])
 							{
 								return Push(MakeDialog("資金が足りません"));
 							}
@@ -1059,21 +1059,21 @@ namespace form
 								apdat_.frmGame_.buildEffectWait_ = 0;
 								formMan_.ChangeCurrentForm(apdat_.frmGame_, false);
 								
-								// Each hint is shown once, tracked by bits 256 and 512 of
-								// save_.ints[18].
+								// Each hint is shown once, tracked by bits FLAG_EXPL_BUILD and FLAG_EXPL_BUILD_ROAD of
+								// save_.ints[SAVEI_FLAG].
 								if (apdat_.frmGame_.state_ == 1 && 
-									!BitUtil.Check(apdat_.save_.ints[18], 256))
+									!BitUtil.Check(apdat_.save_.ints[main.AppData.SAVEI_FLAG], main.AppData.FLAG_EXPL_BUILD))
 								{							
 									Push(MakeTalkForm(0,
 									"画面をスクロールしながら建てる場所を選びます。建物をタッチしながら動かせば細かい調整もできます。", string.Empty));
-									apdat_.save_.ints[18] |= 256;
+									apdat_.save_.ints[main.AppData.SAVEI_FLAG] |= main.AppData.FLAG_EXPL_BUILD;
 								}
 								else if (apdat_.frmGame_.state_ == 4 && 
-									!BitUtil.Check(apdat_.save_.ints[18], 512))
+									!BitUtil.Check(apdat_.save_.ints[main.AppData.SAVEI_FLAG], main.AppData.FLAG_EXPL_BUILD_ROAD))
 								{
 									Push(MakeTalkForm(0,
 									"これから歩道を敷きます!!<br>敷き始めたい場所をタッチで決めると、そのままドラッグで歩道を伸ばせます。", string.Empty));
-									apdat_.save_.ints[18] |= 512;
+									apdat_.save_.ints[main.AppData.SAVEI_FLAG] |= main.AppData.FLAG_EXPL_BUILD_ROAD;
 								}
 								
 								return true;
@@ -1124,8 +1124,8 @@ namespace form
 							}
 						
 							if (!BitUtil.Check(
-							apdat_.save_.ints[18],
-							16))
+							apdat_.save_.ints[main.AppData.SAVEI_FLAG],
+							main.AppData.FLAG_EXPLORE))
 							{
 								return Push(MakeDialog("まだ探索隊は組織出来ません"));
 							}
@@ -1147,7 +1147,7 @@ namespace form
 								// The first expedition sends the resident with the highest HP
 								// alone. Because the comparison is strict, the earliest of equal
 								// residents wins. humans_ must not be empty here.
-								apdat_.save_.ints[27] = youngHuman.characterIndex_;
+								apdat_.save_.ints[main.AppData.SAVEI_RIDE_TALK_CHARA] = youngHuman.characterIndex_;
 							
 								apdat_.StartMapChipExplorer(mapchip_.xi_, mapchip_.yi_, new int[]{youngHuman.characterIndex_}, 0L);
 								
@@ -1208,7 +1208,7 @@ namespace form
 					if (apdat_.techniqueLevel_[techIdx] < tech.levelup_.Length)
 					{
 						int point = tech.levelup_[apdat_.techniqueLevel_[techIdx]];
-						if (apdat_.save_.ints[19] < point)
+						if (apdat_.save_.ints[main.AppData.SAVEI_CULTURE_POINT] < point)
 						{
 							return Push(MakeDialog("研究ポイントが足りません"));
 						}
@@ -1473,13 +1473,13 @@ namespace form
 						data.ItemData item = apdat_.itemData_[list1_[page_]];
 						
 						// One book is used and the skill starts from the character's current
-						// level. save_.ints[27] names the character for event 178.
+						// level. save_.ints[SAVEI_RIDE_TALK_CHARA] names the character for event 178.
 						apdat_.stock_[item.id_]--;
 						
 						chara_.learningSkill_ = item.data_[0];
 						chara_.skillLearningLevel_ = chara_.level_;
 						
-						apdat_.save_.ints[27] = chara_.id_;
+						apdat_.save_.ints[main.AppData.SAVEI_RIDE_TALK_CHARA] = chara_.id_;
 						apdat_.ExecEvent(178, 
 							apdat_.skillData_[item.data_[0]].name_);
 						result_ = 0;
