@@ -69,7 +69,7 @@ namespace form
 
                 int ewIndex = -1;
                 for (int k = 0; k < menus_.Length; ++k) {
-                    if (menus_[k][0] == 15) {
+                    if (menus_[k][0] == MENU_DEVELOP) {
                         ewIndex = k;
                     }
                 }
