@@ -112,22 +112,22 @@ namespace form
 				{
 					int button = res[0];
 					int select = res[1];
-					if (button == 9)
+					if (button == MENU_BUILD)
 					{
 						Push(new SubForm(TYPE_BUILD, 0, 0));
 					}
-					else if (button == 13)
+					else if (button == MENU_PLANET)
 					{
 						Push(new SubForm(TYPE_PLANET, 0, 0));
 					}
-					else if (button == 10)
+					else if (button == MENU_RESIDENT)
 					{
 						// Child menus open beside this one, at row step times select_ plus 1. With
 						// a step of 20 and select_ 2, the child sits at y_ + 41.
 						int oy = GetMenuStepY();
 						return Push(new SubForm(TYPE_RESIDENT_MENU, x_ + ofsX, y_ + oy * select_ + 1));
 					}
-					else if (button == 15)
+					else if (button == MENU_DEVELOP)
 					{
 						// While save_.ints[SAVEI_DEVELOP_ITEM] holds an item index rather than -1, an event is
 						// shown instead of the menu, and false is returned.
@@ -147,22 +147,22 @@ namespace form
 						dialog_ = new SubForm(TYPE_DEVELOP_MENU, x_ + ofsX, y_ + oy * select_ + 1);
 						return Push(dialog_);
 					}
-					else if (button == 19)
+					else if (button == MENU_TECHNIQUE)
 					{
 						Push(new SubForm(TYPE_TECHNIQUE));
 					}
-					else if (button == 12)
+					else if (button == MENU_INFO)
 					{
 						int oy = GetMenuStepY();
 						return Push(new SubForm(TYPE_INFO_MENU, x_ + ofsX, y_ + oy * select_ + 1));
 					}
-					else if (button == 0)
+					else if (button == MENU_SYSTEM)
 					{
 						//戦力強化完了
 						int oy = GetMenuStepY();
 						return Push(new SubForm(TYPE_SYSTEM_MENU, x_ + ofsX, y_ + oy * select_ + 1));
 					}
-					// Buttons 9, 13 and 19 push their form and still reach this call, as does any
+					// MENU_BUILD, MENU_PLANET and MENU_TECHNIQUE push their form and still reach this call, as does any
 					// unlisted button.
 					return apdat_.RemoveAllMenuForms();
 				}
@@ -196,15 +196,15 @@ namespace form
 					int button = res[0];
 					int select = res[1];
 					
-					if (button == 20)//部隊
+					if (button == MENU_STATUS)//部隊
 					{
 						Push(new SubForm(TYPE_RESIDENTS_LIST));
 					}
-					else if (button == 30)//各レベル
+					else if (button == MENU_LEVELUP)//各レベル
 					{
 						Push(new SubForm(TYPE_RESIDENTS_LVUP));
 					}
-					else if (button == 21)//スキル
+					else if (button == MENU_SKILL)//スキル
 					{
 						Push(new SubForm(TYPE_SKILL));
 					}
@@ -235,17 +235,17 @@ namespace form
 						}
 						
 						int p = 0;
-						if (button == 16)
+						if (button == MENU_DEV_RESEARCH)
 						{
-							// Buttons 16, 17 and 18 open pages 0 to 2; any other button keeps page
+							// MENU_DEV_RESEARCH, MENU_DEV_WEAPON and MENU_DEV_ARMOR open pages 0 to 2; any other button keeps page
 							// 0.
 							p = 0;
 						}
-						else if (button == 17)
+						else if (button == MENU_DEV_WEAPON)
 						{
 							p = 1;
 						}
-						else if (button == 18)
+						else if (button == MENU_DEV_ARMOR)
 						{
 							p = 2;
 						}
@@ -277,11 +277,11 @@ namespace form
 					int button = res[0];
 					int select = res[1];
 					
-					if (button == 28)
+					if (button == MENU_PLANET_INFO)
 					{
 						Push(new SubForm(TYPE_PLANET_INFO));
 					}
-					else if (button == 29)
+					else if (button == MENU_REPORT)
 					{
 						Push(new SubForm(TYPE_REPORT));
 					}
@@ -322,19 +322,19 @@ namespace form
 					int button = res[0];
 					int select = res[1];
 					
-					if (button == 1)
+					if (button == MENU_SAVE)
 					{
 						Push(new SubForm(TYPE_SAVE));
 					}
-					else if (button == 2)
+					else if (button == MENU_CONFIG)
 					{
 						Push(new SubForm(TYPE_CONFIG));
 					}
-					else if (button == 3)
+					else if (button == MENU_TUTORIAL)
 					{
 						Push(new SubForm(TYPE_MANUAL));
 					}
-					else if (button == 4)
+					else if (button == MENU_RANKING)
 					{
 						if (Config.TRIAL_VERSION)
 						{
@@ -343,7 +343,7 @@ namespace form
 						//ランキング
 						Push(new RankForm());
 					}
-					else if (button == 5)
+					else if (button == MENU_EXIT)
 					{
 						// When B_NeedCallSDKQuit is set, quitting goes through the TalkingData
 						// call instead of the yes/no dialog.
@@ -375,27 +375,27 @@ namespace form
 					int button = res[0];
 					int select = res[1];
 					int sortNo = 0;
-					if (button == 23)
+					if (button == MENU_SORT_LEVEL)
 					{
 						sortNo = 0;
 					}
-					else if (button == 24)
+					else if (button == MENU_SORT_LIFE)
 					{
 						sortNo = 1;
 					}
-					else if (button == 25)
+					else if (button == MENU_SORT_FIGHTING)
 					{
 						sortNo = 2;
 					}
-					else if (button == 26)
+					else if (button == MENU_SORT_WORKING)
 					{
 						sortNo = 3;
 					}
-					else if (button == 27)
+					else if (button == MENU_SORT_EXPLORE)
 					{
 						sortNo = 4;
 					}
-					else if (button == 22)
+					else if (button == MENU_SORT_SKILL)
 					{
 						sortNo = 5;
 					}
