@@ -104,11 +104,11 @@ namespace form
                 apdat_.DrawWindow(g, 204, 132, 0, "会話ウィンドウ");
                 apdat_.DrawBox(g, 26, 81, 213, 158);
 
-                apdat_.resCom_.seb[7].Draw(g, 170, 155, apdat_.resCom_.img, -1);
+                apdat_.resCom_.seb[AppData.RESCOM_SEB_FUKITAIL].Draw(g, 170, 155, apdat_.resCom_.img, -1);
 
                 textLay_.Draw(g, 36, 90);
                 if (textLay_.IsEnd()) {
-                    apdat_.resCom_.seb[8].Draw(g, 201, 151, apdat_.resCom_.img, -1);
+                    apdat_.resCom_.seb[AppData.RESCOM_SEB_PUSH].Draw(g, 201, 151, apdat_.resCom_.img, -1);
                 }
 
                 g.SetColor(Graphics.GetColorOfRGB(28, 61, 25));
@@ -116,7 +116,7 @@ namespace form
 
                 int mmm = character.GetDefaultMotionSeb(2);
                 if (character.resourceId_ == -1) {
-                    apdat_.resCom_.seb[6].Draw(g, 186, 171, apdat_.resCom_.img, -1);
+                    apdat_.resCom_.seb[AppData.RESCOM_SEB_TALK_ASSIST].Draw(g, 186, 171, apdat_.resCom_.img, -1);
                 } else {
                     apdat_.DrawHuman(g, 186, 179, mmm, 0, 3, character);
                 }
@@ -173,7 +173,7 @@ namespace form
 
                 g.ClearClip();
                 if (frame_ >= 17) {
-                    apdat_.resCom_.seb[8].Draw(g, 203, yy + 145, apdat_.resCom_.img, -1);
+                    apdat_.resCom_.seb[AppData.RESCOM_SEB_PUSH].Draw(g, 203, yy + 145, apdat_.resCom_.img, -1);
                 }
 
                 GameView.AddTouch(2);
@@ -282,8 +282,8 @@ namespace form
                                     Tv(CONFIG_VALUES[i], val), TouchOption.Create().ExtendValues(131072 | i));
                             }
                         }
-                        apdat_.resCom_.DrawSeb(g, bx - 7 - loopCounter_ % 20 / 5, ty + 4, 9, 3);
-                        apdat_.resCom_.DrawSeb(g, valueEnd + loopCounter_ % 20 / 5, ty + 4, 9, 1);
+                        apdat_.resCom_.DrawSeb(g, bx - 7 - loopCounter_ % 20 / 5, ty + 4, AppData.RESCOM_SEB_BARW, 3);
+                        apdat_.resCom_.DrawSeb(g, valueEnd + loopCounter_ % 20 / 5, ty + 4, AppData.RESCOM_SEB_BARW, 1);
                     }
 
                     ty += strideHeight;
@@ -316,9 +316,9 @@ namespace form
                 }
                 apdat_.DrawWindow(g, 180 + lx, 180, 0, LT("遊び方 ") + (page_ + 1) + "/" + apdat_.manualTexts_.Length);
                 GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5 - lx / 2, 37,
-                        apdat_.resCom_.seb[9], 3, 16);
+                        apdat_.resCom_.seb[AppData.RESCOM_SEB_BARW], 3, 16);
                 GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + lx / 2, 37,
-                        apdat_.resCom_.seb[9], 1, 18);
+                        apdat_.resCom_.seb[AppData.RESCOM_SEB_BARW], 1, 18);
                 apdat_.DrawBox(g, 37 - lx / 2, 55, 203 + lx / 2, 202);
                 if (page_ == apdat_.manualTexts_.Length - 1) {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -350,8 +350,8 @@ namespace form
                 apdat_.DrawWindow(g, 180, 180, 0,
                         LT("アストロ通信 ") + (MyFormBase.Jp() ? string.Empty : " ") + (page_ + 1) + "/" + pagesNum_ + string.Empty);
                 if (pagesNum_ > 1) {
-                    GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5, 37, apdat_.resCom_.seb[9], 3, 16);
-                    GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, 37, apdat_.resCom_.seb[9], 1, 18);
+                    GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5, 37, apdat_.resCom_.seb[AppData.RESCOM_SEB_BARW], 3, 16);
+                    GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, 37, apdat_.resCom_.seb[AppData.RESCOM_SEB_BARW], 1, 18);
                 }
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 
@@ -361,8 +361,8 @@ namespace form
                 g.DrawString(LF("10,+3,+5"), dateStr, 165, 57, 4);
 
                 apdat_.DrawBox(g, 37, 73, 203, 202);
-                apdat_.resCom_.seb[17].DrawFrame(g, 40, 70, apdat_.resCom_.img, 0, -1);
-                apdat_.resCom_.seb[17].DrawFrame(g, 175, 72, apdat_.resCom_.img, 1, -1);
+                apdat_.resCom_.seb[AppData.RESCOM_SEB_NEWS].DrawFrame(g, 40, 70, apdat_.resCom_.img, 0, -1);
+                apdat_.resCom_.seb[AppData.RESCOM_SEB_NEWS].DrawFrame(g, 175, 72, apdat_.resCom_.img, 1, -1);
                 textLay_.Draw(g, 47, 85, page_ * 18 * 6);
 
                 GameView.AddTouch(2, TouchOption.Create(2));
@@ -423,9 +423,9 @@ namespace form
                 for (int tab = 0; tab < 3; ++tab) {
                     int scale = 1000 * frame_ / steps;
                     int tabX = left + 66 + tabWidth * tab;
-                    apdat_.DrawSeb(g, tabX, 26, apdat_.resCom_.seb[4], apdat_.resCom_.img, 2, scale, scale);
+                    apdat_.DrawSeb(g, tabX, 26, apdat_.resCom_.seb[AppData.RESCOM_SEB_GRBAR], apdat_.resCom_.img, 2, scale, scale);
                     if (tab == buildCategory_) {
-                        apdat_.DrawSeb(g, tabX + 2, 28, apdat_.resCom_.seb[2], apdat_.resCom_.img, 0, scale, scale, tabWidth - 4, -1);
+                        apdat_.DrawSeb(g, tabX + 2, 28, apdat_.resCom_.seb[AppData.RESCOM_SEB_WNDBAR], apdat_.resCom_.img, 0, scale, scale, tabWidth - 4, -1);
                         g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
                     } else {
                         g.SetColor(Graphics.GetColorOfRGB(102, 102, 102));
@@ -443,7 +443,7 @@ namespace form
                         }
                     }
                     if (hasNew) {
-                        apdat_.resCom_.DrawSeb(g, tabX + 3, 24, 99);
+                        apdat_.resCom_.DrawSeb(g, tabX + 3, 24, AppData.RESCOM_SEB_NEW);
                     }
                 }
 
@@ -462,7 +462,7 @@ namespace form
                     g.SetColor(Graphics.GetColorOfRGB(24, 56, 79));
                     g.FillRect(cellX + 3, 49 + cellHeight * row, (cellWidth - 5) * frame_ / steps, (cellHeight - 4) * frame_ / steps);
                     if (select_ == scrollValue_ * 2 + n) {
-                        apdat_.resCom_.DrawSeb(g, cellX + 3, 49 + cellHeight * row, 92);
+                        apdat_.resCom_.DrawSeb(g, cellX + 3, 49 + cellHeight * row, AppData.RESCOM_SEB_BUILD_SELECT);
                     }
                     GameView.AddTouch(g, 11, cellX, 46 + cellHeight * row, (cellWidth + 1) * frame_ / 3, (cellHeight + 2) * frame_ / steps,
                         131072 | scrollValue_ * 2 + n, TouchOption.Create(16).Margin(col == 0 ? 10 : 0, 0, 0, 0));
@@ -474,7 +474,7 @@ namespace form
                         int chipY = 49 + cellHeight * row + 44 - 2 - 25;
                         int[] entry = buildList_[buildCategory_][listIndex];
                         if (entry[0] == -1) {
-                            apdat_.resGame_.seb[2].Draw(g, chipX, chipY, apdat_.resGame_.img, -1);
+                            apdat_.resGame_.seb[AppData.RESGAME_SEB_DESTRUCT].Draw(g, chipX, chipY, apdat_.resGame_.img, -1);
                         } else {
                             data.ChipModel chipModel = apdat_.chipModels_[entry[1]];
                             ResourceManager res = apdat_.resChip_;
@@ -483,7 +483,7 @@ namespace form
                             }
                             res.seb[chipModel.seb_ % 100].DrawFrame(g, chipX, chipY, res.img, chipModel.frame_, -1);
                             if (apdat_.newChipModels_[chipModel.id_]) {
-                                apdat_.resCom_.DrawSeb(g, cellX + 3 + 2, 49 + cellHeight * row + 3, 99);
+                                apdat_.resCom_.DrawSeb(g, cellX + 3 + 2, 49 + cellHeight * row + 3, AppData.RESCOM_SEB_NEW);
                             }
                             if (chipModel.Check(8)) {
                                 chipX = cellX + 3 + (cellWidth - 5);
@@ -500,13 +500,13 @@ namespace form
                 }
                 GameView.AddTouch(g, 14, left + 64 + winWidth - 6, 47, 3, 163, 262144,
                     TouchOption.Create(new int[] { (buildList_[buildCategory_].Length + 1) / 2, 3, 131072 }));
-                GameView.AddTouch(g, 18, left + 64 + 10 - loopCounter_ % 20 / 5 - 5, 35, apdat_.resCom_.seb[9], 3, 16,
+                GameView.AddTouch(g, 18, left + 64 + 10 - loopCounter_ % 20 / 5 - 5, 35, apdat_.resCom_.seb[AppData.RESCOM_SEB_BARW], 3, 16,
                     TouchOption.Create().Margin(20, 5, 20, 5));
-                GameView.AddTouch(g, 18, left + 64 + winWidth - 10 + loopCounter_ % 20 / 5, 35, apdat_.resCom_.seb[9], 1, 18,
+                GameView.AddTouch(g, 18, left + 64 + winWidth - 10 + loopCounter_ % 20 / 5, 35, apdat_.resCom_.seb[AppData.RESCOM_SEB_BARW], 1, 18,
                     TouchOption.Create().Margin(5, 20, 20, 5));
                 int selCol = (select_ - scrollValue_ * 2) % 2;
                 int selRow = (select_ - scrollValue_ * 2) / 2;
-                apdat_.resCom_.seb[0].Draw(g, left + 135 + cellWidth * selCol, 80 + cellHeight * selRow - 2, apdat_.resCom_.img, -1);
+                apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, left + 135 + cellWidth * selCol, 80 + cellHeight * selRow - 2, apdat_.resCom_.img, -1);
 
                 g.SetOrigin(0, 0);
                 int barX = 0;
@@ -515,7 +515,7 @@ namespace form
                 }
                 int barWidth = AppData.ClampMin(view_.GetGameWidth(), 240 + view_.GetSideSoftWidth() * 2);
                 g = apdat_.BeginTempRender(g);
-                apdat_.DrawSebScale(g, barX, view_.GetGameHeight() - 22 - configData_[type_][2], apdat_.resCom_.seb[84], 0, barWidth - view_.GetSideSoftWidth() * 2, -1);
+                apdat_.DrawSebScale(g, barX, view_.GetGameHeight() - 22 - configData_[type_][2], apdat_.resCom_.seb[AppData.RESCOM_SEB_BTMBAR], 0, barWidth - view_.GetSideSoftWidth() * 2, -1);
                 if (select_ < buildList_[buildCategory_].Length) {
                     int[] selected = buildList_[buildCategory_][select_];
                     string buildName = string.Empty;
@@ -766,17 +766,17 @@ namespace form
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                     g.DrawString(LF("10,-3,+1"), c32.name_, hhh, y2);
                     int ld = MyFormBase.Jp() ? 0 : 20;
-                    apdat_.resCom_.DrawSeb(g, hhh + 34 + ld, y2, 97);
+                    apdat_.resCom_.DrawSeb(g, hhh + 34 + ld, y2, AppData.RESCOM_SEB_LEVEL);
                     apdat_.DrawNumImage(g, 24, java.lang.JString.ValueOf(apdat_.techniqueLevel_[c]), hhh + 50 + ld, y2);
                     for (int j = 0; j < c32.levelup_.Length; ++j) {
                         int e = 0;
                         if (j < apdat_.techniqueLevel_[c]) {
                             e = 1;
                         }
-                        apdat_.resCom_.DrawSeb(g, hhh + 63 + j * 15 + ld, y2 - 1, 98, e);
+                        apdat_.resCom_.DrawSeb(g, hhh + 63 + j * 15 + ld, y2 - 1, AppData.RESCOM_SEB_TEC, e);
                     }
                     if (select_ == i) {
-                        apdat_.resCom_.seb[0].Draw(g, frameDemii[5] - 5, y2 + 8, apdat_.resCom_.img, -1);
+                        apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, frameDemii[5] - 5, y2 + 8, apdat_.resCom_.img, -1);
                     }
                     y2 += 16;
                 }
@@ -788,7 +788,7 @@ namespace form
                 if (apdat_.techniqueLevel_[row] < data42.levelup_.Length) {
                     string ss = java.lang.JString.ValueOf(data42.levelup_[apdat_.techniqueLevel_[row]]);
                     int numRight = hhh + 50;
-                    apdat_.resCom_.DrawSeb(g, numRight - java.lang.StringEx.Length(ss) * 10 - 20, y2 - 3, 15, 6);
+                    apdat_.resCom_.DrawSeb(g, numRight - java.lang.StringEx.Length(ss) * 10 - 20, y2 - 3, AppData.RESCOM_SEB_ICON, 6);
                     apdat_.DrawNumImage(g, 85, ss, numRight, y2, 0, 4);
                     g.DrawString("消費してレベルアップ", hhh + 55, y2);
                 } else {
