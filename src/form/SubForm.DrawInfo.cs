@@ -39,7 +39,7 @@ namespace form{
 						r.DrawSeb( g, dx, dy, mapchip.GetModel().seb_%100, mapchip.GetFrame() );
 
 						if( j == 2 || i == 2 ){
-							apdat_.resGame_.seb[4].DrawFrame( g, dx, dy, apdat_.resGame_.img, 0, -1 );
+							apdat_.resGame_.seb[AppData.RESGAME_SEB_BASE00].DrawFrame( g, dx, dy, apdat_.resGame_.img, 0, -1 );
 						}
 					}
 				}
@@ -96,7 +96,7 @@ namespace form{
 				int sx = win[7]+10, sy = win[4]+7;
 
 				apdat_.resPlanet_.DrawSeb( g, sx, sy, 0, planetData.resource_ );
-				if( apdat_.newPlanets_[planetData.id_] ) apdat_.resCom_.DrawSeb( g, sx+2, sy+2, 99 );
+				if( apdat_.newPlanets_[planetData.id_] ) apdat_.resCom_.DrawSeb( g, sx+2, sy+2, AppData.RESCOM_SEB_NEW );
 				sy += 2;
 
 				list3_[planetData.id_] = 1;
@@ -213,7 +213,7 @@ namespace form{
 				g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
 				g.DrawString( LF("10,+2,+1"), character.name_, pw+10, sy+12, 2 );
 
-				apdat_.resCom_.DrawSeb( g, win[5]-50, sy+12-1, 97 );
+				apdat_.resCom_.DrawSeb( g, win[5]-50, sy+12-1, AppData.RESCOM_SEB_LEVEL );
 				if( character.level_ >= 100 ){
 					apdat_.DrawNumImage( g, 24, ""+character.level_, win[5]-3, sy+12-1, 1, 4 );
 				}
@@ -319,7 +319,7 @@ namespace form{
 					sx = win[7]+90;
 					int warInviteCulturePoint = character.inviteCulturePoint_;
 					string str = ""+warInviteCulturePoint;
-					apdat_.resCom_.DrawSeb( g, sx-5-StringEx.Length(str)*10-20, sy-3, 15, 6 );
+					apdat_.resCom_.DrawSeb( g, sx-5-StringEx.Length(str)*10-20, sy-3, AppData.RESCOM_SEB_ICON, 6 );
 					apdat_.DrawNumImage( g, 85, str, sx-5, sy, 0, 4 );
 					g.DrawString( "消費して勧誘", sx, sy );
 				}
@@ -396,7 +396,7 @@ namespace form{
 					}
 					g.DrawString( LT("<0>個").Replace("<0>",""+num), win[5]-10, sy, 4 );
 					if( select_ == i ){
-						apdat_.resCom_.seb[1].Draw( g, sx-10, sy+6, apdat_.resCom_.img, -1 );
+						apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_R].Draw( g, sx-10, sy+6, apdat_.resCom_.img, -1 );
 					}
 
 					sy += 16;
@@ -584,7 +584,7 @@ namespace form{
 					g.DrawString( LT("<0>個").Replace("<0>",""+apdat_.stock_[itemId]), win[5]-10, sy, 4 );
 
 					if( select_ == i ){
-						apdat_.resCom_.seb[1].Draw( g, sx-10, sy+6, apdat_.resCom_.img, -1 );
+						apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_R].Draw( g, sx-10, sy+6, apdat_.resCom_.img, -1 );
 					}
 
 					sy += 16;
@@ -611,7 +611,7 @@ namespace form{
 				string[] strs = new string[]{ "特殊", "武器", "アーマー" };
 				int[] iconNums = new int[]{10,11,13};
 				g.SetColor( Graphics.GetColorOfRGB(60,100,200) );
-				apdat_.resCom_.DrawSeb( g, win[7]+10, sy-2, 15, iconNums[page_] );
+				apdat_.resCom_.DrawSeb( g, win[7]+10, sy-2, AppData.RESCOM_SEB_ICON, iconNums[page_] );
 				
 				g.DrawString( strs[page_], win[7]+30, sy );
 				g.DrawString( "費用", win[5]-10, sy, 4 );
@@ -635,7 +635,7 @@ namespace form{
 						|i, TouchOption.Create(16) );
 
 					if( apdat_.newDevelops_[itemData.id_] ){
-						apdat_.resCom_.DrawSeb( g, sx-14+(Jp()?0:-3), sy+2, 99 );
+						apdat_.resCom_.DrawSeb( g, sx-14+(Jp()?0:-3), sy+2, AppData.RESCOM_SEB_NEW );
 					}
 					list3_[itemData.id_] = 1;
 
@@ -656,7 +656,7 @@ namespace form{
 						g.DrawString( LF("10,-1,+1,"), ""+itemData.data_[1], win[5]-64, sy, 4 );
 
 					if( select_ == i ){
-						apdat_.resCom_.seb[1].Draw( g, sx-10, sy+6, apdat_.resCom_.img, -1 );
+						apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_R].Draw( g, sx-10, sy+6, apdat_.resCom_.img, -1 );
 					}
 
 					sy += 16;
