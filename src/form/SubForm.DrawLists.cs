@@ -195,7 +195,7 @@ public partial class SubForm : MyFormBase
 				// the row from the low bits.
 				GameView.AddTouch(g, 3, 0, eS-5, eQ[5] - 15, 20, 0x00020000|eT, TouchOption.Create(16));
 				if (this.select_ == eT) {
-					this.apdat_.resCom_.seb[0].Draw(g, eQ[5] - 5, eS + 8, this.apdat_.resCom_.img, -1);
+					this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, eQ[5] - 5, eS + 8, this.apdat_.resCom_.img, -1);
 				}
 				eS += 16;
 			}
@@ -286,7 +286,7 @@ public partial class SubForm : MyFormBase
 						// The frame overlay is drawn only on the last row and last column, which
 						// form the front edges of the block.
 						if (pu == 2 || pv == 2) {
-							this.apdat_.resGame_.seb[4].DrawFrame(g, px, py, this.apdat_.resGame_.img, 0, -1);
+							this.apdat_.resGame_.seb[AppData.RESGAME_SEB_BASE00].DrawFrame(g, px, py, this.apdat_.resGame_.img, 0, -1);
 						}
 					}
 				}
@@ -475,7 +475,7 @@ public partial class SubForm : MyFormBase
 				// qx[5]-5 is also touchable.
 				GameView.AddTouch(g, 11, qy, qz, (qx[5]-5-qy)+1, 14, 0x00020000|ra, TouchOption.Create(16));
 				if (this.select_ == ra) {
-					this.apdat_.resCom_.seb[0].Draw(g, qx[5]-5, qz+6, this.apdat_.resCom_.img, -1);
+					this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, qx[5]-5, qz+6, this.apdat_.resCom_.img, -1);
 				}
 				qz += 16;
 			}
@@ -687,7 +687,7 @@ public partial class SubForm : MyFormBase
 			// The continue marker appears only after 17 frames, once the reveal has had time to
 			// run.
 			if(this.frame_>=17){
-				this.apdat_.resCom_.seb[8].Draw(g, 203, rt+145, this.apdat_.resCom_.img, -1);
+				this.apdat_.resCom_.seb[AppData.RESCOM_SEB_PUSH].Draw(g, 203, rt+145, this.apdat_.resCom_.img, -1);
 			}
 			GameView.AddTouch(2);
 		}
@@ -712,7 +712,7 @@ public partial class SubForm : MyFormBase
 			}
 			// The item reward takes precedence when both item_ and chipModel_ are set.
 			if(this.item_!=null){
-				this.apdat_.resCom_.DrawSeb(g, 112, sb+52, 15, this.item_.icon_);
+				this.apdat_.resCom_.DrawSeb(g, 112, sb+52, AppData.RESCOM_SEB_ICON, this.item_.icon_);
 			}else if(this.chipModel_!=null){
 				this.apdat_.resChip_.DrawSeb(g, 100, sb+95-20-19, this.chipModel_.seb_, AppData.ClampMin(this.chipModel_.frame_, 0));
 			}
@@ -726,7 +726,7 @@ public partial class SubForm : MyFormBase
 			TextLayout.Draw(g, sd, 28, sb+94, 182, 49, Graphics.GetColorOfRGB(37, 35, 54), 4, 2);
 			g.ClearClip();
 			if(this.frame_>=17){
-				this.apdat_.resCom_.seb[8].Draw(g, 203, sb+145, this.apdat_.resCom_.img, -1);
+				this.apdat_.resCom_.seb[AppData.RESCOM_SEB_PUSH].Draw(g, 203, sb+145, this.apdat_.resCom_.img, -1);
 			}
 			GameView.AddTouch(2);
 		}
@@ -855,7 +855,7 @@ public partial class SubForm : MyFormBase
 			g.FillRect(90, su-1, 120+2, 14);
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 			g.DrawString(LF("10,,+1"), StringUtil.Replace(MyFormBase.LT("<0>/月"), "<0>", MyFormBase.YEN("万円", (long)this.apdat_.GetTotalUpkeep())), 150, su, 2);
-			this.apdat_.resCom_.seb[0].Draw(g, 220, su+6, this.apdat_.resCom_.img, -1);
+			this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, 220, su+6, this.apdat_.resCom_.img, -1);
 			su+=16;
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			g.DrawString(LF("10,,+1"), "住民", st, su);
