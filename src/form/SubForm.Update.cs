@@ -528,11 +528,11 @@ namespace form
 			
 				textLay_.Frame();
 			
-				apdat_.resCom_.seb[8].Frame();
+				apdat_.resCom_.seb[main.AppData.RESCOM_SEB_PUSH].Frame();
 				if (chara.resourceId_ == -1)
 				{
 					//スプライトのサイズだけ確保するため
-					apdat_.resCom_.seb[6].Frame();
+					apdat_.resCom_.seb[main.AppData.RESCOM_SEB_TALK_ASSIST].Frame();
 				}
 				
 				if (canvas_.CheckKeyPulse(1048576) ||
@@ -604,7 +604,7 @@ namespace form
 				// point.
 				if (frame_ >= 16 + 1)
 				{
-					apdat_.resCom_.seb[8].Frame();
+					apdat_.resCom_.seb[main.AppData.RESCOM_SEB_PUSH].Frame();
 					if (canvas_.CheckKeyPulse(1048576) ||
 						(Config.DEBUG_CMD && canvas_.CheckKeyState(64)))
 					{
@@ -644,7 +644,7 @@ namespace form
 			
 				if (frame_ >= 16 + 1)
 				{
-					apdat_.resCom_.seb[8].Frame();
+					apdat_.resCom_.seb[main.AppData.RESCOM_SEB_PUSH].Frame();
 					if (canvas_.CheckKeyPulse(1048576) ||
 						(Config.DEBUG_CMD && canvas_.CheckKeyState(64)))
 					{
@@ -661,7 +661,7 @@ namespace form
 			
 				if (frame_ >= 16 + 1)
 				{
-					apdat_.resCom_.seb[8].Frame();
+					apdat_.resCom_.seb[main.AppData.RESCOM_SEB_PUSH].Frame();
 					if (canvas_.CheckKeyPulse(1048576) ||
 						(Config.DEBUG_CMD && canvas_.CheckKeyState(64)))
 					{
@@ -1197,7 +1197,7 @@ namespace form
 				}
 				
 				frame_ = (frame_ + 1) % 20;
-				apdat_.resCom_.seb[1].Frame();
+				apdat_.resCom_.seb[main.AppData.RESCOM_SEB_FINGER_R].Frame();
 				ScrollControl(list1_.Length, 5);
 				
 				if (canvas_.CheckKeyPulse(1048576))
@@ -1228,7 +1228,7 @@ namespace form
 			else if (type_ == TYPE_BATTLE_COMMAND)//スキル一覧
 			{
 				frame_ = (frame_ + 1) % 20;
-				apdat_.resCom_.seb[1].Frame();
+				apdat_.resCom_.seb[main.AppData.RESCOM_SEB_FINGER_R].Frame();
 				
 				if (canvas_.CheckKeyRepeat(65536))
 				{
@@ -1402,7 +1402,7 @@ namespace form
 				}
 				
 				frame_ = (frame_ + 1) % 20;
-				apdat_.resCom_.seb[1].Frame();
+				apdat_.resCom_.seb[main.AppData.RESCOM_SEB_FINGER_R].Frame();
 
 				// list1_ can be empty here, and the modulo needs a non-zero length.
 				if (list1_.Length > 0)
@@ -1489,7 +1489,7 @@ namespace form
 				}
 				
 				frame_ = (frame_ + 1) % 20;
-				apdat_.resCom_.seb[1].Frame();
+				apdat_.resCom_.seb[main.AppData.RESCOM_SEB_FINGER_R].Frame();
 			
 				if (canvas_.CheckKeyRepeat(65536))
 				{
