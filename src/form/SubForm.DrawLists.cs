@@ -327,7 +327,7 @@ public partial class SubForm : MyFormBase
 			if (hasStart) {
 				// list1_[value1_] is -1 for "from the start", -2 for "continue", and otherwise an
 				// index into exploreData_ whose research_ value sets the starting progress.
-				int entry = (int)this.list1_[this.value1_];
+				int entry = this.list1_[this.value1_];
 				if (entry == -1) {
 					progress = 0;
 				} else if (entry == -2) {
@@ -377,7 +377,7 @@ public partial class SubForm : MyFormBase
 			this.apdat_.DrawBox(g, left, top, right, bottom);
 			tx=left+10;ty=top+8;
 			if (hasStart) {
-				int entry = (int)this.list1_[this.value1_];
+				int entry = this.list1_[this.value1_];
 				int ratio;
 				String label = String.Empty;
 				if (entry == -1) {
@@ -651,7 +651,7 @@ public partial class SubForm : MyFormBase
 				this.apdat_.DrawHuman(g, 120, yy+67, seb, this.frame_ % this.apdat_.resBBody_.seb[seb].GetMaxFrame(), 3, this.chara_);
 				// The greeting bubble is picked from id_ modulo 3, so a given resident always gets
 				// the same greeting.
-				int greeting=(int)this.chara_.id_%3;
+				int greeting=this.chara_.id_%3;
 				AppData.FUKIDASHI fukidashi=AppData.FUKIDASHI.YOROSIKU;
 				if(greeting==1){
 					fukidashi=AppData.FUKIDASHI.HAZIMEMASITE;
@@ -854,7 +854,7 @@ public partial class SubForm : MyFormBase
 			g.SetColor(Graphics.GetColorOfRGB(175, 175, 255));
 			g.FillRect(90, sy-1, 120+2, 14);
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-			g.DrawString(LF("10,,+1"), StringUtil.Replace(MyFormBase.LT("<0>/月"), "<0>", MyFormBase.YEN("万円", (long)this.apdat_.GetTotalUpkeep())), 150, sy, 2);
+			g.DrawString(LF("10,,+1"), StringUtil.Replace(MyFormBase.LT("<0>/月"), "<0>", MyFormBase.YEN("万円", this.apdat_.GetTotalUpkeep())), 150, sy, 2);
 			this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, 220, sy+6, this.apdat_.resCom_.img, -1);
 			sy+=16;
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
