@@ -534,14 +534,14 @@ namespace form
                         int costY = view_.GetGameHeight() - 17 + 1;
                         if (MyFormBase.Jp()) {
                             g.DrawString("維持", barX + 88 + 6 - 12, costY);
-                            g.DrawString(YEN("万", (long)buildUpkeep), 148, costY, 4);
+                            g.DrawString(YEN("万", buildUpkeep), 148, costY, 4);
                             g.DrawString("建設", barX + 160, costY);
                             if (price > apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
                                 g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
                             } else {
                                 g.SetColor(Graphics.GetColorOfRGB(0, 0, 200));
                             }
-                            g.DrawString(YEN("万", (long)price), barX + 232, costY, 4);
+                            g.DrawString(YEN("万", price), barX + 232, costY, 4);
                         } else {
                             string colorTag;
                             if (price > apdat_.save_.lngs[AppData.SAVEL_MONEY]) {
@@ -549,7 +549,7 @@ namespace form
                             } else {
                                 colorTag = "<co=0000C8>";
                             }
-                            string costText = LT("維持") + "  " + YEN("万", (long)buildUpkeep) + "   " + LT("建設") + "  " + colorTag + YEN("万", (long)price) + "</co>";
+                            string costText = LT("維持") + "  " + YEN("万", buildUpkeep) + "   " + LT("建設") + "  " + colorTag + YEN("万", price) + "</co>";
                             TextLayout.Draw(LF("10,,+1"), g, costText, barX + 232, costY, -1, -1, Graphics.GetColorOfRGB(30, 30, 30), 2, 4);
                         }
                     }
@@ -585,7 +585,7 @@ namespace form
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                     g.DrawString(LF("10,-16,+1"), "維持費", y2, hhh);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    string uuuStr = StringUtil.Replace(LT("<0>/月"), "<0>", YEN("万", (long)upkeep));
+                    string uuuStr = StringUtil.Replace(LT("<0>/月"), "<0>", YEN("万", upkeep));
                     g.DrawString(LF("10,+5,+1"), uuuStr, frameDemii[5] - 10, hhh, 4);
                     hhh += 16;
                 }
@@ -619,11 +619,11 @@ namespace form
                     if (itemId != -1) {
                         if (MyFormBase.Jp()) {
                             g.DrawString(LF("10,,+1"), apdat_.itemData_[itemId].name_, y2 + 12, hhh);
-                            g.DrawString(LF("10,,+1"), YEN("万", (long)apdat_.itemData_[itemId].price_),
+                            g.DrawString(LF("10,,+1"), YEN("万", apdat_.itemData_[itemId].price_),
                                 frameDemii[5] - 10, hhh, 4);
                         } else {
                             TextLayout.Draw(LF("10,+5,+1"), g, apdat_.itemData_[itemId].name_
-                                + "  " + YEN("万", (long)apdat_.itemData_[itemId].price_), frameDemii[5] - 10, hhh,
+                                + "  " + YEN("万", apdat_.itemData_[itemId].price_), frameDemii[5] - 10, hhh,
                                 -1, -1, Graphics.GetColorOfRGB(30, 30, 30), 2, 4);
                         }
                     } else {
@@ -692,7 +692,7 @@ namespace form
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                     g.DrawString(LF("10,,+1"), "利用料", y2, hhh);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LF("10,+5,+1"), YEN("万", (long)model.data_[1]), frameDemii[5] - 10, hhh, 4);
+                    g.DrawString(LF("10,+5,+1"), YEN("万", model.data_[1]), frameDemii[5] - 10, hhh, 4);
                     hhh += 16;
                 }
 
