@@ -48,9 +48,9 @@ namespace form
                         }
                     }
                     width += 2;
-                    int bDiv = 65;
+                    int buttonStep = 65;
                     for (int ii = 0; ii < selectButtons_.Length; ++ii) {
-                        int bCenter = 120 - (selectButtons_.Length - 1) * bDiv / 2 + ii * bDiv;
+                        int bCenter = 120 - (selectButtons_.Length - 1) * buttonStep / 2 + ii * buttonStep;
                         if (ii == select_) {
                             g.SetColor(Graphics.GetColorOfRGB(175, 175, 255));
                             g.FillRect(bCenter - width / 2 - 5 - 4, 153, width + 10 + 8, 16);
@@ -84,15 +84,15 @@ namespace form
 
                 GameView.AddTouch(4, 22, TouchOption.Create(2));
                 Image img = apdat_.resCom_.img[99];
-                int s = view_.GetGameWidth() - 50;
+                int sideX = view_.GetGameWidth() - 50;
                 Image img2 = apdat_.resCom_.img[100];
                 if (GameDefines.isshowbutton) {
-                    g.DrawImage(img, s, 50);
-                    GameView.AddTouch(g, 4, s, 50, 43, 43, 851968);
+                    g.DrawImage(img, sideX, 50);
+                    GameView.AddTouch(g, 4, sideX, 50, 43, 43, 851968);
                 }
                 if (GameDefines.siteArr[1] == "1") {
-                    g.DrawImage(img2, s, 100);
-                    GameView.AddTouch(g, 4, s, 100, 43, 43, 917504);
+                    g.DrawImage(img2, sideX, 100);
+                    GameView.AddTouch(g, 4, sideX, 100, 43, 43, 917504);
                 }
             } else if (type_ == TYPE_RESIDENT_MENU || type_ == TYPE_DEVELOP_MENU || type_ == TYPE_INFO_MENU || type_ == TYPE_SYSTEM_MENU || type_ == TYPE_SORT_MENU || type_ == TYPE_SAVE_MENU) {
                 DrawMenu(g, 1);
@@ -114,11 +114,11 @@ namespace form
                 g.SetColor(Graphics.GetColorOfRGB(28, 61, 25));
                 g.DrawString(character.name_, 104, 166, 2);
 
-                int mmm = character.GetDefaultMotionSeb(2);
+                int motion = character.GetDefaultMotionSeb(2);
                 if (character.resourceId_ == -1) {
                     apdat_.resCom_.seb[AppData.RESCOM_SEB_TALK_ASSIST].Draw(g, 186, 171, apdat_.resCom_.img, -1);
                 } else {
-                    apdat_.DrawHuman(g, 186, 179, mmm, 0, 3, character);
+                    apdat_.DrawHuman(g, 186, 179, motion, 0, 3, character);
                 }
 
                 GameView.AddTouch(2);
@@ -144,29 +144,29 @@ namespace form
                 TextLayout.Draw(g, eventTexts_[page_], 28, yy + 94, 182, 49, Graphics.GetColorOfRGB(37, 35, 54), 4, 2);
                 g.SetClip(30, yy + 2 + 1, 178, 79);
 
-                int ll = 46;
+                int charStep = 46;
                 if (eventId == 0 || eventId == 1) {
-                    int[] lyL;
+                    int[] lyTable;
                     if (eventId == 0) {
-                        lyL = new int[] {
+                        lyTable = new int[] {
                             10,9,8,7,6,5,4,3,2,1,0,0,0,0,0,0,1,2,3,4,4,3,2,1,0
                         };
                     } else {
-                        lyL = new int[] {
+                        lyTable = new int[] {
                             0,0,1,1,2,2,3,4,4,5,5,6,6,7,7,6,5,4,3,2,1,1,1,2,3
                         };
                     }
                     h = 0;
                     for (; h < eventAnim_.Length; ++h) {
-                        int ly = lyL[0];
+                        int ly = lyTable[0];
                         if (eventAnim_[h] >= 0) {
-                            if (lyL.Length > eventAnim_[h] / 2) {
-                                ly = lyL[eventAnim_[h] / 2];
+                            if (lyTable.Length > eventAnim_[h] / 2) {
+                                ly = lyTable[eventAnim_[h] / 2];
                             } else {
-                                ly = lyL[lyL.Length - 1];
+                                ly = lyTable[lyTable.Length - 1];
                             }
                         }
-                        resEvents_[eventId].seb[1].DrawFrame(g, 120 - ll + h * ll, yy + 82 + ly, resEvents_[eventId].img, h, -1);
+                        resEvents_[eventId].seb[1].DrawFrame(g, 120 - charStep + h * charStep, yy + 82 + ly, resEvents_[eventId].img, h, -1);
                         ++eventAnim_[h];
                     }
                 }
@@ -227,20 +227,20 @@ namespace form
                         for (int j = 0; j < CONFIG_VALUE_NAMES[i].Length; ++j) {
                             int[] evenlyDivArea = apdat_.GetEvenlyDivisionArea(valueX, valueEnd, 2, j, 2);
 
-                            bool cond = false;
+                            bool isCurrent = false;
                             if (i == CONFIG_ORIENTATION) {
                                 if (j == 0 && value == -1) {
-                                    cond = true;
+                                    isCurrent = true;
                                 }
                                 if (j == 1 && value != -1) {
-                                    cond = true;
+                                    isCurrent = true;
                                 }
                             } else {
                                 if (value == j) {
-                                    cond = true;
+                                    isCurrent = true;
                                 }
                             }
-                            if (cond) {
+                            if (isCurrent) {
                                 g.SetColor(159, 189, 255);
                                 g.FillRect(evenlyDivArea[0] + (evenlyDivArea[1] - evenlyDivArea[0]) / 2 - 26 - 1,
                                     ty - 1, 54, 14);
@@ -324,14 +324,14 @@ namespace form
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     g.DrawString("このゲームについて", 120, 70, 2);
 
-                    int m = apdat_.characters_[1].GetDefaultMotionSeb(11);
-                    int rr = frame2_ % apdat_.resBBody_.seb[m].GetMaxFrame();
+                    int motion = apdat_.characters_[1].GetDefaultMotionSeb(11);
+                    int motionFrame = frame2_ % apdat_.resBBody_.seb[motion].GetMaxFrame();
                     int last = apdat_.characters_.Length;
 
                     apdat_.DrawHuman(g, 113, 127, apdat_.characters_[last - 3].GetDefaultMotionSeb(2), 0, 3, apdat_.characters_[last - 3]);
 
                     apdat_.resChip_.DrawSeb(g, 100, 130, apdat_.chipModels_[12].seb_, 0);
-                    apdat_.DrawHuman(g, 140, 152, apdat_.characters_[1].GetDefaultMotionSeb(11), rr, 0, apdat_.characters_[1]);
+                    apdat_.DrawHuman(g, 140, 152, apdat_.characters_[1].GetDefaultMotionSeb(11), motionFrame, 0, apdat_.characters_[1]);
 
                     apdat_.DrawHuman(g, 92, 135, apdat_.characters_[last - 2].GetDefaultMotionSeb(8),
                         frame2_ % apdat_.resNBody_.seb[apdat_.characters_[last - 2].GetDefaultMotionSeb(8)].GetMaxFrame(), 3, apdat_.characters_[last - 2]);
@@ -369,12 +369,12 @@ namespace form
             } else if (type_ == TYPE_WAIT || type_ == TYPE_ENDING || type_ == TYPE_LAB) {
             } else if (type_ == TYPE_CLEARPOINT) {
                 apdat_.DrawWindow(g, 228, 166, 11, "クリアポイント");
-                int bbx = 12;
-                apdat_.DrawBox(g, 13, bbx + 73, 223, bbx + 183);
+                int oy = 12;
+                apdat_.DrawBox(g, 13, oy + 73, 223, oy + 183);
 
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)('A' + page_), 120, bbx + 58, 2);
-                int c = 0;
+                g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算") + " " + (char)('A' + page_), 120, oy + 58, 2);
+                int line = 0;
                 int index = 0;
                 if (page_ > 0) {
                     index = POINT_PAGE[page_ - 1];
@@ -382,21 +382,21 @@ namespace form
                 for (; index <= select_ && index < POINT_PAGE[page_]; ++index) {
                     if (index == POINT_PAGE[page_] - 1) {
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(edItems_[index], 120, bbx + 183 + 3, 2);
+                        g.DrawString(edItems_[index], 120, oy + 183 + 3, 2);
                         break;
                     }
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF(",-10"), edItems_[index], 26, bbx + 76 + 6 + 16 * c);
+                    g.DrawString(LF(",-10"), edItems_[index], 26, oy + 76 + 6 + 16 * line);
                     if (POINT_LINES[index] == 2) {
-                        ++c;
+                        ++line;
                     }
                     g.SetColor(Graphics.GetColorOfRGB(0, 0, 60));
-                    g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[index])), 214, bbx + 76 + 6 + 16 * c, 4);
-                    ++c;
+                    g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[index])), 214, oy + 76 + 6 + 16 * line, 4);
+                    ++line;
                 }
 
                 if (select_ == POINT_PAGE[page_]) {
-                    DrawCommand(g, "次へ", 223, 186 + bbx, 4, true, 1, false);
+                    DrawCommand(g, "次へ", 223, 186 + oy, 4, true, 1, false);
                     GameView.AddTouch(2);
                 }
             } else if (type_ == TYPE_BUILD) {
@@ -559,14 +559,14 @@ namespace form
                 data.ChipModel model = mapchip_.GetModel();
                 int upkeep = mapchip_.GetUpkeep();
 
-                int[] frameDemii = DrawWindow(g, 218, 174, "建物情報", 8, 24, 21, 0, 4);
+                int[] win = DrawWindow(g, 218, 174, "建物情報", 8, 24, 21, 0, 4);
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                g.DrawString(mapchip_.GetModel().name_, 120, frameDemii[4] - 14, 2);
-                int x = frameDemii[7] + 10;
-                int hhh = frameDemii[4] + 7;
-                int y2 = x + 70;
-                hhh += 5;
-                int oldY = hhh;
+                g.DrawString(mapchip_.GetModel().name_, 120, win[4] - 14, 2);
+                int x = win[7] + 10;
+                int y = win[4] + 7;
+                int labelX = x + 70;
+                y += 5;
+                int oldY = y;
 
                 if (model.sightseeing_ > 0 || model.Check(4194304)) {
                     int sightseeing = model.sightseeing_;
@@ -575,143 +575,143 @@ namespace form
                         sightseeing = mapchip_.GetSightseeing();
                     }
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,-16,+1"), name, y2, hhh);
+                    g.DrawString(LF("10,-16,+1"), name, labelX, y);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LF("10,+5,+1"), StringUtil.Replace(LT(" "), "<0>", java.lang.JString.ValueOf(sightseeing)), frameDemii[5] - 10, hhh, 4);
-                    hhh += 16;
+                    g.DrawString(LF("10,+5,+1"), StringUtil.Replace(LT(" "), "<0>", java.lang.JString.ValueOf(sightseeing)), win[5] - 10, y, 4);
+                    y += 16;
                 }
 
                 if (upkeep > 0) {
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,-16,+1"), "維持費", y2, hhh);
+                    g.DrawString(LF("10,-16,+1"), "維持費", labelX, y);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    string uuuStr = StringUtil.Replace(LT("<0>/月"), "<0>", YEN("万", upkeep));
-                    g.DrawString(LF("10,+5,+1"), uuuStr, frameDemii[5] - 10, hhh, 4);
-                    hhh += 16;
+                    string upkeepStr = StringUtil.Replace(LT("<0>/月"), "<0>", YEN("万", upkeep));
+                    g.DrawString(LF("10,+5,+1"), upkeepStr, win[5] - 10, y, 4);
+                    y += 16;
                 }
 
                 if (mapchip_.Check(32768)) {
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,-16,+1"), "住民", y2, hhh);
-                    string namae = "--------";
+                    g.DrawString(LF("10,-16,+1"), "住民", labelX, y);
+                    string residentName = "--------";
                     if (mapchip_.humans_.Size() > 0) {
-                        namae = ((Human) mapchip_.humans_.FirstElement()).GetCharacter().name_;
+                        residentName = ((Human) mapchip_.humans_.FirstElement()).GetCharacter().name_;
                     }
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LF("10,+5,+1"), namae, frameDemii[5] - 10, hhh, 4);
-                    hhh += 16;
+                    g.DrawString(LF("10,+5,+1"), residentName, win[5] - 10, y, 4);
+                    y += 16;
                 }
 
                 if (mapchip_.Check(50593920)) {
-                    string szz = "生産品";
+                    string label = "生産品";
                     int itemId = mapchip_.GetPlantItem();
                     if (mapchip_.Check(33554432)) {
-                        szz = "加工品";
+                        label = "加工品";
                     } else if (mapchip_.Check(262144)) {
-                        szz = "製品";
+                        label = "製品";
                     }
 
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,-16,+1"), szz, y2, hhh);
-                    hhh += 16;
+                    g.DrawString(LF("10,-16,+1"), label, labelX, y);
+                    y += 16;
 
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     if (itemId != -1) {
                         if (MyFormBase.Jp()) {
-                            g.DrawString(LF("10,,+1"), apdat_.itemData_[itemId].name_, y2 + 12, hhh);
+                            g.DrawString(LF("10,,+1"), apdat_.itemData_[itemId].name_, labelX + 12, y);
                             g.DrawString(LF("10,,+1"), YEN("万", apdat_.itemData_[itemId].price_),
-                                frameDemii[5] - 10, hhh, 4);
+                                win[5] - 10, y, 4);
                         } else {
                             TextLayout.Draw(LF("10,+5,+1"), g, apdat_.itemData_[itemId].name_
-                                + "  " + YEN("万", apdat_.itemData_[itemId].price_), frameDemii[5] - 10, hhh,
+                                + "  " + YEN("万", apdat_.itemData_[itemId].price_), win[5] - 10, y,
                                 -1, -1, Graphics.GetColorOfRGB(30, 30, 30), 2, 4);
                         }
                     } else {
-                        g.DrawString(LF("10,,+1"), "----------", y2 + 12, hhh);
+                        g.DrawString(LF("10,,+1"), "----------", labelX + 12, y);
                     }
-                    hhh += 16;
+                    y += 16;
 
-                    string ssss = "--";
+                    string stockStr = "--";
                     if (itemId != -1) {
-                        ssss = java.lang.JString.ValueOf(mapchip_.GetStock(itemId));
+                        stockStr = java.lang.JString.ValueOf(mapchip_.GetStock(itemId));
                     }
-                    string na3 = "<0>/<1>" + (MyFormBase.Jp() ? "個" : string.Empty);
-                    na3 = StringUtil.Replace(na3, "<0>", ssss);
-                    na3 = StringUtil.Replace(na3, "<1>", string.Empty + model.capacity_);
-                    g.DrawString(LF("10,+5,+1"), na3, frameDemii[5] - 10, hhh, 4);
-                    hhh += 16;
+                    string stockText = "<0>/<1>" + (MyFormBase.Jp() ? "個" : string.Empty);
+                    stockText = StringUtil.Replace(stockText, "<0>", stockStr);
+                    stockText = StringUtil.Replace(stockText, "<1>", string.Empty + model.capacity_);
+                    g.DrawString(LF("10,+5,+1"), stockText, win[5] - 10, y, 4);
+                    y += 16;
                 }
 
                 if (mapchip_.Check(1048576)) {
                     data.ExploreData exploreData = apdat_.SearchExploreData(2, model.id_);
 
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,,+1"), "探索率", y2, hhh);
+                    g.DrawString(LF("10,,+1"), "探索率", labelX, y);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LF("10,+5,+1"), exploreData.GetExploreRatio(exploreData.exploreProgress_) + "% ", frameDemii[5] - 10, hhh, 4);
-                    hhh += 16;
+                    g.DrawString(LF("10,+5,+1"), exploreData.GetExploreRatio(exploreData.exploreProgress_) + "% ", win[5] - 10, y, 4);
+                    y += 16;
 
                     data.BattleFieldData bfd = exploreData.GetLastBattleField();
 
                     if (bfd != null && bfd.breed_ != 0) {
                         g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                        g.DrawString(LF("10,,+1"), "危険度", y2, hhh);
-                        int nnnn = bfd.breedCount_ / 2;
+                        g.DrawString(LF("10,,+1"), "危険度", labelX, y);
+                        int halfCount = bfd.breedCount_ / 2;
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(LF("10,+5,+1"), java.lang.JString.ValueOf(10 + nnnn * 90 / bfd.breed_) + "% ", frameDemii[5] - 10, hhh, 4);
-                        hhh += 16;
+                        g.DrawString(LF("10,+5,+1"), java.lang.JString.ValueOf(10 + halfCount * 90 / bfd.breed_) + "% ", win[5] - 10, y, 4);
+                        y += 16;
                     }
 
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,,+1"), "探索難度", y2, hhh);
-                    for (int kkk = 0; kkk < 5; ++kkk) {
+                    g.DrawString(LF("10,,+1"), "探索難度", labelX, y);
+                    for (int star = 0; star < 5; ++star) {
                         int starFrame = 0;
-                        if (kkk <= exploreData.difficulty_) {
+                        if (star <= exploreData.difficulty_) {
                             starFrame = 1;
                         } else {
                             break;
                         }
-                        apdat_.resCom_.DrawSeb(g, frameDemii[5] - 10 - 12 - kkk * 14, hhh - 1, AppData.RESCOM_SEB_STAR, starFrame);
+                        apdat_.resCom_.DrawSeb(g, win[5] - 10 - 12 - star * 14, y - 1, AppData.RESCOM_SEB_STAR, starFrame);
                     }
-                    hhh += 16;
+                    y += 16;
                 }
 
                 if (mapchip_.Check(2048)) {
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,,+1"), "手に入る研究ﾎﾟｲﾝﾄ", y2, hhh);
-                    hhh += 16;
+                    g.DrawString(LF("10,,+1"), "手に入る研究ﾎﾟｲﾝﾄ", labelX, y);
+                    y += 16;
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    string dddd = string.Empty;
+                    string pointStr = string.Empty;
                     if (model.data_[0] % 100 == 0) {
-                        dddd = string.Empty + model.data_[0] / 100;
+                        pointStr = string.Empty + model.data_[0] / 100;
                     } else {
-                        dddd = (model.data_[0] / 100) + "－" + (model.data_[0] / 100 + 1);
+                        pointStr = (model.data_[0] / 100) + "－" + (model.data_[0] / 100 + 1);
                     }
-                    g.DrawString(LF("10,+5,+1"), StringUtil.Replace("<0>pt", "<0>", dddd), frameDemii[5] - 10, hhh, 4);
-                    hhh += 16;
+                    g.DrawString(LF("10,+5,+1"), StringUtil.Replace("<0>pt", "<0>", pointStr), win[5] - 10, y, 4);
+                    y += 16;
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,,+1"), "利用料", y2, hhh);
+                    g.DrawString(LF("10,,+1"), "利用料", labelX, y);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LF("10,+5,+1"), YEN("万", model.data_[1]), frameDemii[5] - 10, hhh, 4);
-                    hhh += 16;
+                    g.DrawString(LF("10,+5,+1"), YEN("万", model.data_[1]), win[5] - 10, y, 4);
+                    y += 16;
                 }
 
-                int yda = x + 10;
-                if (oldY == hhh) {
-                    yda = frameDemii[7] + (frameDemii[5] - frameDemii[7]) / 2 - 20;
+                int chipX = x + 10;
+                if (oldY == y) {
+                    chipX = win[7] + (win[5] - win[7]) / 2 - 20;
                 }
-                hhh = oldY - 5;
+                y = oldY - 5;
                 int frame = mapchip_.GetFrame();
                 if (mapchip_.Check(262272)) {
                     frame = buildFrame_ / 100;
                 }
-                mapchip_.GetResource().seb[model.seb_ % 100].DrawFrame(g, yda, hhh + 35, mapchip_.GetResource().img, frame, -1);
-                TextLayout.Draw(g, mapchip_.GetModel().explain_, frameDemii[7] + 8, frameDemii[6] - 5 - 28, frameDemii[5] - frameDemii[7] - 16, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
+                mapchip_.GetResource().seb[model.seb_ % 100].DrawFrame(g, chipX, y + 35, mapchip_.GetResource().img, frame, -1);
+                TextLayout.Draw(g, mapchip_.GetModel().explain_, win[7] + 8, win[6] - 5 - 28, win[5] - win[7] - 16, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
 
-                hhh = frameDemii[6] + 4;
+                y = win[6] + 4;
                 if (apdat_.map_.findMapChips_[mapchip_.yi_][mapchip_.xi_] == false) {
                     g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-                    g.DrawString("陸地がつながっていません", 120, hhh, 2);
+                    g.DrawString("陸地がつながっていません", 120, y, 2);
                 } else {
                     g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
                     if (mapchip_.Check(32768)) {
@@ -719,109 +719,109 @@ namespace form
                             g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
                         }
 
-                        int[] dm = DrawCommand(g, "住民の情報", 120, hhh, 2, true, 10, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
+                        int[] rect = DrawCommand(g, "住民の情報", 120, y, 2, true, 10, true);
+                        GameView.AddTouch(g, 2, rect[0] - 20, rect[1] - 10, rect[2] + 40, rect[3] + 20);
                     } else if (mapchip_.Check(1048576)) {
                         g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
                         if (apdat_.dispatchTeam_.Size() > 0 || !BitUtil.Check(apdat_.save_.ints[AppData.SAVEI_FLAG], AppData.FLAG_EXPLORE)) {
                             g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
                         }
 
-                        int[] dm = DrawCommand(g, "探索隊を向かわせる", 120, hhh, 2, true, 5, true);
-                        GameView.AddTouch(g, 2, dm[0], dm[1] - 10, dm[2], dm[3] + 20);
+                        int[] rect = DrawCommand(g, "探索隊を向かわせる", 120, y, 2, true, 5, true);
+                        GameView.AddTouch(g, 2, rect[0], rect[1] - 10, rect[2], rect[3] + 20);
                     } else if (mapchip_.Check(128)) {
-                        int[] dm = DrawCommand(g, "生産品の詳細", 120, hhh, 2, true, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
+                        int[] rect = DrawCommand(g, "生産品の詳細", 120, y, 2, true, true);
+                        GameView.AddTouch(g, 2, rect[0] - 20, rect[1] - 10, rect[2] + 40, rect[3] + 20);
                     } else if (mapchip_.Check(262144)) {
-                        int[] dm = DrawCommand(g, "製品の変更", 120, hhh, 2, true, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
+                        int[] rect = DrawCommand(g, "製品の変更", 120, y, 2, true, true);
+                        GameView.AddTouch(g, 2, rect[0] - 20, rect[1] - 10, rect[2] + 40, rect[3] + 20);
                     } else if (mapchip_.Check(16777216)) {
-                        int[] dm = DrawCommand(g, "生産品の変更", 120, hhh, 2, true, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
+                        int[] rect = DrawCommand(g, "生産品の変更", 120, y, 2, true, true);
+                        GameView.AddTouch(g, 2, rect[0] - 20, rect[1] - 10, rect[2] + 40, rect[3] + 20);
                     } else if (mapchip_.Check(33554432)) {
-                        int[] dm = DrawCommand(g, "加工品の変更", 120, hhh, 2, true, true);
-                        GameView.AddTouch(g, 2, dm[0] - 20, dm[1] - 10, dm[2] + 40, dm[3] + 20);
+                        int[] rect = DrawCommand(g, "加工品の変更", 120, y, 2, true, true);
+                        GameView.AddTouch(g, 2, rect[0] - 20, rect[1] - 10, rect[2] + 40, rect[3] + 20);
                     } else {
                         GameView.AddTouch(2);
                     }
                 }
             } else if (type_ == TYPE_TECHNIQUE) {
-                int[] frameDemii = DrawWindow(g, 218, 152 + (MyFormBase.Jp() ? 0 : 16), "技術情報", 8, 24, 21 + ((!MyFormBase.Jp()) ? 16 : 0), 80, 4);
-                int hhh = frameDemii[7] + 10;
-                int y2 = GetBoxHeaderY(frameDemii[4]);
-                DrawScroll(g, frameDemii, list1_.Length, 5, 0, 131072);
-                y2 = frameDemii[4] + 7;
+                int[] win = DrawWindow(g, 218, 152 + (MyFormBase.Jp() ? 0 : 16), "技術情報", 8, 24, 21 + ((!MyFormBase.Jp()) ? 16 : 0), 80, 4);
+                int sx = win[7] + 10;
+                int sy = GetBoxHeaderY(win[4]);
+                DrawScroll(g, win, list1_.Length, 5, 0, 131072);
+                sy = win[4] + 7;
                 for (int i = scrollValue_; i < scrollValue_ + 5; ++i) {
                     if (i >= list1_.Length) {
                         break;
                     }
-                    int c = list1_[i];
-                    data.TechniqueData c32 = apdat_.techniqueData_[c];
+                    int techIdx = list1_[i];
+                    data.TechniqueData tech = apdat_.techniqueData_[techIdx];
                     if (select_ == i) {
                         g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
-                        g.FillRect(hhh - 1 - (MyFormBase.Jp() ? 0 : 3), y2 - 1, frameDemii[5] - hhh - 5 + ((MyFormBase.Jp()) ? 0 : 3), 14);
+                        g.FillRect(sx - 1 - (MyFormBase.Jp() ? 0 : 3), sy - 1, win[5] - sx - 5 + ((MyFormBase.Jp()) ? 0 : 3), 14);
                     }
-                    GameView.AddTouch(g, 11, hhh - 1, y2 - 1, frameDemii[5] - 5 - hhh + 1, 14,
+                    GameView.AddTouch(g, 11, sx - 1, sy - 1, win[5] - 5 - sx + 1, 14,
                             131072 | i, TouchOption.Create(16));
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString(LF("10,-3,+1"), c32.name_, hhh, y2);
-                    int ld = MyFormBase.Jp() ? 0 : 20;
-                    apdat_.resCom_.DrawSeb(g, hhh + 34 + ld, y2, AppData.RESCOM_SEB_LEVEL);
-                    apdat_.DrawNumImage(g, 24, java.lang.JString.ValueOf(apdat_.techniqueLevel_[c]), hhh + 50 + ld, y2);
-                    for (int j = 0; j < c32.levelup_.Length; ++j) {
-                        int e = 0;
-                        if (j < apdat_.techniqueLevel_[c]) {
-                            e = 1;
+                    g.DrawString(LF("10,-3,+1"), tech.name_, sx, sy);
+                    int ofsX = MyFormBase.Jp() ? 0 : 20;
+                    apdat_.resCom_.DrawSeb(g, sx + 34 + ofsX, sy, AppData.RESCOM_SEB_LEVEL);
+                    apdat_.DrawNumImage(g, 24, java.lang.JString.ValueOf(apdat_.techniqueLevel_[techIdx]), sx + 50 + ofsX, sy);
+                    for (int j = 0; j < tech.levelup_.Length; ++j) {
+                        int filled = 0;
+                        if (j < apdat_.techniqueLevel_[techIdx]) {
+                            filled = 1;
                         }
-                        apdat_.resCom_.DrawSeb(g, hhh + 63 + j * 15 + ld, y2 - 1, AppData.RESCOM_SEB_TEC, e);
+                        apdat_.resCom_.DrawSeb(g, sx + 63 + j * 15 + ofsX, sy - 1, AppData.RESCOM_SEB_TEC, filled);
                     }
                     if (select_ == i) {
-                        apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, frameDemii[5] - 5, y2 + 8, apdat_.resCom_.img, -1);
+                        apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, win[5] - 5, sy + 8, apdat_.resCom_.img, -1);
                     }
-                    y2 += 16;
+                    sy += 16;
                 }
-                y2 = GetBoxHeaderY(frameDemii[4]);
-                int row = list1_[select_];
-                data.TechniqueData data42 = apdat_.techniqueData_[row];
+                sy = GetBoxHeaderY(win[4]);
+                int selIdx = list1_[select_];
+                data.TechniqueData selTech = apdat_.techniqueData_[selIdx];
 
                 g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                if (apdat_.techniqueLevel_[row] < data42.levelup_.Length) {
-                    string ss = java.lang.JString.ValueOf(data42.levelup_[apdat_.techniqueLevel_[row]]);
-                    int numRight = hhh + 50;
-                    apdat_.resCom_.DrawSeb(g, numRight - java.lang.StringEx.Length(ss) * 10 - 20, y2 - 3, AppData.RESCOM_SEB_ICON, 6);
-                    apdat_.DrawNumImage(g, 85, ss, numRight, y2, 0, 4);
-                    g.DrawString("消費してレベルアップ", hhh + 55, y2);
+                if (apdat_.techniqueLevel_[selIdx] < selTech.levelup_.Length) {
+                    string costStr = java.lang.JString.ValueOf(selTech.levelup_[apdat_.techniqueLevel_[selIdx]]);
+                    int numRight = sx + 50;
+                    apdat_.resCom_.DrawSeb(g, numRight - java.lang.StringEx.Length(costStr) * 10 - 20, sy - 3, AppData.RESCOM_SEB_ICON, 6);
+                    apdat_.DrawNumImage(g, 85, costStr, numRight, sy, 0, 4);
+                    g.DrawString("消費してレベルアップ", sx + 55, sy);
                 } else {
-                    g.DrawString("最大レベルに達しています", 120, y2, 2);
+                    g.DrawString("最大レベルに達しています", 120, sy, 2);
                 }
-                y2 = GetBoxFooterY(frameDemii[6]);
+                sy = GetBoxFooterY(win[6]);
                 g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                 if (MyFormBase.Jp()) {
-                    g.DrawString(data42.explain_, 120, y2, 2);
+                    g.DrawString(selTech.explain_, 120, sy, 2);
                 } else {
-                    TextLayout.Draw(g, data42.explain_, 16, y2, 202, 21 + ((!MyFormBase.Jp()) ? 16 : 0), Graphics.GetColorOfRGB(60, 100, 200), 2, 2);
+                    TextLayout.Draw(g, selTech.explain_, 16, sy, 202, 21 + ((!MyFormBase.Jp()) ? 16 : 0), Graphics.GetColorOfRGB(60, 100, 200), 2, 2);
                 }
             } else if (type_ == TYPE_BATTLE_COMMAND) {
-                int[] frameDemii = DrawWindow(g, 218, 120, LT("戦闘指揮 ") + (page_ + 1) + "/" + list1_.Length, 8, 24, 21, 80, 7);
+                int[] win = DrawWindow(g, 218, 120, LT("戦闘指揮 ") + (page_ + 1) + "/" + list1_.Length, 8, 24, 21, 80, 7);
                 data.SkillData skill = apdat_.skillData_[list1_[page_]];
-                int x = frameDemii[7] + 10;
-                int y2 = GetBoxHeaderY(frameDemii[4]);
+                int x = win[7] + 10;
+                int y = GetBoxHeaderY(win[4]);
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                g.DrawString(skill.name_, 120, y2, 2);
-                y2 = frameDemii[4] + 7;
-                TextLayout.Draw(g, skill.explain_, frameDemii[7] + 10, y2, frameDemii[5] - frameDemii[7] - 20, 32, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
-                y2 = GetBoxFooterY(frameDemii[6]);
+                g.DrawString(skill.name_, 120, y, 2);
+                y = win[4] + 7;
+                TextLayout.Draw(g, skill.explain_, win[7] + 10, y, win[5] - win[7] - 20, 32, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
+                y = GetBoxFooterY(win[6]);
                 g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                g.DrawString("気力   消費", x, y2);
+                g.DrawString("気力   消費", x, y);
                 g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
                 if (skill.time_ > 0) {
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
-                    g.DrawString("持続時間", x + 60, frameDemii[6] - 16);
+                    g.DrawString("持続時間", x + 60, win[6] - 16);
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString((skill.time_ / 20) + " 秒", frameDemii[5] - 10, frameDemii[6] - 16, 4);
+                    g.DrawString((skill.time_ / 20) + " 秒", win[5] - 10, win[6] - 16, 4);
                 }
-                int[] uu = DrawCommand(g, "発動", frameDemii[5] - 20, y2, 4, true, 5, true);
-                GameView.AddTouch(g, 2, uu[0], uu[1], uu[2], uu[3]);
+                int[] rect = DrawCommand(g, "発動", win[5] - 20, y, 4, true, 5, true);
+                GameView.AddTouch(g, 2, rect[0], rect[1], rect[2], rect[3]);
             } else {
                 _draw2(g);
             }
