@@ -23,9 +23,9 @@ namespace form{
 				DispatchTeam team = apdat_.SearchDispatchTeamPos( xi, yi );
 				int[] win = DrawWindow( g, 218, 174, "地域情報", 8, 24, 21, 0, 4 );
 				int y = GetBoxHeaderY( win[4] );
-				string nm = apdat_.map_.blockName_[yi][xi];
+				string blockName = apdat_.map_.blockName_[yi][xi];
 				g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
-				g.DrawString( nm, 120, y, 2 );
+				g.DrawString( blockName, 120, y, 2 );
 
 				int sx = win[7]+10, sy = win[4]+7;
 				g.SetClip( sx-6, sy, 122, 87 );
@@ -79,8 +79,8 @@ namespace form{
 				sy = win[6]+4;
 				g.SetColor( Graphics.GetColorOfRGB( 0, 0, 0 ) );
 				if( apdat_.dispatchTeam_.Size() > 0 ) g.SetColor( Graphics.GetColorOfRGB( 128, 128, 128 ) );
-				int[] rt5 = DrawCommand( g, "探索隊を向かわせる", 120, sy, 2, true, 5, true );
-				GameView.AddTouch( g, 2, rt5[0], rt5[1]-10, rt5[2], rt5[3]+40 );
+				int[] rect = DrawCommand( g, "探索隊を向かわせる", 120, sy, 2, true, 5, true );
+				GameView.AddTouch( g, 2, rect[0], rect[1]-10, rect[2], rect[3]+40 );
 			}
 			else if( type_ == TYPE_PLANET ){
 				int cKind = 4;
@@ -152,17 +152,17 @@ namespace form{
 						g.FillRect( win[5]-10-40-1, sy-1, 42, 14 );
 					}
 					g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
-					int[] rt = DrawCommand( g, LT("<0>人").Replace("<0>",""+n), win[5]-10, sy, 4, false, select_==0 );
-					GameView.AddTouch( g, 3, sx+80, sy-10, 120, rt[3]+20, 131072 );
+					int[] countRect = DrawCommand( g, LT("<0>人").Replace("<0>",""+n), win[5]-10, sy, 4, false, select_==0 );
+					GameView.AddTouch( g, 3, sx+80, sy-10, 120, countRect[3]+20, 131072 );
 				}
 
 				sy = win[6]+4;
 				g.SetColor( Graphics.GetColorOfRGB( 0, 0, 0 ) );
 				if( apdat_.dispatchTeam_.Size() > 0 ) g.SetColor( Graphics.GetColorOfRGB( 128, 128, 128 ) );
 				bool isActive = planetData.state_==1 || select_==1;
-				int[] rt1 = DrawCommand( g, "探索隊を向かわせる", 
+				int[] rect = DrawCommand( g, "探索隊を向かわせる", 
 					120, sy, 2, isActive, 5, isActive );
-				GameView.AddTouch( g, 3, rt1[0]-20, rt1[1]-10, rt1[2]+40, rt1[3]+50, 131073 );
+				GameView.AddTouch( g, 3, rect[0]-20, rect[1]-10, rect[2]+40, rect[3]+50, 131073 );
 			}
 			else if( type_ == TYPE_RESIDENT_INFO || type_ == TYPE_RESIDENT_LVUP || type_==TYPE_CANVASS_RESIDENT ){
 				const int CHOICE_WEAPON = 0, CHOICE_DEFENSE = 1, CHOICE_SKILL = 2;
@@ -498,11 +498,11 @@ namespace form{
 				apdat_.DrawNumImage( g, 24, ""+character.level_, win[5]-34, sy, 0, 4 );
 				sy += 16;
 				string[] strs = new string[]{ "体力", "熟練", "労働", "探索" };
-				string[] poss = new string[]{ "10,-6,+1", "10,-6,+1", "10,-6,+1", "10,-6,+1" };
+				string[] layouts = new string[]{ "10,-6,+1", "10,-6,+1", "10,-6,+1", "10,-6,+1" };
 				int[] vals = new int[]{ character.GetHP(), character.GetFightingPower(), character.GetWorkingPower(), character.GetExplorePower() };
 				for( int i = 0; i < strs.Length; i++ ){
 					g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
-					g.DrawString( LF(poss[i]), strs[i], 120, sy );
+					g.DrawString( LF(layouts[i]), strs[i], 120, sy );
 					int baseVal = vals[i];
 					if( trainingMode_ == 1 || trainingMode_ == 2 ){
 						int startNum = frame_;
@@ -681,13 +681,13 @@ namespace form{
 					if( category.Check(1) ){
 						g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 						g.DrawString( LF("10,-6,+1,"), "材料", sx, sy );
-						int our = win[5]-10;
+						int matX = win[5]-10;
 						g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
 						for( int i = itemData0.materials_.Length-1; i >= 0; i-- ){
-							g.DrawString( LF("10,+8,+1,"), apdat_.itemData_[itemData0.materials_[i][0]].name_, our-24-((!Jp()&&i==0&&itemData0.materials_.Length>1)?8:0), sy, 4 );
-							g.DrawString( LF("10,,+1,"), LT("<0>個").Replace("<0>",""+itemData0.materials_[i][1]), our-((!Jp()&&i==0&&itemData0.materials_.Length>1)?8:0), sy, 4 );
-							if( Jp() ) our -= 84;
-							else       our -= 64;
+							g.DrawString( LF("10,+8,+1,"), apdat_.itemData_[itemData0.materials_[i][0]].name_, matX-24-((!Jp()&&i==0&&itemData0.materials_.Length>1)?8:0), sy, 4 );
+							g.DrawString( LF("10,,+1,"), LT("<0>個").Replace("<0>",""+itemData0.materials_[i][1]), matX-((!Jp()&&i==0&&itemData0.materials_.Length>1)?8:0), sy, 4 );
+							if( Jp() ) matX -= 84;
+							else       matX -= 64;
 						}
 
 						sy += 16;
@@ -797,24 +797,24 @@ namespace form{
 				}
 				sx = win[7]+5;
 				sy = GetBoxFooterY( win[6] );
-				int yPy = 0;
+				int doneFrame = 0;
 				if( page_ == 0 ){
-					yPy = 16*ary1_.Size();
+					doneFrame = 16*ary1_.Size();
 				}
 				else{
 					int[] data = (int[])ary2_.ElementAt(page_-1);
 					ItemData itemData = apdat_.itemData_[data[0]];
 					// ﾚｼﾋﾟ
 					if( itemData.category_ == 2 && itemData.execsScript_[0][0] == 17 ){
-						yPy = 30;
+						doneFrame = 30;
 					}
 					else{
-						yPy = 16;
+						doneFrame = 16;
 					}
 				}
-				yPy += 6;
+				doneFrame += 6;
 
-				if( yPy <= frame_ ){
+				if( doneFrame <= frame_ ){
 					g.SetColor( Graphics.GetColorOfRGB( 0, 0, 0 ) );
 					int[] ret = DrawCommand( g, "了解", 120, sy, 2, true, 20, true );
 				}
