@@ -134,12 +134,12 @@ namespace form
 						if (apdat_.save_.ints[main.AppData.SAVEI_DEVELOP_ITEM] != -1)
 						{
 							//開発中
-							data.ItemData id_o = apdat_.itemData_[apdat_.save_.ints[main.AppData.SAVEI_DEVELOP_ITEM]];
-							string text2 = MyFormBase.LT("<0>\t開発\t<1>"); 
-							text2 = StringUtil.Replace(text2, "<0>", id_o.name_);
-							text2 = StringUtil.Replace(text2, "<1>", "" + apdat_.GetResearchRatio());
+							data.ItemData item = apdat_.itemData_[apdat_.save_.ints[main.AppData.SAVEI_DEVELOP_ITEM]];
+							string text = MyFormBase.LT("<0>\t開発\t<1>"); 
+							text = StringUtil.Replace(text, "<0>", item.name_);
+							text = StringUtil.Replace(text, "<1>", "" + apdat_.GetResearchRatio());
 							
-							apdat_.ExecEvent(115, text2);
+							apdat_.ExecEvent(115, text);
 							return false;
 						}
 					
@@ -406,41 +406,41 @@ namespace form
 						for (int j = list1_.Length - 1; j > i; j--)
 						{
 							//after < before のとき入れ替える
-							data.Character w_charaAfter = apdat_.characters_[list1_[j - 1]];
-							data.Character w_charaBefore = apdat_.characters_[list1_[j]];
+							data.Character charaAfter = apdat_.characters_[list1_[j - 1]];
+							data.Character charaBefore = apdat_.characters_[list1_[j]];
 							
 							int after = 0;
 							int before = 0;
 							
 							if (sortNo == 0)
 							{
-								after = w_charaAfter.level_;
-								before = w_charaBefore.level_;
+								after = charaAfter.level_;
+								before = charaBefore.level_;
 							}
 							else if (sortNo == 1)
 							{
-								after = w_charaAfter.GetHP();
-								before = w_charaBefore.GetHP();
+								after = charaAfter.GetHP();
+								before = charaBefore.GetHP();
 							}
 							else if (sortNo == 2)
 							{
-								after = w_charaAfter.GetFightingPower();
-								before = w_charaBefore.GetFightingPower();
+								after = charaAfter.GetFightingPower();
+								before = charaBefore.GetFightingPower();
 							}
 							else if (sortNo == 3)
 							{
-								after = w_charaAfter.GetWorkingPower();
-								before = w_charaBefore.GetWorkingPower();
+								after = charaAfter.GetWorkingPower();
+								before = charaBefore.GetWorkingPower();
 							}
 							else if (sortNo == 4)
 							{
-								after = w_charaAfter.GetExplorePower();
-								before = w_charaBefore.GetExplorePower();
+								after = charaAfter.GetExplorePower();
+								before = charaBefore.GetExplorePower();
 							}
 							else if (sortNo == 5)
 							{
-								after = w_charaAfter.GetSkill();
-								before = w_charaBefore.GetSkill();
+								after = charaAfter.GetSkill();
+								before = charaBefore.GetSkill();
 							}
 							
 							// Bubble sort with a strict comparison, so equal keys keep their
@@ -904,7 +904,7 @@ namespace form
 						//おまけモード中はハイスコア更新なし
 						if (apdat_.save_.ints[main.AppData.SAVEI_OMAKE_MODE] == 0)
 						{
-							int eventmesno = 154;
+							int eventNo = 154;
 							// Only a strictly higher total replaces the high score; a tie shows
 							// event 154.
 							if (apdat_.GetHighScore() < edPoints_[11])
@@ -912,9 +912,9 @@ namespace form
 								apdat_.SetHighScore(edPoints_[11]);
 								apdat_.sysSave_.strs[main.AppData.SYSSAVES_HIGHSCORE_NAME] = apdat_.save_.strs[main.AppData.SAVES_NAME]; //プレイヤー名をハイスコア名義に
 								//ハイスコア更新
-								eventmesno = 153;
+								eventNo = 153;
 							}
-							apdat_.ExecEvent(eventmesno,
+							apdat_.ExecEvent(eventNo,
 							apdat_.save_.strs[main.AppData.SAVES_NAME] + "\t" + main.AppData.CommaSeparate(edPoints_[11]));
 						}
 						else
@@ -956,7 +956,7 @@ namespace form
 						maxMenuPage++;
 					}
 					
-					int oldCategory1 = 0;
+					int categoryStep = 0;
 					
 					// These keys move a whole row, and only within the grid.
 					if (select_ - 2 >= 0 && canvas_.CheckKeyRepeat(131072))
@@ -977,7 +977,7 @@ namespace form
 						}
 						else
 						{
-							oldCategory1 = -1;
+							categoryStep = -1;
 						}
 					}
 		
@@ -989,38 +989,38 @@ namespace form
 						}
 						else
 						{
-							oldCategory1 = 1;
+							categoryStep = 1;
 						}
 					}
 					
 					// Stepping sideways past either column switches category. Adding 3 keeps the
 					// wrap non-negative: category 0 going back becomes 2.
-					if (oldCategory1 != 0)
+					if (categoryStep != 0)
 					{
-						buildCategory_ = (buildCategory_ + oldCategory1 + 3) % 3;
+						buildCategory_ = (buildCategory_ + categoryStep + 3) % 3;
 						// Row count minus one, rounded up: 5 entries give 2.
 						scrollMaximum_ = (buildList_[buildCategory_].Length +  1) / 2 - 1;
 						scrollValue_ = 0;
 						select_ = 0;
 						//偶数ページなら右を選択させた状態にする
-						if (oldCategory1 == -1)
+						if (categoryStep == -1)
 						{
 							select_++;
 						}
 					}
 					
 					int maxViewY = 4;
-					int select_y = select_ / 2;
+					int selectRow = select_ / 2;
 					// The selected row is kept within 4 visible rows. Row 5 with the scroll at 0
 					// moves the scroll to 2.
-					if (select_y >= scrollValue_ + maxViewY)
+					if (selectRow >= scrollValue_ + maxViewY)
 					{
-						scrollValue_ = select_y - (maxViewY - 1);
+						scrollValue_ = selectRow - (maxViewY - 1);
 					}
 					
-					if (select_y < scrollValue_)
+					if (selectRow < scrollValue_)
 					{
-						scrollValue_ = select_y;
+						scrollValue_ = selectRow;
 					}
 					
 					// The grid can include an empty right cell, so presses past the list end are
@@ -1132,24 +1132,24 @@ namespace form
 							
 							if (!apdat_.CheckAlreadyEvent(129))
 							{
-								game.Human youngHuman = null;
+								game.Human strongest = null;
 								//もっともHPの高い住民
 								for (int i = 0; i < apdat_.humans_.Size(); i++)
 								{
 									game.Human human = (game.Human)apdat_.humans_.ElementAt(i);
-									if (youngHuman == null || 
-									human.GetCharacter().GetHP() > youngHuman.GetCharacter().GetHP())
+									if (strongest == null || 
+									human.GetCharacter().GetHP() > strongest.GetCharacter().GetHP())
 									{
-										youngHuman = human;
+										strongest = human;
 									}
 								}
 								
 								// The first expedition sends the resident with the highest HP
 								// alone. Because the comparison is strict, the earliest of equal
 								// residents wins. humans_ must not be empty here.
-								apdat_.save_.ints[main.AppData.SAVEI_RIDE_TALK_CHARA] = youngHuman.characterIndex_;
+								apdat_.save_.ints[main.AppData.SAVEI_RIDE_TALK_CHARA] = strongest.characterIndex_;
 							
-								apdat_.StartMapChipExplorer(mapchip_.xi_, mapchip_.yi_, new int[]{youngHuman.characterIndex_}, 0L);
+								apdat_.StartMapChipExplorer(mapchip_.xi_, mapchip_.yi_, new int[]{strongest.characterIndex_}, 0L);
 								
 								apdat_.ExecEvent(129, mapchip_.GetModel().name_);
 								return Pop();
@@ -1336,7 +1336,7 @@ namespace form
 					{
 						data.ExploreData explore = apdat_.SearchExploreData(0, planetData.id_);
 					
-						Vector charl = new Vector();
+						Vector charas = new Vector();
 						for (int i = 0; i < explore.children_.Size(); i++)
 						{
 							data.ExploreData child = (data.ExploreData)explore.children_.ElementAt(i);
@@ -1344,19 +1344,19 @@ namespace form
 							// count as recruitable.
 							if (child.chara_ != -1 && child.executeCount_ == 0 && child.find_)
 							{  
-								charl.AddElement(new JInteger(child.chara_));
+								charas.AddElement(new JInteger(child.chara_));
 							}
 						}
 						
-						if (charl.Size() == 0)
+						if (charas.Size() == 0)
 						{
 							return Push(MakeDialog("未勧誘の人はいません"));
 						}
 						
-						SubForm dialog2 = new SubForm(TYPE_YET_CANVAS);
-						dialog2.planet_ = planetData;
-						dialog2.list1_ = apdat_.IntegerVectorToIntAry(charl);
-						return Push(dialog2);
+						SubForm dialog = new SubForm(TYPE_YET_CANVAS);
+						dialog.planet_ = planetData;
+						dialog.list1_ = apdat_.IntegerVectorToIntAry(charas);
+						return Push(dialog);
 					}
 			
 					// A planet in state 1 always opens the team form, whatever is selected.
@@ -1422,8 +1422,8 @@ namespace form
 				{
 					if (chara_ != null)
 					{
-						bool f = false;
-						bool f2 = false;
+						bool hasBook = false;
+						bool inStock = false;
 						for (int i = 0; i < apdat_.itemData_.Length; i++)
 						{
 							// Only found items of category 5 count as skill books. Having found
@@ -1436,16 +1436,16 @@ namespace form
 							}
 							
 							//1つでも取得している
-							f = true;
+							hasBook = true;
 							if (apdat_.stock_[i] > 0)
 							{
-								f2 = true;
+								inStock = true;
 							}
 						}
 						
-						if (f)
+						if (hasBook)
 						{
-							if (f2)
+							if (inStock)
 							{
 								dialog_ = new SubForm(TYPE_SKILL_CHANGE);
 								dialog_.chara_ = chara_;
@@ -1503,10 +1503,10 @@ namespace form
 				
 				if (canvas_.CheckKeyPulse(1048576))
 				{
-					data.ItemData dataItem = apdat_.itemData_[list1_[page_]];
+					data.ItemData item = apdat_.itemData_[list1_[page_]];
 					string text = MyFormBase.LT("<0>を使い、\n<1>を習得します");
-					text = StringUtil.Replace(text, "<0>", dataItem.name_);
-					text = StringUtil.Replace(text, "<1>", apdat_.skillData_[dataItem.data_[0]].name_);
+					text = StringUtil.Replace(text, "<0>", item.name_);
+					text = StringUtil.Replace(text, "<1>", apdat_.skillData_[item.data_[0]].name_);
 					
 					dialog_ = MakeDialog(
 						text, "はい\tいいえ");
