@@ -26,7 +26,7 @@ namespace form
                 }
                 for (int i = formMan_.GetFormsNum() - 2; i >= 0; i--) {
                     tf = formMan_.GetForm(i);
-                    if ((object)tf == (object)this) {
+                    if (tf == this) {
                         break;
                     }
                     if (tf.GetId() != 4 || !((SubForm)tf).IsMenu()) {
