@@ -317,8 +317,7 @@ namespace form{
 				}
 				else if( type_ == TYPE_CANVASS_RESIDENT ){
 					sx = win[7]+90;
-					int warInviteCulturePoint = character.inviteCulturePoint_;
-					string str = ""+warInviteCulturePoint;
+					string str = ""+character.inviteCulturePoint_;
 					apdat_.resCom_.DrawSeb( g, sx-5-StringEx.Length(str)*10-20, sy-3, AppData.RESCOM_SEB_ICON, 6 );
 					apdat_.DrawNumImage( g, 85, str, sx-5, sy, 0, 4 );
 					g.DrawString( "消費して勧誘", sx, sy );
