@@ -697,8 +697,7 @@ public partial class SubForm : MyFormBase
 			{
 				return;
 			}
-			String title="惑星レベルアップ報酬";
-			this.apdat_.DrawWindow(g, 200, 170, 0, title);
+			this.apdat_.DrawWindow(g, 200, 170, 0, "惑星レベルアップ報酬");
 			this.apdat_.DrawBox(g, 26, 54, 212, 199);
 			int eventId=this.eventIds_[this.page_];
 			int yy=56;
