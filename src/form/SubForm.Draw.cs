@@ -709,7 +709,7 @@ namespace form
                 TextLayout.Draw(g, mapchip_.GetModel().explain_, win[7] + 8, win[6] - 5 - 28, win[5] - win[7] - 16, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
 
                 y = win[6] + 4;
-                if (apdat_.map_.findMapChips_[mapchip_.yi_][mapchip_.xi_] == false) {
+                if (!apdat_.map_.findMapChips_[mapchip_.yi_][mapchip_.xi_]) {
                     g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
                     g.DrawString("陸地がつながっていません", 120, y, 2);
                 } else {
