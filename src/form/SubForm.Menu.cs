@@ -13,12 +13,12 @@ namespace form
 {
 	public partial class SubForm : MyFormBase
 	{
-		private void DrawScroll(Graphics g, int[] wnd, int num, int showMax, int expand, int selectValueType)
+		private void DrawScroll(Graphics g, int[] wnd, int count, int showMax, int expand, int selectValueType)
 		{
-			// The scroll touch area carries num, showMax and the value type.
+			// The scroll touch area carries count, showMax and the value type.
 			GameView.AddTouch(g, 12, wnd[5] + 2, wnd[4] + 1, 3, wnd[6] - wnd[4] - 2 + expand, 262144, TouchOption.Create(new int[]
 			{
-				num,
+				count,
 				showMax,
 				selectValueType
 			}));
@@ -47,125 +47,125 @@ namespace form
 
 		private void DrawMenu(Graphics g, int type)
 		{
-			int num = 3;
-			bool flag = IApplication.GetProperty("Platform").IndexOf("Android 3") != -1;
-			bool flag2 = IApplication.GetCurrentApp().IsSide();
+			int openFrames = 3;
+			bool android3 = IApplication.GetProperty("Platform").IndexOf("Android 3") != -1;
+			bool side = IApplication.GetCurrentApp().IsSide();
 			// Rows are 25 px, or 20 px (80%) on Android 3 unless IsSide.
-			int num2 = (!flag || flag2) ? 100 : 80;
-			int num3 = 25 * num2 / 100;
+			int scale = (!android3 || side) ? 100 : 80;
+			int rowH = 25 * scale / 100;
 			// Four rows at 25 px give 4 * 25 + 3 = 103.
-			int num4 = num3 * this.menus_.Length + 3;
-			int[] array = new int[]
+			int menuH = rowH * this.menus_.Length + 3;
+			int[] widths = new int[]
 			{
 				83,
 				75,
 				SubForm.TYPE_NEW_PLANET
 			};
-			int num5 = array[type];
+			int menuW = widths[type];
 			int destX = 0;
 			int destY = 0;
 			// Shifts the box back inside the screen. Offsets are relative to the graphics origin.
 			// With origin 200, width 83 and screen 240, destX is -43.
-			if (g.GetOriginX() + num5 > view_.GetGameWidth())
+			if (g.GetOriginX() + menuW > view_.GetGameWidth())
 			{
-				destX = view_.GetGameWidth() - num5 - g.GetOriginX();
+				destX = view_.GetGameWidth() - menuW - g.GetOriginX();
 			}
-			if (g.GetOriginY() + num4 > view_.GetGameHeight())
+			if (g.GetOriginY() + menuH > view_.GetGameHeight())
 			{
-				destY = view_.GetGameHeight() - num4 - g.GetOriginY();
+				destY = view_.GetGameHeight() - menuH - g.GetOriginY();
 			}
 			g.SetColor(Graphics.GetColorOfRGB(27, 89, 49));
-			g.DrawRect(destX, destY, num5 * this.frame_ / num, num4 * this.frame_ / num);
+			g.DrawRect(destX, destY, menuW * this.frame_ / openFrames, menuH * this.frame_ / openFrames);
 			g.SetColor(Graphics.GetColorOfRGB(60, 142, 92));
-			g.DrawRect(destX, destY, (num5 - 1) * this.frame_ / num, (num4 - 1) * this.frame_ / num);
+			g.DrawRect(destX, destY, (menuW - 1) * this.frame_ / openFrames, (menuH - 1) * this.frame_ / openFrames);
 			g.SetColor(Graphics.GetColorOfRGB(132, 233, 82));
-			g.DrawRect(destX + 1, destY + 1, (num5 - 2) * this.frame_ / num, (num4 - 2) * this.frame_ / num);
+			g.DrawRect(destX + 1, destY + 1, (menuW - 2) * this.frame_ / openFrames, (menuH - 2) * this.frame_ / openFrames);
 			g.SetColor(Graphics.GetColorOfRGB(0, 57, 98));
-			g.DrawRect(destX, destY, num5 * this.frame_ / num, num4 * this.frame_ / num);
+			g.DrawRect(destX, destY, menuW * this.frame_ / openFrames, menuH * this.frame_ / openFrames);
 			g.SetColor(Graphics.GetColorOfRGB(0, 99, 171));
-			g.DrawRect(destX, destY, (num5 - 1) * this.frame_ / num, (num4 - 1) * this.frame_ / num);
+			g.DrawRect(destX, destY, (menuW - 1) * this.frame_ / openFrames, (menuH - 1) * this.frame_ / openFrames);
 			g.SetColor(Graphics.GetColorOfRGB(SubForm.TYPE_NEW_PLANET, 97, 137));
-			g.DrawRect(destX + 1, destY + 1, (num5 - 2) * this.frame_ / num, (num4 - 2) * this.frame_ / num);
+			g.DrawRect(destX + 1, destY + 1, (menuW - 2) * this.frame_ / openFrames, (menuH - 2) * this.frame_ / openFrames);
 			for (int i = 0; i < this.menus_.Length; i++)
 			{
-				int[] array2 = this.menus_[i];
+				int[] menu = this.menus_[i];
 				// Per-mille reveal: 333, 666, then 1000 as frame_ goes 1 to 3.
-				int cutY = 1000 * this.frame_ / num;
+				int cutY = 1000 * this.frame_ / openFrames;
 				// Each menu type owns two sprite frames: the even one for normal rows, the next
 				// one for the selected row.
-				int num6 = type * 2;
+				int sebFrame = type * 2;
 				if (i == this.select_)
 				{
-					num6++;
+					sebFrame++;
 				}
-				short[] boundingRect = this.apdat_.resCom_.seb[27].GetBoundingRect(num6);
-				this.apdat_.DrawSebScale(g, destX + 1, destY + 2 + num3 * i, AppData.Clamp(cutY, 0, 1000) * (num5 - 2) / 1000, AppData.Clamp(cutY, 0, 1000) * num3 / 1000, this.apdat_.resCom_.seb[27], num6, -1, -1, AppData.Clamp(cutY, 0, 1000) * boundingRect[2] / 1000, AppData.Clamp(cutY, 0, 1000) * boundingRect[3] / 1000);
-				int num7 = destX + 10;
+				short[] boundingRect = this.apdat_.resCom_.seb[27].GetBoundingRect(sebFrame);
+				this.apdat_.DrawSebScale(g, destX + 1, destY + 2 + rowH * i, AppData.Clamp(cutY, 0, 1000) * (menuW - 2) / 1000, AppData.Clamp(cutY, 0, 1000) * rowH / 1000, this.apdat_.resCom_.seb[27], sebFrame, -1, -1, AppData.Clamp(cutY, 0, 1000) * boundingRect[2] / 1000, AppData.Clamp(cutY, 0, 1000) * boundingRect[3] / 1000);
+				int rowX = destX + 10;
 				if (type == 0)
 				{
-					num7 += 10;
+					rowX += 10;
 				}
-				int num8 = destY + 5 + num3 * i;
-				int num9 = 0;
-				int num10 = num8 + 4;
+				int rowY = destY + 5 + rowH * i;
+				int labelX = 0;
+				int labelY = rowY + 4;
 				if (this.type_ == 2)
 				{
 					// Menu ids not listed here keep icon frame 0.
-					int num11 = 0;
-					int num12 = array2[0];
-					if (num12 == 9)
+					int icon = 0;
+					int menuId = menu[0];
+					if (menuId == 9)
 					{
-						num11 = 0;
+						icon = 0;
 					}
-					if (num12 == 13)
+					if (menuId == 13)
 					{
-						num11 = 1;
+						icon = 1;
 					}
-					if (num12 == 10)
+					if (menuId == 10)
 					{
-						num11 = 2;
+						icon = 2;
 					}
-					if (num12 == 19)
+					if (menuId == 19)
 					{
-						num11 = 3;
+						icon = 3;
 					}
-					if (num12 == 15)
+					if (menuId == 15)
 					{
-						num11 = 4;
+						icon = 4;
 					}
-					if (num12 == 0)
+					if (menuId == 0)
 					{
-						num11 = 5;
+						icon = 5;
 					}
-					if (num12 == 12)
+					if (menuId == 12)
 					{
-						num11 = 19;
+						icon = 19;
 					}
-					this.apdat_.DrawSebScale(g, num7 - 16, num8 - ((i != this.select_) ? 0 : 1), this.apdat_.resCom_.seb[15], num11, 19 * num2 / 100, 19 * num2 / 100);
-					num9 = destX + num5 / 2 + 9;
-					GameView.AddTouch(g, 8, destX, destY + num3 * i + 3, num5, num3, 131072 | i);
+					this.apdat_.DrawSebScale(g, rowX - 16, rowY - ((i != this.select_) ? 0 : 1), this.apdat_.resCom_.seb[15], icon, 19 * scale / 100, 19 * scale / 100);
+					labelX = destX + menuW / 2 + 9;
+					GameView.AddTouch(g, 8, destX, destY + rowH * i + 3, menuW, rowH, 131072 | i);
 				}
 				else if (this.type_ == 16)
 				{
-					num9 = num7 - 4;
-					GameView.AddTouch(g, 9, destX, destY + num3 * i + 2, num5, num3, 131072 | i);
+					labelX = rowX - 4;
+					GameView.AddTouch(g, 9, destX, destY + rowH * i + 2, menuW, rowH, 131072 | i);
 				}
 				else if (this.type_ == 43)
 				{
-					num9 = num7 - 6;
-					GameView.AddTouch(g, 9, destX, destY + num3 * i + 2, num5, num3, 131072 | i);
+					labelX = rowX - 6;
+					GameView.AddTouch(g, 9, destX, destY + rowH * i + 2, menuW, rowH, 131072 | i);
 				}
 				else
 				{
-					num9 = num7;
-					GameView.AddTouch(g, 9, destX, destY + num3 * i + 2, num5, num3, 131072 | i);
+					labelX = rowX;
+					GameView.AddTouch(g, 9, destX, destY + rowH * i + 2, menuW, rowH, 131072 | i);
 				}
 				if (i == this.select_)
 				{
-					num10--;
+					labelY--;
 				}
 				// Rows whose state is 0 take the lighter colour.
-				if (array2[1] == 0)
+				if (menu[1] == 0)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(104, 120, 131));
 				}
@@ -175,102 +175,102 @@ namespace form
 				}
 				if (this.type_ == 2)
 				{
-					g.DrawString(SubForm.MENU_STR[array2[0]], num9, (float)(num10 + ((num2 == 100) ? 0 : -2)), 2);
+					g.DrawString(SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)), 2);
 				}
 				else if (this.type_ == 43)
 				{
-					g.DrawString(this.LF("10,+4,+1"), SubForm.MENU_STR[array2[0]], num9, (float)(num10 + ((num2 == 100) ? 0 : -2)));
+					g.DrawString(this.LF("10,+4,+1"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
 				}
 				else if (this.type_ == 16)
 				{
-					g.DrawString(this.LF(",-2"), SubForm.MENU_STR[array2[0]], num9, (float)(num10 + ((num2 == 100) ? 0 : -2)));
+					g.DrawString(this.LF(",-2"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
 				}
 				else
 				{
-					g.DrawString(this.LF(",-5"), SubForm.MENU_STR[array2[0]], num9, (float)(num10 + ((num2 == 100) ? 0 : -2)));
+					g.DrawString(this.LF(",-5"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
 				}
 				if (this.type_ == 2)
 				{
-					bool[] array3 = null;
-					int num13 = array2[0];
-					if (num13 == 9)
+					bool[] newFlags = null;
+					int menuId = menu[0];
+					if (menuId == 9)
 					{
-						array3 = this.apdat_.newChipModels_;
+						newFlags = this.apdat_.newChipModels_;
 					}
-					if (num13 == 13)
+					if (menuId == 13)
 					{
-						array3 = this.apdat_.newPlanets_;
+						newFlags = this.apdat_.newPlanets_;
 					}
-					if (num13 == 15)
+					if (menuId == 15)
 					{
-						array3 = this.apdat_.newDevelops_;
+						newFlags = this.apdat_.newDevelops_;
 					}
 					// The badge shows if any flag in the matching list is set.
-					if (array3 != null)
+					if (newFlags != null)
 					{
-						bool flag3 = false;
-						for (int j = 0; j < array3.Length; j++)
+						bool hasNew = false;
+						for (int j = 0; j < newFlags.Length; j++)
 						{
-							if (array3[j])
+							if (newFlags[j])
 							{
-								flag3 = true;
+								hasNew = true;
 								break;
 							}
 						}
-						if (flag3)
+						if (hasNew)
 						{
-							this.apdat_.resCom_.DrawSeb(g, (float)(num7 - 19), (float)(num8 + 6), 99);
+							this.apdat_.resCom_.DrawSeb(g, (float)(rowX - 19), (float)(rowY + 6), 99);
 						}
 					}
 				}
 				if (this.type_ == 4)
 				{
-					int num14 = -1;
-					int num15 = array2[0];
-					if (num15 == 17)
+					int category = -1;
+					int menuId = menu[0];
+					if (menuId == 17)
 					{
-						num14 = 3;
+						category = 3;
 					}
-					if (num15 == 18)
+					if (menuId == 18)
 					{
-						num14 = 4;
+						category = 4;
 					}
-					bool flag4 = false;
+					bool hasNew = false;
 					for (int k = 0; k < this.apdat_.newDevelops_.Length; k++)
 					{
 						if (this.apdat_.newDevelops_[k])
 						{
-							int num16 = this.apdat_.itemData_[k].category_;
+							int itemCategory = this.apdat_.itemData_[k].category_;
 							// Ids 17 and 18 look at categories 3 and 4. Any other id counts
 							// categories 0 and 2.
-							if ((num14 == -1 && (num16 == 0 || num16 == 2)) || num14 == num16)
+							if ((category == -1 && (itemCategory == 0 || itemCategory == 2)) || category == itemCategory)
 							{
-								flag4 = true;
+								hasNew = true;
 								break;
 							}
 						}
 					}
-					if (flag4)
+					if (hasNew)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)(num9 + 30 + (MyFormBase.Jp() ? 0 : 9)), (float)(num8 + 6), 99);
+						this.apdat_.resCom_.DrawSeb(g, (float)(labelX + 30 + (MyFormBase.Jp() ? 0 : 9)), (float)(rowY + 6), 99);
 					}
 				}
 				if (i == this.select_ && this.apdat_.IsTopForm(this))
 				{
-					int num17 = 0;
+					int cursorDx = 0;
 					if (type == 2)
 					{
-						num17 = 3;
+						cursorDx = 3;
 					}
 					// The cursor sits right of boxes that start left of x 120 and left of the
 					// others. It shifts 2 px every 4 ticks.
 					if (destX < 120)
 					{
-						this.apdat_.resCom_.seb[0].Draw(g, (float)(destX + 1 + num5 + 1 + num17 + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + num3 * i + 8), this.apdat_.resCom_.img, -1);
+						this.apdat_.resCom_.seb[0].Draw(g, (float)(destX + 1 + menuW + 1 + cursorDx + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + rowH * i + 8), this.apdat_.resCom_.img, -1);
 					}
 					else
 					{
-						this.apdat_.resCom_.seb[1].Draw(g, (float)(destX - 2 + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + num3 * i + 8), this.apdat_.resCom_.img, -1);
+						this.apdat_.resCom_.seb[1].Draw(g, (float)(destX - 2 + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + rowH * i + 8), this.apdat_.resCom_.img, -1);
 					}
 				}
 			}
@@ -283,13 +283,13 @@ namespace form
 
 		private int[] FrameMenu(int backResult)
 		{
-			int num = 3;
+			int openFrames = 3;
 			// frame_ rises to 3 and stays there. DrawMenu scales by frame_ / 3, so the menu grows
 			// open over three frames.
 			this.frame_++;
-			if (this.frame_ > num)
+			if (this.frame_ > openFrames)
 			{
-				this.frame_ = num;
+				this.frame_ = openFrames;
 			}
 			this.formMan_.DrawAllForms();
 			if (this.canvas_.CheckKeyRepeat(131072))
@@ -306,7 +306,7 @@ namespace form
 			// as {id, state}.
 			if (this.canvas_.CheckKeyPulse(1048576) || ((this.type_ == 2 || this.type_ == 6 || this.type_ == 4 || this.type_ == 5 || this.type_ == 3) && this.canvas_.CheckKeyPulse(262144)))
 			{
-				this.frame_ = num;
+				this.frame_ = openFrames;
 				return this.menus_[this.select_];
 			}
 			// On back, result_ is set before Pop. Null is returned, so the caller sees no
@@ -321,10 +321,10 @@ namespace form
 
 		private void SetEvent(int index)
 		{
-			int num = this.eventIds_[index];
+			int eventId = this.eventIds_[index];
 			// Only one event resource is held at a time. Every other one is disposed before the
 			// new one loads, and the frame and animation reset only when the event changes.
-			if (this.resEvents_[num] == null)
+			if (this.resEvents_[eventId] == null)
 			{
 				for (int i = 0; i < this.resEvents_.Length; i++)
 				{
@@ -334,8 +334,8 @@ namespace form
 					}
 					this.resEvents_[i] = null;
 				}
-				this.resEvents_[num] = new ResourceManager("img" + num + ".inf", "seb" + num + ".inf");
-				this.resEvents_[num].Load(RecordStore.ReadRecord(1, 3), 3);
+				this.resEvents_[eventId] = new ResourceManager("img" + eventId + ".inf", "seb" + eventId + ".inf");
+				this.resEvents_[eventId].Load(RecordStore.ReadRecord(1, 3), 3);
 				this.frame_ = 0;
 				if (this.eventAnim_ != null)
 				{
@@ -346,35 +346,35 @@ namespace form
 				}
 				// Event 1 sets jingle 5, and events 0 and 2 to 7 set jingle 4. Other ids leave
 				// jingle_ unchanged.
-				if (num == 0)
+				if (eventId == 0)
 				{
 					this.jingle_ = 4;
 				}
-				if (num == 2)
+				if (eventId == 2)
 				{
 					this.jingle_ = 4;
 				}
-				if (num == 3)
+				if (eventId == 3)
 				{
 					this.jingle_ = 4;
 				}
-				if (num == 4)
+				if (eventId == 4)
 				{
 					this.jingle_ = 4;
 				}
-				if (num == 5)
+				if (eventId == 5)
 				{
 					this.jingle_ = 4;
 				}
-				if (num == 6)
+				if (eventId == 6)
 				{
 					this.jingle_ = 4;
 				}
-				if (num == 7)
+				if (eventId == 7)
 				{
 					this.jingle_ = 4;
 				}
-				if (num == 1)
+				if (eventId == 1)
 				{
 					this.jingle_ = 5;
 				}
@@ -385,12 +385,12 @@ namespace form
 		{
 			g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
 			// 6 px per digit plus 2, so 3 digits give a 20 px box.
-			int num = 6 * fig + 2;
+			int boxW = 6 * fig + 2;
 			if (active)
 			{
 				if (!inputMode)
 				{
-					g.FillRect(right - num - 1, top - 1, (float)(num + 2), 14f);
+					g.FillRect(right - boxW - 1, top - 1, (float)(boxW + 2), 14f);
 				}
 				else
 				{
@@ -400,7 +400,7 @@ namespace form
 					g.FillRect(right - 6 - this.inputFig_ * 6 - 1, top, 6f, 12f);
 					if (this.apdat_.IsTopForm(this))
 					{
-						this.apdat_.resCom_.seb[22].DrawFrame(g, right - (num + 10) + 5, top + 4 - 1, this.apdat_.resCom_.img, 0, -1);
+						this.apdat_.resCom_.seb[22].DrawFrame(g, right - (boxW + 10) + 5, top + 4 - 1, this.apdat_.resCom_.img, 0, -1);
 						this.apdat_.resCom_.seb[22].DrawFrame(g, right + 1, top + 4 - 1, this.apdat_.resCom_.img, 1, -1);
 						this.apdat_.resCom_.seb[22].DrawFrame(g, right - 7 - this.inputFig_ * 6, top - 4 - 1, this.apdat_.resCom_.img, 2, -1);
 						this.apdat_.resCom_.seb[22].DrawFrame(g, right - 7 - this.inputFig_ * 6, top + 12 + 3 - 1, this.apdat_.resCom_.img, 3, -1);
@@ -460,36 +460,36 @@ namespace form
 			g.FillRect(x + 28, y + 2, (float)(scaleNum * 2 + 3), 8f);
 			g.SetColor(Graphics.GetColorOfRGB(64, 64, 64));
 			g.FillRect((float)(x + 29), (float)(y + 3), (float)(scaleNum * 2 + 1), 6f);
-			int num = max / scaleNum;
-			int num2 = value;
-			int num3 = x + 30;
+			int segValue = max / scaleNum;
+			int rest = value;
+			int segX = x + 30;
 			if (rev)
 			{
 				// When rev is set, segments fill from right to left.
-				num3 += (scaleNum - 1) * 2;
+				segX += (scaleNum - 1) * 2;
 			}
 			for (int i = 0; i < scaleNum; i++)
 			{
-				int num4 = 4;
+				int segH = 4;
 				g.SetColor(Graphics.GetColorOfRGB(32, 32, 32));
-				g.FillRect((float)num3, (float)(y + 4), 1f, (float)num4);
+				g.FillRect((float)segX, (float)(y + 4), 1f, (float)segH);
 				// Each segment is worth max / scaleNum, so max must be at least scaleNum or this
 				// divides by zero. With max 400, scaleNum 40 and value 25, the segments get 4, 4
 				// and 2 px, then nothing, since negative heights are skipped.
-				int num5 = AppData.ClampMax(num2 * num4 / num, num4);
-				if (num5 > 0)
+				int fillH = AppData.ClampMax(rest * segH / segValue, segH);
+				if (fillH > 0)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(64, 255, 128));
-					g.FillRect((float)num3, (float)(y + 4 + num4 - num5), 1f, (float)num5);
+					g.FillRect((float)segX, (float)(y + 4 + segH - fillH), 1f, (float)fillH);
 				}
-				num2 -= num;
+				rest -= segValue;
 				if (rev)
 				{
-					num3 -= 2;
+					segX -= 2;
 				}
 				else
 				{
-					num3 += 2;
+					segX += 2;
 				}
 			}
 		}
@@ -568,8 +568,8 @@ namespace form
 				{
 					// The click report runs on its own thread, so OpenURL does not wait for the
 					// request.
-					JThread ax = new JThread(new System.Threading.ThreadStart(this.OnClick));
-					ax.Start();
+					JThread thread = new JThread(new System.Threading.ThreadStart(this.OnClick));
+					thread.Start();
 					Application.OpenURL(GameDefines.ButtonsURL_SeltSite);
 					break;
 				}
@@ -585,27 +585,27 @@ namespace form
 			{
 				// isclick is sent as 0 on the first click ever and 1 on later ones. The key is
 				// written only the first time.
-				int num = 0;
+				int clicked = 0;
 				if (PlayerPrefs.HasKey("isclick"))
 				{
-					num = 1;
+					clicked = 1;
 				}
 				else
 				{
-					PlayerPrefs.SetInt("isclick", num + 1);
+					PlayerPrefs.SetInt("isclick", clicked + 1);
 				}
-				string text = "&channel=" + ThirdPartyPlatform.ChannelId;
-				string text2 = "&pid=" + GameDefines.GAME_ID;
-				string text3 = "&roleid=" + Singleton<Globals>.Instance.MGameDataManager.MActorData.PlayerID;
-				string text4 = "&buttonid=" + 0;
-				string text5 = "&isclick=" + num;
-				Http.Connect(MyConfig.URL_SITECLICK + text2 + text + text3 + text4 + text5, (byte[])null, false);
+				string channelParam = "&channel=" + ThirdPartyPlatform.ChannelId;
+				string pidParam = "&pid=" + GameDefines.GAME_ID;
+				string roleParam = "&roleid=" + Singleton<Globals>.Instance.MGameDataManager.MActorData.PlayerID;
+				string buttonParam = "&buttonid=" + 0;
+				string clickParam = "&isclick=" + clicked;
+				Http.Connect(MyConfig.URL_SITECLICK + pidParam + channelParam + roleParam + buttonParam + clickParam, (byte[])null, false);
 			}
-			catch (System.Exception arg)
+			catch (System.Exception e)
 			{
 				Debug.LogWarning(new object[]
 				{
-					arg
+					e
 				});
 			}
 		}
@@ -615,8 +615,8 @@ namespace form
 			TouchComponent component = e.component;
 			if (this.type_ == 17)
 			{
-				bool flag = true;
-				int num = 0;
+				bool unhandled = true;
+				int step = 0;
 				switch (component.id)
 				{
 				case 3:
@@ -624,11 +624,11 @@ namespace form
 					{
 						if (e.type == 1 || e.type == 2)
 						{
-							// The tab's low 16 bits give its category, and num is the step from
+							// The tab's low 16 bits give its category, and step is the offset from
 							// the current one.
-							num = (int)(component.value & 65535) - this.buildCategory_;
+							step = (int)(component.value & 65535) - this.buildCategory_;
 						}
-						flag = false;
+						unhandled = false;
 					}
 					break;
 				case 18:
@@ -639,30 +639,30 @@ namespace form
 						if (component.value == 16L)
 						{
 							touchEffect.vx_ = -10f;
-							num = -1;
+							step = -1;
 						}
 						else
 						{
 							touchEffect.vx_ = 10f;
-							num = 1;
+							step = 1;
 						}
-						flag = false;
+						unhandled = false;
 					}
 					break;
 				}
-				if (num != 0)
+				if (step != 0)
 				{
-					int num2 = this.buildCategory_;
+					int oldCategory = this.buildCategory_;
 					// Adding 3 keeps the left side non-negative, because C# % keeps the sign. An
 					// offset of -1 from category 0 gives (0 - 1 + 3) % 3 = 2. A tab offset of -2
 					// from category 2 gives 0.
-					this.buildCategory_ = (this.buildCategory_ + num + 3) % 3;
+					this.buildCategory_ = (this.buildCategory_ + step + 3) % 3;
 					// Entries are shown two per row. Five entries give (5 + 1) / 2 - 1 = 2, and an
 					// empty list gives -1.
 					this.scrollMaximum_ = (this.buildList_[this.buildCategory_].Length + 1) / 2 - 1;
 					this.scrollValue_ = 0;
 					this.select_ = 0;
-					if (num2 != this.buildCategory_)
+					if (oldCategory != this.buildCategory_)
 					{
 						// The length test covers an empty category. An entry whose first value is
 						// -1 is never used to index chipModels_.
@@ -676,14 +676,14 @@ namespace form
 						}
 					}
 					// Highlights the tab of the new category, if it is on screen.
-					TouchComponent component2 = this.view_.GetComponent(3, 327680 | this.buildCategory_);
-					if (component2 != null)
+					TouchComponent tab = this.view_.GetComponent(3, 327680 | this.buildCategory_);
+					if (tab != null)
 					{
-						this.view_.AddEffect(1, component2.paintX, component2.paintY, -1, component2);
+						this.view_.AddEffect(1, tab.paintX, tab.paintY, -1, tab);
 					}
 				}
 				// Returns false when this form handled the touch, otherwise true.
-				return flag;
+				return unhandled;
 			}
 			return true;
 		}
