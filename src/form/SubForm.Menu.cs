@@ -59,7 +59,7 @@ namespace form
 			{
 				83,
 				75,
-				SubForm.TYPE_NEW_PLANET
+				42
 			};
 			int menuW = widths[type];
 			int destX = 0;
@@ -84,7 +84,7 @@ namespace form
 			g.DrawRect(destX, destY, menuW * this.frame_ / openFrames, menuH * this.frame_ / openFrames);
 			g.SetColor(Graphics.GetColorOfRGB(0, 99, 171));
 			g.DrawRect(destX, destY, (menuW - 1) * this.frame_ / openFrames, (menuH - 1) * this.frame_ / openFrames);
-			g.SetColor(Graphics.GetColorOfRGB(SubForm.TYPE_NEW_PLANET, 97, 137));
+			g.SetColor(Graphics.GetColorOfRGB(42, 97, 137));
 			g.DrawRect(destX + 1, destY + 1, (menuW - 2) * this.frame_ / openFrames, (menuH - 2) * this.frame_ / openFrames);
 			for (int i = 0; i < this.menus_.Length; i++)
 			{
