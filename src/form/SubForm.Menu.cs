@@ -98,8 +98,8 @@ namespace form
 				{
 					sebFrame++;
 				}
-				short[] boundingRect = this.apdat_.resCom_.seb[27].GetBoundingRect(sebFrame);
-				this.apdat_.DrawSebScale(g, destX + 1, destY + 2 + rowH * i, AppData.Clamp(cutY, 0, 1000) * (menuW - 2) / 1000, AppData.Clamp(cutY, 0, 1000) * rowH / 1000, this.apdat_.resCom_.seb[27], sebFrame, -1, -1, AppData.Clamp(cutY, 0, 1000) * boundingRect[2] / 1000, AppData.Clamp(cutY, 0, 1000) * boundingRect[3] / 1000);
+				short[] boundingRect = this.apdat_.resCom_.seb[AppData.RESCOM_SEB_MENU].GetBoundingRect(sebFrame);
+				this.apdat_.DrawSebScale(g, destX + 1, destY + 2 + rowH * i, AppData.Clamp(cutY, 0, 1000) * (menuW - 2) / 1000, AppData.Clamp(cutY, 0, 1000) * rowH / 1000, this.apdat_.resCom_.seb[AppData.RESCOM_SEB_MENU], sebFrame, -1, -1, AppData.Clamp(cutY, 0, 1000) * boundingRect[2] / 1000, AppData.Clamp(cutY, 0, 1000) * boundingRect[3] / 1000);
 				int rowX = destX + 10;
 				if (type == 0)
 				{
@@ -108,49 +108,49 @@ namespace form
 				int rowY = destY + 5 + rowH * i;
 				int labelX = 0;
 				int labelY = rowY + 4;
-				if (this.type_ == 2)
+				if (this.type_ == TYPE_MAIN_MENU)
 				{
 					// Menu ids not listed here keep icon frame 0.
 					int icon = 0;
 					int menuId = menu[0];
-					if (menuId == 9)
+					if (menuId == MENU_BUILD)
 					{
-						icon = 0;
+						icon = AppData.ICON_BUILD;
 					}
-					if (menuId == 13)
+					if (menuId == MENU_PLANET)
 					{
-						icon = 1;
+						icon = AppData.ICON_PLANET;
 					}
-					if (menuId == 10)
+					if (menuId == MENU_RESIDENT)
 					{
-						icon = 2;
+						icon = AppData.ICON_RESIDENT;
 					}
-					if (menuId == 19)
+					if (menuId == MENU_TECHNIQUE)
 					{
-						icon = 3;
+						icon = AppData.ICON_TECHNIQUE;
 					}
-					if (menuId == 15)
+					if (menuId == MENU_DEVELOP)
 					{
-						icon = 4;
+						icon = AppData.ICON_DEVELOP;
 					}
-					if (menuId == 0)
+					if (menuId == MENU_SYSTEM)
 					{
-						icon = 5;
+						icon = AppData.ICON_SYSTEM;
 					}
-					if (menuId == 12)
+					if (menuId == MENU_INFO)
 					{
-						icon = 19;
+						icon = AppData.ICON_INFO;
 					}
-					this.apdat_.DrawSebScale(g, rowX - 16, rowY - ((i != this.select_) ? 0 : 1), this.apdat_.resCom_.seb[15], icon, 19 * scale / 100, 19 * scale / 100);
+					this.apdat_.DrawSebScale(g, rowX - 16, rowY - ((i != this.select_) ? 0 : 1), this.apdat_.resCom_.seb[AppData.RESCOM_SEB_ICON], icon, 19 * scale / 100, 19 * scale / 100);
 					labelX = destX + menuW / 2 + 9;
 					GameView.AddTouch(g, 8, destX, destY + rowH * i + 3, menuW, rowH, 131072 | i);
 				}
-				else if (this.type_ == 16)
+				else if (this.type_ == TYPE_SAVE_MENU)
 				{
 					labelX = rowX - 4;
 					GameView.AddTouch(g, 9, destX, destY + rowH * i + 2, menuW, rowH, 131072 | i);
 				}
-				else if (this.type_ == 43)
+				else if (this.type_ == TYPE_SORT_MENU)
 				{
 					labelX = rowX - 6;
 					GameView.AddTouch(g, 9, destX, destY + rowH * i + 2, menuW, rowH, 131072 | i);
@@ -165,7 +165,7 @@ namespace form
 					labelY--;
 				}
 				// Rows whose state is 0 take the lighter colour.
-				if (menu[1] == 0)
+				if (menu[1] == MENUSTATE_DISABLE)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(104, 120, 131));
 				}
@@ -173,15 +173,15 @@ namespace form
 				{
 					g.SetColor(Graphics.GetColorOfRGB(4, 30, 48));
 				}
-				if (this.type_ == 2)
+				if (this.type_ == TYPE_MAIN_MENU)
 				{
 					g.DrawString(SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)), 2);
 				}
-				else if (this.type_ == 43)
+				else if (this.type_ == TYPE_SORT_MENU)
 				{
 					g.DrawString(this.LF("10,+4,+1"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
 				}
-				else if (this.type_ == 16)
+				else if (this.type_ == TYPE_SAVE_MENU)
 				{
 					g.DrawString(this.LF(",-2"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
 				}
@@ -189,19 +189,19 @@ namespace form
 				{
 					g.DrawString(this.LF(",-5"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
 				}
-				if (this.type_ == 2)
+				if (this.type_ == TYPE_MAIN_MENU)
 				{
 					bool[] newFlags = null;
 					int menuId = menu[0];
-					if (menuId == 9)
+					if (menuId == MENU_BUILD)
 					{
 						newFlags = this.apdat_.newChipModels_;
 					}
-					if (menuId == 13)
+					if (menuId == MENU_PLANET)
 					{
 						newFlags = this.apdat_.newPlanets_;
 					}
-					if (menuId == 15)
+					if (menuId == MENU_DEVELOP)
 					{
 						newFlags = this.apdat_.newDevelops_;
 					}
@@ -219,19 +219,19 @@ namespace form
 						}
 						if (hasNew)
 						{
-							this.apdat_.resCom_.DrawSeb(g, (float)(rowX - 19), (float)(rowY + 6), 99);
+							this.apdat_.resCom_.DrawSeb(g, (float)(rowX - 19), (float)(rowY + 6), AppData.RESCOM_SEB_NEW);
 						}
 					}
 				}
-				if (this.type_ == 4)
+				if (this.type_ == TYPE_DEVELOP_MENU)
 				{
 					int category = -1;
 					int menuId = menu[0];
-					if (menuId == 17)
+					if (menuId == MENU_DEV_WEAPON)
 					{
 						category = 3;
 					}
-					if (menuId == 18)
+					if (menuId == MENU_DEV_ARMOR)
 					{
 						category = 4;
 					}
@@ -252,7 +252,7 @@ namespace form
 					}
 					if (hasNew)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)(labelX + 30 + (MyFormBase.Jp() ? 0 : 9)), (float)(rowY + 6), 99);
+						this.apdat_.resCom_.DrawSeb(g, (float)(labelX + 30 + (MyFormBase.Jp() ? 0 : 9)), (float)(rowY + 6), AppData.RESCOM_SEB_NEW);
 					}
 				}
 				if (i == this.select_ && this.apdat_.IsTopForm(this))
@@ -266,11 +266,11 @@ namespace form
 					// others. It shifts 2 px every 4 ticks.
 					if (destX < 120)
 					{
-						this.apdat_.resCom_.seb[0].Draw(g, (float)(destX + 1 + menuW + 1 + cursorDx + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + rowH * i + 8), this.apdat_.resCom_.img, -1);
+						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, (float)(destX + 1 + menuW + 1 + cursorDx + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + rowH * i + 8), this.apdat_.resCom_.img, -1);
 					}
 					else
 					{
-						this.apdat_.resCom_.seb[1].Draw(g, (float)(destX - 2 + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + rowH * i + 8), this.apdat_.resCom_.img, -1);
+						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_R].Draw(g, (float)(destX - 2 + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + rowH * i + 8), this.apdat_.resCom_.img, -1);
 					}
 				}
 			}
@@ -304,14 +304,14 @@ namespace form
 			}
 			// Menu types 2, 3, 4, 5 and 6 also confirm with key 262144. The chosen row is returned
 			// as {id, state}.
-			if (this.canvas_.CheckKeyPulse(1048576) || ((this.type_ == 2 || this.type_ == 6 || this.type_ == 4 || this.type_ == 5 || this.type_ == 3) && this.canvas_.CheckKeyPulse(262144)))
+			if (this.canvas_.CheckKeyPulse(1048576) || ((this.type_ == TYPE_MAIN_MENU || this.type_ == TYPE_SYSTEM_MENU || this.type_ == TYPE_DEVELOP_MENU || this.type_ == TYPE_INFO_MENU || this.type_ == TYPE_RESIDENT_MENU) && this.canvas_.CheckKeyPulse(262144)))
 			{
 				this.frame_ = openFrames;
 				return this.menus_[this.select_];
 			}
 			// On back, result_ is set before Pop. Null is returned, so the caller sees no
 			// selection.
-			if (this.apdat_.IsPushSoftLabel(3) || ((this.type_ == 2 || this.type_ == 6 || this.type_ == 4 || this.type_ == 5 || this.type_ == 3) && this.canvas_.CheckKeyPulse(65536)))
+			if (this.apdat_.IsPushSoftLabel(3) || ((this.type_ == TYPE_MAIN_MENU || this.type_ == TYPE_SYSTEM_MENU || this.type_ == TYPE_DEVELOP_MENU || this.type_ == TYPE_INFO_MENU || this.type_ == TYPE_RESIDENT_MENU) && this.canvas_.CheckKeyPulse(65536)))
 			{
 				this.result_ = backResult;
 				base.Pop();
@@ -400,10 +400,10 @@ namespace form
 					g.FillRect(right - 6 - this.inputFig_ * 6 - 1, top, 6f, 12f);
 					if (this.apdat_.IsTopForm(this))
 					{
-						this.apdat_.resCom_.seb[22].DrawFrame(g, right - (boxW + 10) + 5, top + 4 - 1, this.apdat_.resCom_.img, 0, -1);
-						this.apdat_.resCom_.seb[22].DrawFrame(g, right + 1, top + 4 - 1, this.apdat_.resCom_.img, 1, -1);
-						this.apdat_.resCom_.seb[22].DrawFrame(g, right - 7 - this.inputFig_ * 6, top - 4 - 1, this.apdat_.resCom_.img, 2, -1);
-						this.apdat_.resCom_.seb[22].DrawFrame(g, right - 7 - this.inputFig_ * 6, top + 12 + 3 - 1, this.apdat_.resCom_.img, 3, -1);
+						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_MINI_ARW].DrawFrame(g, right - (boxW + 10) + 5, top + 4 - 1, this.apdat_.resCom_.img, 0, -1);
+						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_MINI_ARW].DrawFrame(g, right + 1, top + 4 - 1, this.apdat_.resCom_.img, 1, -1);
+						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_MINI_ARW].DrawFrame(g, right - 7 - this.inputFig_ * 6, top - 4 - 1, this.apdat_.resCom_.img, 2, -1);
+						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_MINI_ARW].DrawFrame(g, right - 7 - this.inputFig_ * 6, top + 12 + 3 - 1, this.apdat_.resCom_.img, 3, -1);
 					}
 				}
 			}
@@ -413,7 +413,7 @@ namespace form
 
 		public bool IsMenu()
 		{
-			return this.type_ == 2 || this.type_ == 6 || this.type_ == 16 || this.type_ == 3 || this.type_ == 4 || this.type_ == 43 || this.type_ == 5;
+			return this.type_ == TYPE_MAIN_MENU || this.type_ == TYPE_SYSTEM_MENU || this.type_ == TYPE_SAVE_MENU || this.type_ == TYPE_RESIDENT_MENU || this.type_ == TYPE_DEVELOP_MENU || this.type_ == TYPE_SORT_MENU || this.type_ == TYPE_INFO_MENU;
 		}
 
 		public static int GetBoxHeaderY(int boxTop)
@@ -515,7 +515,7 @@ namespace form
 				return base.Push(MakeDialog("装備出来るものはありません"));
 			}
 			// Form type 26 is given the candidate item indices in list1_.
-			SubForm subForm = new SubForm(26);
+			SubForm subForm = new SubForm(TYPE_EQUIP);
 			subForm.arg1_ = category;
 			subForm.list1_ = this.apdat_.IntegerVectorToIntAry(vector);
 			subForm.human_ = human;
@@ -613,7 +613,7 @@ namespace form
 		public override bool OnTouchEvent(TouchEvent e)
 		{
 			TouchComponent component = e.component;
-			if (this.type_ == 17)
+			if (this.type_ == TYPE_BUILD)
 			{
 				bool unhandled = true;
 				int step = 0;
