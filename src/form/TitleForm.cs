@@ -187,8 +187,8 @@ namespace form
 			titleY_ = -120;
 			sunY_ = 220;
 			selMenu_ = 0;
-			selectSave_ = apdat_.sysSave_.ints[OBJECT_ROCKET_NUM];
-			currentSave_ = apdat_.sysSave_.ints[OBJECT_ROCKET_NUM];
+			selectSave_ = apdat_.sysSave_.ints[AppData.SYSSAVEI_CURRENT_SAVE];
+			currentSave_ = apdat_.sysSave_.ints[AppData.SYSSAVEI_CURRENT_SAVE];
 			selectSaveType_ = 1;
 			SoundPlayer instance = SoundPlayer.GetInstance();
 			// Each level is scaled by 51, so level 5 gives 255. Level 0 also mutes the channel.
@@ -293,8 +293,8 @@ namespace form
 					array[1] = 3 + AppData.Random(2);
 					array[2] = array[1];
 					array[3] = 260;
-					// y steps by 10 from 120; OBJECT_ROCKET_NUM is 10 here.
-					array[4] = 120 + AppData.Random(8) * OBJECT_ROCKET_NUM;
+					// y steps by 10 from 120.
+					array[4] = 120 + AppData.Random(8) * 10;
 					array[5] = -3 - AppData.Random(3);
 					// The first rocket is fixed and faster (-12 px per frame), so one appears soon
 					// after the screen opens.
@@ -425,7 +425,7 @@ namespace form
 					}
 					objects_.InsertElementAt(enemy, insertAt);
 				}
-				enemyObjectWait_ = (OBJECT_ROCKET_NUM + AppData.Random(20)) * 3;
+				enemyObjectWait_ = (10 + AppData.Random(20)) * 3;
 			}
 			// Walks backwards so RemoveElementAt does not shift an unvisited element into the
 			// current index.
