@@ -179,7 +179,7 @@ namespace form
 			formMan_ = FormManager.GetInstance();
 			canvas_.DecideKeyState();
 			resTitle_ = new ResourceManager(null, null, null, null, null, null, null);
-			resTitle_.Load(RecordStore.ReadRecord(1, 2), 3);
+			resTitle_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_TITLE), 3);
 			newGameName_ = LT("アストロ星") + "\b";
 			ChangeState(0);
 			playerX_ = 0;
@@ -192,10 +192,10 @@ namespace form
 			selectSaveType_ = 1;
 			SoundPlayer instance = SoundPlayer.GetInstance();
 			// Each level is scaled by 51, so level 5 gives 255. Level 0 also mutes the channel.
-			instance.SetVolume(0, apdat_.sysSave_.ints[3] * 51);
-			instance.SetMute(0, apdat_.sysSave_.ints[3] == 0);
-			instance.SetVolume(1, apdat_.sysSave_.ints[4] * 51);
-			instance.SetMute(1, apdat_.sysSave_.ints[4] == 0);
+			instance.SetVolume(0, apdat_.sysSave_.ints[AppData.SYSSAVEI_BGM_LEVEL] * 51);
+			instance.SetMute(0, apdat_.sysSave_.ints[AppData.SYSSAVEI_BGM_LEVEL] == 0);
+			instance.SetVolume(1, apdat_.sysSave_.ints[AppData.SYSSAVEI_SE_LEVEL] * 51);
+			instance.SetMute(1, apdat_.sysSave_.ints[AppData.SYSSAVEI_SE_LEVEL] == 0);
 			apdat_.PlayBgm(0);
 			titleFrame_ = 0;
 			rocketObjectWait_ = 28;
@@ -225,7 +225,7 @@ namespace form
 			Vector vector = new Vector();
 			for (int i = 0; i < apdat_.characters_.Length; i++)
 			{
-				if (apdat_.sysSave_.bins[1][i] == 1)
+				if (apdat_.sysSave_.bins[AppData.SYSSAVEB_TAKING_OVER][i] == 1)
 				{
 					vector.AddElement(new JInteger(i));
 				}
@@ -241,17 +241,17 @@ namespace form
 			// saved character in ints[11] is not in the list, it keeps its previous value.
 			for (int j = 0; j < takeoverList_.Length; j++)
 			{
-				if (takeoverList_[j] == apdat_.sysSave_.ints[11])
+				if (takeoverList_[j] == apdat_.sysSave_.ints[AppData.SYSSAVEI_FIRST_CHARA])
 				{
 					firstResidentChara_ = j;
 					break;
 				}
 			}
-			firsrResidentName_ = LT(apdat_.sysSave_.strs[14]);
+			firsrResidentName_ = LT(apdat_.sysSave_.strs[AppData.SYSSAVES_FIRST_CHARA]);
 			// An empty saved name falls back to the character's own name.
 			if (StringEx.Length(firsrResidentName_) == 0)
 			{
-				firsrResidentName_ = LT(apdat_.characters_[apdat_.sysSave_.ints[11]].name_);
+				firsrResidentName_ = LT(apdat_.characters_[apdat_.sysSave_.ints[AppData.SYSSAVEI_FIRST_CHARA]].name_);
 			}
 		}
 
@@ -281,7 +281,7 @@ namespace form
 				Vector vector = new Vector();
 				for (int i = 0; i < apdat_.characters_.Length; i++)
 				{
-					if (apdat_.sysSave_.bins[0][i] == 1 && apdat_.characters_[i].type_ == 0)
+					if (apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][i] == 1 && apdat_.characters_[i].type_ == 0)
 					{
 						vector.AddElement(new JInteger(i));
 					}
@@ -330,7 +330,7 @@ namespace form
 				Vector tourists = new Vector();
 				for (int j = 0; j < apdat_.characters_.Length; j++)
 				{
-					if (apdat_.sysSave_.bins[0][j] == 1 && apdat_.characters_[j].type_ == 2)
+					if (apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][j] == 1 && apdat_.characters_[j].type_ == 2)
 					{
 						tourists.AddElement(new JInteger(j));
 					}
@@ -387,7 +387,7 @@ namespace form
 				Vector enemies = new Vector();
 				for (int k = 0; k < apdat_.characters_.Length; k++)
 				{
-					if (apdat_.sysSave_.bins[0][k] == 1 && apdat_.characters_[k].type_ == 1)
+					if (apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][k] == 1 && apdat_.characters_[k].type_ == 1)
 					{
 						enemies.AddElement(new JInteger(k));
 					}
@@ -536,7 +536,7 @@ namespace form
 				}
 				// Suspend data cannot stay selected for a slot whose suspend entry is -1, so the
 				// choice snaps back to save data.
-				if (selectSaveType_ == 0 && apdat_.sysSave_.ints[8 + selectSave_] == -1)
+				if (selectSaveType_ == 0 && apdat_.sysSave_.ints[AppData.SYSSAVEI_AUTO1_DATE + selectSave_] == -1)
 				{
 					selectSaveType_ = 1;
 				}
@@ -554,7 +554,7 @@ namespace form
 					}
 					else if (dialog_.result_ == 2)
 					{
-						apdat_.sysSave_.ints[((selectSaveType_ == 0) ? 8 : 6) + selectSave_] = -1;
+						apdat_.sysSave_.ints[((selectSaveType_ == 0) ? AppData.SYSSAVEI_AUTO1_DATE : AppData.SYSSAVEI_SAVE1_DATE) + selectSave_] = -1;
 						try
 						{
 							apdat_.SaveSystem();
@@ -571,7 +571,7 @@ namespace form
 					// An existing suspend entry resumes at once. An existing save entry first asks
 					// through a SubForm whose value1_ carries the slot. An empty entry goes
 					// straight to a new game.
-					if (apdat_.sysSave_.ints[((selectSaveType_ == 0) ? 8 : 6) + selectSave_] != -1)
+					if (apdat_.sysSave_.ints[((selectSaveType_ == 0) ? AppData.SYSSAVEI_AUTO1_DATE : AppData.SYSSAVEI_SAVE1_DATE) + selectSave_] != -1)
 					{
 						if (selectSaveType_ == 0)
 						{
@@ -604,7 +604,7 @@ namespace form
 				// "start".
 				int itemBonusStart = -1;
 				int itemCount = 4;
-				if (apdat_.sysSave_.ints[17] == 1)
+				if (apdat_.sysSave_.ints[AppData.SYSSAVEI_OMAKE_ON] == 1)
 				{
 					itemBonusStart = 4;
 					itemCount = 5;
@@ -658,8 +658,8 @@ namespace form
 						// The chosen resident and name are written to the system save before the
 						// game starts. They become the defaults the next time this screen is
 						// built.
-						apdat_.sysSave_.ints[11] = takeoverList_[firstResidentChara_];
-						apdat_.sysSave_.strs[14] = firsrResidentName_;
+						apdat_.sysSave_.ints[AppData.SYSSAVEI_FIRST_CHARA] = takeoverList_[firstResidentChara_];
+						apdat_.sysSave_.strs[AppData.SYSSAVES_FIRST_CHARA] = firsrResidentName_;
 						apdat_.SaveSystem();
 						canvas_.SetSoftLabel(string.Empty, string.Empty, null, null);
 						canvas_.UpdateSoftLabel();
@@ -682,7 +682,7 @@ namespace form
 						// after apdat_.NewGame.
 						if (newGameSelect_ == itemBonusStart)
 						{
-							apdat_.save_.ints[37] = 1;
+							apdat_.save_.ints[AppData.SAVEI_OMAKE_MODE] = 1;
 							for (int j = 2; j < apdat_.characters_.Length; j++)
 							{
 								if (j != 3 && apdat_.characters_[j].type_ == 0)
@@ -742,7 +742,7 @@ namespace form
 
 		private void ContinueGame()
 		{
-			if (apdat_.sysSave_.ints[((selectSaveType_ == 0) ? 8 : 6) + selectSave_] != -1)
+			if (apdat_.sysSave_.ints[((selectSaveType_ == 0) ? AppData.SYSSAVEI_AUTO1_DATE : AppData.SYSSAVEI_SAVE1_DATE) + selectSave_] != -1)
 			{
 				try
 				{
@@ -951,7 +951,7 @@ namespace form
 			if (state_ == 1)
 			{
 				int bonusOffset = 0;
-				if (apdat_.sysSave_.ints[17] == 1)
+				if (apdat_.sysSave_.ints[AppData.SYSSAVEI_OMAKE_ON] == 1)
 				{
 					bonusOffset = 16;
 				}
@@ -1020,7 +1020,7 @@ namespace form
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 				g.DrawString("ｹﾞｰﾑをｽﾀｰﾄする", 120f, y, 2);
 				GameView.AddTouch(g, 3, 60, y - 10, 120, 30, 131075);
-				if (apdat_.sysSave_.ints[17] == 1)
+				if (apdat_.sysSave_.ints[AppData.SYSSAVEI_OMAKE_ON] == 1)
 				{
 					y += 16;
 					if (newGameSelect_ == 4)
@@ -1062,7 +1062,7 @@ namespace form
 					apdat_.DrawBox(g, boxX, y, boxX + boxW, y + boxH);
 					// Row 0 reads the suspend entry (ints[8+slot]) and row 1 the save entry
 					// (ints[6+slot]). In both, -1 marks an empty entry.
-					int date = apdat_.sysSave_.ints[((l == 0) ? 8 : 6) + selectSave_];
+					int date = apdat_.sysSave_.ints[((l == 0) ? AppData.SYSSAVEI_AUTO1_DATE : AppData.SYSSAVEI_SAVE1_DATE) + selectSave_];
 					if (date == -1 && l == 0)
 					{
 						apdat_.resCom_.DrawSeb(g, boxX + 10, y + 15, 100, 1);
@@ -1103,7 +1103,7 @@ namespace form
 						GameView.AddTouch(g, 3, 0, y - 5, 240, boxH + 10, 131072 | l);
 						apdat_.resCom_.DrawSeb(g, boxX + 10, y + 6, 100, (l == 0) ? 1 : 0);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(apdat_.sysSave_.strs[((l == 0) ? 8 : 2) + selectSave_], 7 + boxX + 90, y + 7, 2);
+						g.DrawString(apdat_.sysSave_.strs[((l == 0) ? AppData.SYSSAVES_AUTO1_NAME : AppData.SYSSAVES_SAVE1_NAME) + selectSave_], 7 + boxX + 90, y + 7, 2);
 						// The stored value packs year*10000 + month*100 + week, each zero-based.
 						// For example, 30215 gives year 3, month 2, week 15, shown as 4年3月16週.
 						int year = date / 10000;
@@ -1111,7 +1111,7 @@ namespace form
 						int week = date % 100;
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(LF("10,,+2"), LT("<0>年<1>月<2>週", StringUtil.FormatString(JString.ValueOf(year + 1), 2, ' ') + "\t" + StringUtil.FormatString(JString.ValueOf(month + 1), 2, ' ', prefixSpace: false) + "\t" + JString.ValueOf(week + 1)), 7 + boxX + 70 - 72, y + 24);
-						g.DrawString(YEN("万", JLong.ParseLong(apdat_.sysSave_.strs[((l == 0) ? 10 : 4) + selectSave_])), boxX + 172, y + 24, 4);
+						g.DrawString(YEN("万", JLong.ParseLong(apdat_.sysSave_.strs[((l == 0) ? AppData.SYSSAVES_AUTO1_MONEY : AppData.SYSSAVES_SAVE1_MONEY) + selectSave_])), boxX + 172, y + 24, 4);
 						if (selectSaveType_ == l && apdat_.IsTopForm(this))
 						{
 							apdat_.resCom_.seb[0].Draw(g, 7 + boxX + 145, y + 12, apdat_.resCom_.img);
