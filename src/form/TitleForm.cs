@@ -181,7 +181,7 @@ namespace form
 			resTitle_ = new ResourceManager(null, null, null, null, null, null, null);
 			resTitle_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_TITLE), 3);
 			newGameName_ = LT("アストロ星") + "\b";
-			ChangeState(0);
+			ChangeState(STATE_MENU);
 			playerX_ = 0;
 			cameraX_ = playerX_ - 140;
 			titleY_ = -120;
@@ -290,7 +290,7 @@ namespace form
 				{
 					int[] array = new int[OBJECT_ROCKET_NUM];
 					array[0] = 0;
-					array[1] = 3 + AppData.Random(2);
+					array[1] = RESTITLE_SEB_ROCKET00 + AppData.Random(2);
 					array[2] = array[1];
 					array[3] = 260;
 					// y steps by 10 from 120.
@@ -300,7 +300,7 @@ namespace form
 					// after the screen opens.
 					if (firstRocket_)
 					{
-						array[1] = 3;
+						array[1] = RESTITLE_SEB_ROCKET00;
 						array[4] = 140;
 						array[5] = -12;
 					}
@@ -447,11 +447,11 @@ namespace form
 					objects_.RemoveElementAt(index);
 				}
 			}
-			if (state_ == 0)
+			if (state_ == STATE_MENU)
 			{
 				playerX_--;
 				cameraX_--;
-				apdat_.resCom_.seb[0].Frame();
+				apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Frame();
 				if (canvas_.CheckKeyRepeat(131072))
 				{
 					selMenu_ = (selMenu_ - 1 + 2) % 2;
@@ -495,11 +495,11 @@ namespace form
 				}
 				if (canvas_.CheckKeyPulse(1048576))
 				{
-					if (selMenu_ == 0)
+					if (selMenu_ == MENU_START)
 					{
-						ChangeState(2);
+						ChangeState(STATE_SAVESLOT);
 					}
-					else if (selMenu_ == 1)
+					else if (selMenu_ == MENU_RANKING)
 					{
 						if (Config.TRIAL_VERSION)
 						{
@@ -514,9 +514,9 @@ namespace form
 					}
 				}
 			}
-			else if (state_ == 2)
+			else if (state_ == STATE_SAVESLOT)
 			{
-				apdat_.resCom_.seb[0].Frame();
+				apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Frame();
 				int slotCount = 2;
 				if (canvas_.CheckKeyRepeat(65536))
 				{
@@ -587,14 +587,14 @@ namespace form
 				}
 				if (apdat_.IsPushSoftLabel(3))
 				{
-					ChangeState(0);
+					ChangeState(STATE_MENU);
 				}
 			}
-			else if (state_ == 1)
+			else if (state_ == STATE_NEWGAME)
 			{
 				newGameFrame1_ = (newGameFrame1_ + 1) % 20;
 				newGameFrame2_ = (newGameFrame2_ + 1) % 2147483647;
-				apdat_.resCom_.seb[0].Frame();
+				apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Frame();
 				int itemPlanetName = 0;
 				int itemResidentName = 1;
 				int itemCopySource = 2;
@@ -621,7 +621,7 @@ namespace form
 				{
 					if (apdat_.IsPushSoftLabel(3))
 					{
-						ChangeState(2);
+						ChangeState(STATE_SAVESLOT);
 					}
 				}
 				else if (newGameSelect_ == itemPlanetName)
@@ -649,7 +649,7 @@ namespace form
 				else if (newGameSelect_ == itemCopySource)
 				{
 					copyCharaSelect_ = firstResidentChara_;
-					ChangeState(3);
+					ChangeState(STATE_CHARA);
 				}
 				else if (newGameSelect_ == itemStart || newGameSelect_ == itemBonusStart)
 				{
@@ -711,11 +711,11 @@ namespace form
 					}
 				}
 			}
-			else if (state_ == 3)
+			else if (state_ == STATE_CHARA)
 			{
 				newGameFrame1_ = (newGameFrame1_ + 1) % 20;
 				newGameFrame2_ = (newGameFrame2_ + 1) % 2147483647;
-				apdat_.resCom_.seb[0].Frame();
+				apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Frame();
 				if (canvas_.CheckKeyRepeat(65536))
 				{
 					// takeoverList_ must be non-empty here or the modulo divides by zero. State 3
@@ -730,11 +730,11 @@ namespace form
 				if (canvas_.CheckKeyPulse(1048576))
 				{
 					firstResidentChara_ = copyCharaSelect_;
-					ChangeState(1);
+					ChangeState(STATE_NEWGAME);
 				}
 				else if (apdat_.IsPushSoftLabel(3))
 				{
-					ChangeState(1);
+					ChangeState(STATE_NEWGAME);
 				}
 			}
 			return true;
@@ -816,7 +816,7 @@ namespace form
 					return;
 				}
 			}
-			ChangeState(1);
+			ChangeState(STATE_NEWGAME);
 		}
 
 		private void DrawRepeat(Graphics g, int seb, int x, int y, int w, int frame)
@@ -849,9 +849,9 @@ namespace form
 		{
 			base.Draw(g);
 			SmartBeginPaint(g);
-			int[] boundingRect = resTitle_.seb[0].GetBoundingRect();
+			int[] boundingRect = resTitle_.seb[RESTITLE_SEB_BG].GetBoundingRect();
 			int bgY = view_.GetGameHeight() - boundingRect[3];
-			resTitle_.DrawSeb(g, 0f, bgY, 0);
+			resTitle_.DrawSeb(g, 0f, bgY, RESTITLE_SEB_BG);
 			// On tall screens the origin moves down so the 240-high scene sits at the bottom,
 			// under the background, which is aligned to the bottom edge.
 			if (view_.GetGameHeight() > 240)
@@ -897,7 +897,7 @@ namespace form
 			{
 				g.SetOrigin(0, 40 + offsetY + 30);
 			}
-			resTitle_.DrawSeb(g, 120f, (float)Graph.Easing(190, 3, 60, titleFrame_, 100), 1);
+			resTitle_.DrawSeb(g, 120f, (float)Graph.Easing(190, 3, 60, titleFrame_, 100), RESTITLE_SEB_TITLE);
 			Graphics.SetAutoTextLayout(autoLayout: true);
 			if (!GameDefines.NoLanguageFrom)
 			{
@@ -907,14 +907,14 @@ namespace form
 				}, 20);
 			}
 			Graphics.SetAutoTextLayout(autoLayout: false);
-			if (state_ == 0)
+			if (state_ == STATE_MENU)
 			{
 				string[] menuLabels = new string[2]
 				{
 					"スタート",
 					Config.TRIAL_VERSION ? "正式版へ" : "ハイスコア"
 				};
-				if (state_ == 0)
+				if (state_ == STATE_MENU)
 				{
 					int menuY = 151;
 					int menuH = 25;
@@ -923,18 +923,18 @@ namespace form
 						int menuX = 74;
 						if (k == selMenu_)
 						{
-							resTitle_.seb[2].DrawFrame(g, menuX, menuY + menuH * k, resTitle_.img, 0);
+							resTitle_.seb[RESTITLE_SEB_MENU].DrawFrame(g, menuX, menuY + menuH * k, resTitle_.img, 0);
 							g.SetColor(Graphics.GetColorOfRGB(192, 240, 254));
 						}
 						else
 						{
-							resTitle_.seb[2].DrawFrame(g, menuX, menuY + menuH * k, resTitle_.img, 1);
+							resTitle_.seb[RESTITLE_SEB_MENU].DrawFrame(g, menuX, menuY + menuH * k, resTitle_.img, 1);
 							g.SetColor(Graphics.GetColorOfRGB(192, 240, 254));
 						}
 						g.DrawString(menuLabels[k], 120f, menuY + menuH * k + 5, 2);
-						if (state_ == 0 && k == selMenu_)
+						if (state_ == STATE_MENU && k == selMenu_)
 						{
-							apdat_.resCom_.seb[0].Draw(g, menuX + 98, menuY + menuH * k + 12, apdat_.resCom_.img);
+							apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, menuX + 98, menuY + menuH * k + 12, apdat_.resCom_.img);
 						}
 						GameView.AddTouch(g, 0, 70, menuY + menuH * k, 100, menuH, k);
 					}
@@ -948,7 +948,7 @@ namespace form
 					g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 				}
 			}
-			if (state_ == 1)
+			if (state_ == STATE_NEWGAME)
 			{
 				int bonusOffset = 0;
 				if (apdat_.sysSave_.ints[AppData.SYSSAVEI_OMAKE_ON] == 1)
@@ -972,7 +972,7 @@ namespace form
 					int width = g.GetFont().StringWidth(newGameName_) + 2;
 					g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
 					g.FillRect(boxX + 130 - width / 2 + offsetX, y - 1, width, 14f);
-					apdat_.resCom_.seb[0].Draw(g, boxX + 130 + width / 2 + 10 + offsetX, y + 6, apdat_.resCom_.img);
+					apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, boxX + 130 + width / 2 + 10 + offsetX, y + 6, apdat_.resCom_.img);
 				}
 				GameView.AddTouch(g, 3, 100, y - 10, 120, 30, 131072);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -990,7 +990,7 @@ namespace form
 					int width = 74;
 					g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
 					g.FillRect(boxX + 130 - width / 2 + offsetX, y - 1, width, 14f);
-					apdat_.resCom_.seb[0].Draw(g, boxX + 130 + width / 2 + 10 + offsetX, y + 6, apdat_.resCom_.img);
+					apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, boxX + 130 + width / 2 + 10 + offsetX, y + 6, apdat_.resCom_.img);
 				}
 				GameView.AddTouch(g, 3, 100, y - 10, 120, 30, 131073);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -1003,7 +1003,7 @@ namespace form
 					int width = 74;
 					g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
 					g.FillRect(boxX + 130 - width / 2 + offsetX, y - 1, width, 14f);
-					apdat_.resCom_.seb[0].Draw(g, boxX + 130 + width / 2 + 10 + offsetX, y + 6, apdat_.resCom_.img);
+					apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, boxX + 130 + width / 2 + 10 + offsetX, y + 6, apdat_.resCom_.img);
 				}
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				g.DrawString(LF("10,+10,+1"), chara.name_, boxX + 130, y, 2);
@@ -1015,7 +1015,7 @@ namespace form
 				{
 					g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
 					g.FillRect(77f, y - 1, 86f, 14f);
-					apdat_.resCom_.seb[0].Draw(g, 173f, y + 6, apdat_.resCom_.img);
+					apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, 173f, y + 6, apdat_.resCom_.img);
 				}
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 				g.DrawString("ｹﾞｰﾑをｽﾀｰﾄする", 120f, y, 2);
@@ -1027,14 +1027,14 @@ namespace form
 					{
 						g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
 						g.FillRect(59f, y - 1, 122f, 14f);
-						apdat_.resCom_.seb[0].Draw(g, 191f, y + 6, apdat_.resCom_.img);
+						apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, 191f, y + 6, apdat_.resCom_.img);
 					}
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 					g.DrawString("おまけﾓｰﾄﾞでｽﾀｰﾄする", 120f, y, 2);
 					GameView.AddTouch(g, 3, 60, y - 10, 120, 30, 131076);
 				}
 			}
-			else if (state_ == 2)
+			else if (state_ == STATE_SAVESLOT)
 			{
 				int windowY = 0;
 				apdat_.DrawWindow(g, 198, 146, windowY, LT("セーブスロット ") + (Jp() ? string.Empty : " ") + (selectSave_ + 1) + "/2");
@@ -1065,7 +1065,7 @@ namespace form
 					int date = apdat_.sysSave_.ints[((l == 0) ? AppData.SYSSAVEI_AUTO1_DATE : AppData.SYSSAVEI_SAVE1_DATE) + selectSave_];
 					if (date == -1 && l == 0)
 					{
-						apdat_.resCom_.DrawSeb(g, boxX + 10, y + 15, 100, 1);
+						apdat_.resCom_.DrawSeb(g, boxX + 10, y + 15, AppData.RESCOM_SEB_SAVELOAD, 1);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString("中断データなし", 7 + boxX + boxW / 2, y + 15, 2);
 						g.SetRenderMode(1, 128);
@@ -1074,7 +1074,7 @@ namespace form
 						g.SetRenderMode();
 						if (selectSaveType_ == l && apdat_.IsTopForm(this))
 						{
-							apdat_.resCom_.seb[0].Draw(g, 7 + boxX + boxW - 40, y + 21, apdat_.resCom_.img);
+							apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, 7 + boxX + boxW - 40, y + 21, apdat_.resCom_.img);
 						}
 					}
 					else if (date == -1 && l == 1)
@@ -1085,12 +1085,12 @@ namespace form
 							g.FillRect(7 + boxX + boxW / 2 - 36 - 5, y + 15 - 1, 82f, 14f);
 						}
 						GameView.AddTouch(g, 3, 0, y - 5, 240, boxH + 10, 131072 | l);
-						apdat_.resCom_.DrawSeb(g, boxX + 10, y + 15, 100, 0);
+						apdat_.resCom_.DrawSeb(g, boxX + 10, y + 15, AppData.RESCOM_SEB_SAVELOAD, 0);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString("空きスロット", 7 + boxX + boxW / 2, y + 15, 2);
 						if (selectSaveType_ == l && apdat_.IsTopForm(this))
 						{
-							apdat_.resCom_.seb[0].Draw(g, 7 + boxX + boxW - 40, y + 21, apdat_.resCom_.img);
+							apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, 7 + boxX + boxW - 40, y + 21, apdat_.resCom_.img);
 						}
 					}
 					else
@@ -1101,7 +1101,7 @@ namespace form
 							g.FillRect(7 + boxX + 90 - 42 - 5, y + 7 - 1, 94f, 14f);
 						}
 						GameView.AddTouch(g, 3, 0, y - 5, 240, boxH + 10, 131072 | l);
-						apdat_.resCom_.DrawSeb(g, boxX + 10, y + 6, 100, (l == 0) ? 1 : 0);
+						apdat_.resCom_.DrawSeb(g, boxX + 10, y + 6, AppData.RESCOM_SEB_SAVELOAD, (l == 0) ? 1 : 0);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(apdat_.sysSave_.strs[((l == 0) ? AppData.SYSSAVES_AUTO1_NAME : AppData.SYSSAVES_SAVE1_NAME) + selectSave_], 7 + boxX + 90, y + 7, 2);
 						// The stored value packs year*10000 + month*100 + week, each zero-based.
@@ -1114,7 +1114,7 @@ namespace form
 						g.DrawString(YEN("万", JLong.ParseLong(apdat_.sysSave_.strs[((l == 0) ? AppData.SYSSAVES_AUTO1_MONEY : AppData.SYSSAVES_SAVE1_MONEY) + selectSave_])), boxX + 172, y + 24, 4);
 						if (selectSaveType_ == l && apdat_.IsTopForm(this))
 						{
-							apdat_.resCom_.seb[0].Draw(g, 7 + boxX + 145, y + 12, apdat_.resCom_.img);
+							apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, 7 + boxX + 145, y + 12, apdat_.resCom_.img);
 						}
 					}
 					y += 47;
@@ -1123,7 +1123,7 @@ namespace form
 				g.SetColor(Graphics.GetColorOfRGB(125, 158, 116));
 				g.DrawString("データを選択してください", 120f, y, 2);
 			}
-			else if (state_ == 3)
+			else if (state_ == STATE_CHARA)
 			{
 				int windowY = 0;
 				int windowX = 0;
@@ -1146,7 +1146,7 @@ namespace form
 				{
 					g.DrawString(LF("10"), chara.name_, boxX + 10, y + 2 + 2, 1);
 				}
-				apdat_.resCom_.DrawSeb(g, boxX + boxW - 10 - 38, y, 97);
+				apdat_.resCom_.DrawSeb(g, boxX + boxW - 10 - 38, y, AppData.RESCOM_SEB_LEVEL);
 				apdat_.DrawNumImage(g, 24, JString.ValueOf(chara.level_), boxX + boxW - 10, y - 1, 0, 4);
 				y += 16;
 				y += 2;
@@ -1194,7 +1194,7 @@ namespace form
 				y = boxY + boxH + 3;
 				g.SetColor(Graphics.GetColorOfRGB(200, 200, 255));
 				g.FillRect(77f, y - 1, 86f, 14f);
-				apdat_.resCom_.seb[0].Draw(g, 173f, y + 6, apdat_.resCom_.img);
+				apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, 173f, y + 6, apdat_.resCom_.img);
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 				g.DrawString("決定", 120f, y, 2);
 				GameView.AddTouch(g, 2, 60, y - 20, 120, 50, 131073);
@@ -1242,7 +1242,7 @@ namespace form
 			return type switch
 			{
 				196608 => selMenu_, 
-				131072 => (state_ != 2) ? ((state_ != 1) ? base.GetTouchValue(type, index) : newGameSelect_) : selectSaveType_, 
+				131072 => (state_ != STATE_SAVESLOT) ? ((state_ != STATE_NEWGAME) ? base.GetTouchValue(type, index) : newGameSelect_) : selectSaveType_, 
 				_ => base.GetTouchValue(type, index), 
 			};
 		}
@@ -1256,11 +1256,11 @@ namespace form
 				selMenu_ = value;
 				break;
 			case 131072:
-				if (state_ == 2)
+				if (state_ == STATE_SAVESLOT)
 				{
 					selectSaveType_ = value;
 				}
-				else if (state_ == 1)
+				else if (state_ == STATE_NEWGAME)
 				{
 					newGameSelect_ = value;
 				}
