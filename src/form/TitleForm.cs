@@ -289,31 +289,31 @@ namespace form
 				if (vector.Size() > 0)
 				{
 					int[] array = new int[OBJECT_ROCKET_NUM];
-					array[0] = 0;
-					array[1] = RESTITLE_SEB_ROCKET00 + AppData.Random(2);
-					array[2] = array[1];
-					array[3] = 260;
+					array[OBJ_TYPE] = OBJTYPE_ROCKET;
+					array[OBJ_CHARA] = RESTITLE_SEB_ROCKET00 + AppData.Random(2);
+					array[OBJ_SEB] = array[OBJ_CHARA];
+					array[OBJ_X] = 260;
 					// y steps by 10 from 120.
-					array[4] = 120 + AppData.Random(8) * 10;
-					array[5] = -3 - AppData.Random(3);
+					array[OBJ_Y] = 120 + AppData.Random(8) * 10;
+					array[OBJ_SX] = -3 - AppData.Random(3);
 					// The first rocket is fixed and faster (-12 px per frame), so one appears soon
 					// after the screen opens.
 					if (firstRocket_)
 					{
-						array[1] = RESTITLE_SEB_ROCKET00;
-						array[4] = 140;
-						array[5] = -12;
+						array[OBJ_CHARA] = RESTITLE_SEB_ROCKET00;
+						array[OBJ_Y] = 140;
+						array[OBJ_SX] = -12;
 					}
-					array[6] = 0;
-					array[7] = 0;
-					array[8] = ((JInteger)vector.ElementAt(AppData.Random(vector.Size()))).IntValue();
+					array[OBJ_SY] = 0;
+					array[OBJ_FRAME] = 0;
+					array[OBJROCKET_CREW1] = ((JInteger)vector.ElementAt(AppData.Random(vector.Size()))).IntValue();
 					do
 					{
 						// The second crew member is redrawn until it differs from the first, when
 						// there is more than one to draw from.
-						array[9] = ((JInteger)vector.ElementAt(AppData.Random(vector.Size()))).IntValue();
+						array[OBJROCKET_CREW2] = ((JInteger)vector.ElementAt(AppData.Random(vector.Size()))).IntValue();
 					}
-					while (array[8] == array[9] && vector.Size() > 1);
+					while (array[OBJROCKET_CREW1] == array[OBJROCKET_CREW2] && vector.Size() > 1);
 					objects_.AddElement(array);
 				}
 				// The respawn delays here and for tourists and enemies are a random base times 3
@@ -337,46 +337,46 @@ namespace form
 				}
 				if (tourists.Size() > 0)
 				{
-					int[] tourist = new int[9];
-					tourist[0] = 1;
-					tourist[1] = ((JInteger)tourists.ElementAt(AppData.Random(tourists.Size()))).IntValue();
+					int[] tourist = new int[OBJECT_TOURIST_NUM];
+					tourist[OBJ_TYPE] = OBJTYPE_TOURIST;
+					tourist[OBJ_CHARA] = ((JInteger)tourists.ElementAt(AppData.Random(tourists.Size()))).IntValue();
 					// The tourist's animation comes from its vehicle entry, selected by
 					// resourceId_ % 100 and the direction.
-					tourist[2] = apdat_.vehicleData_[apdat_.characters_[tourist[1]].resourceId_ % 100].animMove_[direction];
+					tourist[OBJ_SEB] = apdat_.vehicleData_[apdat_.characters_[tourist[OBJ_CHARA]].resourceId_ % 100].animMove_[direction];
 					if (direction == 0)
 					{
-						tourist[3] = -40;
-						tourist[4] = 180 - AppData.Random(60);
-						tourist[5] = 2;
-						tourist[6] = -1;
+						tourist[OBJ_X] = -40;
+						tourist[OBJ_Y] = 180 - AppData.Random(60);
+						tourist[OBJ_SX] = 2;
+						tourist[OBJ_SY] = -1;
 					}
 					else if (direction == 1)
 					{
-						tourist[3] = -40;
-						tourist[4] = 60 + AppData.Random(60);
-						tourist[5] = 2;
-						tourist[6] = 1;
+						tourist[OBJ_X] = -40;
+						tourist[OBJ_Y] = 60 + AppData.Random(60);
+						tourist[OBJ_SX] = 2;
+						tourist[OBJ_SY] = 1;
 					}
 					else if (direction == 2)
 					{
-						tourist[3] = 280;
-						tourist[4] = 60 + AppData.Random(60);
-						tourist[5] = -2;
-						tourist[6] = 1;
+						tourist[OBJ_X] = 280;
+						tourist[OBJ_Y] = 60 + AppData.Random(60);
+						tourist[OBJ_SX] = -2;
+						tourist[OBJ_SY] = 1;
 					}
 					else if (direction == 3)
 					{
-						tourist[3] = 280;
-						tourist[4] = 180 - AppData.Random(60);
-						tourist[5] = -2;
-						tourist[6] = -1;
+						tourist[OBJ_X] = 280;
+						tourist[OBJ_Y] = 180 - AppData.Random(60);
+						tourist[OBJ_SX] = -2;
+						tourist[OBJ_SY] = -1;
 					}
 					// Doubles both components, so tourists move 4 px per frame horizontally and 2
 					// vertically.
 					int speedScale = 2;
-					tourist[5] *= speedScale;
-					tourist[6] *= speedScale;
-					tourist[7] = 0;
+					tourist[OBJ_SX] *= speedScale;
+					tourist[OBJ_SY] *= speedScale;
+					tourist[OBJ_FRAME] = 0;
 					objects_.AddElement(tourist);
 				}
 				touristObjectWait_ = (60 + AppData.Random(60)) * 3;
@@ -395,20 +395,20 @@ namespace form
 				if (enemies.Size() > 0)
 				{
 					Character obj = apdat_.characters_[((JInteger)enemies.ElementAt(AppData.Random(enemies.Size()))).IntValue()];
-					int[] enemy = new int[8];
-					enemy[0] = 2;
-					enemy[1] = obj.id_;
-					enemy[2] = obj.GetDefaultMotionSeb(11);
+					int[] enemy = new int[OBJECT_ENEMY_NUM];
+					enemy[OBJ_TYPE] = OBJTYPE_ENEMY;
+					enemy[OBJ_CHARA] = obj.id_;
+					enemy[OBJ_SEB] = obj.GetDefaultMotionSeb(11);
 					// An equipped weapon replaces the default motion with the item's animation.
 					if (obj.weapon_ != -1)
 					{
-						enemy[2] = apdat_.itemData_[obj.weapon_].data_[1];
+						enemy[OBJ_SEB] = apdat_.itemData_[obj.weapon_].data_[1];
 					}
-					enemy[3] = 280;
-					enemy[4] = 210 + AppData.Random(20);
-					enemy[5] = -1 - AppData.Random(2);
-					enemy[6] = 0;
-					enemy[7] = 0;
+					enemy[OBJ_X] = 280;
+					enemy[OBJ_Y] = 210 + AppData.Random(20);
+					enemy[OBJ_SX] = -1 - AppData.Random(2);
+					enemy[OBJ_SY] = 0;
+					enemy[OBJ_FRAME] = 0;
 					// Enemies are kept at the front of objects_, sorted by ascending y. The new
 					// one goes before the first non-enemy or the first enemy lower on screen. Draw
 					// walks the list in order, so lower enemies overlap higher ones, and rockets
@@ -417,7 +417,7 @@ namespace form
 					for (int l = 0; l < objects_.Size(); l++)
 					{
 						int[] other = (int[])objects_.ElementAt(l);
-						if (other[0] != 2 || enemy[4] < other[4])
+						if (other[OBJ_TYPE] != OBJTYPE_ENEMY || enemy[OBJ_Y] < other[OBJ_Y])
 						{
 							insertAt = l;
 							break;
@@ -432,17 +432,17 @@ namespace form
 			for (int index = objects_.Size() - 1; index >= 0; index--)
 			{
 				int[] item = (int[])objects_.ElementAt(index);
-				item[3] += item[5];
-				item[4] += item[6];
-				if (item[0] == 2)
+				item[OBJ_X] += item[OBJ_SX];
+				item[OBJ_Y] += item[OBJ_SY];
+				if (item[OBJ_TYPE] == OBJTYPE_ENEMY)
 				{
 					// Only enemies animate; rockets and tourists keep frame 0.
-					item[7] = (item[7] + 1) % apdat_.resBBody_.seb[item[2]].GetMaxFrame();
+					item[OBJ_FRAME] = (item[OBJ_FRAME] + 1) % apdat_.resBBody_.seb[item[OBJ_SEB]].GetMaxFrame();
 				}
 				// && binds tighter than ||, so each pair tests one axis in its direction of
 				// travel. An object is removed once it passes -40 or 280 on that axis, a margin
 				// outside the 240-wide layout.
-				if (item[5] < 0 && item[3] < -40 || (item[5] > 0 && item[3] > 280) || (item[6] < 0 && item[4] < -40) || (item[6] > 0 && item[4] > 280))
+				if (item[OBJ_SX] < 0 && item[OBJ_X] < -40 || (item[OBJ_SX] > 0 && item[OBJ_X] > 280) || (item[OBJ_SY] < 0 && item[OBJ_Y] < -40) || (item[OBJ_SY] > 0 && item[OBJ_Y] > 280))
 				{
 					objects_.RemoveElementAt(index);
 				}
@@ -861,29 +861,29 @@ namespace form
 			for (int i = 0; i < objects_.Size(); i++)
 			{
 				int[] array = (int[])objects_.ElementAt(i);
-				if (array[0] == 0)
+				if (array[OBJ_TYPE] == OBJTYPE_ROCKET)
 				{
-					resTitle_.DrawSeb(g, array[3], array[4], array[2]);
+					resTitle_.DrawSeb(g, array[OBJ_X], array[OBJ_Y], array[OBJ_SEB]);
 					for (int j = 0; j < 2; j++)
 					{
-						Character character = apdat_.characters_[array[8 + j]];
+						Character character = apdat_.characters_[array[OBJROCKET_CREW1 + j]];
 						bool handCanShowSword = false;
 						if (character.Check(4) && character.weapon_ != -1)
 						{
 							handCanShowSword = true;
 						}
-						apdat_.DrawHuman(g, array[3] + j * 12, array[4] + 2, character.GetDefaultMotionSeb(2), 0, 3, character, 0, -1, false, 0, handCanShowSword);
+						apdat_.DrawHuman(g, array[OBJ_X] + j * 12, array[OBJ_Y] + 2, character.GetDefaultMotionSeb(2), 0, 3, character, 0, -1, false, 0, handCanShowSword);
 					}
 				}
-				else if (array[0] == 1)
+				else if (array[OBJ_TYPE] == OBJTYPE_TOURIST)
 				{
-					Character tourist = apdat_.characters_[array[1]];
-					apdat_.DrawHuman(g, array[3], array[4], array[2], array[7], 5, tourist);
+					Character tourist = apdat_.characters_[array[OBJ_CHARA]];
+					apdat_.DrawHuman(g, array[OBJ_X], array[OBJ_Y], array[OBJ_SEB], array[OBJ_FRAME], 5, tourist);
 				}
-				else if (array[0] == 2)
+				else if (array[OBJ_TYPE] == OBJTYPE_ENEMY)
 				{
-					Character enemy = apdat_.characters_[array[1]];
-					apdat_.DrawHuman(g, array[3], array[4], array[2], array[7], 1, enemy);
+					Character enemy = apdat_.characters_[array[OBJ_CHARA]];
+					apdat_.DrawHuman(g, array[OBJ_X], array[OBJ_Y], array[OBJ_SEB], array[OBJ_FRAME], 1, enemy);
 				}
 			}
 			int offsetY = 0;
