@@ -190,12 +190,12 @@ namespace form
 			selectSave_ = apdat_.sysSave_.ints[AppData.SYSSAVEI_CURRENT_SAVE];
 			currentSave_ = apdat_.sysSave_.ints[AppData.SYSSAVEI_CURRENT_SAVE];
 			selectSaveType_ = 1;
-			SoundPlayer instance = SoundPlayer.GetInstance();
+			SoundPlayer sp = SoundPlayer.GetInstance();
 			// Each level is scaled by 51, so level 5 gives 255. Level 0 also mutes the channel.
-			instance.SetVolume(0, apdat_.sysSave_.ints[AppData.SYSSAVEI_BGM_LEVEL] * 51);
-			instance.SetMute(0, apdat_.sysSave_.ints[AppData.SYSSAVEI_BGM_LEVEL] == 0);
-			instance.SetVolume(1, apdat_.sysSave_.ints[AppData.SYSSAVEI_SE_LEVEL] * 51);
-			instance.SetMute(1, apdat_.sysSave_.ints[AppData.SYSSAVEI_SE_LEVEL] == 0);
+			sp.SetVolume(0, apdat_.sysSave_.ints[AppData.SYSSAVEI_BGM_LEVEL] * 51);
+			sp.SetMute(0, apdat_.sysSave_.ints[AppData.SYSSAVEI_BGM_LEVEL] == 0);
+			sp.SetVolume(1, apdat_.sysSave_.ints[AppData.SYSSAVEI_SE_LEVEL] * 51);
+			sp.SetMute(1, apdat_.sysSave_.ints[AppData.SYSSAVEI_SE_LEVEL] == 0);
 			apdat_.PlayBgm(0);
 			titleFrame_ = 0;
 			rocketObjectWait_ = 28;
@@ -222,15 +222,15 @@ namespace form
 		{
 			// Candidates are characters flagged 1 in bins[1]. characters_ must already be rebuilt,
 			// since its length bounds the scan.
-			Vector vector = new Vector();
+			Vector candidates = new Vector();
 			for (int i = 0; i < apdat_.characters_.Length; i++)
 			{
 				if (apdat_.sysSave_.bins[AppData.SYSSAVEB_TAKING_OVER][i] == 1)
 				{
-					vector.AddElement(new JInteger(i));
+					candidates.AddElement(new JInteger(i));
 				}
 			}
-			takeoverList_ = apdat_.IntegerVectorToIntAry(vector);
+			takeoverList_ = apdat_.IntegerVectorToIntAry(candidates);
 			// With no takeover candidates, the resident name stays unset. NewGame then skips
 			// states 1 and 3 and only asks for the planet name.
 			if (takeoverList_.Length <= 0)
@@ -278,43 +278,43 @@ namespace form
 			rocketObjectWait_--;
 			if (rocketObjectWait_ < 0)
 			{
-				Vector vector = new Vector();
+				Vector crew = new Vector();
 				for (int i = 0; i < apdat_.characters_.Length; i++)
 				{
 					if (apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][i] == 1 && apdat_.characters_[i].type_ == 0)
 					{
-						vector.AddElement(new JInteger(i));
+						crew.AddElement(new JInteger(i));
 					}
 				}
-				if (vector.Size() > 0)
+				if (crew.Size() > 0)
 				{
-					int[] array = new int[OBJECT_ROCKET_NUM];
-					array[OBJ_TYPE] = OBJTYPE_ROCKET;
-					array[OBJ_CHARA] = RESTITLE_SEB_ROCKET00 + AppData.Random(2);
-					array[OBJ_SEB] = array[OBJ_CHARA];
-					array[OBJ_X] = 260;
+					int[] rocket = new int[OBJECT_ROCKET_NUM];
+					rocket[OBJ_TYPE] = OBJTYPE_ROCKET;
+					rocket[OBJ_CHARA] = RESTITLE_SEB_ROCKET00 + AppData.Random(2);
+					rocket[OBJ_SEB] = rocket[OBJ_CHARA];
+					rocket[OBJ_X] = 260;
 					// y steps by 10 from 120.
-					array[OBJ_Y] = 120 + AppData.Random(8) * 10;
-					array[OBJ_SX] = -3 - AppData.Random(3);
+					rocket[OBJ_Y] = 120 + AppData.Random(8) * 10;
+					rocket[OBJ_SX] = -3 - AppData.Random(3);
 					// The first rocket is fixed and faster (-12 px per frame), so one appears soon
 					// after the screen opens.
 					if (firstRocket_)
 					{
-						array[OBJ_CHARA] = RESTITLE_SEB_ROCKET00;
-						array[OBJ_Y] = 140;
-						array[OBJ_SX] = -12;
+						rocket[OBJ_CHARA] = RESTITLE_SEB_ROCKET00;
+						rocket[OBJ_Y] = 140;
+						rocket[OBJ_SX] = -12;
 					}
-					array[OBJ_SY] = 0;
-					array[OBJ_FRAME] = 0;
-					array[OBJROCKET_CREW1] = ((JInteger)vector.ElementAt(AppData.Random(vector.Size()))).IntValue();
+					rocket[OBJ_SY] = 0;
+					rocket[OBJ_FRAME] = 0;
+					rocket[OBJROCKET_CREW1] = ((JInteger)crew.ElementAt(AppData.Random(crew.Size()))).IntValue();
 					do
 					{
 						// The second crew member is redrawn until it differs from the first, when
 						// there is more than one to draw from.
-						array[OBJROCKET_CREW2] = ((JInteger)vector.ElementAt(AppData.Random(vector.Size()))).IntValue();
+						rocket[OBJROCKET_CREW2] = ((JInteger)crew.ElementAt(AppData.Random(crew.Size()))).IntValue();
 					}
-					while (array[OBJROCKET_CREW1] == array[OBJROCKET_CREW2] && vector.Size() > 1);
-					objects_.AddElement(array);
+					while (rocket[OBJROCKET_CREW1] == rocket[OBJROCKET_CREW2] && crew.Size() > 1);
+					objects_.AddElement(rocket);
 				}
 				// The respawn delays here and for tourists and enemies are a random base times 3
 				// frames.
@@ -394,15 +394,15 @@ namespace form
 				}
 				if (enemies.Size() > 0)
 				{
-					Character obj = apdat_.characters_[((JInteger)enemies.ElementAt(AppData.Random(enemies.Size()))).IntValue()];
+					Character chara = apdat_.characters_[((JInteger)enemies.ElementAt(AppData.Random(enemies.Size()))).IntValue()];
 					int[] enemy = new int[OBJECT_ENEMY_NUM];
 					enemy[OBJ_TYPE] = OBJTYPE_ENEMY;
-					enemy[OBJ_CHARA] = obj.id_;
-					enemy[OBJ_SEB] = obj.GetDefaultMotionSeb(11);
+					enemy[OBJ_CHARA] = chara.id_;
+					enemy[OBJ_SEB] = chara.GetDefaultMotionSeb(11);
 					// An equipped weapon replaces the default motion with the item's animation.
-					if (obj.weapon_ != -1)
+					if (chara.weapon_ != -1)
 					{
-						enemy[OBJ_SEB] = apdat_.itemData_[obj.weapon_].data_[1];
+						enemy[OBJ_SEB] = apdat_.itemData_[chara.weapon_].data_[1];
 					}
 					enemy[OBJ_X] = 280;
 					enemy[OBJ_Y] = 210 + AppData.Random(20);
@@ -671,11 +671,11 @@ namespace form
 						apdat_.characters_ = (Character[])apdat_.AdjustDataList(apdat_.characters_, 2);
 						// Character 1 becomes a copy of the chosen takeover character, with the
 						// entered name and flag bit 1 set.
-						Character obj = apdat_.characters_[1];
-						Character character = apdat_.characters_[takeoverList_[firstResidentChara_]];
-						obj.CopyFrom(character);
-						obj.name_ = firsrResidentName_;
-						obj.flag_ |= 1;
+						Character resident = apdat_.characters_[1];
+						Character source = apdat_.characters_[takeoverList_[firstResidentChara_]];
+						resident.CopyFrom(source);
+						resident.name_ = firsrResidentName_;
+						resident.flag_ |= 1;
 						apdat_.NewGame(selectSave_, newGameName_);
 						// Bonus mode copies the resident into every type-0 character from index 2
 						// onward, except index 3, and clears bit 1 on those copies. This runs
@@ -780,8 +780,8 @@ namespace form
 					{
 						if (name != null)
 						{
-							StreamingData instance = StreamingData.GetInstance();
-							if (instance.CheckIfHaveBanWord(name))
+							StreamingData streamingData = StreamingData.GetInstance();
+							if (streamingData.CheckIfHaveBanWord(name))
 							{
 								Push("不可使用禁用词，请重试");
 							}
@@ -860,30 +860,30 @@ namespace form
 			}
 			for (int i = 0; i < objects_.Size(); i++)
 			{
-				int[] array = (int[])objects_.ElementAt(i);
-				if (array[OBJ_TYPE] == OBJTYPE_ROCKET)
+				int[] entry = (int[])objects_.ElementAt(i);
+				if (entry[OBJ_TYPE] == OBJTYPE_ROCKET)
 				{
-					resTitle_.DrawSeb(g, array[OBJ_X], array[OBJ_Y], array[OBJ_SEB]);
+					resTitle_.DrawSeb(g, entry[OBJ_X], entry[OBJ_Y], entry[OBJ_SEB]);
 					for (int j = 0; j < 2; j++)
 					{
-						Character character = apdat_.characters_[array[OBJROCKET_CREW1 + j]];
+						Character character = apdat_.characters_[entry[OBJROCKET_CREW1 + j]];
 						bool handCanShowSword = false;
 						if (character.Check(4) && character.weapon_ != -1)
 						{
 							handCanShowSword = true;
 						}
-						apdat_.DrawHuman(g, array[OBJ_X] + j * 12, array[OBJ_Y] + 2, character.GetDefaultMotionSeb(2), 0, 3, character, 0, -1, false, 0, handCanShowSword);
+						apdat_.DrawHuman(g, entry[OBJ_X] + j * 12, entry[OBJ_Y] + 2, character.GetDefaultMotionSeb(2), 0, 3, character, 0, -1, false, 0, handCanShowSword);
 					}
 				}
-				else if (array[OBJ_TYPE] == OBJTYPE_TOURIST)
+				else if (entry[OBJ_TYPE] == OBJTYPE_TOURIST)
 				{
-					Character tourist = apdat_.characters_[array[OBJ_CHARA]];
-					apdat_.DrawHuman(g, array[OBJ_X], array[OBJ_Y], array[OBJ_SEB], array[OBJ_FRAME], 5, tourist);
+					Character tourist = apdat_.characters_[entry[OBJ_CHARA]];
+					apdat_.DrawHuman(g, entry[OBJ_X], entry[OBJ_Y], entry[OBJ_SEB], entry[OBJ_FRAME], 5, tourist);
 				}
-				else if (array[OBJ_TYPE] == OBJTYPE_ENEMY)
+				else if (entry[OBJ_TYPE] == OBJTYPE_ENEMY)
 				{
-					Character enemy = apdat_.characters_[array[OBJ_CHARA]];
-					apdat_.DrawHuman(g, array[OBJ_X], array[OBJ_Y], array[OBJ_SEB], array[OBJ_FRAME], 1, enemy);
+					Character enemy = apdat_.characters_[entry[OBJ_CHARA]];
+					apdat_.DrawHuman(g, entry[OBJ_X], entry[OBJ_Y], entry[OBJ_SEB], entry[OBJ_FRAME], 1, enemy);
 				}
 			}
 			int offsetY = 0;
@@ -1226,10 +1226,10 @@ namespace form
 		private void ChangeState(int state)
 		{
 			// Every row in softLabels_ is non-null; the state is stored after the labels change.
-			int[] array = softLabels_[state];
-			if (array != null)
+			int[] labels = softLabels_[state];
+			if (labels != null)
 			{
-				SetSoftLabel(AppData.softLabels_[array[0]], AppData.softLabels_[array[1]], null, null);
+				SetSoftLabel(AppData.softLabels_[labels[0]], AppData.softLabels_[labels[1]], null, null);
 			}
 			state_ = state;
 		}
