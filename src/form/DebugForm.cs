@@ -56,17 +56,17 @@ namespace form
 			canvas_.DecideKeyState();
 			SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[3], null, null);
 			state_ = 0;
-			java.util.Vector vector = new java.util.Vector();
+			java.util.Vector fields = new java.util.Vector();
 			// Only battlefields with a positive breed_ are listed, and the list is built once
 			// here. A field set to 0 in state 3 stays listed until the next Init.
 			for (int i = 0; i < apdat_.battleFieldData_.Length; i++)
 			{
 				if (apdat_.battleFieldData_[i].breed_ > 0)
 				{
-					vector.AddElement(new JInteger(i));
+					fields.AddElement(new JInteger(i));
 				}
 			}
-			battleFIeldList_ = apdat_.IntegerVectorToIntAry(vector);
+			battleFIeldList_ = apdat_.IntegerVectorToIntAry(fields);
 			talks_ = new java.util.Vector();
 			for (int j = 0; j < AppData.talks_.Length; j++)
 			{
@@ -80,12 +80,12 @@ namespace form
 			// only in their first two fields count as one entry.
 			for (int k = 0; k < talks_.Size(); k++)
 			{
-				TalkObject talkObject2 = (TalkObject)talks_.ElementAt(k);
-				string[] array = StringUtil.Split(talkObject2.text_, "\t");
-				talkObject2.key_ = string.Empty;
-				for (int l = 2; l < array.Length; l++)
+				TalkObject talk = (TalkObject)talks_.ElementAt(k);
+				string[] parts = StringUtil.Split(talk.text_, "\t");
+				talk.key_ = string.Empty;
+				for (int l = 2; l < parts.Length; l++)
 				{
-					talkObject2.key_ += array[l];
+					talk.key_ += parts[l];
 				}
 			}
 			// Later duplicates are removed and the first one of each key is kept. The inner loop
@@ -93,13 +93,13 @@ namespace form
 			// yet.
 			for (int m = 0; m < talks_.Size(); m++)
 			{
-				TalkObject talkObject3 = (TalkObject)talks_.ElementAt(m);
-				for (int num = talks_.Size() - 1; num >= m + 1; num--)
+				TalkObject kept = (TalkObject)talks_.ElementAt(m);
+				for (int n = talks_.Size() - 1; n >= m + 1; n--)
 				{
-					TalkObject talkObject4 = (TalkObject)talks_.ElementAt(num);
-					if (talkObject3.key_.Equals(talkObject4.key_))
+					TalkObject other = (TalkObject)talks_.ElementAt(n);
+					if (kept.key_.Equals(other.key_))
 					{
-						talks_.RemoveElementAt(num);
+						talks_.RemoveElementAt(n);
 					}
 				}
 			}
@@ -113,16 +113,16 @@ namespace form
 			{
 				// Must equal the number of rows built in Draw (15). Otherwise the cursor can land
 				// on a row that is not drawn.
-				int num = 15;
+				int rows = 15;
 				if (canvas_.CheckKeyRepeat(131072))
 				{
-					// Adding num before the modulo keeps the result non-negative, so moving up
+					// Adding rows before the modulo keeps the result non-negative, so moving up
 					// from row 0 wraps to 14.
-					select_ = (select_ - 1 + num) % num;
+					select_ = (select_ - 1 + rows) % rows;
 				}
 				if (canvas_.CheckKeyRepeat(524288))
 				{
-					select_ = (select_ + 1 + num) % num;
+					select_ = (select_ + 1 + rows) % rows;
 				}
 				if (select_ == 0)
 				{
@@ -295,14 +295,14 @@ namespace form
 			else if (state_ == 1)
 			{
 				// Browses 47 head images. resource_ is passed to DrawHuman as the head index.
-				int num2 = 47;
+				int heads = 47;
 				if (canvas_.CheckKeyRepeat(65536))
 				{
-					resource_ = (resource_ - 1 + num2) % num2;
+					resource_ = (resource_ - 1 + heads) % heads;
 				}
 				if (canvas_.CheckKeyRepeat(262144))
 				{
-					resource_ = (resource_ + 1 + num2) % num2;
+					resource_ = (resource_ + 1 + heads) % heads;
 				}
 				if (apdat_.IsPushSoftLabel(3))
 				{
@@ -313,14 +313,14 @@ namespace form
 			{
 				// chara_ is offset by 6 in Draw, so this covers characters_[6] through
 				// characters_[44].
-				int num3 = 39;
+				int charas = 39;
 				if (canvas_.CheckKeyRepeat(65536))
 				{
-					chara_ = (chara_ - 1 + num3) % num3;
+					chara_ = (chara_ - 1 + charas) % charas;
 				}
 				if (canvas_.CheckKeyRepeat(262144))
 				{
-					chara_ = (chara_ + 1 + num3) % num3;
+					chara_ = (chara_ + 1 + charas) % charas;
 				}
 				if (apdat_.IsPushSoftLabel(3))
 				{
@@ -365,7 +365,7 @@ namespace form
 			g.FillRect((float)0, (float)0, (float)240, (float)240);
 			if (state_ == 0)
 			{
-				string[][] array = new string[][]
+				string[][] rows = new string[][]
 				{
 					new string[]
 					{
@@ -444,12 +444,12 @@ namespace form
 					}
 				};
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < rows.Length; i++)
 				{
 					// Rows are 14 px apart from y = 10, so row 14 sits at y = 206 on the 240 px
 					// screen.
-					g.DrawString(array[i][0], 20, 10 + i * 14);
-					g.DrawString(array[i][1], 120, 10 + i * 14);
+					g.DrawString(rows[i][0], 20, 10 + i * 14);
+					g.DrawString(rows[i][1], 120, 10 + i * 14);
 					if (select_ == i)
 					{
 						g.DrawString("○", 5, 10 + i * 14);
@@ -473,9 +473,9 @@ namespace form
 				{
 					// The 18 bodies are laid out 9 per row: x = 30 + 22 * column, y = 60 or 100.
 					// For example body 10 is drawn at (52, 100).
-					int num = 30 + j % 9 * 22;
-					int num2 = 60 + j / 9 * 40;
-					DrawHuman(g, num, num2, 2, 0, j, resource_);
+					int bodyX = 30 + j % 9 * 22;
+					int bodyY = 60 + j / 9 * 40;
+					DrawHuman(g, bodyX, bodyY, 2, 0, j, resource_);
 					g.SetColor(Graphics.GetColorOfRGB(64, 64, 255));
 					// Bodies 9 to 15 are labelled red and 3, 8, 16 and 17 white. The white check
 					// comes second, so it wins on any overlap.
@@ -487,7 +487,7 @@ namespace form
 					{
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 					}
-					g.DrawString(string.Empty + j, (float)num, (float)(num2 + 2), 2);
+					g.DrawString(string.Empty + j, (float)bodyX, (float)(bodyY + 2), 2);
 				}
 			}
 			else if (state_ == 2)
@@ -542,23 +542,23 @@ namespace form
 			int[][] sprites = resourceManager.seb[sebId].GetSprites(frame);
 			for (int i = 0; i < sprites.Length; i++)
 			{
-				int[] array = sprites[i];
-				Image[] array2 = resourceManager.img;
-				int workW = array[2];
-				int workH = array[3];
-				int num = array[1];
-				if (num >= 0)
+				int[] sprite = sprites[i];
+				Image[] imgs = resourceManager.img;
+				int workW = sprite[2];
+				int workH = sprite[3];
+				int imgId = sprite[1];
+				if (imgId >= 0)
 				{
-					if (num == 0)
+					if (imgId == 0)
 					{
-						num = head;
-						array2 = apdat_.resHead_.img;
+						imgId = head;
+						imgs = apdat_.resHead_.img;
 					}
-					else if (num >= 1)
+					else if (imgId >= 1)
 					{
-						num = 1 + body;
+						imgId = 1 + body;
 					}
-					g.DrawImage(array2[num], (float)(x + array[6]), (float)(y + array[7]), workW, workH, array[4], array[5]);
+					g.DrawImage(imgs[imgId], (float)(x + sprite[6]), (float)(y + sprite[7]), workW, workH, sprite[4], sprite[5]);
 				}
 			}
 		}
