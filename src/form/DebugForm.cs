@@ -129,11 +129,11 @@ namespace form
 					if (canvas_.CheckKeyRepeat(65536))
 					{
 						// Money steps by 100000 and stops at 0. Raising it has no upper bound.
-						apdat_.save_.lngs[0] = AppData.ClampMin(apdat_.save_.lngs[0] - 100000, 0L);
+						apdat_.save_.lngs[AppData.SAVEL_MONEY] = AppData.ClampMin(apdat_.save_.lngs[AppData.SAVEL_MONEY] - 100000, 0L);
 					}
 					if (canvas_.CheckKeyRepeat(262144))
 					{
-						apdat_.save_.lngs[0] = apdat_.save_.lngs[0] + 100000;
+						apdat_.save_.lngs[AppData.SAVEL_MONEY] = apdat_.save_.lngs[AppData.SAVEL_MONEY] + 100000;
 					}
 				}
 				if (select_ == 1)
@@ -143,11 +143,11 @@ namespace form
 						// The clamp runs only when lowering. A value raised past 9999 snaps back
 						// to 9999 on the next decrease, for example 12000 - 1000 gives 11000,
 						// clamped to 9999.
-						apdat_.save_.ints[19] = AppData.Clamp(apdat_.save_.ints[19] - 1000, 0, 9999);
+						apdat_.save_.ints[AppData.SAVEI_CULTURE_POINT] = AppData.Clamp(apdat_.save_.ints[AppData.SAVEI_CULTURE_POINT] - 1000, 0, 9999);
 					}
 					if (canvas_.CheckKeyRepeat(262144))
 					{
-						apdat_.save_.ints[19] = apdat_.save_.ints[19] + 1000;
+						apdat_.save_.ints[AppData.SAVEI_CULTURE_POINT] = apdat_.save_.ints[AppData.SAVEI_CULTURE_POINT] + 1000;
 					}
 				}
 				if (select_ == 2)
@@ -156,22 +156,22 @@ namespace form
 					{
 						// Year and month are stored 0-based. Draw adds 1, so stored month 11
 						// displays as month 12.
-						apdat_.save_.ints[0] = AppData.ClampMin(apdat_.save_.ints[0] - 1, 0);
+						apdat_.save_.ints[AppData.SAVEI_YEAR] = AppData.ClampMin(apdat_.save_.ints[AppData.SAVEI_YEAR] - 1, 0);
 					}
 					if (canvas_.CheckKeyRepeat(262144))
 					{
-						apdat_.save_.ints[0] = apdat_.save_.ints[0] + 1;
+						apdat_.save_.ints[AppData.SAVEI_YEAR] = apdat_.save_.ints[AppData.SAVEI_YEAR] + 1;
 					}
 				}
 				if (select_ == 3)
 				{
 					if (canvas_.CheckKeyRepeat(65536))
 					{
-						apdat_.save_.ints[1] = AppData.ClampMin(apdat_.save_.ints[1] - 1, 0);
+						apdat_.save_.ints[AppData.SAVEI_MONTH] = AppData.ClampMin(apdat_.save_.ints[AppData.SAVEI_MONTH] - 1, 0);
 					}
 					if (canvas_.CheckKeyRepeat(262144))
 					{
-						apdat_.save_.ints[1] = AppData.ClampMax(apdat_.save_.ints[1] + 1, 11);
+						apdat_.save_.ints[AppData.SAVEI_MONTH] = AppData.ClampMax(apdat_.save_.ints[AppData.SAVEI_MONTH] + 1, 11);
 					}
 				}
 				if (select_ == 4 && canvas_.CheckKeyPulse(1048576))
@@ -267,7 +267,7 @@ namespace form
 				}
 				if (select_ == 12 && canvas_.CheckKeyPulse(1048576))
 				{
-					apdat_.sysSave_.ints[17] = 1;
+					apdat_.sysSave_.ints[AppData.SYSSAVEI_OMAKE_ON] = 1;
 					apdat_.SaveSystem();
 				}
 				if (select_ == 13)
@@ -370,22 +370,22 @@ namespace form
 					new string[]
 					{
 						"資金",
-						AppData.CommaSeparate(apdat_.save_.lngs[0]) + " 円"
+						AppData.CommaSeparate(apdat_.save_.lngs[AppData.SAVEL_MONEY]) + " 円"
 					},
 					new string[]
 					{
 						"文化",
-						AppData.CommaSeparate(apdat_.save_.ints[19]) + " P"
+						AppData.CommaSeparate(apdat_.save_.ints[AppData.SAVEI_CULTURE_POINT]) + " P"
 					},
 					new string[]
 					{
 						"年",
-						apdat_.save_.ints[0] + 1 + " 年"
+						apdat_.save_.ints[AppData.SAVEI_YEAR] + 1 + " 年"
 					},
 					new string[]
 					{
 						"月",
-						apdat_.save_.ints[1] + 1 + " 月"
+						apdat_.save_.ints[AppData.SAVEI_MONTH] + 1 + " 月"
 					},
 					new string[]
 					{
