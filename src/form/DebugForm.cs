@@ -362,7 +362,7 @@ namespace form
 		{
 			base.Draw(g);
 			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-			g.FillRect((float)0, (float)0, (float)240, (float)240);
+			g.FillRect(0, 0, 240, 240);
 			if (state_ == 0)
 			{
 				string[][] rows = new string[][]
@@ -461,7 +461,7 @@ namespace form
 			else if (state_ == 1)
 			{
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
-				g.FillRect((float)0, (float)0, (float)240, (float)240);
+				g.FillRect(0, 0, 240, 240);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				g.DrawString(string.Concat(new string[]
 				{
@@ -487,7 +487,7 @@ namespace form
 					{
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 					}
-					g.DrawString(string.Empty + j, (float)bodyX, (float)(bodyY + 2), 2);
+					g.DrawString(string.Empty + j, bodyX, bodyY + 2, 2);
 				}
 			}
 			else if (state_ == 2)
@@ -496,7 +496,7 @@ namespace form
 				// motion's frame count.
 				frame_ = (frame_ + 1) % 2147483647;
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
-				g.FillRect((float)0, (float)0, (float)240, (float)240);
+				g.FillRect(0, 0, 240, 240);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				g.DrawString(string.Concat(new string[]
 				{
@@ -513,7 +513,7 @@ namespace form
 			else if (state_ == 3)
 			{
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-				g.FillRect((float)0, (float)0, (float)240, (float)240);
+				g.FillRect(0, 0, 240, 240);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				for (int k = 0; k < battleFIeldList_.Length; k++)
 				{
@@ -558,7 +558,7 @@ namespace form
 					{
 						imgId = 1 + body;
 					}
-					g.DrawImage(imgs[imgId], (float)(x + sprite[6]), (float)(y + sprite[7]), workW, workH, sprite[4], sprite[5]);
+					g.DrawImage(imgs[imgId], x + sprite[6], y + sprite[7], workW, workH, sprite[4], sprite[5]);
 				}
 			}
 		}
