@@ -175,19 +175,19 @@ namespace form
 				}
 				if (this.type_ == TYPE_MAIN_MENU)
 				{
-					g.DrawString(SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)), 2);
+					g.DrawString(SubForm.MENU_STR[menu[0]], labelX, labelY + ((scale == 100) ? 0 : -2), 2);
 				}
 				else if (this.type_ == TYPE_SORT_MENU)
 				{
-					g.DrawString(this.LF("10,+4,+1"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
+					g.DrawString(this.LF("10,+4,+1"), SubForm.MENU_STR[menu[0]], labelX, labelY + ((scale == 100) ? 0 : -2));
 				}
 				else if (this.type_ == TYPE_SAVE_MENU)
 				{
-					g.DrawString(this.LF(",-2"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
+					g.DrawString(this.LF(",-2"), SubForm.MENU_STR[menu[0]], labelX, labelY + ((scale == 100) ? 0 : -2));
 				}
 				else
 				{
-					g.DrawString(this.LF(",-5"), SubForm.MENU_STR[menu[0]], labelX, (float)(labelY + ((scale == 100) ? 0 : -2)));
+					g.DrawString(this.LF(",-5"), SubForm.MENU_STR[menu[0]], labelX, labelY + ((scale == 100) ? 0 : -2));
 				}
 				if (this.type_ == TYPE_MAIN_MENU)
 				{
@@ -219,7 +219,7 @@ namespace form
 						}
 						if (hasNew)
 						{
-							this.apdat_.resCom_.DrawSeb(g, (float)(rowX - 19), (float)(rowY + 6), AppData.RESCOM_SEB_NEW);
+							this.apdat_.resCom_.DrawSeb(g, rowX - 19, rowY + 6, AppData.RESCOM_SEB_NEW);
 						}
 					}
 				}
@@ -252,7 +252,7 @@ namespace form
 					}
 					if (hasNew)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)(labelX + 30 + (MyFormBase.Jp() ? 0 : 9)), (float)(rowY + 6), AppData.RESCOM_SEB_NEW);
+						this.apdat_.resCom_.DrawSeb(g, labelX + 30 + (MyFormBase.Jp() ? 0 : 9), rowY + 6, AppData.RESCOM_SEB_NEW);
 					}
 				}
 				if (i == this.select_ && this.apdat_.IsTopForm(this))
@@ -266,11 +266,11 @@ namespace form
 					// others. It shifts 2 px every 4 ticks.
 					if (destX < 120)
 					{
-						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, (float)(destX + 1 + menuW + 1 + cursorDx + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + rowH * i + 8), this.apdat_.resCom_.img, -1);
+						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_L].Draw(g, destX + 1 + menuW + 1 + cursorDx + this.loopCounter_ / 4 % 2 * -2, destY + 5 + rowH * i + 8, this.apdat_.resCom_.img, -1);
 					}
 					else
 					{
-						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_R].Draw(g, (float)(destX - 2 + this.loopCounter_ / 4 % 2 * -2), (float)(destY + 5 + rowH * i + 8), this.apdat_.resCom_.img, -1);
+						this.apdat_.resCom_.seb[AppData.RESCOM_SEB_FINGER_R].Draw(g, destX - 2 + this.loopCounter_ / 4 % 2 * -2, destY + 5 + rowH * i + 8, this.apdat_.resCom_.img, -1);
 					}
 				}
 			}
@@ -390,7 +390,7 @@ namespace form
 			{
 				if (!inputMode)
 				{
-					g.FillRect(right - boxW - 1, top - 1, (float)(boxW + 2), 14f);
+					g.FillRect(right - boxW - 1, top - 1, boxW + 2, 14f);
 				}
 				else
 				{
@@ -408,7 +408,7 @@ namespace form
 				}
 			}
 			g.SetColor(color);
-			g.DrawString(JString.ValueOf(value), (float)right, (float)top, 4);
+			g.DrawString(JString.ValueOf(value), right, top, 4);
 		}
 
 		public bool IsMenu()
@@ -438,7 +438,7 @@ namespace form
 
 		public int[] DrawCommand(Graphics g, string str, int x, int y, int anchor, bool active, int margin, bool cursor)
 		{
-			return this.apdat_.DrawCommand(g, str, (float)x, (float)y, anchor, active, margin, cursor, this, this.loopCounter_);
+			return this.apdat_.DrawCommand(g, str, x, y, anchor, active, margin, cursor, this, this.loopCounter_);
 		}
 
 		private void DrawMeter(Graphics g, int x, int y, int value, int max)
@@ -457,9 +457,9 @@ namespace form
 			x -= 28;
 			y -= 2;
 			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-			g.FillRect(x + 28, y + 2, (float)(scaleNum * 2 + 3), 8f);
+			g.FillRect(x + 28, y + 2, scaleNum * 2 + 3, 8f);
 			g.SetColor(Graphics.GetColorOfRGB(64, 64, 64));
-			g.FillRect((float)(x + 29), (float)(y + 3), (float)(scaleNum * 2 + 1), 6f);
+			g.FillRect(x + 29, y + 3, scaleNum * 2 + 1, 6f);
 			int segValue = max / scaleNum;
 			int rest = value;
 			int segX = x + 30;
@@ -472,7 +472,7 @@ namespace form
 			{
 				int segH = 4;
 				g.SetColor(Graphics.GetColorOfRGB(32, 32, 32));
-				g.FillRect((float)segX, (float)(y + 4), 1f, (float)segH);
+				g.FillRect(segX, y + 4, 1f, segH);
 				// Each segment is worth max / scaleNum, so max must be at least scaleNum or this
 				// divides by zero. With max 400, scaleNum 40 and value 25, the segments get 4, 4
 				// and 2 px, then nothing, since negative heights are skipped.
@@ -480,7 +480,7 @@ namespace form
 				if (fillH > 0)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(64, 255, 128));
-					g.FillRect((float)segX, (float)(y + 4 + segH - fillH), 1f, (float)fillH);
+					g.FillRect(segX, y + 4 + segH - fillH, 1f, fillH);
 				}
 				rest -= segValue;
 				if (rev)
