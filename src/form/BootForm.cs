@@ -290,7 +290,7 @@ namespace form {
 			MyConfig.traceLine_ = 7001;
 			RecordStore store = null;
 			try {
-				store = RecordStore.OpenRecordStore(0);
+				store = RecordStore.OpenRecordStore(AppData.RS_SYSTEM);
 				store.AddRecord(2 * 1024);
 				store.AddRecord(70656);
 				store.AddRecord(70656);
@@ -305,8 +305,8 @@ namespace form {
 			this.apdat_.InitSystemSaveData();
 
 			MyConfig.traceLine_ = 7003;
-			// ints[19] is 0 for Japanese and 1 otherwise.
-			this.apdat_.sysSave_.ints[19] = MyFormBase.Jp() ? 0 : 1;
+			// The currency is 0 for Japanese and 1 otherwise.
+			this.apdat_.sysSave_.ints[AppData.SYSSAVEI_CURRENCY] = MyFormBase.Jp() ? 0 : 1;
 			this.apdat_.SaveSystem();
 
 			MyConfig.traceLine_ = 7004;
@@ -343,9 +343,9 @@ namespace form {
 					try {
 						MyConfig.traceLoadLine_ = 8004;
 						// The stored version is only ever raised to APPLI_VERSION, never lowered.
-						if (this.apdat_.sysSave_.ints[0] < AppData.APPLI_VERSION) {
+						if (this.apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] < AppData.APPLI_VERSION) {
 							MyConfig.traceLoadLine_ = 8005;
-							this.apdat_.sysSave_.ints[0] = AppData.APPLI_VERSION;
+							this.apdat_.sysSave_.ints[AppData.SYSSAVEI_VER] = AppData.APPLI_VERSION;
 							this.apdat_.SaveSystem();
 							MyConfig.traceLoadLine_ = 8006;
 						}
@@ -355,11 +355,11 @@ namespace form {
 						// before the check so the count persists even if a later step fails.
 						// Registration only resets it to 30 after CgiRegist succeeds, so a failed
 						// attempt is retried on the next boot.
-						--this.apdat_.sysSave_.ints[5];
+						--this.apdat_.sysSave_.ints[AppData.SYSSAVEI_REGIST_WAIT];
 						this.apdat_.SaveSystem();
 
 						MyConfig.traceLoadLine_ = 8008;
-						if (this.apdat_.sysSave_.ints[5] <= 0 && Config.REGIST_ENABLE) {
+						if (this.apdat_.sysSave_.ints[AppData.SYSSAVEI_REGIST_WAIT] <= 0 && Config.REGIST_ENABLE) {
 							MyConfig.traceLoadLine_ = 8009;
 							this.ChangeState(STATE_REGIST);
 							MyConfig.traceLoadLine_ = 8010;
@@ -387,7 +387,7 @@ namespace form {
 					MyConfig.traceLoadLine_ = 8015;
 					try {
 						this.regist_ = this.apdat_.CgiRegist("-1", "0");
-						this.apdat_.sysSave_.ints[5] = 30;
+						this.apdat_.sysSave_.ints[AppData.SYSSAVEI_REGIST_WAIT] = 30;
 						this.apdat_.SaveSystem();
 						this.ChangeState(STATE_LOAD);
 					} catch (Exception e) {
@@ -408,7 +408,7 @@ namespace form {
 					try {
 						this.Load();
 						MyConfig.traceLoadLine_ = 8019;
-						if (this.apdat_.sysSave_.ints[5] <= 0) {
+						if (this.apdat_.sysSave_.ints[AppData.SYSSAVEI_REGIST_WAIT] <= 0) {
 							this.ChangeState(STATE_REGIST);
 						}
 						MyConfig.traceLoadLine_ = 8020;
@@ -497,12 +497,12 @@ namespace form {
 			MyConfig.traceLine_ = 9000;
 			String[] databs = AppData.strDatFileName_;
 
-			RecordStore store = RecordStore.OpenRecordStore(1);
+			RecordStore store = RecordStore.OpenRecordStore(AppData.RS_RESOURCE);
 			// ints[2] is the number of files already fully stored, and dateFileHead_ gives the
 			// record count at that point. Records beyond it are leftovers of an interrupted file
 			// and are dropped before resuming. If the store holds fewer records, the loop does not
 			// run.
-			int dateFileHeadFilePos = AppData.dateFileHead_[this.apdat_.sysSave_.ints[2]];
+			int dateFileHeadFilePos = AppData.dateFileHead_[this.apdat_.sysSave_.ints[AppData.SYSSAVEI_DLCNT]];
 
 			//指定位置以降をレコードストアから削除しする
 			for (int i = 0, l = store.GetNumRecords() - dateFileHeadFilePos; i < l; ++i) store.RemoveLastRecord();
@@ -510,8 +510,8 @@ namespace form {
 			// Each file counts one step before, one per record and one after, plus a margin of 17.
 			// loadCnt_ resumes from the finished files and the records already present.
 			this.loadMax_ = databs.Length * 2 + 17;
-			this.loadCnt_ = this.apdat_.sysSave_.ints[2] * 2 + store.GetNumRecords();
-			for (int i = this.apdat_.sysSave_.ints[2]; i < databs.Length; ++i) {
+			this.loadCnt_ = this.apdat_.sysSave_.ints[AppData.SYSSAVEI_DLCNT] * 2 + store.GetNumRecords();
+			for (int i = this.apdat_.sysSave_.ints[AppData.SYSSAVEI_DLCNT]; i < databs.Length; ++i) {
 				byte[][] dat = this.apdat_.PhpDlFile(null, databs[i]);
 
 				++this.loadCnt_;
@@ -522,12 +522,12 @@ namespace form {
 				++this.loadCnt_;
 				// The file index is saved after every file, so an interruption restarts at the
 				// first unfinished file rather than from the beginning.
-				++this.apdat_.sysSave_.ints[2];
+				++this.apdat_.sysSave_.ints[AppData.SYSSAVEI_DLCNT];
 				this.apdat_.SaveSystem();
 			}
 			store.CloseRecordStore();
 
-			this.apdat_.sysSave_.ints[1] = BitUtil.On(this.apdat_.sysSave_.ints[1], 1);
+			this.apdat_.sysSave_.ints[AppData.SYSSAVEI_FLAG] = BitUtil.On(this.apdat_.sysSave_.ints[AppData.SYSSAVEI_FLAG], AppData.SYSSAVE_FLAG_RES_DOWNLOADED);
 			this.apdat_.SaveSystem();
 			JThread.Sleep(100);
 			if (Config.PRINT) Log.Info("ダウンロード=" + this.loadCnt_ + "/" + this.loadMax_);
@@ -547,7 +547,7 @@ namespace form {
 
 			MyConfig.traceLoadLine_ = 10002;
 			// The text tables below come from the archive in record 0.
-			RecordStore store = RecordStore.OpenRecordStore(1);
+			RecordStore store = RecordStore.OpenRecordStore(AppData.RS_RESOURCE);
 			byte[] manualJar = store.ReadRecord(1);
 			byte[] res_sound = store.ReadRecord(0);
 			store.CloseRecordStore();
@@ -778,7 +778,7 @@ namespace form {
 				// loading again does not keep the old one.
 				if (this.apdat_.resCom_ != null) this.apdat_.resCom_.Dispose();
 				this.apdat_.resCom_ = new ResourceManager(null, null, null, null, null, null, null);
-				this.apdat_.resCom_.Load(RecordStore.ReadRecord(1, 1), 3);
+				this.apdat_.resCom_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_COM), 3);
 
 				MyConfig.traceLoadLine_ = 10027;
 				++this.loadCnt_;
@@ -787,7 +787,7 @@ namespace form {
 			{
 				if (this.apdat_.resGame_ != null) this.apdat_.resGame_.Dispose();
 				this.apdat_.resGame_ = new ResourceManager(null, null, null, null, null, null, null);
-				this.apdat_.resGame_.Load(RecordStore.ReadRecord(1, 6), 3);
+				this.apdat_.resGame_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_GAME), 3);
 
 				MyConfig.traceLoadLine_ = 10028;
 				++this.loadCnt_;
@@ -796,7 +796,7 @@ namespace form {
 			{
 				if (this.apdat_.resChip_ != null) this.apdat_.resChip_.Dispose();
 				this.apdat_.resChip_ = new ResourceManager(null, null, null, null, null, null, null);
-				this.apdat_.resChip_.Load(RecordStore.ReadRecord(1, 5), 3);
+				this.apdat_.resChip_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_CHIP), 3);
 
 				MyConfig.traceLoadLine_ = 10029;
 				++this.loadCnt_;
@@ -805,7 +805,7 @@ namespace form {
 			{
 				if (this.apdat_.resNBody_ != null) this.apdat_.resNBody_.Dispose();
 				this.apdat_.resNBody_ = new ResourceManager(null, null, null, null, null, null, null);
-				this.apdat_.resNBody_.Load(RecordStore.ReadRecord(1, 12), 3);
+				this.apdat_.resNBody_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_NORMAL_BODY), 3);
 
 				MyConfig.traceLoadLine_ = 10030;
 				++this.loadCnt_;
@@ -814,7 +814,7 @@ namespace form {
 			{
 				if (this.apdat_.resBBody_ != null) this.apdat_.resBBody_.Dispose();
 				this.apdat_.resBBody_ = new ResourceManager(null, null, null, null, null, null, null);
-				this.apdat_.resBBody_.Load(RecordStore.ReadRecord(1, 13), 3);
+				this.apdat_.resBBody_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_BATTLE_BODY), 3);
 
 				MyConfig.traceLoadLine_ = 10031;
 				++this.loadCnt_;
@@ -823,7 +823,7 @@ namespace form {
 			{
 				if (this.apdat_.resHead_ != null) this.apdat_.resHead_.Dispose();
 				this.apdat_.resHead_ = new ResourceManager(null, null, null, null, null, null, null);
-				this.apdat_.resHead_.Load(RecordStore.ReadRecord(1, 14), 3);
+				this.apdat_.resHead_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_HEAD), 3);
 
 				MyConfig.traceLoadLine_ = 10032;
 				++this.loadCnt_;
@@ -836,7 +836,7 @@ namespace form {
 				try {
 					// Weapons and bullets share the archive in record 15, so both loads must
 					// finish before it is closed.
-					inf = new JarInflater(RecordStore.ReadRecord(1, 15));
+					inf = new JarInflater(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_WEAPON));
 					this.apdat_.resWeapon_ = new ResourceManager(null, null, null, null, null, null, null);
 					this.apdat_.resWeapon_.Load(inf, 3);
 					this.apdat_.resBullet_ = new ResourceManager("", "seb_b.inf", "", "", "", "", "");
@@ -853,7 +853,7 @@ namespace form {
 			{
 				if (this.apdat_.resPlanet_ != null) this.apdat_.resPlanet_.Dispose();
 				this.apdat_.resPlanet_ = new ResourceManager(null, null, null, null, null, null, null);
-				this.apdat_.resPlanet_.Load(RecordStore.ReadRecord(1, 9), 3);
+				this.apdat_.resPlanet_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_PLANET), 3);
 
 				MyConfig.traceLoadLine_ = 10034;
 				++this.loadCnt_;
@@ -862,7 +862,7 @@ namespace form {
 			{
 				if (this.apdat_.resVehicle_ != null) this.apdat_.resVehicle_.Dispose();
 				this.apdat_.resVehicle_ = new ResourceManager(null, null, null, null, null, null, null);
-				this.apdat_.resVehicle_.Load(RecordStore.ReadRecord(1, 16), 3);
+				this.apdat_.resVehicle_.Load(RecordStore.ReadRecord(AppData.RS_RESOURCE, AppData.RSRES_VEHICLE), 3);
 
 				MyConfig.traceLoadLine_ = 10035;
 				++this.loadCnt_;
@@ -903,8 +903,8 @@ namespace form {
 				// at least as long as characters_, and the save runs only when something changed.
 				for (int i = 0; i < this.apdat_.characters_.Length; ++i) {
 					Character obj = this.apdat_.characters_[i];
-					if (obj.Check(1) && this.apdat_.sysSave_.bins[0][i] == 0) {
-						this.apdat_.sysSave_.bins[0][i] = 1;
+					if (obj.Check(1) && this.apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][i] == 0) {
+						this.apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][i] = 1;
 						ch = true;
 					}
 				}
@@ -918,16 +918,16 @@ namespace form {
 					// ints[37] is 0 and the score is higher. Any exception silently abandons the
 					// rest, including the save.
 					for (int i = 0; i < 2; ++i) {
-						if (this.apdat_.sysSave_.ints[6 + i] == -1) continue;
-						store = RecordStore.OpenRecordStore(0);
-						byte[] tmps = RecordStore.ReadRecord(0, 1 + i);
+						if (this.apdat_.sysSave_.ints[AppData.SYSSAVEI_SAVE1_DATE + i] == -1) continue;
+						store = RecordStore.OpenRecordStore(AppData.RS_SYSTEM);
+						byte[] tmps = RecordStore.ReadRecord(AppData.RS_SYSTEM, AppData.RSSYS_SAVE1 + i);
 						store.CloseRecordStore();
 						bririlin.unity.util.Property data = new bririlin.unity.util.Property(AppData.defSaveP_,AppData.defSaveI_,AppData.defSaveL_,AppData.defSaveS_,AppData.defSaveB_);
 						data.Load(tmps);
-						if (data.ints[37] == 0) {
-							if (this.apdat_.sysSave_.ints[15] < data.ints[34]) {
-								this.apdat_.sysSave_.ints[15] = data.ints[34];
-								this.apdat_.sysSave_.strs[16] = data.strs[0];
+						if (data.ints[AppData.SAVEI_OMAKE_MODE] == 0) {
+							if (this.apdat_.sysSave_.ints[AppData.SYSSAVEI_INFINITY_LEVEL] < data.ints[AppData.SAVEI_INFINITY_LEVEL]) {
+								this.apdat_.sysSave_.ints[AppData.SYSSAVEI_INFINITY_LEVEL] = data.ints[AppData.SAVEI_INFINITY_LEVEL];
+								this.apdat_.sysSave_.strs[AppData.SYSSAVES_INFINITY_NAME] = data.strs[AppData.SAVES_NAME];
 							}
 						}
 					}
@@ -965,29 +965,29 @@ namespace form {
 			for (int i = 0; i < scores.Length; ++i) {
 				if (StringEx.Length(scores[i]) == 0 || JLong.ParseLong(scores[i]) == 0) {
 					if (i == 0) {
-						this.apdat_.sysSave_.lngs[0] = 0;
-						this.apdat_.sysSave_.lngs[1] = 0;
+						this.apdat_.sysSave_.lngs[AppData.SYSSAVEL_HIGHSCORE] = 0;
+						this.apdat_.sysSave_.lngs[AppData.SYSSAVEL_NET_HIGHSCORE] = 0;
 					} else if (i == 1) {
-						this.apdat_.sysSave_.lngs[2] = 0;
-						this.apdat_.sysSave_.lngs[3] = 0;
+						this.apdat_.sysSave_.lngs[AppData.SYSSAVEL_MONEY_HIGHSCORE] = 0;
+						this.apdat_.sysSave_.lngs[AppData.SYSSAVEL_MONEY_NET_HIGHSCORE] = 0;
 					} else {
-						this.apdat_.sysSave_.ints[15] = 0;
-						this.apdat_.sysSave_.ints[16] = 0;
+						this.apdat_.sysSave_.ints[AppData.SYSSAVEI_INFINITY_LEVEL] = 0;
+						this.apdat_.sysSave_.ints[AppData.SYSSAVEI_NET_INFINITY_LEVEL] = 0;
 					}
 				} else {
 					long value = JLong.ParseLong(scores[i]);
 					if (i == 0) {
-						this.apdat_.sysSave_.lngs[0] = value;
-						this.apdat_.sysSave_.lngs[1] = value;
-						this.apdat_.sysSave_.strs[0] = "[以前のスコア]";
+						this.apdat_.sysSave_.lngs[AppData.SYSSAVEL_HIGHSCORE] = value;
+						this.apdat_.sysSave_.lngs[AppData.SYSSAVEL_NET_HIGHSCORE] = value;
+						this.apdat_.sysSave_.strs[AppData.SYSSAVES_HIGHSCORE_NAME] = "[以前のスコア]";
 					} else if (i == 1) {
-						this.apdat_.sysSave_.lngs[2] = value;
-						this.apdat_.sysSave_.lngs[3] = value;
-						this.apdat_.sysSave_.strs[1] = "[以前のスコア]";
+						this.apdat_.sysSave_.lngs[AppData.SYSSAVEL_MONEY_HIGHSCORE] = value;
+						this.apdat_.sysSave_.lngs[AppData.SYSSAVEL_MONEY_NET_HIGHSCORE] = value;
+						this.apdat_.sysSave_.strs[AppData.SYSSAVES_MONEY_HIGHSCORE_NAME] = "[以前のスコア]";
 					} else {
-						this.apdat_.sysSave_.ints[15] = (int)value;
-						this.apdat_.sysSave_.ints[16] = (int)value;
-						this.apdat_.sysSave_.strs[16] = "[以前のスコア]";
+						this.apdat_.sysSave_.ints[AppData.SYSSAVEI_INFINITY_LEVEL] = (int)value;
+						this.apdat_.sysSave_.ints[AppData.SYSSAVEI_NET_INFINITY_LEVEL] = (int)value;
+						this.apdat_.sysSave_.strs[AppData.SYSSAVES_INFINITY_NAME] = "[以前のスコア]";
 					}
 				}
 			}
