@@ -440,8 +440,8 @@ namespace form {
 
 			// Reached only when no branch returned early, so the link is fetched only after a run
 			// that did not end in STATE_ERROR.
-			JThread t1 = new JThread(new System.Threading.ThreadStart(getSelfSite));
-			t1.Start();
+			JThread thread = new JThread(new System.Threading.ThreadStart(getSelfSite));
+			thread.Start();
 		}
 
 		/// <summary>
@@ -452,8 +452,8 @@ namespace form {
 		public void getSelfSite() {
 			int gameId = GameDefines.GAME_ID;
 			try {
-				string param2 = "&channel=" + ThirdPartyPlatform.ChannelId;
-				byte[] ret = bririlin.unity.io.Http.Connect(MyConfig.URL_GETSELFSITE + "pid=" + gameId + param2, null, false);
+				string channelParam = "&channel=" + ThirdPartyPlatform.ChannelId;
+				byte[] ret = bririlin.unity.io.Http.Connect(MyConfig.URL_GETSELFSITE + "pid=" + gameId + channelParam, null, false);
 
 				if (ret == null)
 				{
@@ -549,7 +549,7 @@ namespace form {
 			// The text tables below come from the archive in record 0.
 			RecordStore store = RecordStore.OpenRecordStore(AppData.RS_RESOURCE);
 			byte[] manualJar = store.ReadRecord(1);
-			byte[] res_sound = store.ReadRecord(0);
+			byte[] textJar = store.ReadRecord(0);
 			store.CloseRecordStore();
 
 			MyConfig.traceLoadLine_ = 10003;
@@ -563,7 +563,7 @@ namespace form {
 			MyConfig.traceLoadLine_ = 10004;
 			try {
 				MyConfig.traceLoadLine_ = 10005;
-				inf = new JarInflater(res_sound);
+				inf = new JarInflater(textJar);
 				InputStream input = null;
 				//マニュアルテキストを読み込む
 				try {
@@ -898,17 +898,17 @@ namespace form {
 
 			{
 				// アンロック設定
-				bool ch = false;
+				bool changed = false;
 				// Unlocking only sets bins[0][i] from 0 to 1 and never clears it. bins[0] must be
 				// at least as long as characters_, and the save runs only when something changed.
 				for (int i = 0; i < this.apdat_.characters_.Length; ++i) {
-					Character obj = this.apdat_.characters_[i];
-					if (obj.Check(1) && this.apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][i] == 0) {
+					Character chara = this.apdat_.characters_[i];
+					if (chara.Check(1) && this.apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][i] == 0) {
 						this.apdat_.sysSave_.bins[AppData.SYSSAVEB_TITLE_CHARAS][i] = 1;
-						ch = true;
+						changed = true;
 					}
 				}
-				if (ch) this.apdat_.SaveSystem();
+				if (changed) this.apdat_.SaveSystem();
 
 				MyConfig.traceLoadLine_ = 10038;
 				//過去データが存在したらスコアを更新する
@@ -920,10 +920,10 @@ namespace form {
 					for (int i = 0; i < 2; ++i) {
 						if (this.apdat_.sysSave_.ints[AppData.SYSSAVEI_SAVE1_DATE + i] == -1) continue;
 						store = RecordStore.OpenRecordStore(AppData.RS_SYSTEM);
-						byte[] tmps = RecordStore.ReadRecord(AppData.RS_SYSTEM, AppData.RSSYS_SAVE1 + i);
+						byte[] saveBytes = RecordStore.ReadRecord(AppData.RS_SYSTEM, AppData.RSSYS_SAVE1 + i);
 						store.CloseRecordStore();
 						bririlin.unity.util.Property data = new bririlin.unity.util.Property(AppData.defSaveP_,AppData.defSaveI_,AppData.defSaveL_,AppData.defSaveS_,AppData.defSaveB_);
-						data.Load(tmps);
+						data.Load(saveBytes);
 						if (data.ints[AppData.SAVEI_OMAKE_MODE] == 0) {
 							if (this.apdat_.sysSave_.ints[AppData.SYSSAVEI_INFINITY_LEVEL] < data.ints[AppData.SAVEI_INFINITY_LEVEL]) {
 								this.apdat_.sysSave_.ints[AppData.SYSSAVEI_INFINITY_LEVEL] = data.ints[AppData.SAVEI_INFINITY_LEVEL];
