@@ -150,15 +150,15 @@ namespace form
 			switch ((int)(type & 0xFFFF0000L))
 			{
 			case 0x60000:
-				return apdat.save_.ints[31];
+				return apdat.save_.ints[AppData.SAVEI_QUALITY];
 			case 0x70000:
-				return apdat.save_.ints[32];
+				return apdat.save_.ints[AppData.SAVEI_GAME_SPEED];
 			case 0x80000:
-				return apdat.sysSave_.ints[3];
+				return apdat.sysSave_.ints[AppData.SYSSAVEI_BGM_LEVEL];
 			case 0x90000:
-				return apdat.sysSave_.ints[4];
+				return apdat.sysSave_.ints[AppData.SYSSAVEI_SE_LEVEL];
 			case 0xB0000:
-				return apdat.sysSave_.ints[18];
+				return apdat.sysSave_.ints[AppData.SYSSAVEI_SCREEN_ORIENTATION];
 			}
 			return base.GetTouchValue(type, index);
 		}
@@ -170,26 +170,26 @@ namespace form
 			switch ((int)(type & 0xFFFF0000L))
 			{
 			case 0x60000:
-				apdat.save_.ints[31] = value;
+				apdat.save_.ints[AppData.SAVEI_QUALITY] = value;
 				break;
 			case 0x70000:
-				apdat.save_.ints[32] = value;
+				apdat.save_.ints[AppData.SAVEI_GAME_SPEED] = value;
 				break;
 			case 0x80000:
 				// Levels 0 to 5, scaled by 51 as the title does; 0 also mutes.
-				apdat.sysSave_.ints[3] = value;
+				apdat.sysSave_.ints[AppData.SYSSAVEI_BGM_LEVEL] = value;
 				sp.SetVolume(0, value * 51);
 				sp.SetMute(0, value == 0);
 				break;
 			case 0x90000:
-				apdat.sysSave_.ints[4] = value;
+				apdat.sysSave_.ints[AppData.SYSSAVEI_SE_LEVEL] = value;
 				sp.SetVolume(1, value * 51);
 				sp.SetMute(1, value == 0);
 				break;
 			case 0xB0000:
 				// -1 (auto) comes from a touch as 0xFFFF in the low 16 bits.
 				value = (short)value;
-				apdat.sysSave_.ints[18] = value;
+				apdat.sysSave_.ints[AppData.SYSSAVEI_SCREEN_ORIENTATION] = value;
 				app_.SetOrientation(value);
 				break;
 			default:
