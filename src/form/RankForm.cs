@@ -37,10 +37,10 @@ namespace form
 			AppData apdat = AppData.GetInstance();
 			apdat.DrawWindow(g, 198, 112, 0, "ハイスコア");
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-			g.DrawString(apdat.sysSave_.strs[0], 120f, 92f, 2);
+			g.DrawString(apdat.sysSave_.strs[AppData.SYSSAVES_HIGHSCORE_NAME], 120f, 92f, 2);
 			g.DrawString(AppData.CommaSeparate(apdat.GetHighScore()), 120f, 108f, 2);
-			g.DrawString(apdat.sysSave_.strs[16], 120f, 132f, 2);
-			g.DrawString(apdat.sysSave_.ints[15] + "階", 120f, 148f, 2);
+			g.DrawString(apdat.sysSave_.strs[AppData.SYSSAVES_INFINITY_NAME], 120f, 132f, 2);
+			g.DrawString(apdat.sysSave_.ints[AppData.SYSSAVEI_INFINITY_LEVEL] + "階", 120f, 148f, 2);
 		}
 	}
 }
