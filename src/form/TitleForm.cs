@@ -477,7 +477,7 @@ namespace form
 					}
 					dialog_ = null;
 				}
-				if (apdat_.IsPushSoftLabel(2))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_SYURYOU))
 				{
 					if (GameDefines.B_NeedCallSDKQuit)
 					{
@@ -488,7 +488,7 @@ namespace form
 					dialog_.value1_ = 0;
 					return formMan_.Push(dialog_);
 				}
-				if (apdat_.IsPushSoftLabel(19))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_SITE))
 				{
 					Canvas.OpenBrowser(GameDefines.URL_SITE);
 					return true;
@@ -585,7 +585,7 @@ namespace form
 					NewGame();
 					return false;
 				}
-				if (apdat_.IsPushSoftLabel(3))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					ChangeState(STATE_MENU);
 				}
@@ -619,7 +619,7 @@ namespace form
 				}
 				if (!canvas_.CheckKeyPulse(1048576))
 				{
-					if (apdat_.IsPushSoftLabel(3))
+					if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 					{
 						ChangeState(STATE_SAVESLOT);
 					}
@@ -732,7 +732,7 @@ namespace form
 					firstResidentChara_ = copyCharaSelect_;
 					ChangeState(STATE_NEWGAME);
 				}
-				else if (apdat_.IsPushSoftLabel(3))
+				else if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					ChangeState(STATE_NEWGAME);
 				}
