@@ -54,7 +54,7 @@ namespace form
 			canvas_ = Canvas.GetInstance();
 			formMan_ = FormManager.GetInstance();
 			canvas_.DecideKeyState();
-			SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[3], null, null);
+			SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[AppData.SOFT_MODORU], null, null);
 			state_ = 0;
 			java.util.Vector fields = new java.util.Vector();
 			// Only battlefields with a positive breed_ are listed, and the list is built once
@@ -287,7 +287,7 @@ namespace form
 				{
 					return formMan_.ChangeCurrentForm(apdat_.frmTitle_, false);
 				}
-				if (apdat_.IsPushSoftLabel(3))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					return formMan_.Pop();
 				}
@@ -304,7 +304,7 @@ namespace form
 				{
 					resource_ = (resource_ + 1 + heads) % heads;
 				}
-				if (apdat_.IsPushSoftLabel(3))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					state_ = 0;
 				}
@@ -322,7 +322,7 @@ namespace form
 				{
 					chara_ = (chara_ + 1 + charas) % charas;
 				}
-				if (apdat_.IsPushSoftLabel(3))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					state_ = 0;
 				}
@@ -350,7 +350,7 @@ namespace form
 				{
 					battleFieldData.breed_ = AppData.ClampMin(battleFieldData.breed_ + 100, 0);
 				}
-				if (apdat_.IsPushSoftLabel(3))
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_MODORU))
 				{
 					state_ = 0;
 				}
