@@ -15,14 +15,14 @@ namespace form
 		public override bool Init()
 		{
 			base.Init();
-			SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[3], null, null);
+			SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[AppData.SOFT_MODORU], null, null);
 			return true;
 		}
 
 		public override bool Update()
 		{
 			base.Update();
-			if (AppData.GetInstance().IsPushSoftLabel(3))
+			if (AppData.GetInstance().IsPushSoftLabel(AppData.SOFT_MODORU))
 			{
 				return Pop();
 			}
