@@ -311,7 +311,7 @@ namespace form
 			}
 			// On back, result_ is set before Pop. Null is returned, so the caller sees no
 			// selection.
-			if (this.apdat_.IsPushSoftLabel(3) || ((this.type_ == TYPE_MAIN_MENU || this.type_ == TYPE_SYSTEM_MENU || this.type_ == TYPE_DEVELOP_MENU || this.type_ == TYPE_INFO_MENU || this.type_ == TYPE_RESIDENT_MENU) && this.canvas_.CheckKeyPulse(65536)))
+			if (this.apdat_.IsPushSoftLabel(AppData.SOFT_MODORU) || ((this.type_ == TYPE_MAIN_MENU || this.type_ == TYPE_SYSTEM_MENU || this.type_ == TYPE_DEVELOP_MENU || this.type_ == TYPE_INFO_MENU || this.type_ == TYPE_RESIDENT_MENU) && this.canvas_.CheckKeyPulse(65536)))
 			{
 				this.result_ = backResult;
 				base.Pop();
@@ -668,7 +668,7 @@ namespace form
 						// -1 is never used to index chipModels_.
 						if (this.select_ < this.buildList_[this.buildCategory_].Length && this.buildList_[this.buildCategory_][this.select_][0] != -1 && this.apdat_.chipModels_[this.buildList_[this.buildCategory_][this.select_][1]].Check(4))
 						{
-							this.SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[SubForm.configData_[this.type_][1]], null, null);
+							this.SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[SubForm.configData_[this.type_][1]], null, null);
 						}
 						else
 						{
