@@ -202,7 +202,7 @@ namespace form
 						// talkObject is never read. The form receives only the index confirm_[0],
 						// which points into the deduplicated list.
 						TalkObject talkObject = (TalkObject)talks_.ElementAt(confirm_[0]);
-						return Push(SubForm.MakeTalkForm(confirm_[0], (string)null));
+						return Push(SubForm.MakeTalkForm(confirm_[0], null));
 					}
 				}
 				if (select_ == 8)
