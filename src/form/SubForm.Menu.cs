@@ -599,7 +599,7 @@ namespace form
 				string roleParam = "&roleid=" + Singleton<Globals>.Instance.MGameDataManager.MActorData.PlayerID;
 				string buttonParam = "&buttonid=" + 0;
 				string clickParam = "&isclick=" + clicked;
-				Http.Connect(MyConfig.URL_SITECLICK + pidParam + channelParam + roleParam + buttonParam + clickParam, (byte[])null, false);
+				Http.Connect(MyConfig.URL_SITECLICK + pidParam + channelParam + roleParam + buttonParam + clickParam, null, false);
 			}
 			catch (System.Exception e)
 			{
