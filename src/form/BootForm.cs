@@ -954,7 +954,6 @@ namespace form {
 			if (buf.StartsWith(",")) buf = "0" + buf;
 			if (buf.EndsWith(",")) buf += '0';
 			if (buf.IndexOf(",,") != -1) {
-				int tmp = buf.IndexOf(",,");
 				buf = StringUtil.Replace(buf, ",,", ",0,");
 			}
 			String[] scores = StringUtil.Split(buf, ",");
