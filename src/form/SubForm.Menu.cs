@@ -45,7 +45,7 @@ namespace form
 			this.menus_ = array;
 		}
 
-		private void DrawMenu(Graphics g, int type)
+		private void DrawMenu(Graphics g, int style)
 		{
 			int openFrames = 3;
 			bool android3 = IApplication.GetProperty("Platform").IndexOf("Android 3") != -1;
@@ -61,7 +61,7 @@ namespace form
 				75,
 				42
 			};
-			int menuW = widths[type];
+			int menuW = widths[style];
 			int destX = 0;
 			int destY = 0;
 			// Shifts the box back inside the screen. Offsets are relative to the graphics origin.
@@ -91,9 +91,9 @@ namespace form
 				int[] menu = this.menus_[i];
 				// Per-mille reveal: 333, 666, then 1000 as frame_ goes 1 to 3.
 				int cutY = 1000 * this.frame_ / openFrames;
-				// Each menu type owns two sprite frames: the even one for normal rows, the next
+				// Each menu style owns two sprite frames: the even one for normal rows, the next
 				// one for the selected row.
-				int sebFrame = type * 2;
+				int sebFrame = style * 2;
 				if (i == this.select_)
 				{
 					sebFrame++;
@@ -101,7 +101,7 @@ namespace form
 				short[] boundingRect = this.apdat_.resCom_.seb[AppData.RESCOM_SEB_MENU].GetBoundingRect(sebFrame);
 				this.apdat_.DrawSebScale(g, destX + 1, destY + 2 + rowH * i, AppData.Clamp(cutY, 0, 1000) * (menuW - 2) / 1000, AppData.Clamp(cutY, 0, 1000) * rowH / 1000, this.apdat_.resCom_.seb[AppData.RESCOM_SEB_MENU], sebFrame, -1, -1, AppData.Clamp(cutY, 0, 1000) * boundingRect[2] / 1000, AppData.Clamp(cutY, 0, 1000) * boundingRect[3] / 1000);
 				int rowX = destX + 10;
-				if (type == 0)
+				if (style == 0)
 				{
 					rowX += 10;
 				}
@@ -258,7 +258,7 @@ namespace form
 				if (i == this.select_ && this.apdat_.IsTopForm(this))
 				{
 					int cursorDx = 0;
-					if (type == 2)
+					if (style == 2)
 					{
 						cursorDx = 3;
 					}
