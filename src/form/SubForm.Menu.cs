@@ -32,17 +32,17 @@ namespace form
 				this.menus_ = new int[0][];
 			}
 			// Each call grows the array by one and copies the old rows.
-			int[][] array = new int[this.menus_.Length + 1][];
+			int[][] grown = new int[this.menus_.Length + 1][];
 			if (this.menus_.Length > 0)
 			{
-				JSystem.Arraycopy(this.menus_, 0, array, 0, this.menus_.Length);
+				JSystem.Arraycopy(this.menus_, 0, grown, 0, this.menus_.Length);
 			}
-			array[array.Length - 1] = new int[]
+			grown[grown.Length - 1] = new int[]
 			{
 				menuId,
 				state
 			};
-			this.menus_ = array;
+			this.menus_ = grown;
 		}
 
 		private void DrawMenu(Graphics g, int style)
