@@ -234,7 +234,7 @@ namespace form {
 		}
 
 		// ------------------------------------------------------------
-		public void LoadBox(Graphics g, String str, int cnt, int num) {
+		public void LoadBox(Graphics g, String str, int cnt, int max) {
 			MyConfig.traceLine_ = 5000;
 			Canvas canvas = Canvas.GetInstance();
 
@@ -242,19 +242,19 @@ namespace form {
 
 			MyConfig.traceLine_ = 5001;
 			// The guard avoids a division by zero; STATE_REGIST passes 0,0 and shows no bar. The
-			// width is cnt*72/num, for example 15 of 31 gives 34 pixels. A dark 4-pixel base is
+			// width is cnt*72/max, for example 15 of 31 gives 34 pixels. A dark 4-pixel base is
 			// drawn first, then four 1-pixel lines from row 129 to 132 on top.
-			if (num > 0) {
+			if (max > 0) {
 				g.SetColor(Graphics.GetColorOfRGB(64, 40, 50));
-				g.FillRect(58, 130, (cnt * 72) / num, 4);
+				g.FillRect(58, 130, (cnt * 72) / max, 4);
 				g.SetColor(Graphics.GetColorOfRGB(234, 63, 60));
-				g.FillRect(58, 129, (cnt * 72) / num, 1);
+				g.FillRect(58, 129, (cnt * 72) / max, 1);
 				g.SetColor(Graphics.GetColorOfRGB(235, 82, 80));
-				g.FillRect(58, 130, (cnt * 72) / num, 1);
+				g.FillRect(58, 130, (cnt * 72) / max, 1);
 				g.SetColor(Graphics.GetColorOfRGB(235, 110, 107));
-				g.FillRect(58, 131, (cnt * 72) / num, 1);
+				g.FillRect(58, 131, (cnt * 72) / max, 1);
 				g.SetColor(Graphics.GetColorOfRGB(237, 139, 138));
-				g.FillRect(58, 132, (cnt * 72) / num, 1);
+				g.FillRect(58, 132, (cnt * 72) / max, 1);
 			}
 
 			MyConfig.traceLine_ = 5002;
