@@ -14,12 +14,12 @@ public class GameDefines
 	public static int GAME_ID = 1;
 	// {id, shown ("1"), url}; the self-site button shows only once the server sends "1".
 	public static string[] siteArr = new string[] { "0", "0", "" };
-	public static string ButtonsURL_SeltSite = SERVER + "selfsite";
+	public static string ButtonsURL_SelfSite = SERVER + "selfsite";
 	public static string URL_SITE {
 		get { return SERVER + "site"; }
 	}
 	public static bool isshowbutton = false;
 	public static bool canclickbutton = false;
 	public static int nowScreen = 0;
-	public static bool NoLanguageFrom = false;
+	public static bool NoLanguageForm = false;
 }

@@ -94,7 +94,7 @@ namespace Game.Tests
 			Play.Until<form.TitleForm>();
 			WaitSelfSite(1);
 			Assert.Equal(new[] { "2", "1", base_ + "selfsite/2" }, GameDefines.siteArr);
-			Assert.Equal(base_ + "selfsite/2", GameDefines.ButtonsURL_SeltSite);
+			Assert.Equal(base_ + "selfsite/2", GameDefines.ButtonsURL_SelfSite);
 		}
 
 		[Fact]

@@ -488,7 +488,7 @@ namespace form {
 			GameDefines.siteArr = info.Split('~');
 			int id = Convert.ToInt32(GameDefines.siteArr[0]);
 			if (GameDefines.siteArr[1] == "1") {
-				GameDefines.ButtonsURL_SeltSite = GameDefines.siteArr[2];
+				GameDefines.ButtonsURL_SelfSite = GameDefines.siteArr[2];
 			}
 		}
 
@@ -498,14 +498,14 @@ namespace form {
 			String[] databs = AppData.strDatFileName_;
 
 			RecordStore store = RecordStore.OpenRecordStore(AppData.RS_RESOURCE);
-			// ints[2] is the number of files already fully stored, and dateFileHead_ gives the
+			// ints[2] is the number of files already fully stored, and dataFileHead_ gives the
 			// record count at that point. Records beyond it are leftovers of an interrupted file
 			// and are dropped before resuming. If the store holds fewer records, the loop does not
 			// run.
-			int dateFileHeadFilePos = AppData.dateFileHead_[this.apdat_.sysSave_.ints[AppData.SYSSAVEI_DLCNT]];
+			int dataFileHeadFilePos = AppData.dataFileHead_[this.apdat_.sysSave_.ints[AppData.SYSSAVEI_DLCNT]];
 
 			//指定位置以降をレコードストアから削除しする
-			for (int i = 0, l = store.GetNumRecords() - dateFileHeadFilePos; i < l; ++i) store.RemoveLastRecord();
+			for (int i = 0, l = store.GetNumRecords() - dataFileHeadFilePos; i < l; ++i) store.RemoveLastRecord();
 
 			// Each file counts one step before, one per record and one after, plus a margin of 17.
 			// loadCnt_ resumes from the finished files and the records already present.

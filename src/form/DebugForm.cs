@@ -33,7 +33,7 @@ namespace form
 
 		private int bfd_;
 
-		private int[] battleFIeldList_;
+		private int[] battleFieldList_;
 
 		/// <summary>
 		/// Static, so the chosen talk, news, event and bubble indexes survive closing and reopening
@@ -66,7 +66,7 @@ namespace form
 					fields.AddElement(new JInteger(i));
 				}
 			}
-			battleFIeldList_ = apdat_.IntegerVectorToIntAry(fields);
+			battleFieldList_ = apdat_.IntegerVectorToIntAry(fields);
 			talks_ = new java.util.Vector();
 			for (int j = 0; j < AppData.talks_.Length; j++)
 			{
@@ -333,13 +333,13 @@ namespace form
 				// Length is 0 and the modulo throws.
 				if (canvas_.CheckKeyRepeat(131072))
 				{
-					bfd_ = (bfd_ - 1 + battleFIeldList_.Length) % battleFIeldList_.Length;
+					bfd_ = (bfd_ - 1 + battleFieldList_.Length) % battleFieldList_.Length;
 				}
 				else if (canvas_.CheckKeyRepeat(524288))
 				{
-					bfd_ = (bfd_ + 1 + battleFIeldList_.Length) % battleFIeldList_.Length;
+					bfd_ = (bfd_ + 1 + battleFieldList_.Length) % battleFieldList_.Length;
 				}
-				BattleFieldData battleFieldData = apdat_.battleFieldData_[battleFIeldList_[bfd_]];
+				BattleFieldData battleFieldData = apdat_.battleFieldData_[battleFieldList_[bfd_]];
 				if (canvas_.CheckKeyRepeat(65536))
 				{
 					// breed_ moves in steps of 100, and Draw shows breed_ / 100. The ClampMin on
@@ -515,9 +515,9 @@ namespace form
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 				g.FillRect(0, 0, 240, 240);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-				for (int k = 0; k < battleFIeldList_.Length; k++)
+				for (int k = 0; k < battleFieldList_.Length; k++)
 				{
-					BattleFieldData battleFieldData = apdat_.battleFieldData_[battleFIeldList_[k]];
+					BattleFieldData battleFieldData = apdat_.battleFieldData_[battleFieldList_[k]];
 					g.DrawString(battleFieldData.tag_, 20, 24 + k * 12);
 					g.DrawString("増殖帰還[" + battleFieldData.breed_ / 100 + "]", 120, 24 + k * 12);
 					// The breed_ > 0 check avoids dividing by zero. The result is breedCount_ as a

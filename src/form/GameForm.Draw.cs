@@ -311,7 +311,7 @@ public partial class GameForm : MyFormBase
 	    errLine_ = 0;
 		// The scale may go up to 40 above GetScaleMax. SetScale is called only when clamping
 		// changed it.
-		int scale = AppData.Clamp(scale_, GetScaleMin(), GetScaleMax() + PINCH_SACLE_PADDING);
+		int scale = AppData.Clamp(scale_, GetScaleMin(), GetScaleMax() + PINCH_SCALE_PADDING);
 		if (scale != scale_) {
 			SetScale(scale);
 		}

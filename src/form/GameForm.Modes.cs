@@ -508,7 +508,7 @@ public partial class GameForm : MyFormBase {
 			if (planet.decimalFriendship_ >= planet.GetFriendshipDecimalMax() * 100) {
 				planet.decimalFriendship_ -= planet.GetFriendshipDecimalMax() * 100;
 				planet.friendship_ = AppData.ClampMax(planet.friendship_ + 1, planet.GetFriendshipMax());
-				apdat_.AddEffectFriensship(h.hotel_.drawX_ + 20, h.hotel_.drawY_, 1, 0);
+				apdat_.AddEffectFriendship(h.hotel_.drawX_ + 20, h.hotel_.drawY_, 1, 0);
 				if (planet.GetFriendshipRank() > rank) {
 					string text = bririlin.unity.util.StringUtil.Replace(LT("『<0>』との親交が『<1>』になりました"), "<0>", planet.name_);
 					apdat_.AddPopupMessage(0, bririlin.unity.util.StringUtil.Replace(text, "<1>", PlanetData.FRIENDSHIP_NAME[planet.GetFriendshipRank()]));
@@ -608,7 +608,7 @@ public partial class GameForm : MyFormBase {
 		}
 		// Up to 4 fighters a row, at most 4 rows.
 		ranksLines_ = AppData.Clamp((apdat_.soldiers_.Size() + 3) / 4, 1, 4);
-		apdat_.soldierForce_ = MakeAutoForcies(apdat_.soldiers_, 0, ranksLines_);
+		apdat_.soldierForce_ = MakeAutoForces(apdat_.soldiers_, 0, ranksLines_);
 		apdat_.enemyForce_ = new Vector();
 		ranksEdit_ = JTool.MakeArray<Human[][]>(new int[]{ranksLines_, 4});
 		for (int k = 0; k < apdat_.soldierForce_.Size(); k++) {
@@ -651,7 +651,7 @@ public partial class GameForm : MyFormBase {
 				force.humans_.AddElement(ranksEdit_[y][x]);
 			}
 		}
-		apdat_.enemyForce_ = MakeAutoForcies(apdat_.enemies_, ranksEdit_);
+		apdat_.enemyForce_ = MakeAutoForces(apdat_.enemies_, ranksEdit_);
 		battleMaxHP_ = new int[2];
 		Vector[] forces = {apdat_.soldierForce_, apdat_.enemyForce_};
 		for (int t = 0; t < forces.Length; t++) {
@@ -747,7 +747,7 @@ public partial class GameForm : MyFormBase {
 	/// Forces of up to 4 humans on lanes 0 to lines - 1 as AppData.Arrange deals them; a human
 	/// dealt to a full lane goes to the next lane with room.
 	/// </summary>
-	public Vector MakeAutoForcies(Vector humans, int type, int lines) {
+	public Vector MakeAutoForces(Vector humans, int type, int lines) {
 		Vector[] lanes = apdat_.Arrange(humans, lines);
 		Force[] lane = new Force[lines];
 		Vector forces = new Vector();
@@ -772,7 +772,7 @@ public partial class GameForm : MyFormBase {
 	/// The enemies dealt over the grid rows that hold fighters, one force a row, with no limit
 	/// on a force's size.
 	/// </summary>
-	public Vector MakeAutoForcies(Vector enemies, Human[][] ranks) {
+	public Vector MakeAutoForces(Vector enemies, Human[][] ranks) {
 		Vector rows = new Vector();
 		for (int y = 0; y < ranks.Length; y++) {
 			for (int x = 0; x < ranks[y].Length; x++) {
@@ -861,7 +861,7 @@ public partial class GameForm : MyFormBase {
 				Vector random = new Vector();
 				for (int j = 0; j < explore.children_.Size(); j++) {
 					ExploreData c = (ExploreData)explore.children_.ElementAt(j);
-					if (team.occurdRandomEvent_.IndexOf(new JInteger(c.id_)) != -1 || !apdat_.CheckTermScript(c.occurTermScript_)) {
+					if (team.occurredRandomEvent_.IndexOf(new JInteger(c.id_)) != -1 || !apdat_.CheckTermScript(c.occurTermScript_)) {
 						continue;
 					}
 					if (c.research_ == -1) {
@@ -881,7 +881,7 @@ public partial class GameForm : MyFormBase {
 				team.exploreProgress_ = Math.Max(team.exploreProgress_, Math.Min(at, max));
 				explore.exploreProgress_ = Math.Max(explore.exploreProgress_, team.exploreProgress_);
 				if (due != null) {
-					team.occurdRandomEvent_.AddElement(new JInteger(due.id_));
+					team.occurredRandomEvent_.AddElement(new JInteger(due.id_));
 					team.exploreArg_ = new int[]{due.id_};
 					team.exploreState_ = DispatchTeam.ESTATE_EVENT;
 					team.exploreWalkFrame_ = 0;

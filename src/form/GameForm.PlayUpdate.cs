@@ -111,7 +111,7 @@ namespace form
 							}
 							// Clearing the occurred list lets the newly queued events fire in the
 							// next leg.
-							team.occurdRandomEvent_.RemoveAllElements();
+							team.occurredRandomEvent_.RemoveAllElements();
 						} else {
 							/* 探索中止時 */
 							apdat_.ExecEvent(166, null);

@@ -144,8 +144,8 @@ namespace form {
 				}
 			}
 			else if (apdat_.IsPushSoftLabel(AppData.SOFT_AUTO)) {
-				apdat_.soldierForce_ = MakeAutoForcies(apdat_.soldiers_, 0, ranksLines_);
-				apdat_.enemyForce_ = MakeAutoForcies(apdat_.enemies_, 1, ranksLines_);
+				apdat_.soldierForce_ = MakeAutoForces(apdat_.soldiers_, 0, ranksLines_);
+				apdat_.enemyForce_ = MakeAutoForces(apdat_.enemies_, 1, ranksLines_);
 				ranksEdit_ = JTool.MakeArray<game.Human[][]>(new int[]
 				{
 					ranksLines_,
@@ -168,7 +168,7 @@ namespace form {
 			else if (apdat_.IsPushSoftLabel(AppData.SOFT_SCOUT)) {
 				ranksEnemyScroll_ = 0;
 				ranksEnemyX_ = (ranksEnemyY_ = 0);
-				apdat_.enemyForce_ = MakeAutoForcies(apdat_.enemies_, ranksEdit_);
+				apdat_.enemyForce_ = MakeAutoForces(apdat_.enemies_, ranksEdit_);
 				int m = 0;
 				for (int n = 0; n < apdat_.enemyForce_.Size(); n++) {
 					game.Force force = (game.Force)apdat_.enemyForce_.ElementAt(n);

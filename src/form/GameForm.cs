@@ -70,7 +70,7 @@ public partial class GameForm : MyFormBase {
 	public const int DLGID_INFINITY_CONTINUE = 103;
 	public const int DLGID_ESCAPE = 104;
 	public const int DLGID_TESTLIMIT = 105;
-	public const int PINCH_SACLE_PADDING = 40;
+	public const int PINCH_SCALE_PADDING = 40;
 
 	private AppData apdat_;
 	private Canvas canvas_;
@@ -100,7 +100,7 @@ public partial class GameForm : MyFormBase {
 	private int buildRoadStartY_;
 	private DispatchTeam battleTeam_;
 	private BattleFieldData battleField_;
-	private int battleResouce_;
+	private int battleResource_;
 	private int battleExplore_;
 	private int battleResultFrame_;
 	private int battleLogFrame_;
@@ -147,7 +147,7 @@ public partial class GameForm : MyFormBase {
 	public int pinchScaleValue_;
 	private bool resetOffscreen_;
 	public bool buildTrackX_;
-	public bool buildTrachY_;
+	public bool buildTrackY_;
 	public bool isBuildTrack_;
 	public int buildDownX_;
 	public int buildDownY_;

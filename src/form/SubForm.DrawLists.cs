@@ -17,7 +17,7 @@ public partial class SubForm : MyFormBase
 	/// <param name="g">GL.</param>
 	private void _draw3(Graphics g)
 	{
-		if(this.type_ ==TYPE_RESIDENTS_LIST || this.type_ ==TYPE_RESIDENTS_LVUP|| this.type_ ==TYPE_EXPLORE_MEMBER|| this.type_ ==TYPE_ALREADY_CANVASS|| this.type_ ==TYPE_YET_CANVAS)
+		if(this.type_ ==TYPE_RESIDENTS_LIST || this.type_ ==TYPE_RESIDENTS_LVUP|| this.type_ ==TYPE_EXPLORE_MEMBER|| this.type_ ==TYPE_ALREADY_CANVASS|| this.type_ ==TYPE_YET_CANVASS)
 		{
 			// errLine_ marks how far this branch got, and it is reset to -1 once the branch
 			// completes. Keep the markers in order if steps are added.
@@ -39,7 +39,7 @@ public partial class SubForm : MyFormBase
 				{
 					str = MyFormBase.LT("勧誘済みの住民");
 				}
-				else if (this.type_ == TYPE_YET_CANVAS)
+				else if (this.type_ == TYPE_YET_CANVASS)
 				{
 					str = MyFormBase.LT("未勧誘の住民");
 				}
@@ -129,7 +129,7 @@ public partial class SubForm : MyFormBase
 			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 			if(this.type_==TYPE_EXPLORE_MEMBER){
 				g.DrawString("探索隊に参加する隊員を選択します", 120, sy, 2);
-			}else if(this.type_==TYPE_YET_CANVAS){
+			}else if(this.type_==TYPE_YET_CANVASS){
 				g.DrawString("まだ勧誘をしていない住民です", 120, sy, 2);
 			}else if(category==0){
 				g.DrawString("タッチで詳細を見ます", 120, sy, 2);

@@ -516,7 +516,7 @@ namespace form
             {
                 list2_ = new int[] { 1, 0, 2, 3, 4 };
             }
-            else if (type_ == TYPE_YET_CANVAS)
+            else if (type_ == TYPE_YET_CANVASS)
             {
                 list2_ = new int[] { 1, 0, 2, 3, 4 };
             }

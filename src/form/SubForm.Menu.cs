@@ -570,7 +570,7 @@ namespace form
 					// request.
 					JThread thread = new JThread(new System.Threading.ThreadStart(this.OnClick));
 					thread.Start();
-					Application.OpenURL(GameDefines.ButtonsURL_SeltSite);
+					Application.OpenURL(GameDefines.ButtonsURL_SelfSite);
 					break;
 				}
 			default:

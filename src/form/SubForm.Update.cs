@@ -1353,7 +1353,7 @@ namespace form
 							return Push(MakeDialog("未勧誘の人はいません"));
 						}
 						
-						SubForm dialog = new SubForm(TYPE_YET_CANVAS);
+						SubForm dialog = new SubForm(TYPE_YET_CANVASS);
 						dialog.planet_ = planetData;
 						dialog.list1_ = apdat_.IntegerVectorToIntAry(charas);
 						return Push(dialog);

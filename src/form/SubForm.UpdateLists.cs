@@ -145,7 +145,7 @@ namespace form
 		public bool Update2()
 		{
 			if (type_ == TYPE_RESIDENTS_LIST || type_ == TYPE_RESIDENTS_LVUP || type_ == TYPE_ALREADY_CANVASS ||
-				type_ == TYPE_YET_CANVAS || type_ == TYPE_EXPLORE_MEMBER)//住民の一覧
+				type_ == TYPE_YET_CANVASS || type_ == TYPE_EXPLORE_MEMBER)//住民の一覧
 			{
 				if (canvas_.CheckKeyRepeat(65536))
 				{
@@ -183,7 +183,7 @@ namespace form
 							selectList_[select_] = !selectList_[select_];
 						}
 					}
-					else if (type_ == TYPE_YET_CANVAS)
+					else if (type_ == TYPE_YET_CANVASS)
 					{
 						// Not residents yet: nothing to open.
 					}

@@ -51,7 +51,7 @@ namespace form
 		public const int TYPE_GET_ITEMS = 29;
 		public const int TYPE_PLANET = 30;
 		public const int TYPE_ALREADY_CANVASS = 31;
-		public const int TYPE_YET_CANVAS = 32;
+		public const int TYPE_YET_CANVASS = 32;
 		public const int TYPE_EXPLORE_MEMBER = 33;
 		public const int TYPE_EXPLORE_RESULT = 34;
 		public const int TYPE_CANVASS_RESIDENT = 35;
@@ -264,7 +264,7 @@ namespace form
 		private bool inputMode_;
 		private int inputFig_;
 
-		private bool imploveMode_;
+		private bool improveMode_;
 
 		//開いた時間をチェックし、少し時間をあけないと操作できないタッチイベントの防止用
 		public long touchInvalidTime_;
@@ -312,7 +312,7 @@ namespace form
 		private const int RESHAPPY_SEB_BG = 0;
 		private const int RESHAPPY_SEB_CHARA = 1;
 
-		public const int RESTRAININGE_SEB_BG = 0;
+		public const int RESTRAINING_SEB_BG = 0;
 
 		private const int TRAININGMODE_READY = 0;
 		private const int TRAININGMODE_EXEC = 1;
@@ -357,7 +357,7 @@ namespace form
 		private const int POINT_CULTURE = 1;
 		private const int POINT_OPEN_PLANETS = 2;
 		private const int POINT_MY_PLANET = 3;
-		private const int POINT_FRIENDDSHIP = 4;
+		private const int POINT_FRIENDSHIP = 4;
 		private const int POINT_TOTAL1 = 5;
 		private const int POINT_TECHNOLOGY = 6;
 		private const int POINT_RESIDENTS = 7;

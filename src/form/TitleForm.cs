@@ -120,7 +120,7 @@ namespace form
 
 		private int firstResidentChara_;
 
-		private string firsrResidentName_;
+		private string firstResidentName_;
 
 		private int[] takeoverList_;
 
@@ -247,11 +247,11 @@ namespace form
 					break;
 				}
 			}
-			firsrResidentName_ = LT(apdat_.sysSave_.strs[AppData.SYSSAVES_FIRST_CHARA]);
+			firstResidentName_ = LT(apdat_.sysSave_.strs[AppData.SYSSAVES_FIRST_CHARA]);
 			// An empty saved name falls back to the character's own name.
-			if (StringEx.Length(firsrResidentName_) == 0)
+			if (StringEx.Length(firstResidentName_) == 0)
 			{
-				firsrResidentName_ = LT(apdat_.characters_[apdat_.sysSave_.ints[AppData.SYSSAVEI_FIRST_CHARA]].name_);
+				firstResidentName_ = LT(apdat_.characters_[apdat_.sysSave_.ints[AppData.SYSSAVEI_FIRST_CHARA]].name_);
 			}
 		}
 
@@ -637,12 +637,12 @@ namespace form
 				}
 				else if (newGameSelect_ == itemResidentName)
 				{
-					MainPanel residentPanel = new MainPanel("住人の名前", firsrResidentName_, 12);
+					MainPanel residentPanel = new MainPanel("住人の名前", firstResidentName_, 12);
 					residentPanel.Show(canvas_, delegate(string name)
 					{
 						if (name != null)
 						{
-							firsrResidentName_ = name;
+							firstResidentName_ = name;
 						}
 					});
 				}
@@ -659,7 +659,7 @@ namespace form
 						// game starts. They become the defaults the next time this screen is
 						// built.
 						apdat_.sysSave_.ints[AppData.SYSSAVEI_FIRST_CHARA] = takeoverList_[firstResidentChara_];
-						apdat_.sysSave_.strs[AppData.SYSSAVES_FIRST_CHARA] = firsrResidentName_;
+						apdat_.sysSave_.strs[AppData.SYSSAVES_FIRST_CHARA] = firstResidentName_;
 						apdat_.SaveSystem();
 						canvas_.SetSoftLabel(string.Empty, string.Empty, null, null);
 						canvas_.UpdateSoftLabel();
@@ -674,7 +674,7 @@ namespace form
 						Character resident = apdat_.characters_[1];
 						Character source = apdat_.characters_[takeoverList_[firstResidentChara_]];
 						resident.CopyFrom(source);
-						resident.name_ = firsrResidentName_;
+						resident.name_ = firstResidentName_;
 						resident.flag_ |= 1;
 						apdat_.NewGame(selectSave_, newGameName_);
 						// Bonus mode copies the resident into every type-0 character from index 2
@@ -899,7 +899,7 @@ namespace form
 			}
 			resTitle_.DrawSeb(g, 120f, (float)Graph.Easing(190, 3, 60, titleFrame_, 100), RESTITLE_SEB_TITLE);
 			Graphics.SetAutoTextLayout(autoLayout: true);
-			if (!GameDefines.NoLanguageFrom)
+			if (!GameDefines.NoLanguageForm)
 			{
 				LanguageForm.DrawButton(g, delegate()
 				{
@@ -994,7 +994,7 @@ namespace form
 				}
 				GameView.AddTouch(g, 3, 100, y - 10, 120, 30, 131073);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LF("10,+10,+1"), firsrResidentName_, boxX + 130, y, 2);
+				g.DrawString(LF("10,+10,+1"), firstResidentName_, boxX + 130, y, 2);
 				y += 16;
 				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString(LF("10,,+1"), "ｺﾋﾟｰ元", labelX, y);

@@ -55,7 +55,7 @@ namespace game
 		public long exploreProgress_;
 		public int exploreSpeedRatio_;
 		public Vector exploreRandomEvent_;
-		public Vector occurdRandomEvent_;
+		public Vector occurredRandomEvent_;
 		public DispatchTeam ()
 		{
 			member_ = new Vector();
@@ -65,7 +65,7 @@ namespace game
 			// can write its length.
 			exploreSpeedRatio_ = 100;
 			exploreArg_ = new int[0];
-			occurdRandomEvent_ = new java.util.Vector();
+			occurredRandomEvent_ = new java.util.Vector();
 			exploreRandomEvent_ = new java.util.Vector();
 		}
 
@@ -112,10 +112,10 @@ namespace game
 			{
 				StreamUtil.WriteInt(os, exploreArg_[i]);
 			}
-			StreamUtil.WriteInt(os, occurdRandomEvent_.Size());
-			for (int i = 0; i < occurdRandomEvent_.Size(); i++)
+			StreamUtil.WriteInt(os, occurredRandomEvent_.Size());
+			for (int i = 0; i < occurredRandomEvent_.Size(); i++)
 			{
-				StreamUtil.WriteInt(os, ((JInteger)occurdRandomEvent_.ElementAt(i)).IntValue());
+				StreamUtil.WriteInt(os, ((JInteger)occurredRandomEvent_.ElementAt(i)).IntValue());
 			}
 			StreamUtil.WriteLong(os, exploreProgress_);
 			StreamUtil.WriteInt(os, exploreRandomEvent_.Size());
@@ -173,12 +173,12 @@ namespace game
 			{
 				exploreArg_[i] = StreamUtil.ReadInt(stream);
 			}
-			occurdRandomEvent_ = new Vector();
+			occurredRandomEvent_ = new Vector();
 			size = StreamUtil.ReadInt(stream);
 			for( int i=0;i<size;i++ )
 			{
 				int val = StreamUtil.ReadInt( stream );
-				occurdRandomEvent_.AddElement(new JInteger(val));
+				occurredRandomEvent_.AddElement(new JInteger(val));
 			}
 			exploreProgress_ = StreamUtil.ReadLong(stream);
 			exploreRandomEvent_ = new Vector();

@@ -27,8 +27,8 @@ public partial class AppData {
 		cell = GetCellCenter(xi, yi);
 		// Offsets are taken in top-view space from the center of the cell holding (x, y). dx 5, dy
 		// -3 gives 1; dx -2, dy -7 gives 0.
-		int dx = TransormTopViewX(x, y) - TransormTopViewX(cell[0], cell[1]);
-		int dy = TransormTopViewY(x, y) - TransormTopViewY(cell[0], cell[1]);
+		int dx = TransformTopViewX(x, y) - TransformTopViewX(cell[0], cell[1]);
+		int dy = TransformTopViewY(x, y) - TransformTopViewY(cell[0], cell[1]);
 		int adx = JMath.Abs(dx);
 		int ady = JMath.Abs(dy);
 		if( adx > ady ) {

@@ -493,7 +493,7 @@ namespace main
 			g.FillRect(x + w - 1, drawY + drawH - 1, 1, 1);
 		}
 
-		public void DrawHorizontallScroll(Graphics g, int x, int y, int w, int h, int value, int maximum, int largeChange)
+		public void DrawHorizontalScroll(Graphics g, int x, int y, int w, int h, int value, int maximum, int largeChange)
 		{
 			if (maximum < largeChange - 1)
 				maximum = largeChange - 1;

@@ -360,7 +360,7 @@ namespace main
 					map_.blockInfo_[command[2]][command[1]] = command[3];
 					map_.UpdateFindBlock();
 					map_.UpdateViewRange();
-					map_.MakeBBBiewList();
+					map_.MakeBBViewList();
 					frmGame_.ResetOffscreen();
 					break;
 
@@ -834,7 +834,7 @@ namespace main
 				EFF_CHARA_POP, chara, type, x * 4096, y * 4096, vx * 4096, vy * 4096});
 		}
 
-		public void AddEffectFriensship(int x, int y, int value, int wait)
+		public void AddEffectFriendship(int x, int y, int value, int wait)
 		{
 			// A negative start age delays the effect by wait frames. DrawEffect skips it until the
 			// age reaches 0.

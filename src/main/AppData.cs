@@ -1088,8 +1088,8 @@ public partial class AppData
 	int[] getIsometricView_tmp;
 	int[]getCellCenter_tmp;                                           // 各セルの活中心
 	int[] getCellLocation_tmp;            //座標セットの引数なのでnewしない
-	int[] transormTopView_tmp;
-	int[] transormIsometricView_tmp;
+	int[] transformTopView_tmp;
+	int[] transformIsometricView_tmp;
 	int sendState_ = SENDSTATE_WAIT;
 
 	// 送信状態
