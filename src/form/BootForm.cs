@@ -48,7 +48,7 @@ namespace form {
 
 		// ============================================================
 		public BootForm()
-			: base(0) {
+			: base(AppData.FORMID_BOOT) {
 		}
 		/// <summary>
 		/// One row per state constant, indexed by ChangeState. A new state needs a row here or

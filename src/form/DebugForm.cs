@@ -43,7 +43,7 @@ namespace form
 
 		public java.util.Vector talks_ = new java.util.Vector();
 
-		public DebugForm() : base(5)
+		public DebugForm() : base(AppData.FORMID_DEBUG)
 		{
 		}
 

@@ -50,12 +50,12 @@ namespace form
 		{
 			base.PreUpdate();
 			FormBase topForm = base.GetTopForm();
-			if (topForm.GetId() == 4)
+			if (topForm.GetId() == AppData.FORMID_SUB)
 			{
 				SubForm subForm = (SubForm)topForm;
 				// A type 0 form with id 4 that directly follows another one for a different
 				// character gets wait_ = 5, which gives a pause when the speaker changes.
-				if (topForm.GetId() == this.lastTopFormId_ && subForm.type_ == 0 && subForm.type_ == this.lastTopFormType_ && subForm.humanCharaIndex_ != this.lastTopFormChara_)
+				if (topForm.GetId() == this.lastTopFormId_ && subForm.type_ == SubForm.TYPE_TALK && subForm.type_ == this.lastTopFormType_ && subForm.humanCharaIndex_ != this.lastTopFormChara_)
 				{
 					subForm.wait_ = 5;
 				}

@@ -214,7 +214,7 @@ public partial class GameForm : MyFormBase {
 	public override String ToString() {
 		return "GameForm:" + state_ + "," + errFunc_ + "," + errLine_;
 	}
-	public GameForm() : base(2) {
+	public GameForm() : base(AppData.FORMID_GAME) {
 		apdat_ = AppData.GetInstance();
 		canvas_ = Canvas.GetInstance();
 		formMan_ = FormManager.GetInstance();

@@ -8,7 +8,7 @@ namespace form
 	/// </summary>
 	public class RankForm : MyFormBase
 	{
-		public RankForm() : base(3)
+		public RankForm() : base(AppData.FORMID_RANK)
 		{
 		}
 

@@ -17,7 +17,7 @@ namespace form
             }
             if (!IsMenu() && !apdat_.IsTopForm(this)) {
                 FormBase tf = formMan_.GetTopForm();
-                if (tf.GetId() != 4) {
+                if (tf.GetId() != AppData.FORMID_SUB) {
                     return;
                 }
                 SubForm stf = (SubForm)tf;
@@ -29,7 +29,7 @@ namespace form
                     if (tf == this) {
                         break;
                     }
-                    if (tf.GetId() != 4 || !((SubForm)tf).IsMenu()) {
+                    if (tf.GetId() != AppData.FORMID_SUB || !((SubForm)tf).IsMenu()) {
                         return;
                     }
                 }

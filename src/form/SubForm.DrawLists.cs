@@ -240,11 +240,11 @@ public partial class SubForm : MyFormBase
 			int startSel=-1;
 			int memberSel=0;
 			int departSel=1;
-			// A starting-point choice is offered only for type 0 expeditions that have already
+			// A starting-point choice is offered only for planet expeditions that have already
 			// made progress. In that case the start command takes touch index 0, and the member
 			// and depart commands move from 0/1 to 1/2. startSel stays -1 otherwise, so no selection
 			// matches it.
-			bool hasStart = (this.explore_.type_ == 0 && this.explore_.exploreProgress_ > 0);
+			bool hasStart = (this.explore_.type_ == ExploreData.TYPE_PLANET && this.explore_.exploreProgress_ > 0);
 			if (hasStart) {
 				startSel=0;
 				memberSel=1;

@@ -147,7 +147,7 @@ namespace form
 		internal int frame_;
 
 		public TitleForm()
-			: base(1)
+			: base(AppData.FORMID_TITLE)
 		{
 			takeoverList_ = new int[0];
 			objects_ = new Vector();
